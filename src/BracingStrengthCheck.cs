@@ -98,7 +98,7 @@ namespace EC3JointDesign
             m_Report.AddParagraph(Prompts.Instance["JCheckBracing_ComprYield_Formula"]);
             m_Report.AddParagraph(Prompts.Instance["JCheckBracing_ComprYield_Formula_Extended"]);
             m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBracing_ComprYield_Formula_Vals"],
-                                                        dN, m_nNumberOfIdenticalConnObjs, m_BracingProfData.SectionalArea + m_dAdditionalArea, m_BracingMaterial.Fy, m_dGammaM0), ParagraphStatus.NoCheck);
+                                                        dN, m_nNumberOfIdenticalConnObjs, m_BracingProfData.SectionalArea + m_dAdditionalArea, m_BracingMaterial.Fy, m_dGammaM0), ParagraphStatus.NormalStandard);
 
             return m_Report.Inequality("Inequality_Force", dN,
                                                         m_nNumberOfIdenticalConnObjs * (m_BracingProfData.SectionalArea + m_dAdditionalArea) * m_BracingMaterial.Fy / m_dGammaM0);
@@ -139,7 +139,7 @@ namespace EC3JointDesign
                 }
 
                 m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBracing_BlockTear_Formula1_Vals"],
-                                            dN, m_nNumberOfIdenticalConnObjs, m_BracingMaterial.Fu, dAtg, m_dGammaM2, m_BracingMaterial.Fy, dAvg, m_dGammaM0, Math.Sqrt(3)), ParagraphStatus.NoCheck);
+                                            dN, m_nNumberOfIdenticalConnObjs, m_BracingMaterial.Fu, dAtg, m_dGammaM2, m_BracingMaterial.Fy, dAvg, m_dGammaM0, Math.Sqrt(3)), ParagraphStatus.NormalStandard);
                 checkResult = m_Report.Inequality("Inequality_Force", dN, m_nNumberOfIdenticalConnObjs * (0.5 * m_BracingMaterial.Fu * dAtg / m_dGammaM2 +
                     m_BracingMaterial.Fy * dAvg / (m_dGammaM0 * Math.Sqrt(3))));
             }
@@ -190,7 +190,7 @@ namespace EC3JointDesign
                 }
 
                 m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBracing_BlockTear_Formula2_Vals"],
-                                                    dN, m_nNumberOfIdenticalConnObjs, m_BracingMaterial.Fu, dAtg, m_dGammaM2, m_BracingMaterial.Fy, dAvg, m_dGammaM0, Math.Sqrt(3)), ParagraphStatus.NoCheck);
+                                                    dN, m_nNumberOfIdenticalConnObjs, m_BracingMaterial.Fu, dAtg, m_dGammaM2, m_BracingMaterial.Fy, dAvg, m_dGammaM0, Math.Sqrt(3)), ParagraphStatus.NormalStandard);
 
                 checkResult = m_Report.Inequality("Inequality_Force", dN, m_nNumberOfIdenticalConnObjs * (m_BracingMaterial.Fu * dAtg / m_dGammaM2 +
                     m_BracingMaterial.Fy * dAvg / (m_dGammaM0 * Math.Sqrt(3))));
@@ -204,7 +204,7 @@ namespace EC3JointDesign
             m_Report.AddParagraph(Prompts.Instance["JCheckBracing_TensonYield_Formula"]);
             m_Report.AddParagraph(Prompts.Instance["JCheckBracing_TensonYield_Formula_Extended"]);
             m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBracing_TensonYield_Formula_Vals"],
-                                                            dN, m_nNumberOfIdenticalConnObjs, m_BracingProfData.SectionalArea + m_dAdditionalArea, m_BracingMaterial.Fy, m_dGammaM0), ParagraphStatus.NoCheck);
+                                                            dN, m_nNumberOfIdenticalConnObjs, m_BracingProfData.SectionalArea + m_dAdditionalArea, m_BracingMaterial.Fy, m_dGammaM0), ParagraphStatus.NormalStandard);
 
             return m_Report.Inequality("Inequality_Force", dN,
                                                             m_nNumberOfIdenticalConnObjs * (m_BracingProfData.SectionalArea + m_dAdditionalArea) * m_BracingMaterial.Fy / m_dGammaM0);
@@ -236,7 +236,7 @@ namespace EC3JointDesign
 
                 double dAnet = dA - m_BoltPattern.nh * dBdiam * m_dBracingThicknessAtGusset; //Atg flanges
                 m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBracing_TensonUltim_Formula1_Vals"],
-                                                            dN, m_nNumberOfIdenticalConnObjs, dAnet, m_BracingMaterial.Fu, m_dGammaM2), ParagraphStatus.NoCheck);
+                                                            dN, m_nNumberOfIdenticalConnObjs, dAnet, m_BracingMaterial.Fu, m_dGammaM2), ParagraphStatus.NormalStandard);
 
                 checkResult = m_Report.Inequality("Inequality_Force", dN, 0.9 * m_nNumberOfIdenticalConnObjs
                     * dAnet * m_BracingMaterial.Fu / m_dGammaM2);
@@ -251,7 +251,7 @@ namespace EC3JointDesign
 
                     double dwidth = m_BoltPattern.IntermedDistCols[m_BoltPattern.IntermedDistCols.Length - 1];
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBracing_TensonUltim_Formula2_Vals"],
-                                                            dN, m_nNumberOfIdenticalConnObjs, dwidth, dBdiam, m_dBracingThicknessAtGusset, m_BracingMaterial.Fu, m_dGammaM2), ParagraphStatus.NoCheck);
+                                                            dN, m_nNumberOfIdenticalConnObjs, dwidth, dBdiam, m_dBracingThicknessAtGusset, m_BracingMaterial.Fu, m_dGammaM2), ParagraphStatus.NormalStandard);
 
                     checkResult = m_Report.Inequality("Inequality_Force", dN, m_nNumberOfIdenticalConnObjs * 2 * (dwidth - 0.5 * dBdiam) * m_dBracingThicknessAtGusset * m_BracingMaterial.Fu / m_dGammaM2);
                 }
@@ -277,7 +277,7 @@ namespace EC3JointDesign
                     double dAnet = dA - m_BoltPattern.nh * dBdiam * m_dBracingThicknessAtGusset; //Atg flanges
 
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBracing_TensonUltim_Formula3_Vals"],
-                                                            dN, m_nNumberOfIdenticalConnObjs, beta, dAnet, m_BracingMaterial.Fu, m_dGammaM2), ParagraphStatus.NoCheck);
+                                                            dN, m_nNumberOfIdenticalConnObjs, beta, dAnet, m_BracingMaterial.Fu, m_dGammaM2), ParagraphStatus.NormalStandard);
 
                     checkResult = m_Report.Inequality("Inequality_Force", dN, m_nNumberOfIdenticalConnObjs * beta * dAnet * m_BracingMaterial.Fu / m_dGammaM2);
                 }
@@ -303,7 +303,7 @@ namespace EC3JointDesign
 
                     double dAnet = dA - m_BoltPattern.nh * dBdiam * m_dBracingThicknessAtGusset; //Atg flanges
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBracing_TensonUltim_Formula3_Vals"],
-                                                            dN, m_nNumberOfIdenticalConnObjs, beta, dAnet, m_BracingMaterial.Fu, m_dGammaM2), ParagraphStatus.NoCheck);
+                                                            dN, m_nNumberOfIdenticalConnObjs, beta, dAnet, m_BracingMaterial.Fu, m_dGammaM2), ParagraphStatus.NormalStandard);
 
                     checkResult = m_Report.Inequality("Inequality_Force", dN, m_nNumberOfIdenticalConnObjs * beta
                         * dAnet * m_BracingMaterial.Fu / (m_dGammaM2));
@@ -323,7 +323,7 @@ namespace EC3JointDesign
             m_Report.AddParagraph(Prompts.Instance["JCheckBracing_TensonUltim_Formula1_Extended"]);
 
             m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBracing_TensonUltim_Formula1_Vals"],
-                                                            dN, m_nNumberOfIdenticalConnObjs, m_dBracingNetTensionArea, m_BracingMaterial.Fu, m_dGammaM2), ParagraphStatus.NoCheck);
+                                                            dN, m_nNumberOfIdenticalConnObjs, m_dBracingNetTensionArea, m_BracingMaterial.Fu, m_dGammaM2), ParagraphStatus.NormalStandard);
 
             return m_Report.Inequality("Inequality_Force", dN, 0.9 * m_nNumberOfIdenticalConnObjs
                 * m_dBracingNetTensionArea * m_BracingMaterial.Fu / m_dGammaM2);

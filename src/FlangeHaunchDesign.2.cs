@@ -189,10 +189,10 @@ namespace EC3JointDesign
         {
             bShowLoadCaseName = true;
 
-            m_DesignSystem = DesignSystem.eDS_Undefined;
+            m_DesignSystem = DesignSystem.NoDesignSystem;
             Utils.getDesignSystem(m_joint, ref m_DesignSystem);
 
-            m_BoltThreadCondition = (eBoltThreadCondition)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltThreadCondition", (int)eBoltThreadCondition.eBTCSelectionNo);
+            m_BoltThreadCondition = (eBoltThreadCondition)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltThreadCondition", (int)eBoltThreadCondition.Threaded);
 
             m_ConclusionReportFormat = (eTextReportFormat)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ConclusionReportFormat", JointDesignUtils.ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignConclusionReportFormat"));
             m_DetailedReportFormat = (eDetailedReportFormat)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat", JointDesignUtils.ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat"));
@@ -230,7 +230,7 @@ namespace EC3JointDesign
                     ((IBeam)((IStressModuleJoint)m_joint).InputObjects[i]).getCutOuterCS(true, (IBeam)((IStressModuleJoint)m_joint).InputObjects[0], -1, ref TempCS, ref TempBeamEnd, true);
                     ILine3d TempLine = new DSCGEOMCOMLib.Line3dClass() { };
                     TempLine.CreateFromVectorAndPoint(TempCS.Origin, TempCS.ZAxis);
-                    IPoint3dArray pInterSectPoints = ((IBeam)((IStressModuleJoint)m_joint).InputObjects[0]).getAstModeler(eBodyContext.eBC_Ast).intersectWithLine(TempLine);
+                    IPoint3dArray pInterSectPoints = ((IBeam)((IStressModuleJoint)m_joint).InputObjects[0]).getAstModeler(eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(TempLine);
                     Utils.SortPoints(ref pInterSectPoints, TempCS.ZAxis);
 
                     IPoint3d FinalPoint = new DSCGEOMCOMLib.Point3dClass { };

@@ -33,14 +33,14 @@ namespace EC3JointDesign
         /// </summary>
         public FlangeHaunchDesign()
         {
-            m_DesignSystem = DesignSystem.En;
+            m_DesignSystem = DesignSystem.DesignSystem_SI;
             m_nRecalculateSimpleMaxTorsor = 0;
             m_BoltThreadCondition = eBoltThreadCondition.Threaded;
-            m_DetailedReportFormat = eDetailedReportFormat.RTF;
-            m_ConclusionReportFormat = eTextReportFormat.TXT;
+            m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
+            m_ConclusionReportFormat = eTextReportFormat.kTxtReportFormat;
             m_StandardEN = eStandardEN.EN_10025;
             m_Steel = eSteel.kExposed;
-            m_DisplayOptions = eDisplayOptions.kEmbedWords;
+            m_DisplayOptions = eDisplayOptions.kDisplayOptionsUsePlainTextForFormula;
             m_sCaseName = new string[1];
             m_dfV = new double[1];
             m_dfN = new double[1];
@@ -172,12 +172,12 @@ namespace EC3JointDesign
             object Value = JointDesignUtils.Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat", JointDesignUtils.ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat"));
             if ((int)Value == 0)
             {
-                m_DetailedReportFormat = eDetailedReportFormat.RTF;
+                m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
                 return (m_joint.GetModuleOutputFileName(this) + ".rtf");
             }
             else
             {
-                m_DetailedReportFormat = eDetailedReportFormat.HTML;
+                m_DetailedReportFormat = eDetailedReportFormat.kHTMLReportFormat;
                 return (m_joint.GetModuleOutputFileName(this) + ".html");
             }
         }
@@ -280,14 +280,14 @@ namespace EC3JointDesign
         #region INTERFACE TO PORHOM
         public eJointStatus ImportJoint()
         {
-            eJointStatus worstRetValue = eJointStatus.Ok;
+            eJointStatus worstRetValue = eJointStatus.kJointStatusOK;
 
             return worstRetValue;
         }
 
         public eJointStatus PresizeJoint()
         {
-            eJointStatus worstRetValue = eJointStatus.Ok;
+            eJointStatus worstRetValue = eJointStatus.kJointStatusOK;
 
             return worstRetValue;
         }
@@ -296,13 +296,13 @@ namespace EC3JointDesign
         {
             //
             // Designs the EC3 beam to column flange and haunch joint
-            eJointStatus worstRetValue = eJointStatus.Ok;
+            eJointStatus worstRetValue = eJointStatus.kJointStatusOK;
             if (m_joint.InputObjects.Count != 2)
                 return worstRetValue;
 
             //
             //if all is ok set to normal
-            worstRetValue = eJointStatus.Normal;
+            worstRetValue = eJointStatus.kJointStatusOK;
 
             JointDesignReport report = new JointDesignReport(new UnitsManager(m_joint.Units));
 
@@ -325,7 +325,7 @@ namespace EC3JointDesign
 
 
             if (!UtilsBase.checkInputForces(report, m_joint, this, m_DetailedReportFormat, m_sCaseName))
-                return eJointStatus.Ok;
+                return eJointStatus.kJointStatusOK;
 
             UtilsBase.addJointDescription(report, this, m_UnitFormattableString);
 
@@ -391,10 +391,10 @@ namespace EC3JointDesign
                 worstRetValue |= checkWelds(report, boltPattern, Filler, TPHW, SPH, TPSH, SPHW, c);
                 //
                 //if all is checked ok, set to normal status
-                if (stiff.Check() == CheckState.kOk)
-                    worstRetValue |= eJointStatus.Normal;
+                if (stiff.Check() == CheckState.eVerificationIsMet)
+                    worstRetValue |= eJointStatus.kJointStatusOK;
                 else
-                    worstRetValue |= eJointStatus.Error;
+                    worstRetValue |= eJointStatus.kJointStatusVERIFICATION_FAIL;
 
                 worstRetValue |= checkRotationalStiffness(report, boltPattern, Filler, stiff, awRow, weldRafterFlange, weldRafterHaunch, totalPlasticMoment, totalPlasticMomentForW, maxWtbeff, maxRoTKi_plus_roTKi_mins_RoZ, c);
             }
@@ -409,13 +409,13 @@ namespace EC3JointDesign
             report.SetSupportMathMl(true);
             report.SetSupportGreekLetters(true);
 
-            if (m_ConclusionReportFormat == eTextReportFormat.TXT)
+            if (m_ConclusionReportFormat == eTextReportFormat.kTxtReportFormat)
                 report.GenerateConclusionReport(m_joint.GetModuleOutputFileName(this) + ".txt");
             else
                 report.GenerateShortReport(m_joint.GetModuleOutputFileName(this) + ".txt");
 
 
-            if (m_DetailedReportFormat == eDetailedReportFormat.RTF)
+            if (m_DetailedReportFormat == eDetailedReportFormat.kRTFReportFormat)
                 report.GenerateDetailedRTFReport(m_joint.GetModuleOutputFileName(this) + ".rtf");
             else
                 report.GenerateDetailedReport(m_joint.GetModuleOutputFileName(this) + ".html");

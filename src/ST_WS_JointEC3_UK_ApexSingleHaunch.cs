@@ -32,7 +32,7 @@ namespace EC3JointDesign
         /// <returns></returns>
         eJointStatus checkRotationalStiffness(JointDesignReport Report, RectangularBoltPattern BoltPattern, JointFillerData fillerData, StiffenersStrengthCheck stiffenerInspector, double[] dBeffTrWc, double[] dLeffMin_col, double[] dLeffMin_plate, double dM_col, double dM_plate, double dMx_plate, double[] dFtrRd, int nTorsorsIndex)
         {
-            int nStatus = (int)eJointStatus.JOINT_STATUS_CHECK_OK;
+            int nStatus = (int)eJointStatus.kJointStatusOK;
             double dBoltHeadThickness = 0, dBoltNutThickness = 0, dBoltWasherThickness = 0, dBoltElongation = 0;
             AstorBase.Instance.getBoltThicknesses(fillerData.sBoltsType, fillerData.sBoltsGrade, null, BoltPattern.BoltDiameter,
                                                     out dBoltHeadThickness, out dBoltNutThickness, out dBoltWasherThickness);
@@ -90,7 +90,7 @@ namespace EC3JointDesign
             checker.DiagramOutputPath_Stiffness = m_joint.GetModuleOutputFileName(this) + nTorsorsIndex.ToString() + "Stiffness.jpg";
             checker.CaseName = m_sCaseName[nTorsorsIndex];
             checker.BeamArea = (m_MainBeamData.H < m_SecBeamData.H ? m_MainBeamData : m_SecBeamData).SectionalArea;
-            nStatus |= checker.Check(m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex], m_dfM[nTorsorsIndex] + m_dSupplimentaryBendingMoment) == CheckState.eFailed ? (int)eJointStatus.JOINT_STATUS_CHECK_NOT_OK : (int)eJointStatus.JOINT_STATUS_CHECK_OK;
+            nStatus |= checker.Check(m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex], m_dfM[nTorsorsIndex] + m_dSupplimentaryBendingMoment) == CheckState.kVerificationNeeded ? (int)eJointStatus.kJointStatusVERIFICATION_FAIL : (int)eJointStatus.kJointStatusOK;
 
             m_ConclusionDiagramValues.Add(checker.OutputValues);
             if (compression)
@@ -248,7 +248,7 @@ namespace EC3JointDesign
             IVector3d vTheBMainBeam = mainBeam.PhysicalCSMid.XAxis;
             IVector3d vTheSeclBeam = secBeam.PhysicalCSMid.XAxis;
             bool bMidBeamsParallels = vTheBMainBeam.IsParallelWith(vTheSeclBeam);//2 beams parallels
-            bool bMainBeamIsCurved = mainBeam.IsKindOf(eClassType.kSplBeamObject);
+            bool bMainBeamIsCurved = mainBeam.IsKindOf(eClassType.eBentBeam);
 
             IPoint3d ptMainBeamStart = mainBeam.PhysicalCSStart.Origin;
             IPoint3d ptMainBeamEnd = mainBeam.PhysicalCSEnd.Origin;
@@ -262,7 +262,7 @@ namespace EC3JointDesign
             IVector3d vXTheMSecBeam = secBeam.PhysicalCSMid.YAxis;
             IVector3d vZTheMSecBeam = secBeam.PhysicalCSMid.ZAxis;
 
-            eBeamEnd BmMainEnd = eBeamEnd.kBeamEndTwo, BmMainBeamEnd2 = eBeamEnd.kBeamEndTwo, bBmSecEnd1 = eBeamEnd.kBeamEndTwo;
+            eBeamEnd BmMainEnd = eBeamEnd.kBeamEnd, BmMainBeamEnd2 = eBeamEnd.kBeamEnd, bBmSecEnd1 = eBeamEnd.kBeamEnd;
             bool bTwoBeamMitred = false;
 
             IPoint3d vpt1Main1 = (IPoint3d)new DSCGEOMCOMLib.Point3dClass();//first point od the intersection cut
@@ -329,26 +329,26 @@ namespace EC3JointDesign
 
                 if (dDistP1P1secBM < dDistP1P2secBM)
                 {
-                    BmMainEnd = eBeamEnd.kBeamEndOne;
+                    BmMainEnd = eBeamEnd.kBeamStart;
                     vMainBeamDirection = ptMainBeamEnd.Subtract(ptMidPointSecBeam);
                     pt1SecBeam.setFrom(ptMainBeamStart);
                 }
                 else
                 {
-                    BmMainEnd = eBeamEnd.kBeamEndTwo;
+                    BmMainEnd = eBeamEnd.kBeamEnd;
                     vMainBeamDirection = ptMainBeamStart.Subtract(ptMidPointSecBeam);
                     pt1SecBeam.setFrom(ptMainBeamEnd);
                 }
 
                 if (dDistP2P1secBM < dDistP2P2secBM)
                 {
-                    bBmSecEnd1 = eBeamEnd.kBeamEndOne;
+                    bBmSecEnd1 = eBeamEnd.kBeamStart;
                     vZTheMSecBeam = vBeamEnd.Subtract(ptMidPointSecBeam);
                     pt2SecBeam.setFrom(vBeamStart);
                 }
                 else
                 {
-                    bBmSecEnd1 = eBeamEnd.kBeamEndTwo;
+                    bBmSecEnd1 = eBeamEnd.kBeamEnd;
                     vZTheMSecBeam = vBeamStart.Subtract(ptMidPointSecBeam);
                     pt2SecBeam.setFrom(vBeamEnd);
                 }
@@ -449,7 +449,7 @@ namespace EC3JointDesign
                 vptSec2 = clSecInnerCS.Origin;
                 vTheSeclBeam = clSecInnerCS.ZAxis;
                 clPlaneSec2.CreateFromPointAndNormal(vptSec2, vTheSeclBeam);
-                if (BmMainEnd == eBeamEnd.kBeamEndOne)
+                if (BmMainEnd == eBeamEnd.kBeamStart)
                 {
                     vMainBeamDirection = ptMainBeamEnd.Subtract(ptMainBeamStart);
                 }
@@ -458,7 +458,7 @@ namespace EC3JointDesign
                     vMainBeamDirection = ptMainBeamStart.Subtract(ptMainBeamEnd);
                 }
 
-                if (bBmSecEnd1 == eBeamEnd.kBeamEndOne)
+                if (bBmSecEnd1 == eBeamEnd.kBeamStart)
                 {
                     vZTheMSecBeam = vptSec2.Subtract(vptSec1);
                 }
@@ -549,7 +549,7 @@ namespace EC3JointDesign
         #region CheckHaunchWelds
         eJointStatus CheckHaunchWelds(double dM, double dN, double dV, bool bTopHaunch, JointDesignReport Report, HaunchData HaunchWelds, int nTorsorsIndex)
         {
-            eJointStatus nStatus = eJointStatus.JOINT_STATUS_CHECK_OK;
+            eJointStatus nStatus = eJointStatus.kJointStatusOK;
             Material[] HaunchWeldMaterials = { m_SecBeamData.Material, //web of beam
                                                    m_PlateMaterial, //plate (acts as flange for beam web
                                                    m_HaunchMaterial //haunch (acts like beam flange/web )

@@ -105,7 +105,7 @@ namespace EC3JointDesign
 
         public ShearPlateDesign()
         {
-            m_DesignSystem = JointDesignUtils.DesignSystem.kSI;
+            m_DesignSystem = JointDesignUtils.DesignSystem.DesignSystem_SI;
             m_nRecalculateSimpleMaxTorsor = 0;
 
             m_sCaseName = new string[1];
@@ -122,8 +122,8 @@ namespace EC3JointDesign
             m_dfTopOffsetBtwPlateAndBeam = 0.0;
 
             m_BoltThreadCondition = eBoltThreadCondition.Threaded;
-            m_DetailedReportFormat = JointDesignUtils.eDetailedReportFormat.kRTF;
-            m_ConclusionReportFormat = JointDesignUtils.eTextReportFormat.kShort;
+            m_DetailedReportFormat = JointDesignUtils.eDetailedReportFormat.kRTFReportFormat;
+            m_ConclusionReportFormat = JointDesignUtils.eTextReportFormat.kTxtReportFormat;
             m_StandardEN = eStandardEN.EN_10025;
             m_Steel = eSteel.kExposed;
             m_DisplayOptions = eDisplayOptions.kDisplayOptionsUsePlainTextForFormula;
@@ -237,12 +237,12 @@ namespace EC3JointDesign
                                                              JointDesignUtils.ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat"));
             if (nFormat == 0)
             {
-                m_DetailedReportFormat = JointDesignUtils.eDetailedReportFormat.kRTF;
+                m_DetailedReportFormat = JointDesignUtils.eDetailedReportFormat.kRTFReportFormat;
                 return m_joint.GetModuleOutputFileName(this) + ".rtf";
             }
             else
             {
-                m_DetailedReportFormat = JointDesignUtils.eDetailedReportFormat.kHTML;
+                m_DetailedReportFormat = JointDesignUtils.eDetailedReportFormat.kHTMLReportFormat;
                 return m_joint.GetModuleOutputFileName(this) + ".html";
             }
         }
@@ -364,12 +364,12 @@ namespace EC3JointDesign
             Report.SetSupportMathMl(true);
             Report.SetSupportGreekLetters(true);
 
-            if (m_ConclusionReportFormat == JointDesignUtils.eTextReportFormat.kShort)
+            if (m_ConclusionReportFormat == JointDesignUtils.eTextReportFormat.kTxtReportFormat)
                 Report.GenerateConclusionReport(m_joint.GetModuleOutputFileName(this) + ".txt");
             else
                 Report.GenerateShortReport(m_joint.GetModuleOutputFileName(this) + ".txt");
             
-            if (m_DetailedReportFormat == JointDesignUtils.eDetailedReportFormat.kRTF)
+            if (m_DetailedReportFormat == JointDesignUtils.eDetailedReportFormat.kRTFReportFormat)
                 Report.GenerateDetailedRTFReport(m_joint.GetModuleOutputFileName(this) + ".rtf");
             else
                 Report.GenerateDetailedReport(m_joint.GetModuleOutputFileName(this) + ".html");
@@ -433,9 +433,9 @@ namespace EC3JointDesign
             boltCheck.Steel = m_Steel;
 
             if (fillerData.nBoltsAlignment == 0)
-                status |= (boltCheck.Check(0.0, m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex]) == JointDesignUtils.CheckState.kCheckOK) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusNOT_OK;
+                status |= (boltCheck.Check(0.0, m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex]) == JointDesignUtils.CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
             else
-                status |= (boltCheck.Check(0.0, m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == JointDesignUtils.CheckState.kCheckOK) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusNOT_OK;
+                status |= (boltCheck.Check(0.0, m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == JointDesignUtils.CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
 
             return status;
         }
@@ -450,7 +450,7 @@ namespace EC3JointDesign
             ShearVerification shearVerif = new ShearVerification(EC3Joints.ShearPlate, new JointDesignUtils.UnitsManager(m_joint.Units), Report, m_DesignSystem,
                     plateBoltPattern, fillerData.dPlateHeight, fillerData.dPlateThickness, m_PlateMaterial);
             shearVerif.NumberOfIdenticalConnObjs = fillerData.nChangeSide > 1 ? 2 : 1;
-            return status | ((shearVerif.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) == JointDesignUtils.CheckState.kCheckOK) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusNOT_OK);
+            return status | ((shearVerif.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) == JointDesignUtils.CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL);
         }
         private eJointStatus checkBeam(
             JointDesignReport Report,
@@ -467,7 +467,7 @@ namespace EC3JointDesign
                 EC3Joints.ShearPlate, new JointDesignUtils.UnitsManager(m_joint.Units),
                 Report, m_DesignSystem, beamBoltPattern, dH, dt, m_ProfilesData[1]);
             beamCheck.PositiveSignOfV = false;
-            return status | ((beamCheck.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) == JointDesignUtils.CheckState.kCheckOK) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusNOT_OK);
+            return status | ((beamCheck.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) == JointDesignUtils.CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL);
         }
         private eJointStatus checkWeldOnMain(JointDesignReport Report, JointFillerData fillerData, int nTorsorsIndex)
         {
@@ -571,14 +571,14 @@ namespace EC3JointDesign
             (m_joint.InputObjects[1] as IBeam).getCutOuterCS(true, m_joint.InputObjects[0] as IBeam, -1, ref csMain, ref nMainEnd, true);
             ILine3d lin = (ILine3d)new DSCGEOMCOMLib.Line3dClass();
             lin.CreateFromVectorAndPoint(csMain.Origin, csMain.ZAxis);
-            var intersections = (m_joint.InputObjects[0] as IBeam).getAstModeler(eBodyContext.eBodyNormalSolid).intersectWithLine(lin);
+            var intersections = (m_joint.InputObjects[0] as IBeam).getAstModeler(eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(lin);
             JointDesignUtils.Utils.SortPoints(ref intersections, csMain.ZAxis);
             IPoint3d ptMainWebCenter = (IPoint3d)new DSCGEOMCOMLib.Point3dClass();
             ptMainWebCenter.setFrom(csMain.Origin);
             if (intersections.Count > 0)                                                                                               
                 ptMainWebCenter.setFrom(intersections[intersections.Count - 1]);
             check.PlasticSectionModulus = JointDesignUtils.PlasticModulus.GetPlasticModulus(m_joint.InputObjects[1] as IBeam, m_dfTopCopeDepth, m_dfBottomCopeDepth, ptMainWebCenter);
-            status |= ((check.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) == JointDesignUtils.CheckState.kCheckOK) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusNOT_OK);
+            status |= ((check.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) == JointDesignUtils.CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL);
 
             return status;
         }
@@ -759,11 +759,11 @@ namespace EC3JointDesign
             if (bolts == null) return null;
             IPlane beamContourPlane = null, beamContourPlaneFullTrim = null;
             IAugPolygon3d beamContour = null, beamContourFullTrim = null;
-            GetBeamContourForBoltPattern(eBodyContext.eBodyUntrimmedSolid, out beamContour, out beamContourPlane);
+            GetBeamContourForBoltPattern(eBodyContext.kBCtxtPhysicalSimple, out beamContour, out beamContourPlane);
             if (beamContour == null || beamContourPlane == null)
                 return null;
             if (ignoreTrim && (fillerData.nTopCope == 3 || fillerData.nBottomCope == 3))
-                GetBeamContourForBoltPattern(eBodyContext.eBodyTrimmedSolid, out beamContourFullTrim, out beamContourPlaneFullTrim);
+                GetBeamContourForBoltPattern(eBodyContext.kBCtxtPhysicalDetailed, out beamContourFullTrim, out beamContourPlaneFullTrim);
             IVector3d vectX, vectY;
             getDirection4Top(m_joint.InputObjects[0] as IBeam, m_joint.InputObjects[1] as IBeam, out vectX);
             IPlane plane;
@@ -1203,7 +1203,7 @@ namespace EC3JointDesign
             ICS3d cs = null;
             eBeamEnd end = default(eBeamEnd);
             secBeam.getCutOuterCS(true, mainBeam, -1, ref cs, ref end, true);
-            if (end == eBeamEnd.eEnd_Start)
+            if (end == eBeamEnd.kBeamStart)
                 ptIntersection = secBeam.StartPoint;
             else
                 ptIntersection = secBeam.EndPoint;
@@ -1278,7 +1278,7 @@ namespace EC3JointDesign
         {
             bShowLoadCaseName = true;
 
-            m_DesignSystem = JointDesignUtils.DesignSystem.kSI;
+            m_DesignSystem = JointDesignUtils.DesignSystem.DesignSystem_SI;
             JointDesignUtils.Utils.getDesignSystem(m_joint, ref m_DesignSystem);
             m_BoltThreadCondition = (eBoltThreadCondition)JointDesignUtils.Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltThreadCondition",
                                                                          0);
@@ -1322,7 +1322,7 @@ namespace EC3JointDesign
                 (m_joint.InputObjects[i] as IBeam).getCutOuterCS(true, m_joint.InputObjects[0] as IBeam, -1, ref csMain, ref nMainEnd, true);
                 ILine3d lin = (ILine3d)new DSCGEOMCOMLib.Line3dClass();
                 lin.CreateFromVectorAndPoint(csMain.Origin, csMain.ZAxis);
-                var intersections = (m_joint.InputObjects[0] as IBeam).getAstModeler(eBodyContext.eBodyNormalSolid).intersectWithLine(lin);
+                var intersections = (m_joint.InputObjects[0] as IBeam).getAstModeler(eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(lin);
                 JointDesignUtils.Utils.SortPoints(ref intersections, csMain.ZAxis);
 
                 IPoint3d ptMainWebCenter = (IPoint3d)new DSCGEOMCOMLib.Point3dClass();

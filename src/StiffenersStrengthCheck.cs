@@ -134,7 +134,7 @@ namespace EC3JointDesign
     
     public CheckState Check()
     {
-      CheckState calculationResult = CheckState.Good;
+      CheckState calculationResult = CheckState.eVerificationIsMet;
 
       if (Stiffeners.bTopStiffeners ||
           Stiffeners.bBottomStiffeners)
@@ -178,7 +178,7 @@ namespace EC3JointDesign
 
     private CheckState CheckTopAndBottomStiffeners()
     {
-      CheckState calculationResult = CheckState.Good;
+      CheckState calculationResult = CheckState.eVerificationIsMet;
 
       if (Stiffeners.bTopStiffeners)
       {
@@ -217,7 +217,7 @@ namespace EC3JointDesign
         {
           m_Report.AddParagraph(GenericString.Format(Prompts.Instance["Inequality_Force"], dFtStEd, m_dFtStRd));
           m_Report.AddParagraph(Prompts.Instance["JCheck_TensionStiffVer_Formula0"]);
-          m_Report.AddParagraph(Prompts.Instance["JCheck_VerificationNotNecessary"], ParagraphStatus.NA);
+          m_Report.AddParagraph(Prompts.Instance["JCheck_VerificationNotNecessary"], ParagraphStatus.Note);
           m_Report.AddParagraph("");
         }
         calculationResult |= CheckWeld4Stiffeners(true, false, false, false, true, dFtStEd, 0);
@@ -282,7 +282,7 @@ namespace EC3JointDesign
 
     private CheckState CheckRafterStiffeners()
     {
-      CheckState calculationResult = CheckState.Good;
+      CheckState calculationResult = CheckState.eVerificationIsMet;
 
       m_Report.AddChapter(Prompts.Instance["JCheck_RaftStiff"]);
       m_Report.AddSection(Prompts.Instance["JCheck_StiffVer"]);
@@ -397,7 +397,7 @@ namespace EC3JointDesign
     
     private CheckState CheckIntermediateStiffeners()
     {
-      CheckState calculationResult = CheckState.Good;
+      CheckState calculationResult = CheckState.eVerificationIsMet;
 
       if (Stiffeners.bIntermStiffener)
       {
@@ -453,7 +453,7 @@ namespace EC3JointDesign
 
     private CheckState CheckDiagonalStiffeners()
     {
-      CheckState calculationResult = CheckState.Good;
+      CheckState calculationResult = CheckState.eVerificationIsMet;
       // diagonal stiffeners
 
       m_Report.AddChapter(Prompts.Instance["JCheck_DiagStiff"]);
@@ -551,7 +551,7 @@ namespace EC3JointDesign
         {
           m_Report.AddParagraph(GenericString.Format(Prompts.Instance["Inequality_Force"], dFc_StEd, m_dFcDiagStRd));
           m_Report.AddParagraph(Prompts.Instance["JCheck_DiagStiff_Compression_Formula0"]);
-          m_Report.AddParagraph(Prompts.Instance["JCheck_VerificationNotNecessary"], ParagraphStatus.NA);
+          m_Report.AddParagraph(Prompts.Instance["JCheck_VerificationNotNecessary"], ParagraphStatus.Note);
           m_Report.AddParagraph("");
         }
       }
@@ -597,7 +597,7 @@ namespace EC3JointDesign
 
     private CheckState CheckMorrisStiffeners()
     {
-      CheckState calculationResult = CheckState.Good;
+      CheckState calculationResult = CheckState.eVerificationIsMet;
 
       m_Report.AddChapter(Prompts.Instance["JCheck_MorrisStiff"]);
       m_Report.AddSection(Prompts.Instance["JCheck_StiffVer"]);
@@ -675,7 +675,7 @@ namespace EC3JointDesign
 
     private CheckState CheckWebPlates()
     {
-      CheckState calculationResult = CheckState.Good;
+      CheckState calculationResult = CheckState.eVerificationIsMet;
       // Web Plates
 
       m_Report.AddChapter(Prompts.Instance["JCheck_WebPlates"]);
@@ -709,7 +709,7 @@ namespace EC3JointDesign
 
     private CheckState CheckWeld4Stiffeners(bool bTensionStiffeners, bool bDiagonalStiffeners, bool bWebPlates, bool bRafterStiffeners, bool bSkipCondition, double dF_StEd, double dF_StEd2)
     {
-      CheckState calculationResult = CheckState.Good;
+      CheckState calculationResult = CheckState.eVerificationIsMet;
 
       bool bIntermStiffener = !bTensionStiffeners && !bDiagonalStiffeners && !bWebPlates && Stiffeners.bIntermStiffener;
 
@@ -1006,7 +1006,7 @@ namespace EC3JointDesign
           {
             m_Report.AddParagraph(GenericString.Format(Prompts.Instance["Inequality_Force"], dF_StEd, dFwRd));
             m_Report.AddParagraph(Prompts.Instance["JCheck_TensionStiffVer_Formula0"]);
-            m_Report.AddParagraph(Prompts.Instance["JCheck_VerificationNotNecessary"], ParagraphStatus.NA);
+            m_Report.AddParagraph(Prompts.Instance["JCheck_VerificationNotNecessary"], ParagraphStatus.Note);
             m_Report.AddParagraph("");
           }
           else

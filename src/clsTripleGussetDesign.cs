@@ -36,19 +36,19 @@ namespace EC3JointDesign
       shearBracingVer.ShearCheckingOnMain = true;
 
       shearBracingVer.IsEccentric = !(fillerData.nCreateBoltsInside == 1);
-      eJointStatus eOtherDirCheckState = (shearBracingVer.CheckOnOtherDir(Math.Abs(m_dfNc[nTorsorsIndex])) == CheckState.kOK)
-                 ? eJointStatus.kOK : eJointStatus.kFailed;
+      eJointStatus eOtherDirCheckState = (shearBracingVer.CheckOnOtherDir(Math.Abs(m_dfNc[nTorsorsIndex])) == CheckState.eVerificationIsMet)
+                 ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
 
       shearBracingVer.ObjectHeight = dGussetBoltDistLeft;
       shearBracingVer.ShearCheckingOnMain = false;
       shearBracingVer.IsEccentric = m_bIsEccentric;
       shearBracingVer.PositiveSignOfV = (m_dfVc[nTorsorsIndex] > 0);
-      return (eOtherDirCheckState | (shearBracingVer.Check(Math.Abs(m_dfVc[nTorsorsIndex])) == CheckState.kOK ? eJointStatus.kOK : eJointStatus.kFailed));
+      return (eOtherDirCheckState | (shearBracingVer.Check(Math.Abs(m_dfVc[nTorsorsIndex])) == CheckState.eVerificationIsMet ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL));
     }
 
     eJointStatus checkWeldOnGusset(JointDesignReport Report, TripleGussetDesign.JointFillerData fillerData, int nTorsorsIndex)
     {
-      eJointStatus jtsGussetConn = eJointStatus.kOK;
+      eJointStatus jtsGussetConn = eJointStatus.kJointStatusOK;
 
       int nProfilesCount = 2;
       Material[] materials = new Material[nProfilesCount];
@@ -95,7 +95,7 @@ namespace EC3JointDesign
 
     eJointStatus checkWeldOnEndPlate(JointDesignReport Report, TripleGussetDesign.JointFillerData fillerData, int nTorsorsIndex)
     {
-      eJointStatus jtsGussetConn = eJointStatus.kOK;
+      eJointStatus jtsGussetConn = eJointStatus.kJointStatusOK;
 
       // top and bottom
       double dEndPlateLength = 0; // vertical direction
@@ -203,10 +203,10 @@ namespace EC3JointDesign
       shearBracingVer.NumberOfIdenticalConnObjs = 1;
       shearBracingVer.ShearCheckingOnMain = true;
 
-      if (shearBracingVer.Check(Math.Abs(m_dfVc[nTorsorsIndex])) != CheckState.kOK)
-        return eJointStatus.kFailed;
+      if (shearBracingVer.Check(Math.Abs(m_dfVc[nTorsorsIndex])) != CheckState.eVerificationIsMet)
+        return eJointStatus.kJointStatusVERIFICATION_FAIL;
 
-      return eJointStatus.kOK;
+      return eJointStatus.kJointStatusOK;
     }
 
     /**
@@ -215,7 +215,7 @@ namespace EC3JointDesign
     eJointStatus checkBoltsOnEndPlate(JointDesignReport Report, RectangularBoltPattern BoltPattern,
             TripleGussetDesign.JointFillerData fillerData, double dLeftOffset, double dRightOffset, int nTorsorsIndex)
     {
-      eJointStatus jtsRes = eJointStatus.kOK;
+      eJointStatus jtsRes = eJointStatus.kJointStatusOK;
 
       double[] dPlatesThickness = new double[2]; // 1st plate and beam (with the lowest thickness)
       double[] dPlatesYieldStrength = new double[2]; // 1st plate and beam
@@ -270,11 +270,11 @@ namespace EC3JointDesign
         boltVer.BeamWebThickness = m_ProfilesData[1].tw;
 
       double dMain = 0;
-      jtsRes |= (boltVer.Check(dMain, Math.Abs(m_dfNc[nTorsorsIndex]), Math.Abs(m_dfVc[nTorsorsIndex])) == CheckState.kOK) ? eJointStatus.kOK : eJointStatus.kFailed;
+      jtsRes |= (boltVer.Check(dMain, Math.Abs(m_dfNc[nTorsorsIndex]), Math.Abs(m_dfVc[nTorsorsIndex])) == CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
 
       if (m_dfNc[nTorsorsIndex] > 0) // interaction
       {
-        jtsRes |= (boltVer.BoltShearAndTensionVerification(m_dfNc[nTorsorsIndex], m_dfVc[nTorsorsIndex], 0) == CheckState.kOK) ? eJointStatus.kOK : eJointStatus.kFailed;
+        jtsRes |= (boltVer.BoltShearAndTensionVerification(m_dfNc[nTorsorsIndex], m_dfVc[nTorsorsIndex], 0) == CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
       }
 
       return jtsRes;
@@ -288,7 +288,7 @@ namespace EC3JointDesign
             double dWeldLengthTop, double dWeldLengthBottom,
             double dDistBtwBeams, int nTorsorsIndex, int nDiagIndex, IAugPolygon3d gussetPlatePoly)
     {
-      eJointStatus jtsGussetAtBracing = eJointStatus.kOK;
+      eJointStatus jtsGussetAtBracing = eJointStatus.kJointStatusOK;
 
       Array.Reverse(BoltPattern.IntermedDistRows);
 
@@ -372,13 +372,13 @@ namespace EC3JointDesign
 
       if (nDiagIndex == 1)
         jtsGussetAtBracing |= (gussetVB.Check(m_dfN1[nTorsorsIndex])
-                                        == CheckState.kOK) ? eJointStatus.kOK : eJointStatus.kFailed;
+                                        == CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
       else if (nDiagIndex == 2)
         jtsGussetAtBracing |= (gussetVB.Check(m_dfN2[nTorsorsIndex])
-                                        == CheckState.kOK) ? eJointStatus.kOK : eJointStatus.kFailed;
+                                        == CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
       else//if(nDiagIndex==3)
         jtsGussetAtBracing |= (gussetVB.Check(m_dfN3[nTorsorsIndex])
-                                        == CheckState.kOK) ? eJointStatus.kOK : eJointStatus.kFailed;
+                                        == CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
 
       Array.Reverse(BoltPattern.IntermedDistRows);
       return jtsGussetAtBracing;
@@ -391,7 +391,7 @@ namespace EC3JointDesign
     eJointStatus checkBracing(JointDesignReport Report, RectangularBoltPattern BoltPattern,
       TripleGussetDesign.JointFillerData fillerData, int nTorsorsIndex, int nDiagIndex)
     {
-      eJointStatus jtsBracing = eJointStatus.kOK;
+      eJointStatus jtsBracing = eJointStatus.kJointStatusOK;
 
       bool new_bFlag3;
       Utils.isMainBeamRotated((m_joint.InputObjects[nDiagIndex] as IBeam) ,
@@ -414,13 +414,13 @@ namespace EC3JointDesign
 
       if (nDiagIndex == 1)
         jtsBracing |= (bracingVer.Check( m_dfN1[nTorsorsIndex])
-                                      == CheckState.kOK) ? eJointStatus.kOK : eJointStatus.kFailed;
+                                      == CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
       else if (nDiagIndex == 2)
         jtsBracing |= (bracingVer.Check(m_dfN2[nTorsorsIndex])
-                                        == CheckState.kOK) ? eJointStatus.kOK : eJointStatus.kFailed;
+                                        == CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
       else//if(nDiagIndex==3)
         jtsBracing |= (bracingVer.Check( m_dfN3[nTorsorsIndex])
-                                        == CheckState.kOK) ? eJointStatus.kOK : eJointStatus.kFailed;
+                                        == CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
 
       return jtsBracing;
     }
@@ -429,7 +429,7 @@ namespace EC3JointDesign
       TripleGussetDesign.JointFillerData fillerData,
       double dWeldLengthTop, double dWeldLengthBottom, double dEdgeDistTop, double dEdgeDistBottom, int nTorsorsIndex, int nDiagIndex)
     {
-      eJointStatus jtsGussetConn = eJointStatus.kOK;
+      eJointStatus jtsGussetConn = eJointStatus.kJointStatusOK;
       double dProfThickness = 0;
 
       ((m_joint.InputObjects[nDiagIndex]) as IBeam).getProfType();
@@ -505,7 +505,7 @@ namespace EC3JointDesign
                                 TripleGussetDesign.JointFillerData fillerData,
                                 int nTorsorsIndex, int nDiagIndex)
     {
-      eJointStatus jtsRes = eJointStatus.kOK;
+      eJointStatus jtsRes = eJointStatus.kJointStatusOK;
 
       double[] dPlatesThickness = new double[2];
       double[] dPlatesYieldStrength = new double[2];
@@ -572,11 +572,11 @@ namespace EC3JointDesign
       boltVer.Steel = m_Steel;
 
       if (nDiagIndex == 1)
-        jtsRes |= (boltVer.Check(0, Math.Abs(m_dfN1[nTorsorsIndex]), 0) == CheckState.kOK) ? eJointStatus.kOK : eJointStatus.kFailed;
+        jtsRes |= (boltVer.Check(0, Math.Abs(m_dfN1[nTorsorsIndex]), 0) == CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
       else if (nDiagIndex == 2)
-        jtsRes |= (boltVer.Check(0, Math.Abs(m_dfN2[nTorsorsIndex]), 0) == CheckState.kOK) ? eJointStatus.kOK : eJointStatus.kFailed;
+        jtsRes |= (boltVer.Check(0, Math.Abs(m_dfN2[nTorsorsIndex]), 0) == CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
       else
-        jtsRes |= (boltVer.Check(0, Math.Abs(m_dfN3[nTorsorsIndex]), 0) == CheckState.kOK) ? eJointStatus.kOK : eJointStatus.kFailed;
+        jtsRes |= (boltVer.Check(0, Math.Abs(m_dfN3[nTorsorsIndex]), 0) == CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
 
       return jtsRes;
     }

@@ -267,14 +267,14 @@ namespace EC3JointDesign
         eJointStatus CheckBolts(JointDesignReport Report, RectangularBoltPattern BoltPattern, JointFillerData fillerData, StiffenersStrengthCheck stiffenerInspector, ArrayList columnIndex, ArrayList plateIndex, ArrayList boltsIndex, double[,] stiffDataColumn, out double[] dBeffTrWc, out double[] dLeffMin_col, out double[] dLeffMin_plate, out double dM_col, out double dM_plate,
             out double dMx_plate, out double[] dFtrRd, int nTorsorsIndex)
         {
-            eJointStatus status = eJointStatus.J_OK;
+            eJointStatus status = eJointStatus.kJointStatusOK;
 
             double dWebThick = fillerData.dWebPlateThickness1;
             if (fillerData.nSide2 == 1)
             {
                 IProfType haunchProfType = (m_joint.InputObjects[1] as IBeam).getProfType();
                 haunchProfType.createProfType(fillerData.sHaunchClass1, fillerData.sHaunchSection1);
-                dWebThick = haunchProfType.getGeometricalData(eProfCommonData.ID_TW);
+                dWebThick = haunchProfType.getGeometricalData(eProfCommonData.pcdProfileWebThickness);
             }
 
             double[] EndPlateThickness = new double[3];
@@ -360,10 +360,10 @@ namespace EC3JointDesign
             BoltsCheck.StandardEN = m_StandardEN;
             BoltsCheck.Steel = m_Steel;
 
-            if (BoltsCheck.Check(m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex], m_dfM[nTorsorsIndex] + m_dSupplimentaryBendingMoment) != CheckState.CHECK_OK)
-                status |= eJointStatus.J_NOT_CONFORM;
+            if (BoltsCheck.Check(m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex], m_dfM[nTorsorsIndex] + m_dSupplimentaryBendingMoment) != CheckState.eVerificationIsMet)
+                status |= eJointStatus.kJointStatusVERIFICATION_FAIL;
             else
-                status |= eJointStatus.J_CONFORM;
+                status |= eJointStatus.kJointStatusOK;
 
             if (bRowsReversed)
                 Array.Reverse(BoltPattern.IntermedDistRows);
@@ -485,8 +485,8 @@ namespace EC3JointDesign
             double dNormalDist = 0;
             try
             {
-                IAstModeler orgModeler = mainBeam.getAstModeler(eBodyContext.BC_ORIG);
-                IAstModeler mainSecModeler = secBeam.getAstModeler(eBodyContext.BC_ORIG);
+                IAstModeler orgModeler = mainBeam.getAstModeler(eBodyContext.kBCtxtPhysicalSimple);
+                IAstModeler mainSecModeler = secBeam.getAstModeler(eBodyContext.kBCtxtPhysicalSimple);
 
                 ILine3d line = new DSCGEOMCOMLib.Line3dClass();
                 line.CreateFromVectorAndPoint(mainBeam.PhysicalCSMid.Origin, ZAxisp);

@@ -51,7 +51,7 @@ namespace EC3JointDesign
                 dFfHEd = 0.0;
                 dFfBEd_sloped = 0.0;
                 dBeta = 0.0;
-                return eJointStatus.kCheckDone;
+                return eJointStatus.kJointStatusOK;
             }
 
             double dAlpha = 0.0;
@@ -66,8 +66,8 @@ namespace EC3JointDesign
             {
                 IProfType mProfType = ((IBeam)m_joint.InputObjects[1]).getProfType();
                 mProfType.createProfType(fillerData.sHaunchClass, fillerData.sHaunchSection);
-                dHaunchFlangePlateThickness = mProfType.getGeometricalData(eProfCommonData.kWebThick);
-                dHaunchPlateFlange = mProfType.getGeometricalData(eProfCommonData.kFlange);
+                dHaunchFlangePlateThickness = mProfType.getGeometricalData(eProfCommonData.pcdProfileWebThickness);
+                dHaunchPlateFlange = mProfType.getGeometricalData(eProfCommonData.PCD_ProfTFlange);
                 dHaunchPlateWidth = mProfType.getGeometricalData(eProfCommonData.kWidth);
             }
             else
@@ -112,7 +112,7 @@ namespace EC3JointDesign
             haunchCheckNew.StiffenerInspector = stiffenerInspector;
             haunchCheckNew.HaunchFlangeMissing = m_bFlangeHaunchMissing;
             //Do check
-            eJointStatus haunchStatus = haunchCheckNew.Check(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex], m_dfN_proj[nTorsorsIndex]) == CheckState.kPass ? eJointStatus.kRatioOk : eJointStatus.kRatioNotOk;
+            eJointStatus haunchStatus = haunchCheckNew.Check(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex], m_dfN_proj[nTorsorsIndex]) == CheckState.eVerificationIsMet ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
             dFfHEd_sloped = Math.Min(haunchCheckNew.FfHEd_sloped_top, haunchCheckNew.FfHEd_sloped_bottom);
             dFfHEd = Math.Min(haunchCheckNew.FfHEd_top, haunchCheckNew.FfHEd_bottom);
             dFfBEd_sloped = Math.Min(haunchCheckNew.FfBEd_sloped_top, haunchCheckNew.FfBEd_sloped_bottom);
@@ -120,7 +120,7 @@ namespace EC3JointDesign
         }
         private eJointStatus checkWelds(JointDesignReport Report, RectangularBoltPattern BoltPattern, JointFillerData fillerData, double dFfHEd_sloped, double dFfHEd, double dFfBEd_sloped, double dBeta, int nTorsorsIndex)
         {
-            eJointStatus apexWeldStatus = eJointStatus.kRatioOk;
+            eJointStatus apexWeldStatus = eJointStatus.kJointStatusOK;
 
             double dWeldLengthOnWeb, dWeldLengthOnFlangeTop, dWeldLengthOnFlangeBottom;
             getWeldLengths(fillerData, BoltPattern, out dWeldLengthOnWeb, out dWeldLengthOnFlangeTop, out dWeldLengthOnFlangeBottom);
@@ -305,7 +305,7 @@ namespace EC3JointDesign
 
             stiffnessCheck.CaseName = m_sCaseName[nTorsorsIndex];
 
-            eJointStatus rotationalStatus = stiffnessCheck.Check(m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex], m_dfM[nTorsorsIndex]) == CheckState.kPass ? eJointStatus.kRatioOk : eJointStatus.kRatioNotOk;
+            eJointStatus rotationalStatus = stiffnessCheck.Check(m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex], m_dfM[nTorsorsIndex]) == CheckState.eVerificationIsMet ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
             
             m_ConclusionDiagramValues.Add( stiffnessCheck.OutputValues );
 
@@ -387,7 +387,7 @@ namespace EC3JointDesign
                 mProfType.createProfType(fillerData.sHaunchClass, fillerData.sHaunchSection);
                 dHaunchFlangePlateWidth = mProfType.getGeometricalData(eProfCommonData.kWidth);
 
-                var tw = mProfType.getGeometricalData(eProfCommonData.kWebThick);
+                var tw = mProfType.getGeometricalData(eProfCommonData.pcdProfileWebThickness);
                 var R = mProfType.getGeometricalData(eProfCommonData.kInnerRadius);
                 HaunchWelds.dWeldLength_FlangePlate.Add((dHaunchFlangePlateWidth - tw) / 2.0 - R);
                 HaunchWelds.dWeldLength_FlangePlate.Add((dHaunchFlangePlateWidth - tw) / 2.0 - R);

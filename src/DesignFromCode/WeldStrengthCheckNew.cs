@@ -16,7 +16,7 @@ namespace EC3JointDesign
         #region Members
         UnitFormattableString m_UnitFormattableString = null;
         JointDesignReport m_Report;
-        DesignSystem m_DesignSystem = DesignSystem.EC3;
+        DesignSystem m_DesignSystem = DesignSystem.DesignSystem_SI;
         EC3Joints m_EC3Joint = EC3Joints.CrossBeam;
         WeldInfo m_WeldInfo = null;
         int m_nNumberOfIdenticalConnObjs = 1;
@@ -97,7 +97,7 @@ namespace EC3JointDesign
         #endregion
         public AstSTEELAUTOMATIONLib.eJointStatus CheckConditions()
         {
-            CheckState checkState = CheckState.Pass;
+            CheckState checkState = CheckState.eVerificationIsMet;
 
             m_Report.AddSubSection(Prompts.Instance["JCheckWeld_MinWeldThick"]);
             m_Report.AddParagraph(Prompts.Instance["JCheckWeld_MinWeldThick_Formula"]);
@@ -115,8 +115,8 @@ namespace EC3JointDesign
                 checkState |= m_Report.Inequality("Inequality_Distance", m_WeldInfo.MaximumLength, 150 * m_WeldInfo.Thickness);
             }
 
-            if (checkState != CheckState.Pass) return AstSTEELAUTOMATIONLib.eJointStatus.eJointOverFulfilled;
-            return AstSTEELAUTOMATIONLib.eJointStatus.eJointFulfilled;
+            if (checkState != CheckState.eVerificationIsMet) return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
+            return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         }
 
         #region Purpose:
@@ -127,7 +127,7 @@ namespace EC3JointDesign
         #endregion
         public AstSTEELAUTOMATIONLib.eJointStatus CheckConditions2(double dMinThickness, double dWidthOfTheShortestPart)
         {
-            CheckState checkState = CheckState.Pass;
+            CheckState checkState = CheckState.eVerificationIsMet;
 
             m_Report.AddSubSection(Prompts.Instance["JCheckWeld_MinWeldThick"]);
             m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckWeld_MinWeldThick_Formula2"], new object[] { 3.0, 0.7 }));
@@ -146,8 +146,8 @@ namespace EC3JointDesign
             m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckWeld_MinWeldLength_Formula4"], new object[] { 150.0 }));
             checkState |= m_Report.Inequality("Inequality_Distance", m_WeldInfo.MaximumLength, 150 * m_WeldInfo.Thickness);
 
-            if (checkState != CheckState.Pass) return AstSTEELAUTOMATIONLib.eJointStatus.eJointOverFulfilled;
-            return AstSTEELAUTOMATIONLib.eJointStatus.eJointFulfilled;
+            if (checkState != CheckState.eVerificationIsMet) return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
+            return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         }
 
         #region Purpose:
@@ -158,7 +158,7 @@ namespace EC3JointDesign
         #endregion
         public AstSTEELAUTOMATIONLib.eJointStatus CheckWeldFormula1(double dN, double dV)
         {
-            CheckState checkState = CheckState.Pass;
+            CheckState checkState = CheckState.eVerificationIsMet;
 
             double FEd = Math.Sqrt(Math.Pow(dN, 2) + Math.Pow(dV, 2));
 
@@ -175,12 +175,12 @@ namespace EC3JointDesign
                                                               m_dFvwD,
                                                               m_WeldInfo.Thickness,
                                                               m_WeldInfo.EffectiveLength
-                                                        }), ParagraphStatus.Italic);
+                                                        }), ParagraphStatus.NormalStandard);
 
             checkState |= m_Report.Inequality("Inequality_Force", FEd, dFwvEdRes);
 
-            if (checkState != CheckState.Pass) return AstSTEELAUTOMATIONLib.eJointStatus.eJointOverFulfilled;
-            return AstSTEELAUTOMATIONLib.eJointStatus.eJointFulfilled;
+            if (checkState != CheckState.eVerificationIsMet) return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
+            return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         }
 
 
@@ -192,7 +192,7 @@ namespace EC3JointDesign
         #endregion
         public AstSTEELAUTOMATIONLib.eJointStatus CheckWeldFormula2(double dN, double dV)
         {
-            CheckState checkState = CheckState.Pass;
+            CheckState checkState = CheckState.eVerificationIsMet;
 
             double FEd1 = dN / (m_nNumberOfIdenticalConnObjs * m_WeldInfo.Thickness * m_WeldInfo.EffectiveLength);
             double FEd2 = dV / (m_nNumberOfIdenticalConnObjs * m_WeldInfo.Thickness * m_WeldInfo.EffectiveLength);
@@ -215,12 +215,12 @@ namespace EC3JointDesign
                                                               Math.Sqrt(3),
                                                               m_dBetaW,
                                                               m_dGammaMw
-                                                        }), ParagraphStatus.Italic);
+                                                        }), ParagraphStatus.NormalStandard);
 
             checkState |= m_Report.Inequality("Inequality_Stress", Fv, m_dFvwD);
 
-            if (checkState != CheckState.Pass) return AstSTEELAUTOMATIONLib.eJointStatus.eJointOverFulfilled;
-            return AstSTEELAUTOMATIONLib.eJointStatus.eJointFulfilled;
+            if (checkState != CheckState.eVerificationIsMet) return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
+            return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         }
 
         #region Purpose:
@@ -231,7 +231,7 @@ namespace EC3JointDesign
         #endregion
         public AstSTEELAUTOMATIONLib.eJointStatus CheckWeldFormula3(double dM, double dN, double dHf)
         {
-            CheckState checkState = CheckState.Pass;
+            CheckState checkState = CheckState.eVerificationIsMet;
 
             double capacity = m_WeldInfo.NoSeams * (m_dFvwD)
                                           * m_WeldInfo.Thickness * m_WeldInfo.EffectiveLength;
@@ -255,20 +255,20 @@ namespace EC3JointDesign
                                                               m_dFvwD,
                                                               m_WeldInfo.Thickness,
                                                               m_WeldInfo.EffectiveLength
-                                                            }), ParagraphStatus.Italic);
+                                                            }), ParagraphStatus.NormalStandard);
                 checkState |= m_Report.Inequality("Inequality_Force", Math.Abs(Fw), Math.Abs(capacity));
             }
             else
             {
                 m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckWelds_Formula"],
-                                                    new object[] { Fw }), ParagraphStatus.Italic);
+                                                    new object[] { Fw }), ParagraphStatus.NormalStandard);
                 m_Report.AddParagraph(Prompts.Instance["JCheckWelds_Formula1"]);
-                m_Report.AddParagraph(Prompts.Instance["JCheck_VerificationNotNecessary"], ParagraphStatus.Icon);
+                m_Report.AddParagraph(Prompts.Instance["JCheck_VerificationNotNecessary"], ParagraphStatus.Note);
                 m_Report.AddParagraph("");
             }
 
-            if (checkState != CheckState.Pass) return AstSTEELAUTOMATIONLib.eJointStatus.eJointOverFulfilled;
-            return AstSTEELAUTOMATIONLib.eJointStatus.eJointFulfilled;
+            if (checkState != CheckState.eVerificationIsMet) return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
+            return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         }
 
 
@@ -280,7 +280,7 @@ namespace EC3JointDesign
         #endregion
         public AstSTEELAUTOMATIONLib.eJointStatus CheckWeldFormula4(double dV)
         {
-            CheckState checkState = CheckState.Pass;
+            CheckState checkState = CheckState.eVerificationIsMet;
 
             double capacity = m_WeldInfo.NoSeams * (m_dFvwD)
                                           * m_WeldInfo.Thickness * m_WeldInfo.EffectiveLength;
@@ -294,12 +294,12 @@ namespace EC3JointDesign
                                                               m_dFvwD,
                                                               m_WeldInfo.Thickness,
                                                               m_WeldInfo.EffectiveLength
-                                                            }), ParagraphStatus.Italic);
+                                                            }), ParagraphStatus.NormalStandard);
 
             checkState |= m_Report.Inequality("Inequality_Force", Math.Abs(Fw), Math.Abs(capacity));
 
-            if (checkState != CheckState.Pass) return AstSTEELAUTOMATIONLib.eJointStatus.eJointOverFulfilled;
-            return AstSTEELAUTOMATIONLib.eJointStatus.eJointFulfilled;
+            if (checkState != CheckState.eVerificationIsMet) return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
+            return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         }
 
         #region Purpose:
@@ -310,7 +310,7 @@ namespace EC3JointDesign
         #endregion
         public AstSTEELAUTOMATIONLib.eJointStatus CheckWeldFormula5(double dLeffFront, double dLeffLongitudinal, double[] dWeldingAssemblyModulus, int nw, double dM, double dN, double dV)
         {
-            CheckState checkState = CheckState.Pass;
+            CheckState checkState = CheckState.eVerificationIsMet;
 
             double NEdpart = dN / nw;
             double VEdpart = dV / nw;
@@ -336,7 +336,7 @@ namespace EC3JointDesign
                                   m_dFu * ReduceFactorBeta,
                                   m_dBetaW,
                                   m_dGammaMw
-                                 }), ParagraphStatus.Italic);
+                                 }), ParagraphStatus.NormalStandard);
 
                 checkState |= m_Report.Inequality("Inequality_Stress",
                                                   Math.Sqrt(Math.Pow(tauE1, 2) + 3 * (Math.Pow(tauE2, 2) + Math.Pow(tauE3, 2))),
@@ -363,7 +363,7 @@ namespace EC3JointDesign
                                   m_dFu * ReduceFactorBeta,
                                   m_dBetaW,
                                   m_dGammaMw
-                                 }), ParagraphStatus.Italic);
+                                 }), ParagraphStatus.NormalStandard);
 
                 checkState |= m_Report.Inequality("Inequality_Stress",
                                                   Math.Sqrt(Math.Pow(tauE1, 2) + 3 * (Math.Pow(tauE2, 2) + Math.Pow(tauE3, 2))),
@@ -371,8 +371,8 @@ namespace EC3JointDesign
             }
             #endregion
 
-            if (checkState != CheckState.Pass) return AstSTEELAUTOMATIONLib.eJointStatus.eJointOverFulfilled;
-            return AstSTEELAUTOMATIONLib.eJointStatus.eJointFulfilled;
+            if (checkState != CheckState.eVerificationIsMet) return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
+            return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         }
 
 
@@ -384,7 +384,7 @@ namespace EC3JointDesign
         #endregion
         public AstSTEELAUTOMATIONLib.eJointStatus CheckWeldFormula6(double dM, double dN, double dV, double dColumnHeight)
         {
-            CheckState checkState = CheckState.Pass;
+            CheckState checkState = CheckState.eVerificationIsMet;
 
             double FxEd = dN;
             double FyEd = dV;
@@ -411,7 +411,7 @@ namespace EC3JointDesign
                                   m_dFu * ReduceFactorBeta,
                                   m_dBetaW,
                                   m_dGammaMw
-                                 }), ParagraphStatus.Italic);
+                                 }), ParagraphStatus.NormalStandard);
 
                 checkState |= m_Report.Inequality("Inequality_Stress",
                                                   Math.Sqrt(Math.Pow(F_dd1ss1, 2) + 3 * (Math.Pow(F_dd2ss2, 2) + Math.Pow(tauEz, 2))),
@@ -429,7 +429,7 @@ namespace EC3JointDesign
                 double dGammaMw = m_dGammaMw;
 
                 m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_WeldVerificationCircularBeamFormulaVals"],
-                    new object[] { F_dd1ss1, strengthEffective, dGammaMw }), ParagraphStatus.Italic);
+                    new object[] { F_dd1ss1, strengthEffective, dGammaMw }), ParagraphStatus.NormalStandard);
 
                 checkState |= m_Report.Inequality("Inequality_Stress",
                     F_dd1ss1,
@@ -437,8 +437,8 @@ namespace EC3JointDesign
             }
             #endregion
 
-            if (checkState != CheckState.Pass) return AstSTEELAUTOMATIONLib.eJointStatus.eJointOverFulfilled;
-            return AstSTEELAUTOMATIONLib.eJointStatus.eJointFulfilled;
+            if (checkState != CheckState.eVerificationIsMet) return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
+            return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         }
 
         #region Purpose:
@@ -449,7 +449,7 @@ namespace EC3JointDesign
         #endregion
         public AstSTEELAUTOMATIONLib.eJointStatus CheckWeldFormula7(double dM, double dN, double dV, double dLongitudinalLength, double dColumnHeight)
         {
-            CheckState checkState = CheckState.Pass;
+            CheckState checkState = CheckState.eVerificationIsMet;
 
             double dNEdPart = dN / m_nNumberOfIdenticalConnObjs;
             double dVEdPart = dV / m_nNumberOfIdenticalConnObjs;
@@ -474,7 +474,7 @@ namespace EC3JointDesign
                                   m_dFu * ReduceFactorBeta,
                                   m_dBetaW,
                                   m_dGammaMw
-                                 }), ParagraphStatus.Italic);
+                                 }), ParagraphStatus.NormalStandard);
 
 
                 checkState |= m_Report.Inequality("Inequality_Stress",
@@ -503,7 +503,7 @@ namespace EC3JointDesign
                                   m_dFu * ReduceFactorBeta,
                                   m_dBetaW,
                                   m_dGammaMw
-                                 }), ParagraphStatus.Italic);
+                                 }), ParagraphStatus.NormalStandard);
 
 
                 checkState |= m_Report.Inequality("Inequality_Stress",
@@ -512,8 +512,8 @@ namespace EC3JointDesign
             }
             #endregion
 
-            if (checkState != CheckState.Pass) return AstSTEELAUTOMATIONLib.eJointStatus.eJointOverFulfilled;
-            return AstSTEELAUTOMATIONLib.eJointStatus.eJointFulfilled;
+            if (checkState != CheckState.eVerificationIsMet) return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
+            return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         }
 
 
@@ -525,7 +525,7 @@ namespace EC3JointDesign
         #endregion
         public AstSTEELAUTOMATIONLib.eJointStatus CheckWeldFormula8(double dM, double dN, double dV, double dTopLength, double dColumnHeight)
         {
-            CheckState checkState = CheckState.Pass;
+            CheckState checkState = CheckState.eVerificationIsMet;
 
             double d_as_x = dN / (m_nNumberOfIdenticalConnObjs * m_WeldInfo.Thickness * (dColumnHeight + 2 * dTopLength));
             double d_as_y = dV / (m_nNumberOfIdenticalConnObjs * m_WeldInfo.Thickness * (dColumnHeight + 2 * dTopLength));
@@ -554,13 +554,13 @@ namespace EC3JointDesign
                                                               Math.Sqrt(3),
                                                               m_dBetaW,
                                                               m_dGammaMw
-                                                        }), ParagraphStatus.Italic);
+                                                        }), ParagraphStatus.NormalStandard);
 
             checkState |= m_Report.Inequality("Inequality_Stress", Math.Sqrt(Math.Pow(Fv, 2) + Math.Pow(Fu, 2)),
                                               m_dFu * ReduceFactorBeta / (Math.Sqrt(3) * m_dBetaW * m_dGammaMw));
 
-            if (checkState != CheckState.Pass) return AstSTEELAUTOMATIONLib.eJointStatus.eJointOverFulfilled;
-            return AstSTEELAUTOMATIONLib.eJointStatus.eJointFulfilled;
+            if (checkState != CheckState.eVerificationIsMet) return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
+            return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         }
 
 
@@ -573,7 +573,7 @@ namespace EC3JointDesign
         public AstSTEELAUTOMATIONLib.eJointStatus CheckWeldFormula9(double dN, double dV, double dLeff, double dLeff1, double dLeff2,
                                                                     double dWebWeldThickness, double dTopWeldThickness, double dBottomWeldThickness)
         {
-            CheckState checkState = CheckState.Pass;
+            CheckState checkState = CheckState.eVerificationIsMet;
             double F = Math.Sqrt(dN * dN + dV * dV);
 
             double dFwvEdRes = 0;
@@ -599,7 +599,7 @@ namespace EC3JointDesign
                                                               dLeff1,
                                                               dBottomWeldThickness,
                                                               dLeff2
-                                                        }), ParagraphStatus.Italic);
+                                                        }), ParagraphStatus.NormalStandard);
             }
             else if(dLeff1 > 1e-6)
             {
@@ -612,7 +612,7 @@ namespace EC3JointDesign
                                                               dLeff,
                                                               dTopWeldThickness,
                                                               dLeff1,
-                                                        }), ParagraphStatus.Italic);
+                                                        }), ParagraphStatus.NormalStandard);
             }
             else if(dLeff2 > 1e-6)
             {
@@ -625,7 +625,7 @@ namespace EC3JointDesign
                                                               dLeff,
                                                               dBottomWeldThickness,
                                                               dLeff2
-                                                        }), ParagraphStatus.Italic);
+                                                        }), ParagraphStatus.NormalStandard);
             }
             else
             {
@@ -636,12 +636,12 @@ namespace EC3JointDesign
                                                               m_dFvwD,
                                                               dMinWeldThickness,
                                                               dLeff
-                                                        }), ParagraphStatus.Italic);
+                                                        }), ParagraphStatus.NormalStandard);
             }
             checkState |= m_Report.Inequality("Inequality_Force", F, dFwvEdRes);
 
-            if (checkState != CheckState.Pass) return AstSTEELAUTOMATIONLib.eJointStatus.eJointOverFulfilled;
-            return AstSTEELAUTOMATIONLib.eJointStatus.eJointFulfilled;
+            if (checkState != CheckState.eVerificationIsMet) return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
+            return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         }
 
         #region Purpose:
@@ -652,7 +652,7 @@ namespace EC3JointDesign
         #endregion
         public AstSTEELAUTOMATIONLib.eJointStatus CheckWeldFormula10(double dN, double[] weldThickness, double[] dLeff, double[] BracingEdgeDist, int[] NoSeams, double dWidth)
         {
-            CheckState checkState = CheckState.Pass;
+            CheckState checkState = CheckState.eVerificationIsMet;
 
             double FEd = dN;
 
@@ -670,7 +670,7 @@ namespace EC3JointDesign
                                                               m_dFvwD,
                                                               weldThickness[0],
                                                               dLeff[0]
-                                                            }), ParagraphStatus.Italic);
+                                                            }), ParagraphStatus.NormalStandard);
 
                 checkState |= m_Report.Inequality("Inequality_Force", FEd, m_nNumberOfIdenticalConnObjs * NoSeams[0] * m_dFvwD * weldThickness[0] * dLeff[0]);
             }
@@ -693,7 +693,7 @@ namespace EC3JointDesign
                                                                       m_dFvwD,
                                                                       weldThickness[iCounter - 1],
                                                                       dLeff[iCounter - 1]
-                                                                    }), ParagraphStatus.Italic);
+                                                                    }), ParagraphStatus.NormalStandard);
 
                     checkState |= m_Report.Inequality("Inequality_Force",
                                                       FEd * BracingEdgeDist[iCounter - 1] / dWidth,
@@ -702,8 +702,8 @@ namespace EC3JointDesign
             }
 
 
-            if (checkState != CheckState.Pass) return AstSTEELAUTOMATIONLib.eJointStatus.eJointOverFulfilled;
-            return AstSTEELAUTOMATIONLib.eJointStatus.eJointFulfilled;
+            if (checkState != CheckState.eVerificationIsMet) return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
+            return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         }
 
 
@@ -715,7 +715,7 @@ namespace EC3JointDesign
         #endregion
         public AstSTEELAUTOMATIONLib.eJointStatus CheckWeldFormula11(double dM, double dN, double dV)
         {
-            CheckState checkState = CheckState.Pass;
+            CheckState checkState = CheckState.eVerificationIsMet;
 
             double dMoment = dM * 1000;
 
@@ -738,14 +738,14 @@ namespace EC3JointDesign
             m_Report.AddParagraph(Prompts.Instance["JCheckGussetWeld_FormulaExtended"]);
 
             m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckGussetWeld_FormulaVals"],
-                new object[] {tauEx, tauEz, tauEy, m_dFu, m_dBetaW, m_dGammaMw }), ParagraphStatus.Italic);
+                new object[] {tauEx, tauEz, tauEy, m_dFu, m_dBetaW, m_dGammaMw }), ParagraphStatus.NormalStandard);
 
             checkState |= m_Report.Inequality("Inequality_Stress",
                                               Math.Sqrt(Math.Pow(tauEx, 2) + 3 * (Math.Pow(tauEz, 2) + Math.Pow(tauEy, 2))),
                                               m_dFu / (m_dBetaW * m_dGammaMw));
 
-            if (checkState != CheckState.Pass) return AstSTEELAUTOMATIONLib.eJointStatus.eJointOverFulfilled;
-            return AstSTEELAUTOMATIONLib.eJointStatus.eJointFulfilled;
+            if (checkState != CheckState.eVerificationIsMet) return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
+            return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         }
 
         #region Purpose:
@@ -756,7 +756,7 @@ namespace EC3JointDesign
         #endregion
         public AstSTEELAUTOMATIONLib.eJointStatus CheckWeldFormula12(double dFwEdRes)
         {
-            CheckState checkState = CheckState.Pass;
+            CheckState checkState = CheckState.eVerificationIsMet;
 
             m_Report.AddSubSection(Prompts.Instance["JCheck_WeldVer"]);
             m_Report.AddParagraph(Prompts.Instance["JCheckWeldVer_Formula"]);
@@ -768,14 +768,14 @@ namespace EC3JointDesign
                                                               m_dFvwD,
                                                               m_WeldInfo.Thickness,
                                                               m_WeldInfo.EffectiveLength
-                                                        }), ParagraphStatus.Italic);
+                                                        }), ParagraphStatus.NormalStandard);
 
             CheckState val = m_Report.Inequality("Inequality_Force", dFwEdRes,
                                                  m_WeldInfo.NoSeams * m_dFvwD * m_WeldInfo.Thickness * m_WeldInfo.EffectiveLength);
             checkState |= val;
 
-            if (checkState != CheckState.Pass) return AstSTEELAUTOMATIONLib.eJointStatus.eJointOverFulfilled;
-            return AstSTEELAUTOMATIONLib.eJointStatus.eJointFulfilled;
+            if (checkState != CheckState.eVerificationIsMet) return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
+            return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         }
 
 
@@ -787,7 +787,7 @@ namespace EC3JointDesign
         #endregion
         public AstSTEELAUTOMATIONLib.eJointStatus CheckWeldFormula13(double NEd, double nf, double NfEd, double fwvd, double a, double summLeff, bool bCheckingOnUpperFlange)
         {
-            CheckState checkState = CheckState.Pass;
+            CheckState checkState = CheckState.eVerificationIsMet;
 
             m_Report.AddParagraph(Prompts.Instance["JCheckWeldVer_Formula2"]);
             if (bCheckingOnUpperFlange)
@@ -800,7 +800,7 @@ namespace EC3JointDesign
                                                               fwvd,
                                                               a,
                                                               summLeff
-                                                        }), ParagraphStatus.Italic);
+                                                        }), ParagraphStatus.NormalStandard);
             }
             else
             {
@@ -812,13 +812,13 @@ namespace EC3JointDesign
                                                               fwvd,
                                                               a,
                                                               summLeff
-                                                        }), ParagraphStatus.Italic);
+                                                        }), ParagraphStatus.NormalStandard);
             }
 
             checkState |= m_Report.Inequality("Inequality_Force", NEd / nf + NfEd, fwvd * a * summLeff);
 
-            if (checkState != CheckState.Pass) return AstSTEELAUTOMATIONLib.eJointStatus.eJointOverFulfilled;
-            return AstSTEELAUTOMATIONLib.eJointStatus.eJointFulfilled;
+            if (checkState != CheckState.eVerificationIsMet) return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
+            return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         }
 
 
@@ -830,7 +830,7 @@ namespace EC3JointDesign
         #endregion
         public AstSTEELAUTOMATIONLib.eJointStatus CheckWeldFormula13_2(double NEd, double nf, double NfEd, double fwvd, double a, double summLeff, bool bCheckingOnUpperFlange, SpliceJointEffortDistribution sped)
         {
-            CheckState checkState = CheckState.Pass;
+            CheckState checkState = CheckState.eVerificationIsMet;
 
             m_Report.AddParagraph(Prompts.Instance["JCheckWeldVer_Formula2"]);
             if (bCheckingOnUpperFlange)
@@ -844,7 +844,7 @@ namespace EC3JointDesign
                                                               fwvd,
                                                               a,
                                                               summLeff
-                                                        }), ParagraphStatus.Italic);
+                                                        }), ParagraphStatus.NormalStandard);
                 checkState |= m_Report.Inequality("Inequality_Force", (sped.A_flange / sped.A_profile) * NEd + NfEd, fwvd * a * summLeff);
             }
             else
@@ -858,12 +858,12 @@ namespace EC3JointDesign
                                                               fwvd,
                                                               a,
                                                               summLeff
-                                                        }), ParagraphStatus.Italic);
+                                                        }), ParagraphStatus.NormalStandard);
                 checkState |= m_Report.Inequality("Inequality_Force", (sped.A_flange / sped.A_profile) * NEd - NfEd, fwvd * a * summLeff);
             }
 
-            if (checkState != CheckState.Pass) return AstSTEELAUTOMATIONLib.eJointStatus.eJointOverFulfilled;
-            return AstSTEELAUTOMATIONLib.eJointStatus.eJointFulfilled;
+            if (checkState != CheckState.eVerificationIsMet) return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
+            return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         }
 
         #region Purpose:
@@ -874,7 +874,7 @@ namespace EC3JointDesign
         #endregion
         public AstSTEELAUTOMATIONLib.eJointStatus CheckWeldFormula14(double dN)
         {
-            CheckState checkState = CheckState.Pass;
+            CheckState checkState = CheckState.eVerificationIsMet;
 
             double dFwvEdRes = m_nNumberOfIdenticalConnObjs * m_WeldInfo.NoSeams * m_dFvwD * m_WeldInfo.Thickness * m_WeldInfo.EffectiveLength;
             dFwvEdRes *= ReduceFactorBeta;
@@ -888,12 +888,12 @@ namespace EC3JointDesign
                                                                      m_dFvwD,
                                                                      m_WeldInfo.Thickness,
                                                                      m_WeldInfo.EffectiveLength
-                                                        }), ParagraphStatus.Italic);
+                                                        }), ParagraphStatus.NormalStandard);
 
             checkState |= m_Report.Inequality("Inequality_Force", dN, dFwvEdRes);
 
-            if (checkState != CheckState.Pass) return AstSTEELAUTOMATIONLib.eJointStatus.eJointOverFulfilled;
-            return AstSTEELAUTOMATIONLib.eJointStatus.eJointFulfilled;
+            if (checkState != CheckState.eVerificationIsMet) return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
+            return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         }
 
 
@@ -905,7 +905,7 @@ namespace EC3JointDesign
         #endregion
         public AstSTEELAUTOMATIONLib.eJointStatus CheckWeldFormula15(double dN, double dWeldingAssemblySectionModulus)
         {
-            CheckState checkState = CheckState.Pass;
+            CheckState checkState = CheckState.eVerificationIsMet;
 
             double dNEdPart = dN / 2;
             double dMEdHaunchWeldPart = dN / 2 * m_WeldInfo.EccentricityOffset;
@@ -918,14 +918,14 @@ namespace EC3JointDesign
 
             m_Report.AddParagraph(Prompts.Instance["JCheckGussetWeld_FormulaExtended"]);
             m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckGussetWeld_FormulaVals"],
-                new object[] {tauEx, tauEz, tauEy, m_dFu * ReduceFactorBeta, m_dBetaW, m_dGammaMw }), ParagraphStatus.Italic);
+                new object[] {tauEx, tauEz, tauEy, m_dFu * ReduceFactorBeta, m_dBetaW, m_dGammaMw }), ParagraphStatus.NormalStandard);
 
             checkState |= m_Report.Inequality("Inequality_Stress",
                                               Math.Sqrt(Math.Pow(tauEx, 2) + 3 * (Math.Pow(tauEz, 2) + Math.Pow(tauEy, 2))),
                                               m_dFu * ReduceFactorBeta / (m_dBetaW * m_dGammaMw));
 
-            if (checkState != CheckState.Pass) return AstSTEELAUTOMATIONLib.eJointStatus.eJointOverFulfilled;
-            return AstSTEELAUTOMATIONLib.eJointStatus.eJointFulfilled;
+            if (checkState != CheckState.eVerificationIsMet) return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
+            return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         }
 
         #region Purpose:
@@ -952,10 +952,10 @@ namespace EC3JointDesign
 
         public static CheckState DisplayWarningMessage(JointDesignReport Report, double d_as, double[] ConnectedObjThickness)
         {
-            CheckState retVal = CheckState.Pass;
+            CheckState retVal = CheckState.eVerificationIsMet;
 
             Report.AddParagraph(Prompts.Instance["JWarningFormula_Welds"]);
-            Array.Sort(ConnectedObjThickness, new DoubleComparer(eSortType.INCREASING));
+            Array.Sort(ConnectedObjThickness, new DoubleComparer(eSortType.eAscending));
 
             retVal |= Report.Inequality("Inequality_Distance", d_as, 0.7 * ConnectedObjThickness[0]);
             return retVal;

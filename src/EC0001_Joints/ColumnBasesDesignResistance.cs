@@ -203,13 +203,13 @@ namespace EC3JointDesign
 
             m_dGammaMO = AstorJointsCalculation.Instance.getPartialSafetyFactors("gammaM0");
 
-            m_StiffenerInspector = new StiffenersStrengthCheck(_EC3Joint, UM, Report, DesignSystem.EC3, m_ColumnProfData.Material);
+            m_StiffenerInspector = new StiffenersStrengthCheck(_EC3Joint, UM, Report, DesignSystem.DesignSystem_SI, m_ColumnProfData.Material);
             m_nNumberOfFlanges = 2;
         } //ColumnBasesDesignResistance
 
         public CheckState CheckBeam(double dM, double dN, double dV)
         {
-            CheckState state = CheckState.OK;
+            CheckState state = CheckState.eVerificationIsMet;
 
             bool hollowSection = false;
 
@@ -241,7 +241,7 @@ namespace EC3JointDesign
             //FRc,conc
             if ((dN > 0.0) || JointDesignUtils.Utils.Equals(dN, 0.0))
             {
-                m_Report.AddParagraph(Prompts.Instance["JCheck_ColumnBP_WarningMessage"], ParagraphStatus.Warning);
+                m_Report.AddParagraph(Prompts.Instance["JCheck_ColumnBP_WarningMessage"], ParagraphStatus.PS_VERIFICATION_WARNING);
                 m_Report.AddParagraph("");
             }
             else
@@ -302,7 +302,7 @@ namespace EC3JointDesign
 
                 if (dN < 0 && !JointDesignUtils.Utils.Equals(dN, 0.0))
                 {
-                    m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_ConcreteInCompressionFormulaVals"], Math.Abs(dN), fj / 1000, Ab), ParagraphStatus.Resistance);
+                    m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_ConcreteInCompressionFormulaVals"], Math.Abs(dN), fj / 1000, Ab), ParagraphStatus.NormalStandard);
                     state |= m_Report.Inequality("Inequality_Force", Math.Abs(dN), dFRcd);
                 }
             }
@@ -350,7 +350,7 @@ namespace EC3JointDesign
                 if (dN < 0 && !JointDesignUtils.Utils.Equals(dN, 0.0))
                 {
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_ColumnBasePlateConditions_Formula_Vals"],
-                                Math.Abs(dN), m_nNumberOfFlanges, fj / 1000, m_dBeffFlange, m_dLeffFlange, nWebIndex, dBetaj_w1 / 1000, c_w1, c_c1), ParagraphStatus.Resistance);
+                                Math.Abs(dN), m_nNumberOfFlanges, fj / 1000, m_dBeffFlange, m_dLeffFlange, nWebIndex, dBetaj_w1 / 1000, c_w1, c_c1), ParagraphStatus.NormalStandard);
                     state |= m_Report.Inequality("Inequality_Force", Math.Abs(dN), dFRcd / 1000);
                 }
             }
@@ -369,7 +369,7 @@ namespace EC3JointDesign
             else
                 m_Report.AddSubSection(Prompts.Instance["JCheck_GeomParam_EndPlate"]);
 
-            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_e"], m_dE), ParagraphStatus.Resistance);
+            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_e"], m_dE), ParagraphStatus.NormalStandard);
 
             computeLeverArms(dM, dN, dV);
 
@@ -406,28 +406,28 @@ namespace EC3JointDesign
                     m_Report.AddParagraph(Prompts.Instance["JCheck_DesignResistanceLeftSideCircularBeam_Formula_Extended"]);
                     double dFcWrdBeam = avc * m_ColumnProfData.Material.Fy / m_dGammaMO;
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignResistanceLeftSideCircularBeam_Formula_Extended_Vals"],
-                                    avc, m_ColumnProfData.Material.Fy, m_dGammaMO, dFt_wc), ParagraphStatus.Resistance);
+                                    avc, m_ColumnProfData.Material.Fy, m_dGammaMO, dFt_wc), ParagraphStatus.NormalStandard);
 
                     dFtfd_left = Math.Min(dFcWrdBeam, dFt_wc);
 
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignResistanceLeftSide_Formula_Extended_Vals2"],
-                                    dFcWrdBeam, dFt_wc), ParagraphStatus.Resistance);
+                                    dFcWrdBeam, dFt_wc), ParagraphStatus.NormalStandard);
 
-                    m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignResistanceLeftSide_Formula_Extended_Vals3"], dFtfd_left), ParagraphStatus.Resistance);
+                    m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignResistanceLeftSide_Formula_Extended_Vals3"], dFtfd_left), ParagraphStatus.NormalStandard);
                 }
                 else
                 {
                     m_Report.AddParagraph(Prompts.Instance["JCheck_DesignResistanceLeftSide_Formula"]);
                     m_Report.AddParagraph(Prompts.Instance["JCheck_DesignResistanceLeftSide_Formula_Extended"]);
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignResistanceLeftSide_Formula_Extended_Vals"],
-                                    ne, dWeldLength, t_p, m_ColumnProfData.Material.Fy, m_dGammaMO, dFt_wc), ParagraphStatus.Resistance);
+                                    ne, dWeldLength, t_p, m_ColumnProfData.Material.Fy, m_dGammaMO, dFt_wc), ParagraphStatus.NormalStandard);
 
                     dFtfd_left = Math.Min(dFcWrd, dFt_wc);
 
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignResistanceLeftSide_Formula_Extended_Vals2"],
-                                    dFcWrd, dFt_wc), ParagraphStatus.Resistance);
+                                    dFcWrd, dFt_wc), ParagraphStatus.NormalStandard);
 
-                    m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignResistanceLeftSide_Formula_Extended_Vals3"], dFtfd_left), ParagraphStatus.Resistance);
+                    m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignResistanceLeftSide_Formula_Extended_Vals3"], dFtfd_left), ParagraphStatus.NormalStandard);
                 }
             }
 
@@ -442,28 +442,28 @@ namespace EC3JointDesign
                     m_Report.AddParagraph(Prompts.Instance["JCheck_DesignResistanceRightSideCircularBeam_Formula_Extended"]);
                     double dFcWrdBeam = avc * m_ColumnProfData.Material.Fy / m_dGammaMO;
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignResistanceRightSideCircularBeam_Formula_Extended_Vals"],
-                                    avc, m_ColumnProfData.Material.Fy, m_dGammaMO, dFt_wc), ParagraphStatus.Resistance);
+                                    avc, m_ColumnProfData.Material.Fy, m_dGammaMO, dFt_wc), ParagraphStatus.NormalStandard);
 
                     dFtfd_right = Math.Min(dFcWrdBeam, dFt_wc);
 
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignResistanceRightSide_Formula_Extended_Vals2"],
-                                    dFcWrdBeam, dFt_wc), ParagraphStatus.Resistance);
+                                    dFcWrdBeam, dFt_wc), ParagraphStatus.NormalStandard);
 
-                    m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignResistanceRightSide_Formula_Extended_Vals3"], dFtfd_right), ParagraphStatus.Resistance);
+                    m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignResistanceRightSide_Formula_Extended_Vals3"], dFtfd_right), ParagraphStatus.NormalStandard);
                 }
                 else
                 {
                     m_Report.AddParagraph(Prompts.Instance["JCheck_DesignResistanceRightSide_Formula"]);
                     m_Report.AddParagraph(Prompts.Instance["JCheck_DesignResistanceRightSide_Formula_Extended"]);
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignResistanceRightSide_Formula_Extended_Vals"],
-                                    ne, dWeldLength, t_p, m_ColumnProfData.Material.Fy, m_dGammaMO, dFt_wc), ParagraphStatus.Resistance);
+                                    ne, dWeldLength, t_p, m_ColumnProfData.Material.Fy, m_dGammaMO, dFt_wc), ParagraphStatus.NormalStandard);
 
                     dFtfd_right = Math.Min(dFcWrd, dFt_wc);
 
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignResistanceRightSide_Formula_Extended_Vals2"],
-                                    dFcWrd, dFt_wc), ParagraphStatus.Resistance);
+                                    dFcWrd, dFt_wc), ParagraphStatus.NormalStandard);
 
-                    m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignResistanceRightSide_Formula_Extended_Vals3"], dFtfd_right), ParagraphStatus.Resistance);
+                    m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignResistanceRightSide_Formula_Extended_Vals3"], dFtfd_right), ParagraphStatus.NormalStandard);
                 }
             }
 
@@ -485,19 +485,19 @@ namespace EC3JointDesign
                 {
                     m_Report.AddParagraph(Prompts.Instance["JCheck_LeftCompressiveResistanceCircularBeam_Formula_Extended"]);
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_LeftCompressiveResistanceCircularBeam_Formula_Extended_Vals"],
-                                fj / 1000, Ab, Mprd / 1000, H - (b == true ? 0 : m_ColumnProfData.tf)), ParagraphStatus.Resistance);
+                                fj / 1000, Ab, Mprd / 1000, H - (b == true ? 0 : m_ColumnProfData.tf)), ParagraphStatus.NormalStandard);
                 }
                 else
                 {
                     m_Report.AddParagraph(Prompts.Instance["JCheck_LeftCompressiveResistance_Formula_Extended"]);
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_LeftCompressiveResistance_Formula_Extended_Vals"],
-                                fj / 1000, m_dBeffFlange, m_dLeffFlange, Mprd / 1000, H, (b == true ? 0 : m_ColumnProfData.tf)), ParagraphStatus.Resistance);
+                                fj / 1000, m_dBeffFlange, m_dLeffFlange, Mprd / 1000, H, (b == true ? 0 : m_ColumnProfData.tf)), ParagraphStatus.NormalStandard);
                 }
 
                 dFcfd_left = Math.Min(FRc, MRd);
 
-                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_LeftCompressiveResistance_Formula_Extended_Vals3"], FRc, MRd), ParagraphStatus.Resistance);
-                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_LeftCompressiveResistance_Formula_Extended_Vals2"], dFcfd_left), ParagraphStatus.Resistance);
+                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_LeftCompressiveResistance_Formula_Extended_Vals3"], FRc, MRd), ParagraphStatus.NormalStandard);
+                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_LeftCompressiveResistance_Formula_Extended_Vals2"], dFcfd_left), ParagraphStatus.NormalStandard);
             }
 
             if (1 == m_nCaseDesignResistance || 31 == m_nCaseDesignResistance) //compression
@@ -515,19 +515,19 @@ namespace EC3JointDesign
                 {
                     m_Report.AddParagraph(Prompts.Instance["JCheck_RightCompressiveResistanceCircularBeam_Formula_Extended"]);
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_RightCompressiveResistanceCircularBeam_Formula_Extended_Vals"],
-                                fj / 1000, Ab, Mprd / 1000, H - (b == true ? 0 : m_ColumnProfData.tf)), ParagraphStatus.Resistance);
+                                fj / 1000, Ab, Mprd / 1000, H - (b == true ? 0 : m_ColumnProfData.tf)), ParagraphStatus.NormalStandard);
                 }
                 else
                 {
                     m_Report.AddParagraph(Prompts.Instance["JCheck_RightCompressiveResistance_Formula_Extended"]);
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_RightCompressiveResistance_Formula_Extended_Vals"],
-                                fj / 1000, m_dBeffFlange, m_dLeffFlange, Mprd / 1000, H, (b == true ? 0 : m_ColumnProfData.tf)), ParagraphStatus.Resistance);
+                                fj / 1000, m_dBeffFlange, m_dLeffFlange, Mprd / 1000, H, (b == true ? 0 : m_ColumnProfData.tf)), ParagraphStatus.NormalStandard);
                 }
 
                 dFcfd_right = Math.Min(FRc, MRd);
 
-                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_RightCompressiveResistance_Formula_Extended_Vals3"], FRc, MRd), ParagraphStatus.Resistance);
-                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_RightCompressiveResistance_Formula_Extended_Vals2"], dFcfd_right), ParagraphStatus.Resistance);
+                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_RightCompressiveResistance_Formula_Extended_Vals3"], FRc, MRd), ParagraphStatus.NormalStandard);
+                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_RightCompressiveResistance_Formula_Extended_Vals2"], dFcfd_right), ParagraphStatus.NormalStandard);
             }
 
             double dMjRd = 0.0;
@@ -550,9 +550,9 @@ namespace EC3JointDesign
                 m_Report.AddParagraph(Prompts.Instance["JCheck_DesignMomentResistance_Formula"]);
                 m_Report.AddParagraph(Prompts.Instance["JCheck_DesignMomentResistanceCase1_Formula_Extended"]);
                 m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignMomentResistanceCase1_Formula_Extended_Vals"],
-                            Math.Abs(dM), dFcfd_left, dh, lc_right, m_dE, dFcfd_right, dh, lc_left, m_dE), ParagraphStatus.Resistance);
+                            Math.Abs(dM), dFcfd_left, dh, lc_right, m_dE, dFcfd_right, dh, lc_left, m_dE), ParagraphStatus.NormalStandard);
 
-                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JFEqualMin2F"], dMjRd, dF_c1, dF_c2), ParagraphStatus.Resistance);
+                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JFEqualMin2F"], dMjRd, dF_c1, dF_c2), ParagraphStatus.NormalStandard);
                 state |= m_Report.Inequality("Inequality_Force", Math.Abs(dM), dMjRd);
             }
 
@@ -574,9 +574,9 @@ namespace EC3JointDesign
                 m_Report.AddParagraph(Prompts.Instance["JCheck_DesignMomentResistance_Formula"]);
                 m_Report.AddParagraph(Prompts.Instance["JCheck_DesignMomentResistanceCase2_Formula_Extended"]);
                 m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignMomentResistanceCase2_Formula_Extended_Vals"],
-                            Math.Abs(dM), dFtfd_left, dh, lt_right, m_dE, dFtfd_right, dh, lt_left, m_dE), ParagraphStatus.Resistance);
+                            Math.Abs(dM), dFtfd_left, dh, lt_right, m_dE, dFtfd_right, dh, lt_left, m_dE), ParagraphStatus.NormalStandard);
 
-                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JFEqualMin2F"], dMjRd, dF_t1, dF_t2), ParagraphStatus.Resistance);
+                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JFEqualMin2F"], dMjRd, dF_t1, dF_t2), ParagraphStatus.NormalStandard);
                 state |= m_Report.Inequality("Inequality_Force", Math.Abs(dM), dMjRd);
             }
 
@@ -598,9 +598,9 @@ namespace EC3JointDesign
                 m_Report.AddParagraph(Prompts.Instance["JCheck_DesignMomentResistance_Formula"]);
                 m_Report.AddParagraph(Prompts.Instance["JCheck_DesignMomentResistanceCase31_Formula_Extended"]);
                 m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignMomentResistanceCase31_Formula_Extended_Vals"],
-                            Math.Abs(dM), dFtfd_left, dh, lc_right, m_dE, dFcfd_right, dh, lt_left, m_dE), ParagraphStatus.Resistance);
+                            Math.Abs(dM), dFtfd_left, dh, lc_right, m_dE, dFcfd_right, dh, lt_left, m_dE), ParagraphStatus.NormalStandard);
 
-                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JFEqualMin2F"], dMjRd, dF_t1, dF_c2), ParagraphStatus.Resistance);
+                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JFEqualMin2F"], dMjRd, dF_t1, dF_c2), ParagraphStatus.NormalStandard);
                 state |= m_Report.Inequality("Inequality_Force", Math.Abs(dM), dMjRd);
             }
 
@@ -622,9 +622,9 @@ namespace EC3JointDesign
                 m_Report.AddParagraph(Prompts.Instance["JCheck_DesignMomentResistance_Formula"]);
                 m_Report.AddParagraph(Prompts.Instance["JCheck_DesignMomentResistanceCase32_Formula_Extended"]);
                 m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_DesignMomentResistanceCase32_Formula_Extended_Vals"],
-                            Math.Abs(dM), dFcfd_left, dh, lt_right, m_dE, dFtfd_right, dh, lc_left, m_dE), ParagraphStatus.Resistance);
+                            Math.Abs(dM), dFcfd_left, dh, lt_right, m_dE, dFtfd_right, dh, lc_left, m_dE), ParagraphStatus.NormalStandard);
 
-                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JFEqualMin2F"], dMjRd, dF_c1, dF_t2), ParagraphStatus.Resistance);
+                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JFEqualMin2F"], dMjRd, dF_c1, dF_t2), ParagraphStatus.NormalStandard);
                 state |= m_Report.Inequality("Inequality_Force", Math.Abs(dM), dMjRd);
             }
 
@@ -652,7 +652,7 @@ namespace EC3JointDesign
 
         private CheckState ComputeColumnBasePlateInShear(double dN, double dV)
         {
-            CheckState state = CheckState.OK;
+            CheckState state = CheckState.eVerificationIsMet;
 
             m_Report.AddSection(Prompts.Instance["JCheck_ShearColumnBasePlate"]);
 
@@ -665,7 +665,7 @@ namespace EC3JointDesign
 
             m_Report.AddParagraph(Prompts.Instance["JCheck_ShearColumnBasePlate_Formula_Extended"]);
             m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_ShearColumnBasePlate_Formula_Extended_Vals"],
-                            Math.Abs(dFvRd), m_dFrictionCoeff_Cfd, dN_Ed, m_nNumberOfBolts, dF_vbRd), ParagraphStatus.Resistance);
+                            Math.Abs(dFvRd), m_dFrictionCoeff_Cfd, dN_Ed, m_nNumberOfBolts, dF_vbRd), ParagraphStatus.NormalStandard);
 
             state |= m_Report.Inequality("Inequality_Force", Math.Abs(dFvRd), dVstRd);
 

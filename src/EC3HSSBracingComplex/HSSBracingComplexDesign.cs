@@ -23,7 +23,7 @@ namespace EC3JointDesign
         private UnitFormattableString m_UnitFormattableString;
 
         private StressModuleJoint m_joint;
-        private DesignSystem m_DesignSystem = DesignSystem.Metric;
+        private DesignSystem m_DesignSystem = DesignSystem.DesignSystem_SI;
         private TorsorsDlg m_pTorsorsPage;
         private SimpleTorsorsDlg m_SimpleTorsorsPage;
         private SettingsDlg m_SettingsPage;
@@ -35,7 +35,7 @@ namespace EC3JointDesign
         private eSteel m_Steel = eSteel.kExposed;
         private eBoltsOption m_BoltsOption;
         private eSlipResistant m_SlipResistant;
-        private eDisplayOptions m_DisplayOptions = eDisplayOptions.DISPLAY_TABULAR;
+        private eDisplayOptions m_DisplayOptions = eDisplayOptions.kDisplayOptionsUsePlainTextForFormula;
         private double m_dFrictionCoefficient = 0.0;
 
         private string[] m_sCaseName = new string[1];
@@ -116,7 +116,7 @@ namespace EC3JointDesign
         ///<summary>EXE Directly creates the joint.</summary>
         public eJointStatus ExportJoint()
         {
-            return eJointStatus.kJointNotDone;
+            return eJointStatus.kJointStatusNONE;
         }
 
         ///<summary>Initialise joint with default data.</summary>
@@ -214,12 +214,12 @@ namespace EC3JointDesign
             int nDetailFilterIndex = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(eDefaultsCategory.OTHERS, eDefaultsNames.JointDesignReportFormat));
             if (nDetailFilterIndex == 0 /*RTF*/)
             {
-                m_DetailedReportFormat = eDetailedReportFormat.RTF;
+                m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
                 return m_joint.GetModuleOutputFileName(this) + ".rtf";
             }
             else
             {
-                m_DetailedReportFormat = eDetailedReportFormat.HTML;
+                m_DetailedReportFormat = eDetailedReportFormat.kHTMLReportFormat;
                 return m_joint.GetModuleOutputFileName(this) + ".html";
             }
         }
@@ -287,7 +287,7 @@ namespace EC3JointDesign
         ///<summary>AST directly create the joint.</summary>
         public eJointStatus ImportJoint()
         {
-            return eJointStatus.kJointNotDone;
+            return eJointStatus.kJointStatusNONE;
         }
 
         /// <summary>
@@ -296,11 +296,11 @@ namespace EC3JointDesign
         /// <returns>joint checking status</returns>
         public eJointStatus CheckJoint()
         {
-            eJointStatus Flag = eJointStatus.kJointNotDone;
+            eJointStatus Flag = eJointStatus.kJointStatusNONE;
             if (m_joint.InputObjects.Count != 3)
                 return Flag;
 
-            Flag = eJointStatus.kJointOK;
+            Flag = eJointStatus.kJointStatusOK;
 
             JointDesignReport Report = new JointDesignReport(new UnitsManager(m_joint.Units));
             Report.Name = Prompts.Instance["HSSBracingComplex_ReportTitle"];
@@ -319,7 +319,7 @@ namespace EC3JointDesign
             UtilsBase.addLoadingCases(Report, m_UnitFormattableString, m_dfM, m_dfN, m_dfV, m_sCaseName);
 
             if (!UtilsBase.checkInputForces(Report, m_joint, this, m_DetailedReportFormat, m_sCaseName))
-                return eJointStatus.kJointNotDone;
+                return eJointStatus.kJointStatusNONE;
 
             UtilsBase.addJointDescription(Report, this, m_UnitFormattableString);
             UtilsBase.addJointDetailPictures(Report, m_joint, this, m_DetailedReportFormat, "EC3HSSBracingComplex_NSAModule");
@@ -351,12 +351,12 @@ namespace EC3JointDesign
             Report.SetSupportMathMl(true);
             Report.SetSupportGreekLetters(true);
 
-            if (m_ConclusionReportFormat == eTextReportFormat.DEFAULT)
+            if (m_ConclusionReportFormat == eTextReportFormat.kTxtReportFormat)
                 Report.GenerateConclusionReport(m_joint.GetModuleOutputFileName(this) + ".txt");
             else
                 Report.GenerateShortReport(m_joint.GetModuleOutputFileName(this) + ".txt");
 
-            if (m_DetailedReportFormat == eDetailedReportFormat.RTF)
+            if (m_DetailedReportFormat == eDetailedReportFormat.kRTFReportFormat)
                 Report.GenerateDetailedRTFReport(m_joint.GetModuleOutputFileName(this) + ".rtf");
             else
                 Report.GenerateDetailedReport(m_joint.GetModuleOutputFileName(this) + ".html");
@@ -370,7 +370,7 @@ namespace EC3JointDesign
         /// <returns>joint presizing status</returns>
         public eJointStatus PresizeJoint()
         {
-            return eJointStatus.kJointNotDone;
+            return eJointStatus.kJointStatusNONE;
         }
 
         /// <summary>
@@ -396,7 +396,7 @@ namespace EC3JointDesign
         {
             bShowLoadCaseName = true;
 
-            m_DesignSystem = DesignSystem.Metric;
+            m_DesignSystem = DesignSystem.DesignSystem_SI;
             Utils.getDesignSystem(m_joint, ref m_DesignSystem);
 
             m_BoltThreadCondition = (eBoltThreadCondition)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltThreadCondition", (int)eBoltThreadCondition.Threaded);
@@ -407,12 +407,12 @@ namespace EC3JointDesign
 
             m_StandardEN = (eStandardEN)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "StandardEN", (int)eStandardEN.EN_10025);
             m_Steel = (eSteel)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "Exposed", (int)eSteel.kExposed);
-            m_BoltsOption = (eBoltsOption)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltsOption", (int)eBoltsOption.Bearing);
+            m_BoltsOption = (eBoltsOption)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltsOption", (int)eBoltsOption.Normal);
             m_DisplayOptions = (eDisplayOptions)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "DisplayOptions", ASDefaultsProvider.Instance.GetDefaultInt(eDefaultsCategory.OTHERS, eDefaultsNames.JointDesignDisplayOptions));
             int iValue = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "FrictionClass", 0 /*BoltClass.BC_8_8*/);
 
             m_dFrictionCoefficient = Utils.getFrictionCoefficient(iValue);
-            m_SlipResistant = (eSlipResistant)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "SlipResistant", (int)eSlipResistant.OperationalState);
+            m_SlipResistant = (eSlipResistant)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "SlipResistant", (int)eSlipResistant.ServiceabilityLimitState);
 
             Utils.computeTheEfforts(m_joint, m_joint.GetJointNSAModuleLoadingCases(this),
                m_joint.UseDetailedTorsors, out m_dfM, out m_dfN, out m_dfV, out m_sCaseName, 1);
@@ -689,7 +689,7 @@ namespace EC3JointDesign
             {
                 // TUBE
                 fillerData.dButtStrapWidth = m_Diagonal.getProfType().getGeometricalDataAtPoint(
-                    bIsRotated ? eProfCommonData.kWeb : eProfCommonData.kWidth,
+                    bIsRotated ? eProfCommonData.pcdProfileWebThickness : eProfCommonData.kWidth,
                     bracingPoint) - 2.0 *
                     m_Diagonal.getProfType().getGeometricalDataAtPoint(
                         eProfCommonData.kThicknessPlates,
@@ -861,7 +861,7 @@ namespace EC3JointDesign
             // projects plane parallel to the face of the column so it will intersect the profile
             IPlane projectionPlane = new planeClass();
             projectionPlane.CreateFromPointAndNormal(m_Planes[0].PointOnPlane, m_Column.PhysicalCSMid.XAxis);
-            IAugPolygonsArray outerPolys = m_Column.getOuterAugPolygonsAtPlane(eBodyContext.kPhysical,
+            IAugPolygonsArray outerPolys = m_Column.getOuterAugPolygonsAtPlane(eBodyContext.kBCtxtPhysicalDetailed,
                 projectionPlane, projectionPlane.PointOnPlane, 0.000001);
 
             IAugPolygon3d beamPoly = new AugPolygon3dClass();
@@ -1014,7 +1014,7 @@ namespace EC3JointDesign
         private eJointStatus checkBoltsOnGussetAndSandwich(JointDesignReport Report, JointFillerData fillerData,
            RectangularBoltPattern BoltPattern, int nTorsorsIndex)
         {
-            eJointStatus Flag = eJointStatus.kJointOK;
+            eJointStatus Flag = eJointStatus.kJointStatusOK;
 
             double[] dFu = new double[2], dDimensions = new double[2];
 
@@ -1040,10 +1040,10 @@ namespace EC3JointDesign
             cheq.SlipResistant = m_SlipResistant;
             cheq.BoltCheckingOnMain = true;
 
-            Flag |= (cheq.Check(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == 0) ? eJointStatus.kJointOK : eJointStatus.kJointNotOK;
+            Flag |= (cheq.Check(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == 0) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
             if (m_BoltsOption == eBoltsOption.Preloaded && m_SlipResistant == eSlipResistant.UltimateLimitState)
             {
-                Flag |= (cheq.TensionVerificationUltimateLimitState(m_dfN[nTorsorsIndex]) == 0) ? eJointStatus.kJointOK : eJointStatus.kJointNotOK;
+                Flag |= (cheq.TensionVerificationUltimateLimitState(m_dfN[nTorsorsIndex]) == 0) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
             }
             return Flag;
         }
@@ -1081,7 +1081,7 @@ namespace EC3JointDesign
 
         private eJointStatus checkSandwichPlateAndBracing(JointDesignReport Report, JointFillerData fillerData, int nTorsorsIndex)
         {
-            eJointStatus Flag = eJointStatus.kJointOK;
+            eJointStatus Flag = eJointStatus.kJointStatusOK;
 
             if (fillerData.nNoOfSandwichPlates == 3 || fillerData.nNoBoltsOnSandwichPlate == 0)
                 return Flag;
@@ -1119,8 +1119,8 @@ namespace EC3JointDesign
             if (JointDesignUtils.Utils.Equals(tie.L, 0.0))
             {
                 Report.AddSection(Prompts.Instance["JCheck_WeldVer"]);
-                Report.AddParagraph(Prompts.Instance["JIncorrectJointDesign"], ParagraphStatus.kHighlightParagraph);
-                Flag |= eJointStatus.kJointNotOK;
+                Report.AddParagraph(Prompts.Instance["JIncorrectJointDesign"], ParagraphStatus.PS_EMPHASIS1);
+                Flag |= eJointStatus.kJointStatusVERIFICATION_FAIL;
             }
             else
             {
@@ -1154,19 +1154,19 @@ namespace EC3JointDesign
                     {
                         weldSection.EccentricityOffset = fillerData.dThickness / 2.0;
                         Report.AddSection(GenericString.Format(Prompts.Instance["JCheck_WeldVer_Assembly"], 1, 2));
-                        Report.AddParagraph(Prompts.Instance["JCheck_WeldVer_EccentricConn"], ParagraphStatus.kItalicParagraph);
+                        Report.AddParagraph(Prompts.Instance["JCheck_WeldVer_EccentricConn"], ParagraphStatus.NormalStandard);
                         Flag |= weldCheck.CheckWeldFormula15(Math.Abs(m_dfN[nTorsorsIndex]), dIyw);
                     }
                     else
                     {
                         weldSection.EccentricityOffset = fillerData.dSandwichGap + fillerData.dThickness / 2.0;
                         Report.AddSection(GenericString.Format(Prompts.Instance["JCheck_WeldVer_Assembly"], 1, 2));
-                        Report.AddParagraph(Prompts.Instance["JCheck_WeldVer_EccentricConn"], ParagraphStatus.kItalicParagraph);
+                        Report.AddParagraph(Prompts.Instance["JCheck_WeldVer_EccentricConn"], ParagraphStatus.NormalStandard);
                         Flag |= weldCheck.CheckWeldFormula15(Math.Abs(m_dfN[nTorsorsIndex]), dIyw);
 
                         weldSection.EccentricityOffset = fillerData.dSandwichGap + fillerData.dThickness / 2.0 + tie.Thick / 2.0;
                         Report.AddSection(GenericString.Format(Prompts.Instance["JCheck_WeldVer_Assembly"], 3, 4));
-                        Report.AddParagraph(Prompts.Instance["JCheck_WeldVer_EccentricConn"], ParagraphStatus.kItalicParagraph);
+                        Report.AddParagraph(Prompts.Instance["JCheck_WeldVer_EccentricConn"], ParagraphStatus.NormalStandard);
                         Flag |= weldCheck.CheckWeldFormula15(Math.Abs(m_dfN[nTorsorsIndex]), dIyw);
                     }
                 }
@@ -1184,7 +1184,7 @@ namespace EC3JointDesign
                 sandCheck.TopEdgeDistances = 0;
                 sandCheck.BottomEdgeDistances = 0;
             }
-            Flag |= (sandCheck.Check(m_dfN[nTorsorsIndex]) == 0) ? eJointStatus.kJointOK : eJointStatus.kJointNotOK;
+            Flag |= (sandCheck.Check(m_dfN[nTorsorsIndex]) == 0) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
 
             double dReinforcementArea = 0.0;
             double dNosArea = 0.0;
@@ -1227,13 +1227,13 @@ namespace EC3JointDesign
             sandBracingCheck.AdditionalArea = dReinforcementArea;
             sandBracingCheck.BracingNetTensionedArea = dNosArea;
 
-            Flag |= (sandBracingCheck.Check(m_dfN[nTorsorsIndex]) == 0) ? eJointStatus.kJointOK : eJointStatus.kJointNotOK;
+            Flag |= (sandBracingCheck.Check(m_dfN[nTorsorsIndex]) == 0) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
             return Flag;
         }
 
         private eJointStatus checkButStrapPlateAndBracing(JointDesignReport Report, JointFillerData fillerData, int nTorsorsIndex)
         {
-            eJointStatus Flag = eJointStatus.kJointOK;
+            eJointStatus Flag = eJointStatus.kJointStatusOK;
             if (fillerData.nNoBoltsOnSandwichPlate != 0 && (fillerData.nNoBoltsOnSandwichPlate != 1 || fillerData.nCreateButtStrap != 1))
                 return Flag;
 
@@ -1279,8 +1279,8 @@ namespace EC3JointDesign
             if (JointDesignUtils.Utils.Equals(tie.L, 0.0))
             {
                 Report.AddSection(Prompts.Instance["JCheck_WeldVer"]);
-                Report.AddParagraph(Prompts.Instance["JIncorrectJointDesign"], ParagraphStatus.kHighlightParagraph);
-                Flag |= eJointStatus.kJointNotOK;
+                Report.AddParagraph(Prompts.Instance["JIncorrectJointDesign"], ParagraphStatus.PS_EMPHASIS1);
+                Flag |= eJointStatus.kJointStatusVERIFICATION_FAIL;
             }
             else
             {
@@ -1311,7 +1311,7 @@ namespace EC3JointDesign
             {
                 tensionCheck.BracingHeightAtGusset = dProfileHeight;
             }
-            Flag |= (tensionCheck.Check(m_dfN[nTorsorsIndex]) == 0) ? eJointStatus.kJointOK : eJointStatus.kJointNotOK;
+            Flag |= (tensionCheck.Check(m_dfN[nTorsorsIndex]) == 0) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
 
             double dReinforcementArea = 0.0;
             double dNosArea = 0.0;
@@ -1349,14 +1349,14 @@ namespace EC3JointDesign
             sandBracingCheck.AdditionalArea = dReinforcementArea;
             sandBracingCheck.BracingNetTensionedArea = dNosArea;
 
-            Flag |= (sandBracingCheck.Check(m_dfN[nTorsorsIndex]) == 0) ? eJointStatus.kJointOK : eJointStatus.kJointNotOK;
+            Flag |= (sandBracingCheck.Check(m_dfN[nTorsorsIndex]) == 0) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
             return Flag;
         }
 
         private eJointStatus checkBoltsOnButStrapAndSandwich(JointDesignReport Report, JointFillerData fillerData,
             RectangularBoltPattern BoltPatternOnSandwich, RectangularBoltPattern BoltPatternOnButStrap, int nTorsorsIndex)
         {
-            eJointStatus Flag = eJointStatus.kJointOK;
+            eJointStatus Flag = eJointStatus.kJointStatusOK;
 
             double[] dFu = new double[2], dDimensions = new double[2];
 
@@ -1383,10 +1383,10 @@ namespace EC3JointDesign
             cheq.SlipResistant = m_SlipResistant;
             cheq.BoltCheckingOnMain = true;
 
-            Flag |= (cheq.Check(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == 0) ? eJointStatus.kJointOK : eJointStatus.kJointNotOK;
+            Flag |= (cheq.Check(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == 0) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
             if (m_BoltsOption == eBoltsOption.Preloaded && m_SlipResistant == eSlipResistant.UltimateLimitState)
             {
-                Flag |= (cheq.TensionVerificationUltimateLimitState(m_dfN[nTorsorsIndex]) == 0) ? eJointStatus.kJointOK : eJointStatus.kJointNotOK;
+                Flag |= (cheq.TensionVerificationUltimateLimitState(m_dfN[nTorsorsIndex]) == 0) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
             }
             return Flag;
         }

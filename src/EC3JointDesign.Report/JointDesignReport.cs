@@ -19,7 +19,7 @@ namespace EC3JointDesign
         /// </summary>
         public CheckState Inequality(string sInequality, double dfVal1, double dfVal2)
         {
-            CheckState status = CheckState.CS_OK;
+            CheckState status = CheckState.eVerificationIsMet;
 
             AddParagraph(GenericString.Format(Prompts.Instance[sInequality], dfVal1, dfVal2));
 
@@ -48,14 +48,14 @@ namespace EC3JointDesign
             else
             {
                 AddParagraph(Prompts.Instance["Verification_Failed"], ParagraphStatus.PS_VERIFICATION_NOK);
-                status = CheckState.CS_ERROR;
+                status = CheckState.kVerificationNeeded;
             }
             ConnectionCapacity.setCapacity(sInequality, dfVal1, dfVal2, DocReport.CurrentChapter.Name, DocReport.CurrentSection.Name);
             return status;
         }
         public CheckState InequalityWithMessage(string sInequality, double dfVal1, double dfVal2, string message)
         {
-            CheckState status = CheckState.CS_OK;
+            CheckState status = CheckState.eVerificationIsMet;
 
             AddParagraph(GenericString.Format(Prompts.Instance[sInequality], dfVal1, dfVal2)+ message);
 
@@ -84,7 +84,7 @@ namespace EC3JointDesign
             else
             {
                 AddParagraph(Prompts.Instance["Verification_Failed"], ParagraphStatus.PS_VERIFICATION_NOK);
-                status = CheckState.CS_ERROR;
+                status = CheckState.kVerificationNeeded;
             }
             ConnectionCapacity.setCapacity(sInequality, dfVal1, dfVal2, DocReport.CurrentChapter.Name, DocReport.CurrentSection.Name);
 
@@ -96,7 +96,7 @@ namespace EC3JointDesign
         /// </summary>
         public CheckState Inequality(string sInequality, double dfVal1, double dfVal2, double dfVal3)
         {
-            CheckState status = CheckState.CS_OK;
+            CheckState status = CheckState.eVerificationIsMet;
 
             AddParagraph(GenericString.Format(Prompts.Instance[sInequality], dfVal1, dfVal2, dfVal3));
 
@@ -108,7 +108,7 @@ namespace EC3JointDesign
             else
             {
                 AddParagraph(Prompts.Instance["Verification_Failed"], ParagraphStatus.PS_VERIFICATION_NOK);
-                status = CheckState.CS_ERROR;
+                status = CheckState.kVerificationNeeded;
             }
 
             return status;
@@ -119,7 +119,7 @@ namespace EC3JointDesign
         /// </summary>
         public CheckState StrictInequality(string sInequality, double dfVal1, double dfVal2)
         {
-            CheckState status = CheckState.CS_OK;
+            CheckState status = CheckState.eVerificationIsMet;
 
             AddParagraph(GenericString.Format(Prompts.Instance[sInequality], dfVal1, dfVal2));
 
@@ -130,7 +130,7 @@ namespace EC3JointDesign
             else
             {
                 AddParagraph(Prompts.Instance["Verification_Failed"], ParagraphStatus.PS_VERIFICATION_NOK);
-                status = CheckState.CS_ERROR;
+                status = CheckState.kVerificationNeeded;
             }
             ConnectionCapacity.setCapacity(sInequality, dfVal1, dfVal2, DocReport.CurrentChapter.Name, DocReport.CurrentSection.Name);
 
@@ -142,7 +142,7 @@ namespace EC3JointDesign
         /// </summary>
         public CheckState StrictInequality(string sInequality, double dfVal1, double dfVal2, double dfVal3)
         {
-            CheckState status = CheckState.CS_OK;
+            CheckState status = CheckState.eVerificationIsMet;
 
             AddParagraph(GenericString.Format(Prompts.Instance[sInequality], dfVal1, dfVal2, dfVal3));
 
@@ -153,7 +153,7 @@ namespace EC3JointDesign
             else
             {
                 AddParagraph(Prompts.Instance["Verification_Failed"], ParagraphStatus.PS_VERIFICATION_NOK);
-                status = CheckState.CS_ERROR;
+                status = CheckState.kVerificationNeeded;
             }
             // Since we keep it just for a wrong check with the goal to highlight the increase of the beam height where it is possible, we do not memorise it.
 
@@ -165,7 +165,7 @@ namespace EC3JointDesign
         /// </summary>
         public CheckState StrictInequality1(string sInequality, double dfVal1, double dfVal2, double dfVal3)
         {
-            CheckState status = CheckState.CS_OK;
+            CheckState status = CheckState.eVerificationIsMet;
 
             AddParagraph(GenericString.Format(Prompts.Instance[sInequality], dfVal1, dfVal2, dfVal3));
 
@@ -176,7 +176,7 @@ namespace EC3JointDesign
             else
             {
                 AddParagraph(Prompts.Instance["Verification_Failed"], ParagraphStatus.PS_VERIFICATION_NOK);
-                status = CheckState.CS_ERROR;
+                status = CheckState.kVerificationNeeded;
             }
 
             return status;
@@ -187,7 +187,7 @@ namespace EC3JointDesign
         /// </summary>
         public CheckState WarningInequality(string sInequality, double dVal1, double dVal2)
         {
-            CheckState status = CheckState.CS_OK;
+            CheckState status = CheckState.eVerificationIsMet;
             AddParagraph(GenericString.Format(Prompts.Instance[sInequality], dVal1, dVal2));
 
             if (dVal1 < dVal2 || Utils.Equals(dVal1, dVal2))
@@ -197,7 +197,7 @@ namespace EC3JointDesign
             else
             {
                 AddParagraph(Prompts.Instance["WarningVerification_Failed"], ParagraphStatus.PS_VERIFICATION_WARNING);
-                status = CheckState.CS_ERROR;
+                status = CheckState.kVerificationNeeded;
             }
 
             return status;
@@ -208,7 +208,7 @@ namespace EC3JointDesign
         /// </summary>
         public CheckState WarningStrictInequality(string sInequality, double dVal1, double dVal2)
         {
-            CheckState status = CheckState.CS_OK;
+            CheckState status = CheckState.eVerificationIsMet;
             AddParagraph(GenericString.Format(Prompts.Instance[sInequality], dVal1, dVal2));
 
             if (dVal1 < dVal2)
@@ -218,7 +218,7 @@ namespace EC3JointDesign
             else
             {
                 AddParagraph(Prompts.Instance["WarningVerification_Failed"], ParagraphStatus.PS_VERIFICATION_WARNING);
-                status = CheckState.CS_ERROR;
+                status = CheckState.kVerificationNeeded;
             }
 
             return status;
@@ -228,7 +228,7 @@ namespace EC3JointDesign
         /// </summary>
         public CheckState InequalityWarningColors(string sInequality, double dVal1, double dVal2)
         {
-            CheckState status = CheckState.CS_OK;
+            CheckState status = CheckState.eVerificationIsMet;
             AddParagraph(GenericString.Format(Prompts.Instance[sInequality], dVal1, dVal2));
 
             if (dVal1 < dVal2 || Utils.Equals(dVal1, dVal2))
@@ -238,7 +238,7 @@ namespace EC3JointDesign
             else
             {
                 AddParagraph(Prompts.Instance["Verification_Failed"], ParagraphStatus.PS_VERIFICATION_WARNING);
-                status = CheckState.CS_ERROR;
+                status = CheckState.kVerificationNeeded;
             }
  
             return status;

@@ -66,7 +66,7 @@ namespace EC3JointDesign
                 Mrd = m_dPlasticSectionModulus * m_BeamMaterial.Fy / gammaM0;
                 m_Report.AddParagraph(Prompts.Instance["JCheckCope_Formula"]);
                 m_Report.AddParagraph(Prompts.Instance["JCheckCope_Formula_Extended1"]);
-                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckCope_Formula_Extended1_Vals"], dV, e, m_dPlasticSectionModulus, m_BeamMaterial.Fy, gammaM0), State: AstDocReport.ParagraphStatus.Results);
+                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckCope_Formula_Extended1_Vals"], dV, e, m_dPlasticSectionModulus, m_BeamMaterial.Fy, gammaM0), State: AstDocReport.ParagraphStatus.NormalStandard);
                 state |= m_Report.Inequality("Inequality_Moment", M * 1e-3, Mrd * 1e-3);
             }
             else
@@ -78,7 +78,7 @@ namespace EC3JointDesign
                 Mrd = m_dPlasticSectionModulus * m_BeamMaterial.Fy * (1 - r) / gammaM0;
                 m_Report.AddParagraph(Prompts.Instance["JCheckCope_Formula"]);
                 m_Report.AddParagraph(Prompts.Instance["JCheckCope_Formula_Extended2"]);
-                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckCope_Formula_Extended2_Vals"], dV, e, m_dPlasticSectionModulus, m_BeamMaterial.Fy, r, gammaM0), State: AstDocReport.ParagraphStatus.Results);
+                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckCope_Formula_Extended2_Vals"], dV, e, m_dPlasticSectionModulus, m_BeamMaterial.Fy, r, gammaM0), State: AstDocReport.ParagraphStatus.NormalStandard);
                 state |= m_Report.Inequality("Inequality_Moment", M * 1e-3, Mrd * 1e-3);
             }
 

@@ -74,14 +74,14 @@ namespace EC3JointDesign
       #region Public methods
       public CheckState Check(double dN, double dV, double dM)
       {
-         CheckState State = CheckState.kNoVerification;
+         CheckState State = CheckState.eVerificationIsMet;
          Utils.getBoltNominalUltimateTensileStrength(m_sBoltStandard, m_sBoltMaterial, out m_dFub);
          AstorBase.Instance.getBoltThicknesses(m_sBoltStandard, m_sBoltMaterial, m_sBoltAssembly, m_BoltPattern.BoltDiameter, out m_dWaserThicknes, out m_dNutThickness, out m_dBoltHeadThickness);
 
          if ((m_EC3Joint != EC3Joints.BasePlateCut) && (m_EC3Joint != EC3Joints.BasePlate) && (m_EC3Joint != EC3Joints.TubeBasePlate))
          {
             eJointStatus nRetVal = Call_BoltStrengthCheckOnMain(dN, dV, dM);
-            if (nRetVal == eJointStatus.jsVerifyNeeded)
+            if (nRetVal == eJointStatus.kJointStatusVERIFICATION_FAIL)
                State = CheckState.kVerificationNeeded;
 
             State |= BoltShearAndTensionVerification (dN, dV, dM);
@@ -148,15 +148,15 @@ namespace EC3JointDesign
          BoltCheck.StandardEN = m_StandardEN;
          BoltCheck.Steel = m_Steel;
 
-         if (BoltCheck.Check (0, dN, dV) != CheckState.kNoVerification)
-            return eJointStatus.jsVerifyNeeded;
+         if (BoltCheck.Check (0, dN, dV) != CheckState.eVerificationIsMet)
+            return eJointStatus.kJointStatusVERIFICATION_FAIL;
 
-         return eJointStatus.jsVerified;
+         return eJointStatus.kJointStatusOK;
       }
 
       private CheckState BoltShearAndTensionVerification(double dN, double dV, double dM)
       {
-         CheckState State = CheckState.kNoVerification;
+         CheckState State = CheckState.eVerificationIsMet;
 
          double gammaMb = AstorJointsCalculation.Instance.getPartialSafetyFactors("gammaMb");
 
@@ -249,7 +249,7 @@ namespace EC3JointDesign
             m_Report.AddParagraph(Prompts.Instance["JCheckBolts_TensionVerification_Formula"]);
             m_Report.AddParagraph(Prompts.Instance["JCheckBolts_TensionVerification_MomentPos"]);
             m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBolts_TensionVerification_MomentPos_Vals"], dM
-               , ItemMax, m_BoltPattern.nh, Item, System.Math.Abs(dN), m_nNumberOfIdenticalConnObjs, NumOfBolts, k, m_dFub, As, gammaMb), ParagraphStatus.psGood);
+               , ItemMax, m_BoltPattern.nh, Item, System.Math.Abs(dN), m_nNumberOfIdenticalConnObjs, NumOfBolts, k, m_dFub, As, gammaMb), ParagraphStatus.NormalStandard);
 
             State |= m_Report.Inequality("Inequality_Force", TensileForce, Bt);
          }
@@ -264,7 +264,7 @@ namespace EC3JointDesign
             m_Report.AddParagraph(Prompts.Instance["JCheckBolts_TensionVerification_Formula"]);
             m_Report.AddParagraph(Prompts.Instance["JCheckBolts_TensionVerification_MomentNeg"]);
             m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBolts_TensionVerification_MomentNeg_Vals"], dM
-               , ItemMax, m_BoltPattern.nh, Item, System.Math.Abs(dN), m_nNumberOfIdenticalConnObjs, NumOfBolts, k, m_dFub, As, gammaMb), ParagraphStatus.psGood);
+               , ItemMax, m_BoltPattern.nh, Item, System.Math.Abs(dN), m_nNumberOfIdenticalConnObjs, NumOfBolts, k, m_dFub, As, gammaMb), ParagraphStatus.NormalStandard);
 
             State |= m_Report.Inequality("Inequality_Force", TensileForce, Bt);
          }
@@ -290,7 +290,7 @@ namespace EC3JointDesign
          m_Report.AddParagraph(Prompts.Instance["JCheckBolts_PunchingVerification_Formula"]);
          m_Report.AddParagraph(Prompts.Instance["JCheckBolts_PunchingVerification_Formula_Extended"]);
          m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBolts_PunchingVerification_Formula_Extended_Vals"], TensileForce
-            , System.Math.PI, MinHeadWidth, tMin, m_ConnObjTensileStrength[IndexOfMinTPl], gammaMb), ParagraphStatus.psGood);
+            , System.Math.PI, MinHeadWidth, tMin, m_ConnObjTensileStrength[IndexOfMinTPl], gammaMb), ParagraphStatus.NormalStandard);
 
          State |= m_Report.Inequality("Inequality_Force", TensileForce, BpRd);
 
@@ -309,7 +309,7 @@ namespace EC3JointDesign
 
          m_Report.AddParagraph(Prompts.Instance["JCheckBolts_ShearTensionVerification_Formula"]);
          m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBolts_ShearTensionVerification_Formula_Vals"], ShearForce
-            , TotalResistance, TensileForce, Bt), ParagraphStatus.psGood);
+            , TotalResistance, TensileForce, Bt), ParagraphStatus.NormalStandard);
 
          State |= m_Report.Inequality("Inequality", (ShearForce / TotalResistance) + (TensileForce / (1.4 * Bt)), 1);
 
@@ -521,7 +521,7 @@ namespace EC3JointDesign
 
       private CheckState IndividualBoltRowsCheck(double dN, double dM)
       {
-         CheckState State = CheckState.kNoVerification;
+         CheckState State = CheckState.eVerificationIsMet;
 
          double GammaMO = AstorJointsCalculation.Instance.getPartialSafetyFactors("gammaM0");
 
@@ -560,11 +560,11 @@ namespace EC3JointDesign
             else
                m_Report.AddSubSection (Prompts.Instance["JCheck_GeomParam_Stiff"]);
 
-            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_m"], IndividualBoltRows.m), ParagraphStatus.psGood);
-            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_e"], IndividualBoltRows.e), ParagraphStatus.psGood);
-            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_emin"], IndividualBoltRows.emin), ParagraphStatus.psGood);
-            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_n"], IndividualBoltRows.n), ParagraphStatus.psGood);
-            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_e1"], IndividualBoltRows.e1), ParagraphStatus.psGood);
+            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_m"], IndividualBoltRows.m), ParagraphStatus.NormalStandard);
+            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_e"], IndividualBoltRows.e), ParagraphStatus.NormalStandard);
+            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_emin"], IndividualBoltRows.emin), ParagraphStatus.NormalStandard);
+            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_n"], IndividualBoltRows.n), ParagraphStatus.NormalStandard);
+            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_e1"], IndividualBoltRows.e1), ParagraphStatus.NormalStandard);
          }
 
          // endplate
@@ -578,17 +578,17 @@ namespace EC3JointDesign
          {
             if (m_bCircularPlate)
             {
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_m"], IndividualBoltRows.m_pl), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_e"], IndividualBoltRows.e_pl), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_ex"], IndividualBoltRows.ex_pl), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_mx"], IndividualBoltRows.mx_pl), ParagraphStatus.psGood);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_m"], IndividualBoltRows.m_pl), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_e"], IndividualBoltRows.e_pl), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_ex"], IndividualBoltRows.ex_pl), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_mx"], IndividualBoltRows.mx_pl), ParagraphStatus.NormalStandard);
             }
             else
             {
                for (int i = 0; i < IndividualBoltRows.mArray.Length; i++)
-                  m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_mArray"], i.ToString (), IndividualBoltRows.mArray [i]), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_e"], IndividualBoltRows.e_pl), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_ex"], IndividualBoltRows.ex_pl), ParagraphStatus.psGood);
+                  m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_mArray"], i.ToString (), IndividualBoltRows.mArray [i]), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_e"], IndividualBoltRows.e_pl), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_ex"], IndividualBoltRows.ex_pl), ParagraphStatus.NormalStandard);
             }
          }
          else
@@ -597,31 +597,31 @@ namespace EC3JointDesign
             {
                if ((m_EC3Joint == EC3Joints.BasePlate) || (m_EC3Joint == EC3Joints.BasePlateCut) || (m_EC3Joint == EC3Joints.TubeBasePlate) 
                   || (m_EC3Joint == EC3Joints.CornerBasePlate))
-                  m_Report.AddParagraph(Prompts.Instance["JCheck_ExtensionAbove2"], ParagraphStatus.psGood);
+                  m_Report.AddParagraph(Prompts.Instance["JCheck_ExtensionAbove2"], ParagraphStatus.NormalStandard);
                else
-                  m_Report.AddParagraph(Prompts.Instance["JCheck_ExtensionAbove"], ParagraphStatus.psGood);
+                  m_Report.AddParagraph(Prompts.Instance["JCheck_ExtensionAbove"], ParagraphStatus.NormalStandard);
 
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_m"], IndividualBoltRows.m_pl), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_e"], IndividualBoltRows.e_pl), ParagraphStatus.psGood);
-               m_Report.AddParagraph (this.GenericString.Format(Prompts.Instance["JCheck_emin"], IndividualBoltRows.emin_b_pl), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_n"], IndividualBoltRows.n_pl), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_nx"], IndividualBoltRows.nx_pl), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_ex"], IndividualBoltRows.ex_pl), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_mx"], IndividualBoltRows.mx_pl), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_w"], IndividualBoltRows.w_pl), ParagraphStatus.psGood);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_m"], IndividualBoltRows.m_pl), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_e"], IndividualBoltRows.e_pl), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph (this.GenericString.Format(Prompts.Instance["JCheck_emin"], IndividualBoltRows.emin_b_pl), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_n"], IndividualBoltRows.n_pl), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_nx"], IndividualBoltRows.nx_pl), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_ex"], IndividualBoltRows.ex_pl), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_mx"], IndividualBoltRows.mx_pl), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_w"], IndividualBoltRows.w_pl), ParagraphStatus.NormalStandard);
             }
 
             if (m_EC3Joint == EC3Joints.BasePlateCut)
-               m_Report.AddParagraph(Prompts.Instance["JCheck_BetweenCol"], ParagraphStatus.psGood);
+               m_Report.AddParagraph(Prompts.Instance["JCheck_BetweenCol"], ParagraphStatus.NormalStandard);
             else if ((m_EC3Joint == EC3Joints.BasePlate) || (m_EC3Joint == EC3Joints.TubeBasePlate) || (m_EC3Joint == EC3Joints.CornerBasePlate))
-               m_Report.AddParagraph(Prompts.Instance["JCheck_Between2"], ParagraphStatus.psGood);
+               m_Report.AddParagraph(Prompts.Instance["JCheck_Between2"], ParagraphStatus.NormalStandard);
             else
-               m_Report.AddParagraph(Prompts.Instance["JCheck_Between"], ParagraphStatus.psGood);
+               m_Report.AddParagraph(Prompts.Instance["JCheck_Between"], ParagraphStatus.NormalStandard);
 
-            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_m"], IndividualBoltRows.m_pl), ParagraphStatus.psGood);
-            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_e"], IndividualBoltRows.e_pl), ParagraphStatus.psGood);
-            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_emin"], IndividualBoltRows.emin_pl), ParagraphStatus.psGood);
-            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_n"], IndividualBoltRows.n_pl), ParagraphStatus.psGood);
+            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_m"], IndividualBoltRows.m_pl), ParagraphStatus.NormalStandard);
+            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_e"], IndividualBoltRows.e_pl), ParagraphStatus.NormalStandard);
+            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_emin"], IndividualBoltRows.emin_pl), ParagraphStatus.NormalStandard);
+            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_n"], IndividualBoltRows.n_pl), ParagraphStatus.NormalStandard);
 
          }
 
@@ -629,14 +629,14 @@ namespace EC3JointDesign
 
          if (this.m_bMoreThanTwoOutSideBolts)
          {
-            m_Report.AddParagraph("", ParagraphStatus.psGood);
+            m_Report.AddParagraph("", ParagraphStatus.NormalStandard);
             string strMessage = null;
             if ((m_EC3Joint == EC3Joints.BasePlate) || (m_EC3Joint == EC3Joints.BasePlateCut) || (m_EC3Joint == EC3Joints.TubeBasePlate) 
                || (m_EC3Joint == EC3Joints.CornerBasePlate))
                strMessage = Prompts.Instance["JDesignTensionResistanceMessage2"] + " " + Prompts.Instance["JDesignTensionResistanceMessage4"];
             else
                strMessage = Prompts.Instance["JDesignTensionResistanceMessage1"] + " " + Prompts.Instance["JDesignTensionResistanceMessage2"];
-            m_Report.AddParagraph(strMessage, ParagraphStatus.psGood);            
+            m_Report.AddParagraph(strMessage, ParagraphStatus.NormalStandard);            
          }
 
          for (int i= 1; i < IndividualBoltRows.dHr.Length; i++)
@@ -648,7 +648,7 @@ namespace EC3JointDesign
                continue;
             }
 
-            m_Report.AddParagraph("", ParagraphStatus.psGood);
+            m_Report.AddParagraph("", ParagraphStatus.NormalStandard);
             if ((m_EC3Joint == EC3Joints.BasePlate && !m_bCheckAsIndividual) || (m_EC3Joint == EC3Joints.BasePlateCut))
                m_Report.AddParagraphBold(GenericString.Format(Prompts.Instance["JCheck_AnchorBoltRow_n"], i.ToString()));
             else if( (m_EC3Joint == EC3Joints.BasePlate && m_bCheckAsIndividual) || (m_EC3Joint == EC3Joints.TubeBasePlate) 
@@ -661,26 +661,26 @@ namespace EC3JointDesign
             {
                if ((m_EC3Joint == EC3Joints.MomentEndPlate && !this.StiffenerInspector.Stiffeners.bTopStiffeners && !this.StiffenerInspector.Stiffeners.bBottomStiffeners)
                   || (m_EC3Joint == EC3Joints.FlangeHaunch && (this.StiffenerIndexesOnColumn.Count == 0)))
-                  m_Report.AddParagraph(Prompts.Instance["JCheck_EffLen"], ParagraphStatus.psGood);
+                  m_Report.AddParagraph(Prompts.Instance["JCheck_EffLen"], ParagraphStatus.NormalStandard);
                else
-                  m_Report.AddParagraph(Prompts.Instance["JCheck_EffLen_Stiff"], ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_EffLenLeff1_Formula"], IndividualBoltRows.dLeff1[i]), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_EffLenLeff2_Formula"], IndividualBoltRows.dLeff2[i]), ParagraphStatus.psGood);
+                  m_Report.AddParagraph(Prompts.Instance["JCheck_EffLen_Stiff"], ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_EffLenLeff1_Formula"], IndividualBoltRows.dLeff1[i]), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_EffLenLeff2_Formula"], IndividualBoltRows.dLeff2[i]), ParagraphStatus.NormalStandard);
             }
 
             // endplate
             if ((m_EC3Joint == EC3Joints.BasePlate) || (m_EC3Joint == EC3Joints.BasePlateCut) || (m_EC3Joint == EC3Joints.TubeBasePlate) 
                || (m_EC3Joint == EC3Joints.CornerBasePlate))
-               m_Report.AddParagraph(Prompts.Instance["JCheck_EffLen_BasePlate"], ParagraphStatus.psGood);
+               m_Report.AddParagraph(Prompts.Instance["JCheck_EffLen_BasePlate"], ParagraphStatus.NormalStandard);
             else
-               m_Report.AddParagraph(Prompts.Instance["JCheck_EffLen_EndPlate"], ParagraphStatus.psGood);
+               m_Report.AddParagraph(Prompts.Instance["JCheck_EffLen_EndPlate"], ParagraphStatus.NormalStandard);
 
             if ((m_EC3Joint == EC3Joints.BasePlate) || ((m_EC3Joint == EC3Joints.TubeBasePlate) && m_bCircularPlate))
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_EffLenLeff_Formula"], IndividualBoltRows.dLeff1_endPlate[i]), ParagraphStatus.psGood);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_EffLenLeff_Formula"], IndividualBoltRows.dLeff1_endPlate[i]), ParagraphStatus.NormalStandard);
             else
             {
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_EffLenLeff1_Formula"], IndividualBoltRows.dLeff1_endPlate[i]), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_EffLenLeff2_Formula"], IndividualBoltRows.dLeff2_endPlate[i]), ParagraphStatus.psGood);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_EffLenLeff1_Formula"], IndividualBoltRows.dLeff1_endPlate[i]), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_EffLenLeff2_Formula"], IndividualBoltRows.dLeff2_endPlate[i]), ParagraphStatus.NormalStandard);
             }
 
             TensionForceWc[i] = ComputeDesignTensionResistance_ColumnTension(i, GammaMO, IndividualBoltRows.dLeff1, IndividualBoltRows.dLeff2, i.ToString (), false);
@@ -706,7 +706,7 @@ namespace EC3JointDesign
             m_dMinLeff_col[i] = System.Math.Min (IndividualBoltRows.dLeff1 [i], IndividualBoltRows.dLeff2 [i]);
          }
 
-         m_Report.AddParagraph("", ParagraphStatus.psGood);
+         m_Report.AddParagraph("", ParagraphStatus.NormalStandard);
          for (int i = 1; i < IndividualBoltRows.dHr.Length; i++)
          {
             if (IndividualBoltRows.dFtrEd [i] <= 0)
@@ -737,7 +737,7 @@ namespace EC3JointDesign
                   m_Report.AddParagraph(strTempFormula);
                   m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckIndividualTensionResistance_Formula_Vals2"], m_BoltPattern.nh, System.Math.Abs(dM)
                      , IndividualBoltRows.dHr[i], m_BoltPattern.nh, IndividualBoltRows.dHr_sum, strSignOfAxialForce, System.Math.Abs(dN)
-                     , m_nNumberOfIdenticalConnObjs, IndividualBoltRows.nNht, TensionForceWc[i], TensionForceCol[i], m_dFtrEpRd[i], TensionForcePlate[i]), ParagraphStatus.psGood);
+                     , m_nNumberOfIdenticalConnObjs, IndividualBoltRows.nNht, TensionForceWc[i], TensionForceCol[i], m_dFtrEpRd[i], TensionForcePlate[i]), ParagraphStatus.NormalStandard);
 
                   d.Add("JCheck_TensionResistance_Title", TensionForceWc[i]);
                   d.Add("JCheck_TensionResistance_Bending", TensionForceCol[i]);
@@ -751,7 +751,7 @@ namespace EC3JointDesign
                   m_Report.AddParagraph(strTempFormula);
                   m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckIndividualTensionResistance_Formula_Vals1"], m_BoltPattern.nh, System.Math.Abs(dM)
                      , IndividualBoltRows.dHr[i], m_BoltPattern.nh, IndividualBoltRows.dHr_sum, strSignOfAxialForce, System.Math.Abs(dN)
-                     , m_nNumberOfIdenticalConnObjs, IndividualBoltRows.nNht, TensionForceWc[i], TensionForceCol[i], m_dFtrEpRd[i]), ParagraphStatus.psGood);
+                     , m_nNumberOfIdenticalConnObjs, IndividualBoltRows.nNht, TensionForceWc[i], TensionForceCol[i], m_dFtrEpRd[i]), ParagraphStatus.NormalStandard);
 
                   d.Add("JCheck_TensionResistance_Title", TensionForceWc[i]);
                   d.Add("JCheck_TensionResistance_Bending", TensionForceCol[i]);
@@ -767,7 +767,7 @@ namespace EC3JointDesign
                   m_Report.AddParagraph(strTempFormula);
                   m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckIndividualTensionResistance_Formula_Vals4"], m_BoltPattern.nh, System.Math.Abs(dM)
                      , IndividualBoltRows.dHr[i], m_BoltPattern.nh, IndividualBoltRows.dHr_sum, strSignOfAxialForce, System.Math.Abs(dN)
-                     , m_nNumberOfIdenticalConnObjs, IndividualBoltRows.nNht, m_dFtrEpRd[i], TensionForceWc[i]), ParagraphStatus.psGood);
+                     , m_nNumberOfIdenticalConnObjs, IndividualBoltRows.nNht, m_dFtrEpRd[i], TensionForceWc[i]), ParagraphStatus.NormalStandard);
 
                   d.Add("JCheck_TensionResistanceBasePl_Bending", m_dFtrEpRd[i]);
                   d.Add("JCheck_TensionResistance_Title", TensionForceWc[i]);
@@ -779,7 +779,7 @@ namespace EC3JointDesign
                   m_Report.AddParagraph(strTempFormula);
                   m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckIndividualTensionResistance_Formula_Vals5"], System.Math.Abs(dM)
                      , IndividualBoltRows.dHr[i], IndividualBoltRows.dHr_sum, strSignOfAxialForce, System.Math.Abs(dN)
-                     , m_nNumberOfIdenticalConnObjs, IndividualBoltRows.nNht, m_dFtrEpRd[i]), ParagraphStatus.psGood);
+                     , m_nNumberOfIdenticalConnObjs, IndividualBoltRows.nNht, m_dFtrEpRd[i]), ParagraphStatus.NormalStandard);
 
                   d.Add("JCheck_TensionResistanceBasePl_Bending", m_dFtrEpRd[i]);
 
@@ -791,7 +791,7 @@ namespace EC3JointDesign
                   m_Report.AddParagraph(strTempFormula);
                   m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckIndividualTensionResistance_Formula_Vals4"], m_BoltPattern.nh, System.Math.Abs(dM)
                      , IndividualBoltRows.dHr[i], m_BoltPattern.nh, IndividualBoltRows.dHr_sum, strSignOfAxialForce, System.Math.Abs(dN)
-                     , m_nNumberOfIdenticalConnObjs, IndividualBoltRows.nNht, m_dFtrEpRd[i], TensionForcePlate[i]), ParagraphStatus.psGood);
+                     , m_nNumberOfIdenticalConnObjs, IndividualBoltRows.nNht, m_dFtrEpRd[i], TensionForcePlate[i]), ParagraphStatus.NormalStandard);
 
                   d.Add("JCheck_TensionResistanceEndPl_Bending", m_dFtrEpRd[i]);
                   d.Add("JCheck_TensionResistanceWeb_Title", TensionForcePlate[i]);
@@ -803,7 +803,7 @@ namespace EC3JointDesign
                   m_Report.AddParagraph(strTempFormula);
                   m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckIndividualTensionResistance_Formula_Vals3"], m_BoltPattern.nh, System.Math.Abs(dM)
                      , IndividualBoltRows.dHr[i], m_BoltPattern.nh, IndividualBoltRows.dHr_sum, strSignOfAxialForce, System.Math.Abs(dN)
-                     , m_nNumberOfIdenticalConnObjs, IndividualBoltRows.nNht, m_dFtrEpRd[i]), ParagraphStatus.psGood);
+                     , m_nNumberOfIdenticalConnObjs, IndividualBoltRows.nNht, m_dFtrEpRd[i]), ParagraphStatus.NormalStandard);
 
                   d.Add("JCheck_TensionResistanceEndPl_Bending", m_dFtrEpRd[i]);
                }
@@ -1094,7 +1094,7 @@ namespace EC3JointDesign
 
       private CheckState GroupOfBoltRowsCheck(double dN, double dM, double[] dFtrEd)
       {
-         CheckState State = CheckState.kNoVerification;
+         CheckState State = CheckState.eVerificationIsMet;
 
          if (GroupOfBoltRows.bSkipCheck)
             return State;
@@ -1144,13 +1144,13 @@ namespace EC3JointDesign
             else
                m_Report.AddSubSection(Prompts.Instance["JCheck_GeomParam_Stiff"]);
 
-            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_m"], GroupOfBoltRows.m), ParagraphStatus.psGood);
-            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_e"], GroupOfBoltRows.e), ParagraphStatus.psGood);
-            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_emin"], GroupOfBoltRows.emin), ParagraphStatus.psGood);
-            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_n"], GroupOfBoltRows.n), ParagraphStatus.psGood);
-            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_e1"], GroupOfBoltRows.e1), ParagraphStatus.psGood);
+            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_m"], GroupOfBoltRows.m), ParagraphStatus.NormalStandard);
+            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_e"], GroupOfBoltRows.e), ParagraphStatus.NormalStandard);
+            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_emin"], GroupOfBoltRows.emin), ParagraphStatus.NormalStandard);
+            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_n"], GroupOfBoltRows.n), ParagraphStatus.NormalStandard);
+            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_e1"], GroupOfBoltRows.e1), ParagraphStatus.NormalStandard);
             for (int nIndex = GroupOfBoltRows.nStartIndex; nIndex < ArrLength; nIndex++)
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_p"], nIndex.ToString(), GroupOfBoltRows.p_Col[nIndex]), ParagraphStatus.psGood);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_p"], nIndex.ToString(), GroupOfBoltRows.p_Col[nIndex]), ParagraphStatus.NormalStandard);
          }
          
          // endplate
@@ -1161,17 +1161,17 @@ namespace EC3JointDesign
             m_Report.AddSubSection(Prompts.Instance["JCheck_GeomParam_EndPlate"]);
 
          if (m_EC3Joint == EC3Joints.BasePlateCut)
-            m_Report.AddParagraph(Prompts.Instance["JCheck_BetweenCol"], ParagraphStatus.psGood);
+            m_Report.AddParagraph(Prompts.Instance["JCheck_BetweenCol"], ParagraphStatus.NormalStandard);
          else if ((m_EC3Joint == EC3Joints.BasePlate) || (m_EC3Joint == EC3Joints.TubeBasePlate) || (m_EC3Joint == EC3Joints.CornerBasePlate))
-            m_Report.AddParagraph(Prompts.Instance["JCheck_Between2"], ParagraphStatus.psGood);
+            m_Report.AddParagraph(Prompts.Instance["JCheck_Between2"], ParagraphStatus.NormalStandard);
          else
-            m_Report.AddParagraph(Prompts.Instance["JCheck_Between"], ParagraphStatus.psGood);
-         m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_m"], GroupOfBoltRows.m_pl), ParagraphStatus.psGood);
-         m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_e"], GroupOfBoltRows.e_pl), ParagraphStatus.psGood);
-         m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_emin"], GroupOfBoltRows.emin_pl), ParagraphStatus.psGood);
-         m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_n"], GroupOfBoltRows.n_pl), ParagraphStatus.psGood);
+            m_Report.AddParagraph(Prompts.Instance["JCheck_Between"], ParagraphStatus.NormalStandard);
+         m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_m"], GroupOfBoltRows.m_pl), ParagraphStatus.NormalStandard);
+         m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_e"], GroupOfBoltRows.e_pl), ParagraphStatus.NormalStandard);
+         m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_emin"], GroupOfBoltRows.emin_pl), ParagraphStatus.NormalStandard);
+         m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_n"], GroupOfBoltRows.n_pl), ParagraphStatus.NormalStandard);
          for (int nIndex = GroupOfBoltRows.nStartIndex; nIndex < ArrLength; nIndex++)
-            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_p"], nIndex.ToString(), GroupOfBoltRows.p_Plt[nIndex]), ParagraphStatus.psGood);
+            m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_p"], nIndex.ToString(), GroupOfBoltRows.p_Plt[nIndex]), ParagraphStatus.NormalStandard);
 
 
          double[] TensionForceWc = new double[GroupOfBoltRows.nArrayDimension];
@@ -1186,7 +1186,7 @@ namespace EC3JointDesign
             if (ContainsIgnoredBolt(GroupOfBoltRows.nRowsIndexes[i], GroupOfBoltRows.bIgnoredBoltRow))
                continue;
 
-            m_Report.AddParagraph("", ParagraphStatus.psGood);
+            m_Report.AddParagraph("", ParagraphStatus.NormalStandard);
 
             string stringBoltRows = "";
             for (int j = 0; j < GroupOfBoltRows.nRowsIndexes[i].Length; j++)
@@ -1216,11 +1216,11 @@ namespace EC3JointDesign
             {
                if ((m_EC3Joint == EC3Joints.MomentEndPlate && !this.StiffenerInspector.Stiffeners.bTopStiffeners && !this.StiffenerInspector.Stiffeners.bBottomStiffeners)
                || (m_EC3Joint == EC3Joints.FlangeHaunch && (this.StiffenerIndexesOnColumn.Count == 0)))
-                  m_Report.AddParagraph(Prompts.Instance["JCheck_EffLen"], ParagraphStatus.psGood);
+                  m_Report.AddParagraph(Prompts.Instance["JCheck_EffLen"], ParagraphStatus.NormalStandard);
                else
-                  m_Report.AddParagraph(Prompts.Instance["JCheck_EffLen_Stiff"], ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_EffLenLeff1_Formula"], GroupOfBoltRows.dLeff1[i]), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_EffLenLeff2_Formula"], GroupOfBoltRows.dLeff2[i]), ParagraphStatus.psGood);
+                  m_Report.AddParagraph(Prompts.Instance["JCheck_EffLen_Stiff"], ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_EffLenLeff1_Formula"], GroupOfBoltRows.dLeff1[i]), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_EffLenLeff2_Formula"], GroupOfBoltRows.dLeff2[i]), ParagraphStatus.NormalStandard);
             }
 
             // endplate
@@ -1229,14 +1229,14 @@ namespace EC3JointDesign
             {
                if ((m_EC3Joint == EC3Joints.BasePlate) || (m_EC3Joint == EC3Joints.BasePlateCut) || (m_EC3Joint == EC3Joints.TubeBasePlate) 
                   || (m_EC3Joint == EC3Joints.CornerBasePlate))
-                  m_Report.AddParagraph(Prompts.Instance["JCheck_EffLen_BasePlate"], ParagraphStatus.psGood);
+                  m_Report.AddParagraph(Prompts.Instance["JCheck_EffLen_BasePlate"], ParagraphStatus.NormalStandard);
                else
-                  m_Report.AddParagraph(Prompts.Instance["JCheck_EffLen_EndPlate"], ParagraphStatus.psGood);
+                  m_Report.AddParagraph(Prompts.Instance["JCheck_EffLen_EndPlate"], ParagraphStatus.NormalStandard);
 
                if ((System.Math.Abs(GroupOfBoltRows.dLeff1_endPlate[i] - Double.MaxValue) > 0.01) && (System.Math.Abs(GroupOfBoltRows.dLeff2_endPlate[i] - Double.MaxValue) > 0.01))
                {
-                  m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_EffLenLeff1_Formula"], GroupOfBoltRows.dLeff1_endPlate[i]), ParagraphStatus.psGood);
-                  m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_EffLenLeff2_Formula"], GroupOfBoltRows.dLeff2_endPlate[i]), ParagraphStatus.psGood);
+                  m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_EffLenLeff1_Formula"], GroupOfBoltRows.dLeff1_endPlate[i]), ParagraphStatus.NormalStandard);
+                  m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_EffLenLeff2_Formula"], GroupOfBoltRows.dLeff2_endPlate[i]), ParagraphStatus.NormalStandard);
                }
                else
                   m_Report.AddParagraph(Prompts.Instance["VerificationRatio_NotCalculated"]);
@@ -1266,7 +1266,7 @@ namespace EC3JointDesign
             }
          }
 
-         m_Report.AddParagraph("", ParagraphStatus.psGood);
+         m_Report.AddParagraph("", ParagraphStatus.NormalStandard);
          for (int i = 0; i < GroupOfBoltRows.nArrayDimension; i++)
          {
             bool bFirstBoltGroup = false;
@@ -1302,7 +1302,7 @@ namespace EC3JointDesign
             if (this.m_EC3Joint == EC3Joints.BasePlateCut)
             {
                m_Report.AddParagraph (GenericString.Format (Prompts.Instance["JCheckIndividualTensionResistance_FormulaPos6"], stringBoltRows, stringBoltRows));
-               m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckIndividualTensionResistance_FormulaPos3_Vals"], dTensionForce, TensionForceWc[i], TensionForcePlate[i]), ParagraphStatus.psGood);
+               m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckIndividualTensionResistance_FormulaPos3_Vals"], dTensionForce, TensionForceWc[i], TensionForcePlate[i]), ParagraphStatus.NormalStandard);
 
                d.Add("JCheck_TensionResistance_Title", TensionForceWc[i]);
                d.Add("JCheck_TensionResistanceBasePl_Bending", TensionForcePlate[i]);
@@ -1320,7 +1320,7 @@ namespace EC3JointDesign
             else if (this.m_EC3Joint == EC3Joints.ApexSingleHaunch)
             {
                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckIndividualTensionResistance_FormulaPos6Apex"], stringBoltRows, stringBoltRows));
-               m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckIndividualTensionResistance_FormulaPos3_Vals"], dTensionForce, TensionForcePlate[i], TensionForcePlate2[i]), ParagraphStatus.psGood);
+               m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckIndividualTensionResistance_FormulaPos3_Vals"], dTensionForce, TensionForcePlate[i], TensionForcePlate2[i]), ParagraphStatus.NormalStandard);
 
                d.Add("JCheck_TensionResistanceEndPl_Bending", TensionForcePlate[i]);
                d.Add("JCheck_TensionResistanceWeb_Title", TensionForcePlate2[i]);
@@ -1331,7 +1331,7 @@ namespace EC3JointDesign
                {
                   m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckIndividualTensionResistance_FormulaPos4"], stringBoltRows, stringBoltRows, stringBoltRows, stringBoltRows));
                   m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckIndividualTensionResistance_FormulaPos4_Vals"], dTensionForce, TensionForceWc[i]
-                     , TensionForceCol[i], TensionForcePlate[i], TensionForcePlate2[i]), ParagraphStatus.psGood);
+                     , TensionForceCol[i], TensionForcePlate[i], TensionForcePlate2[i]), ParagraphStatus.NormalStandard);
 
                   d.Add("JCheck_TensionResistance_Title", TensionForceWc[i]);
                   d.Add("JCheck_TensionResistance_Bending", TensionForceCol[i]);
@@ -1341,7 +1341,7 @@ namespace EC3JointDesign
                else
                {
                   m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckIndividualTensionResistance_FormulaPos5"], stringBoltRows, stringBoltRows));
-                  m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckIndividualTensionResistance_FormulaPos3_Vals"], dTensionForce, TensionForcePlate[i], TensionForcePlate2[i]), ParagraphStatus.psGood);
+                  m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckIndividualTensionResistance_FormulaPos3_Vals"], dTensionForce, TensionForcePlate[i], TensionForcePlate2[i]), ParagraphStatus.NormalStandard);
 
                   d.Add("JCheck_TensionResistanceEndPl_Bending", TensionForcePlate[i]);
                   d.Add("JCheck_TensionResistanceWeb_Title", TensionForcePlate2[i]);
@@ -1353,7 +1353,7 @@ namespace EC3JointDesign
                {
                   m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckIndividualTensionResistance_FormulaPos3"], stringBoltRows, stringBoltRows));
                   m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckIndividualTensionResistance_FormulaPos3_Vals"], dTensionForce, TensionForceWc[i]
-                     , TensionForceCol[i]), ParagraphStatus.psGood);
+                     , TensionForceCol[i]), ParagraphStatus.NormalStandard);
 
                   d.Add("JCheck_TensionResistance_Title", TensionForceWc[i]);
                   d.Add("JCheck_TensionResistance_Bending", TensionForceCol[i]);
@@ -1918,12 +1918,12 @@ namespace EC3JointDesign
                      influenceFromIntermStiffeners = 0;
                }
 
-               m_Report.AddParagraph(Prompts.Instance["JCheck_TensionResistance_Title"], ParagraphStatus.psGood);
+               m_Report.AddParagraph(Prompts.Instance["JCheck_TensionResistance_Title"], ParagraphStatus.NormalStandard);
                if (influenceFromStiffeners < 0.000001 && influenceFromDiagStiffeners < 0.000001 && influenceFromMorrisStiffeners < 0.000001 && influenceFromIntermStiffeners < 0.000001)
                {
-                  m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Formula1"], sBoltRowIndex, sBoltRowIndex, sBoltRowIndex), ParagraphStatus.psGood);
+                  m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Formula1"], sBoltRowIndex, sBoltRowIndex, sBoltRowIndex), ParagraphStatus.NormalStandard);
                   m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Values1"], sBoltRowIndex, wcFactor, BeffTrWc
-                     , m_MainBeamProfData.tw * this.m_StiffenerInspector.twc_WebDoublerInfluence, m_ConnObjYieldingStrength[1], dGammaMO), ParagraphStatus.psGood);
+                     , m_MainBeamProfData.tw * this.m_StiffenerInspector.twc_WebDoublerInfluence, m_ConnObjYieldingStrength[1], dGammaMO), ParagraphStatus.NormalStandard);
                }
                else
                {
@@ -1994,11 +1994,11 @@ namespace EC3JointDesign
                      }
                   }
 
-                  m_Report.AddParagraph(tempMessage1 + stiffeners, ParagraphStatus.psGood);
-                  m_Report.AddParagraph(tempMessage2 + stiffeners2, ParagraphStatus.psGood);
+                  m_Report.AddParagraph(tempMessage1 + stiffeners, ParagraphStatus.NormalStandard);
+                  m_Report.AddParagraph(tempMessage2 + stiffeners2, ParagraphStatus.NormalStandard);
                }
 
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Values_Final"], sBoltRowIndex, tempForce), ParagraphStatus.psGood);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Values_Final"], sBoltRowIndex, tempForce), ParagraphStatus.NormalStandard);
             }
          }
 
@@ -2035,21 +2035,21 @@ namespace EC3JointDesign
 
          if (nBoltRowIndex < dLeff1.Length)
          {
-            m_Report.AddParagraph(Prompts.Instance["JCheck_TensionResistance_Bending"], ParagraphStatus.psGood);
+            m_Report.AddParagraph(Prompts.Instance["JCheck_TensionResistance_Bending"], ParagraphStatus.NormalStandard);
 
             if (bDummy)
             {
                tempForce = System.Math.Min(System.Math.Min(FtRd1, FtRd2), FtRd3);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Formula2"], sBoltRowIndex), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Formula2_Vals"], sBoltRowIndex, FtRd1, FtRd2, FtRd3), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Bending_Final"], sBoltRowIndex, tempForce), ParagraphStatus.psGood);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Formula2"], sBoltRowIndex), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Formula2_Vals"], sBoltRowIndex, FtRd1, FtRd2, FtRd3), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Bending_Final"], sBoltRowIndex, tempForce), ParagraphStatus.NormalStandard);
             }
             else
             {
                tempForce = System.Math.Min(FtRd12, FtRd3);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Formula3"], sBoltRowIndex), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Formula3_Vals"], sBoltRowIndex, FtRd12, FtRd3), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Bending_Final"], sBoltRowIndex, tempForce), ParagraphStatus.psGood);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Formula3"], sBoltRowIndex), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Formula3_Vals"], sBoltRowIndex, FtRd12, FtRd3), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Bending_Final"], sBoltRowIndex, tempForce), ParagraphStatus.NormalStandard);
             }
          }
 
@@ -2092,23 +2092,23 @@ namespace EC3JointDesign
          {
             if ((m_EC3Joint == EC3Joints.BasePlate) || (m_EC3Joint == EC3Joints.BasePlateCut) || (m_EC3Joint == EC3Joints.TubeBasePlate) 
                || (m_EC3Joint == EC3Joints.CornerBasePlate))
-               m_Report.AddParagraph(Prompts.Instance["JCheck_TensionResistanceBasePl_Bending"], ParagraphStatus.psGood);
+               m_Report.AddParagraph(Prompts.Instance["JCheck_TensionResistanceBasePl_Bending"], ParagraphStatus.NormalStandard);
             else
-               m_Report.AddParagraph(Prompts.Instance["JCheck_TensionResistanceEndPl_Bending"], ParagraphStatus.psGood);
+               m_Report.AddParagraph(Prompts.Instance["JCheck_TensionResistanceEndPl_Bending"], ParagraphStatus.NormalStandard);
 
             if (bDummy)
             {
                tempForce = System.Math.Min(System.Math.Min(FtRd1, FtRd2), FtRd3);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Formula4"], sBoltRowIndex), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Formula4_Vals"], sBoltRowIndex, FtRd1, FtRd2, FtRd3), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Bending_Final2"], sBoltRowIndex, tempForce), ParagraphStatus.psGood);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Formula4"], sBoltRowIndex), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Formula4_Vals"], sBoltRowIndex, FtRd1, FtRd2, FtRd3), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Bending_Final2"], sBoltRowIndex, tempForce), ParagraphStatus.NormalStandard);
             }
             else
             {
                tempForce = System.Math.Min(FtRd12, FtRd3);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Formula5"], sBoltRowIndex), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Formula5_Vals"], sBoltRowIndex, FtRd12, FtRd3), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Bending_Final2"], sBoltRowIndex, tempForce), ParagraphStatus.psGood);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Formula5"], sBoltRowIndex), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Formula5_Vals"], sBoltRowIndex, FtRd12, FtRd3), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistance_Bending_Final2"], sBoltRowIndex, tempForce), ParagraphStatus.NormalStandard);
             }
          }
          return tempForce;
@@ -2135,22 +2135,22 @@ namespace EC3JointDesign
             {
                tempForce = min * m_dHaunchWebThickness * m_ConnObjYieldingStrength[2] / dGammaMO;
 
-               m_Report.AddParagraph(Prompts.Instance["JCheck_TensionResistanceWeb_Title1"], ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistanceWeb_Formula1"], sBoltRowIndex, sBoltRowIndex), ParagraphStatus.psGood);
+               m_Report.AddParagraph(Prompts.Instance["JCheck_TensionResistanceWeb_Title1"], ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistanceWeb_Formula1"], sBoltRowIndex, sBoltRowIndex), ParagraphStatus.NormalStandard);
                m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistanceWeb_Values1"], sBoltRowIndex
-                  , min, m_dHaunchWebThickness, m_ConnObjYieldingStrength[1], dGammaMO), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistanceWeb_Values_Final"], sBoltRowIndex, tempForce), ParagraphStatus.psGood);
+                  , min, m_dHaunchWebThickness, m_ConnObjYieldingStrength[1], dGammaMO), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistanceWeb_Values_Final"], sBoltRowIndex, tempForce), ParagraphStatus.NormalStandard);
             }
             else
             {
                tempForce = min * m_dBeamWebThickness * m_ConnObjYieldingStrength[2] / dGammaMO;
 
 
-               m_Report.AddParagraph(Prompts.Instance["JCheck_TensionResistanceWeb_Title"], ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistanceWeb_Formula1"], sBoltRowIndex, sBoltRowIndex), ParagraphStatus.psGood);
+               m_Report.AddParagraph(Prompts.Instance["JCheck_TensionResistanceWeb_Title"], ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistanceWeb_Formula1"], sBoltRowIndex, sBoltRowIndex), ParagraphStatus.NormalStandard);
                m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistanceWeb_Values1"], sBoltRowIndex
-                  , min, m_dBeamWebThickness, m_ConnObjYieldingStrength[1], dGammaMO), ParagraphStatus.psGood);
-               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistanceWeb_Values_Final"], sBoltRowIndex, tempForce), ParagraphStatus.psGood);
+                  , min, m_dBeamWebThickness, m_ConnObjYieldingStrength[1], dGammaMO), ParagraphStatus.NormalStandard);
+               m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistanceWeb_Values_Final"], sBoltRowIndex, tempForce), ParagraphStatus.NormalStandard);
             }
          }
 

@@ -54,11 +54,11 @@ namespace EC3JointDesign
 
         public SingleGussetDesign()
         {
-            m_DesignSystem = DesignSystem.metric;
+            m_DesignSystem = DesignSystem.DesignSystem_SI;
             m_nRecalculateSimpleMaxTorsor = 0;
             m_BoltThreadCondition = eBoltThreadCondition.Threaded;
-            m_DetailedReportFormat = eDetailedReportFormat.kRTF;
-            m_ConclusionReportFormat = eTextReportFormat.kHTM;
+            m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
+            m_ConclusionReportFormat = eTextReportFormat.kTxtReportFormat;
             m_StandardEN = eStandardEN.EN_10025;
             m_Steel = eSteel.kExposed;
             m_DisplayOptions = kDefaultDisplayOptions;
@@ -114,7 +114,7 @@ namespace EC3JointDesign
         }
         public eJointStatus ExportJoint()
         {
-            return eJointStatus.kOperationOK;
+            return eJointStatus.kJointStatusOK;
         }
         public void InitializeDesignModuleData()
         {
@@ -176,14 +176,14 @@ namespace EC3JointDesign
                                     "ReportFormat", 
                                     JointDesignUtils.ASDefaultsProvider.Instance.GetDefaultInt(eEC3DefaultCategory.kModulesDefaults, "JointDesignReportFormat"));
                 string sReportFormatExtension;
-                if (reportFormat == (int)eDetailedReportFormat.kRTF)
+                if (reportFormat == (int)eDetailedReportFormat.kRTFReportFormat)
                 {
-                    m_DetailedReportFormat = eDetailedReportFormat.kRTF;
+                    m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
                     sReportFormatExtension = ".rtf";
                 }
                 else
                 {
-                    m_DetailedReportFormat = eDetailedReportFormat.kHTM;
+                    m_DetailedReportFormat = eDetailedReportFormat.kHTMLReportFormat;
                     sReportFormatExtension = ".html";
                 }
                 sFilename = m_joint.GetModuleOutputFileName(this) + sReportFormatExtension;
@@ -225,15 +225,15 @@ namespace EC3JointDesign
         }
         public eJointStatus ImportJoint()
         {
-            return eJointStatus.kOperationOK;
+            return eJointStatus.kJointStatusOK;
         }
         public eJointStatus PresizeJoint()
         {
-            return eJointStatus.kOperationOK;
+            return eJointStatus.kJointStatusOK;
         }
         public eJointStatus CheckJoint()
         {
-            eJointStatus nResult = eJointStatus.kOperationOK;
+            eJointStatus nResult = eJointStatus.kJointStatusOK;
             if (m_joint.InputObjects.Count < 2)
             {
                 return nResult;
@@ -254,7 +254,7 @@ namespace EC3JointDesign
             UtilsBase.addLoadingCases(Report, m_UnitFormattableString, m_dfM, m_dfN, m_dfV, m_sCaseName);
             if (!UtilsBase.checkInputForces(Report, m_joint, this, m_DetailedReportFormat, m_sCaseName))
             {
-                return eJointStatus.kOperationOK;
+                return eJointStatus.kJointStatusOK;
             }
 
             UtilsBase.addJointDescription(Report, this, m_UnitFormattableString);
@@ -346,7 +346,7 @@ namespace EC3JointDesign
             // Add info about greek letters
             Report.SetSupportGreekLetters(true);
 
-            if (m_ConclusionReportFormat == eTextReportFormat.kHTM)
+            if (m_ConclusionReportFormat == eTextReportFormat.kTxtReportFormat)
             {
                 Report.GenerateConclusionReport(m_joint.GetModuleOutputFileName(this) + ".txt");
             }
@@ -354,7 +354,7 @@ namespace EC3JointDesign
             {
                 Report.GenerateShortReport(m_joint.GetModuleOutputFileName(this) + ".txt");
             }
-            if (m_DetailedReportFormat == eDetailedReportFormat.kRTF)
+            if (m_DetailedReportFormat == eDetailedReportFormat.kRTFReportFormat)
             {
                 Report.GenerateDetailedRTFReport(m_joint.GetModuleOutputFileName(this) + ".rtf");
             }
@@ -463,7 +463,7 @@ namespace EC3JointDesign
                 GussetInspector.BucklingArea = dStiffenerArea;
             }
 
-            return (GussetInspector.Check(m_dfN[nTorsorsIndex]) == CheckState.kPassed) ? kCheckPassed : kCheckFailed;
+            return (GussetInspector.Check(m_dfN[nTorsorsIndex]) == CheckState.eVerificationIsMet) ? kCheckPassed : kCheckFailed;
         }
         private double getBucklingHeight(JointFillerData fillerData, RectangularBoltPattern BoltPattern, 
                                         double dDistBtwBeams, double dWeldLength, double BracingHeightAtGusset,
@@ -511,7 +511,7 @@ namespace EC3JointDesign
                 BracingInspector.BracingThicknessAtGusset = m_SecBeamData.tw;
                 BracingInspector.BracingHeightAtGusset = m_SecBeamData.H;
             }
-            return (BracingInspector.Check(m_dfN[nTorsorsIndex]) == CheckState.kPassed) ? kCheckPassed : kCheckFailed;
+            return (BracingInspector.Check(m_dfN[nTorsorsIndex]) == CheckState.eVerificationIsMet) ? kCheckPassed : kCheckFailed;
         }
         // Kh=1 along column, Kv=1 along brace
         private eJointStatus checkBoltsOnColumn(JointDesignReport Report, RectangularBoltPattern BoltPattern, JointFillerData fillerData,
@@ -540,7 +540,7 @@ namespace EC3JointDesign
             BoltInspector.BoltPositionForGussetJoints = 1;
             BoltInspector.StandardEN = m_StandardEN;
             BoltInspector.Steel = m_Steel;
-            return (BoltInspector.Check(Math.Abs(m_dfMc[nTorsorsIndex]), Math.Abs(m_dfNc[nTorsorsIndex]), Math.Abs(m_dfVc[nTorsorsIndex])) == CheckState.kPassed) ? 
+            return (BoltInspector.Check(Math.Abs(m_dfMc[nTorsorsIndex]), Math.Abs(m_dfNc[nTorsorsIndex]), Math.Abs(m_dfVc[nTorsorsIndex])) == CheckState.eVerificationIsMet) ? 
                     kCheckPassed : kCheckFailed;
         }
         // Kh=0, Kv=1
@@ -601,10 +601,10 @@ namespace EC3JointDesign
             BoltInspector.BoltPositionForGussetJoints = 2;
             BoltInspector.StandardEN = m_StandardEN;
             BoltInspector.Steel = m_Steel;
-            nRetVal = (BoltInspector.Check(0, Math.Abs(m_dfNc[nTorsorsIndex]), Math.Abs(m_dfVc[nTorsorsIndex])) == CheckState.kPassed) ? kCheckPassed : kCheckFailed;
+            nRetVal = (BoltInspector.Check(0, Math.Abs(m_dfNc[nTorsorsIndex]), Math.Abs(m_dfVc[nTorsorsIndex])) == CheckState.eVerificationIsMet) ? kCheckPassed : kCheckFailed;
             if (m_dfNc[nTorsorsIndex] > 0.0)
             {
-                nRetVal |= BoltInspector.BoltShearAndTensionVerification(m_dfNc[nTorsorsIndex], m_dfVc[nTorsorsIndex], Math.Abs(m_dfMc[nTorsorsIndex])) == CheckState.kPassed ? kCheckPassed : kCheckFailed;
+                nRetVal |= BoltInspector.BoltShearAndTensionVerification(m_dfNc[nTorsorsIndex], m_dfVc[nTorsorsIndex], Math.Abs(m_dfMc[nTorsorsIndex])) == CheckState.eVerificationIsMet ? kCheckPassed : kCheckFailed;
             }
             
             return nRetVal;
@@ -630,11 +630,11 @@ namespace EC3JointDesign
                                         m_PlateMaterial);
             shear.NumberOfIdenticalConnObjs = 1;
             shear.ShearCheckingOnMain = true;
-            eJointStatus nRetVal = (shear.CheckOnOtherDir(Math.Abs(m_dfNc[nTorsorsIndex])) == CheckState.kPassed) ? kCheckPassed : kCheckFailed;
+            eJointStatus nRetVal = (shear.CheckOnOtherDir(Math.Abs(m_dfNc[nTorsorsIndex])) == CheckState.eVerificationIsMet) ? kCheckPassed : kCheckFailed;
             shear.ObjectHeight = dHeight;
             shear.ShearCheckingOnMain = false;
             shear.IsEccentric = true;
-            return nRetVal | ((shear.Check(Math.Abs(m_dfVc[nTorsorsIndex])) == CheckState.kPassed) ? kCheckPassed : kCheckFailed);
+            return nRetVal | ((shear.Check(Math.Abs(m_dfVc[nTorsorsIndex])) == CheckState.eVerificationIsMet) ? kCheckPassed : kCheckFailed);
 
         }
         // Kh=0, Kv=1
@@ -653,7 +653,7 @@ namespace EC3JointDesign
                                         m_EndPlateMaterial);
             shear.NumberOfIdenticalConnObjs = 1;
             shear.IsEccentric = bIsEccentric;
-            return (shear.Check(Math.Abs(m_dfVc[nTorsorsIndex])) == CheckState.kPassed) ? kCheckPassed : kCheckFailed;
+            return (shear.Check(Math.Abs(m_dfVc[nTorsorsIndex])) == CheckState.eVerificationIsMet) ? kCheckPassed : kCheckFailed;
         }
         //bolted connection
         private eJointStatus checkBolts(JointDesignReport Report, RectangularBoltPattern BoltPattern, JointFillerData fillerData, int nTorsorsIndex)
@@ -724,7 +724,7 @@ namespace EC3JointDesign
             BoltInspector.StandardEN = m_StandardEN;
             BoltInspector.Steel = m_Steel;
             
-            return (BoltInspector.Check(0, Math.Abs(m_dfN[nTorsorsIndex]), 0) == CheckState.kPassed) ? kCheckPassed : kCheckFailed;
+            return (BoltInspector.Check(0, Math.Abs(m_dfN[nTorsorsIndex]), 0) == CheckState.eVerificationIsMet) ? kCheckPassed : kCheckFailed;
         }
         // check weld on fold and web at EP connection
         private eJointStatus checkWeldOnEndPlate(JointDesignReport Report, JointFillerData fillerData, int nTorsorsIndex)
@@ -902,7 +902,7 @@ namespace EC3JointDesign
             try
             {
                 // get the intersection points between gusset plate and beam
-                var _intPts = secBeam.getAstModeler(eBodyContext.kActualGeometryInAssembly);
+                var _intPts = secBeam.getAstModeler(eBodyContext.kBCtxtPhysicalDetailed);
                 ILine3d ln = new Line3dClass();
                 ln.CreateFromVectorAndPoint(ptOrig, vDir);
                 intPts = _intPts.intersectWithLine(ln);
@@ -1009,7 +1009,7 @@ namespace EC3JointDesign
             secBeam.getCutOuterCS(true, mainBeam, -1, ref cs, ref end);
             IVector3d vBeamZDir = cs.ZAxis;
             IPoint3d ptSecPrfOnEdge = cs.Origin;
-            if (end == eBeamEnd.kStartEnd)
+            if (end == eBeamEnd.kBeamStart)
                 xAxis.Multiply(-1);         // to get the direction over the beam
             IPlane pl = new planeClass();
             bool bRotatedMainBeam;
@@ -1093,7 +1093,7 @@ namespace EC3JointDesign
             IPoint3dArray intPts;
             try
             {
-                var secAstModeler = secBeam.getAstModeler(eBodyContext.kBodyWrappingPhysicalMid);
+                var secAstModeler = secBeam.getAstModeler(eBodyContext.kBCtxtPhysicalSimple);
                 intPts = secAstModeler.intersectWithLine(ln);
                 if (intPts.Count == 0)
                 {
@@ -1125,7 +1125,7 @@ namespace EC3JointDesign
                 // method cannot be applied - try to intersect the outer profile with the vector
                 IAugPolygon3d augPrfOuter = secBeam.getProfType().getOuterAugPolygon(true, 0.0001, false, false);
                 augPrfOuter.TransformBy(secBeam.getMatSysAsXY2Sys());
-                if (end == eBeamEnd.kStartEnd)
+                if (end == eBeamEnd.kBeamStart)
                 {
                     augPrfOuter.TransformBy(secBeam.PhysicalCSStart.Matrix3d);
                 }
@@ -1207,7 +1207,7 @@ namespace EC3JointDesign
             vDirToMainBeam.Multiply(-1);
             vDirToMainBeam.Normalize();
             IPoint3d ptBeamStart, ptBeamEnd;
-            if (end == eBeamEnd.kEndEnd)
+            if (end == eBeamEnd.kBeamEnd)
             {
                 ptBeamStart = secBeam.EndPoint;
                 ptBeamEnd = secBeam.StartPoint;
@@ -1241,7 +1241,7 @@ namespace EC3JointDesign
             IPoint3d _Pt1PrfMainBeam, _Pt2PrfMainBeam;
             try
             {
-                intPtArrayOnUpLayer = secBeam.getAstModeler(eBodyContext.kActualGeometryInAssembly).intersectWithLine(ln);
+                intPtArrayOnUpLayer = secBeam.getAstModeler(eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(ln);
                 if (intPtArrayOnUpLayer.Count == 0)
                 {
                     intPtArrayOnUpLayer = secBeam.getAstModeler(eBodyContext.kTrueSolidCenterLine).intersectWithLine(ln);
@@ -1264,7 +1264,7 @@ namespace EC3JointDesign
                     _Pt1PrfMainBeam.Project(pl, xAxis);
 
                     ptTmp.setFrom(_Pt1PrfMainBeam);
-                    var secMainBeam = mainBeam.getAstModeler(eBodyContext.kBodyWrappingPhysicalMid);
+                    var secMainBeam = mainBeam.getAstModeler(eBodyContext.kBCtxtPhysicalSimple);
 
                     lineIntEdge.CreateFromVectorAndPoint(_Pt1PrfMainBeam, vDirHeight);
                     intPtArrayOnUpLayer = secMainBeam.intersectWithLine(lineIntEdge);
@@ -1314,7 +1314,7 @@ namespace EC3JointDesign
                 // method cannot be applied - try to intersect the outer profile with the vector
                 IAugPolygon3d augPrfOuter = secBeam.getProfType().getOuterAugPolygon(true, 0.0001, false, false);
                 augPrfOuter.TransformBy(secBeam.getMatSysAsXY2Sys());
-                if (end == eBeamEnd.kStartEnd)
+                if (end == eBeamEnd.kBeamStart)
                 {
                     augPrfOuter.TransformBy(secBeam.PhysicalCSStart.Matrix3d);
                 }
@@ -1434,7 +1434,7 @@ namespace EC3JointDesign
             secBeam.getCutOuterCS(true, mainBeam, -1, ref cs, ref end);
             IVector3d vBeamZDir = cs.ZAxis;
             IPoint3d ptSecPrfOnEdge = cs.Origin;
-            if (end == eBeamEnd.kStartEnd)
+            if (end == eBeamEnd.kBeamStart)
                 xAxis.Multiply(-1);         // to get the direction over the beam
             IPlane pl = new planeClass();
             bool bRotatedMainBeam;
@@ -1458,7 +1458,7 @@ namespace EC3JointDesign
             point.Add(vBeamZDir);
             vBeamZDir.Multiply(-1);
             vBeamZDir.Normalize();
-            if (eBeamEnd.kStartEnd == end)
+            if (eBeamEnd.kBeamStart == end)
             {
                 plane.CreateFromPointAndNormal(secBeam.PhysicalCSEnd.Origin, xAxis);
             }
@@ -1530,7 +1530,7 @@ namespace EC3JointDesign
             double dIntIntWidth;
             try
             {
-                var secAstModeler = secBeam.getAstModeler(eBodyContext.kBodyWrappingPhysicalMid);
+                var secAstModeler = secBeam.getAstModeler(eBodyContext.kBCtxtPhysicalSimple);
                 intPts = secAstModeler.intersectWithLine(ln);
                 if (intPts.Count == 0)
                 {
@@ -1562,7 +1562,7 @@ namespace EC3JointDesign
                 // method cannot be applied - try to intersect the outer profile with the vector
                 IAugPolygon3d augPrfOuter = secBeam.getProfType().getOuterAugPolygon(true, 0.0001, false, false);
                 augPrfOuter.TransformBy(secBeam.getMatSysAsXY2Sys());
-                if (end == eBeamEnd.kStartEnd)
+                if (end == eBeamEnd.kBeamStart)
                 {
                     augPrfOuter.TransformBy(secBeam.PhysicalCSStart.Matrix3d);
                 }
@@ -1754,7 +1754,7 @@ namespace EC3JointDesign
             try
             {
                 // get the intersection points between gusset plate and beam
-                var mainModel = mainBeam.getAstModeler(eBodyContext.kBodyWrappingPhysicalMid);
+                var mainModel = mainBeam.getAstModeler(eBodyContext.kBCtxtPhysicalSimple);
                 ln.CreateFromVectorAndPoint(mainBeam.PhysicalCSMid.Origin, vBeamZDir);
                 intPts = mainModel.intersectWithLine(ln);
                 dIntIntWidth = m_MainBeamData.H;
@@ -1992,7 +1992,7 @@ namespace EC3JointDesign
             secBeam.getCutOuterCS(true, mainBeam, -1, ref cs, ref end);
             IVector3d vBeamZDir = cs.ZAxis;
             IPoint3d ptSecPrfOnEdge = cs.Origin;
-            if (end == eBeamEnd.kStartEnd)
+            if (end == eBeamEnd.kBeamStart)
                 xAxis.Multiply(-1);         // to get the direction over the beam
             IPlane pl = new planeClass();
             bool bRotatedMainBeam;
@@ -2016,7 +2016,7 @@ namespace EC3JointDesign
             point.Add(vBeamZDir);
             vBeamZDir.Multiply(-1);
             vBeamZDir.Normalize();
-            if (eBeamEnd.kStartEnd == end)
+            if (eBeamEnd.kBeamStart == end)
             {
                 plane.CreateFromPointAndNormal(secBeam.PhysicalCSEnd.Origin, xAxis);
             }
@@ -2088,7 +2088,7 @@ namespace EC3JointDesign
             IPoint3dArray intPts;
             try
             {
-                var secAstModeler = secBeam.getAstModeler(eBodyContext.kBodyWrappingPhysicalMid);
+                var secAstModeler = secBeam.getAstModeler(eBodyContext.kBCtxtPhysicalSimple);
                 intPts = secAstModeler.intersectWithLine(ln);
                 if (intPts.Count == 0)
                 {
@@ -2120,7 +2120,7 @@ namespace EC3JointDesign
                 // method cannot be applied - try to intersect the outer profile with the vector
                 IAugPolygon3d augPrfOuter = secBeam.getProfType().getOuterAugPolygon(true, 0.0001, false, false);
                 augPrfOuter.TransformBy(secBeam.getMatSysAsXY2Sys());
-                if (end == eBeamEnd.kStartEnd)
+                if (end == eBeamEnd.kBeamStart)
                 {
                     augPrfOuter.TransformBy(secBeam.PhysicalCSStart.Matrix3d);
                 }
@@ -2314,7 +2314,7 @@ namespace EC3JointDesign
             secBeam.getCutOuterCS(true, mainBeam, -1, ref cs, ref end);
             IVector3d vBeamZDir = cs.ZAxis;
             IPoint3d ptSecPrfOnEdge = cs.Origin;
-            if (end == eBeamEnd.kStartEnd)
+            if (end == eBeamEnd.kBeamStart)
                 xAxis.Multiply(-1);         // to get the direction over the beam
             IPlane pl = new planeClass();
             bool bRotatedMainBeam;
@@ -2338,7 +2338,7 @@ namespace EC3JointDesign
             point.Add(vBeamZDir);
             vBeamZDir.Multiply(-1);
             vBeamZDir.Normalize();
-            if (eBeamEnd.kStartEnd == end)
+            if (eBeamEnd.kBeamStart == end)
             {
                 plane.CreateFromPointAndNormal(secBeam.PhysicalCSEnd.Origin, xAxis);
             }
@@ -2410,7 +2410,7 @@ namespace EC3JointDesign
             IPoint3dArray intPts;
             try
             {
-                var secAstModeler = secBeam.getAstModeler(eBodyContext.kBodyWrappingPhysicalMid);
+                var secAstModeler = secBeam.getAstModeler(eBodyContext.kBCtxtPhysicalSimple);
                 intPts = secAstModeler.intersectWithLine(ln);
                 if (intPts.Count == 0)
                 {
@@ -2442,7 +2442,7 @@ namespace EC3JointDesign
                 // method cannot be applied - try to intersect the outer profile with the vector
                 IAugPolygon3d augPrfOuter = secBeam.getProfType().getOuterAugPolygon(true, 0.0001, false, false);
                 augPrfOuter.TransformBy(secBeam.getMatSysAsXY2Sys());
-                if (end == eBeamEnd.kStartEnd)
+                if (end == eBeamEnd.kBeamStart)
                 {
                     augPrfOuter.TransformBy(secBeam.PhysicalCSStart.Matrix3d);
                 }
@@ -2785,7 +2785,7 @@ namespace EC3JointDesign
         private void setDefaultValues(bool bUsedForChecking, out bool bShowLoadCaseName)
         {
             bShowLoadCaseName = true;
-            m_DesignSystem = DesignSystem.metric;
+            m_DesignSystem = DesignSystem.DesignSystem_SI;
             Utils.getDesignSystem(m_joint, ref m_DesignSystem);
             m_BoltThreadCondition = (eBoltThreadCondition)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this,
                 "BoltThreadCondition", 0);
@@ -2871,7 +2871,7 @@ namespace EC3JointDesign
             IVector3d ZAxis = csSec.ZAxis;
             eBeamEnd end = default(eBeamEnd);
             secBeam.getCutOuterCS(false, mainBeam, -1, ref csCutSec, ref end);
-            if (end == eBeamEnd.kEndEnd)
+            if (end == eBeamEnd.kBeamEnd)
             {
                 vDirSecBeam.Multiply(-1);
             }
@@ -2911,19 +2911,19 @@ namespace EC3JointDesign
             IPlane planeProjVert = new planeClass();
             IPoint3d ptRefAxis;
             IPoint3d _Dir;
-            secBeam.getRefAxisWCS(eProfRefAxis.eAxis_X6Y, out ptRefAxis, out gaugesDir);
+            secBeam.getRefAxisWCS(eProfRefAxis.kRefAxisCentrLeft, out ptRefAxis, out gaugesDir);
             if (bParPlate)
             {
-                secBeam.getRefAxisWCS(eProfRefAxis.eAxis_X4Y, out _Dir, out gaugesDir);
+                secBeam.getRefAxisWCS(eProfRefAxis.kRefAxisTopFlgMid, out _Dir, out gaugesDir);
                 profileAxisSec.CreateFromPointAndNormal(_Dir, ZAxis);
-                secBeam.getRefAxisWCS(eProfRefAxis.eAxis_X8Y, out _Dir, out gaugesDir);
+                secBeam.getRefAxisWCS(eProfRefAxis.kRefAxisBotFlgMid, out _Dir, out gaugesDir);
                 planeProjVert.CreateFromPointAndNormal(ptRefAxis, YAxis);
             }
             else
             {
-                secBeam.getRefAxisWCS(eProfRefAxis.eAxis_X4Y, out _Dir, out gaugesDir);
+                secBeam.getRefAxisWCS(eProfRefAxis.kRefAxisTopFlgMid, out _Dir, out gaugesDir);
                 profileAxisSec.CreateFromPointAndNormal(_Dir, YAxis);
-                secBeam.getRefAxisWCS(eProfRefAxis.eAxis_X0Y, out _Dir, out gaugesDir);
+                secBeam.getRefAxisWCS(eProfRefAxis.kRefAxisCentrMid, out _Dir, out gaugesDir);
                 planeProjVert.CreateFromPointAndNormal(ptRefAxis, ZAxis);
             }
 
@@ -2955,11 +2955,11 @@ namespace EC3JointDesign
             {
                 if (!bParPlate)
                 {
-                    secBeam.getRefAxisWCS(eProfRefAxis.eAxis_X0Y, out _Dir, out gaugesDir);
+                    secBeam.getRefAxisWCS(eProfRefAxis.kRefAxisCentrMid, out _Dir, out gaugesDir);
                 }
                 else
                 {
-                    secBeam.getRefAxisWCS(eProfRefAxis.eAxis_X8Y, out _Dir, out gaugesDir);
+                    secBeam.getRefAxisWCS(eProfRefAxis.kRefAxisBotFlgMid, out _Dir, out gaugesDir);
                 }
                 gaugesDir = _Dir.Subtract(ptRefAxis);
 

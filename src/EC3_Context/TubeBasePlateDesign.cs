@@ -132,17 +132,17 @@ namespace EC3JointDesign
 
         public TubeBasePlateDesign()
         {
-            m_DesignSystem = DesignSystem.kISO;
+            m_DesignSystem = DesignSystem.DesignSystem_SI;
             m_nRecalculateSimpleMaxTorsor = 0;
             m_sCaseName = new string[1];
             m_BoltThreadCondition = eBoltThreadCondition.Threaded;
-            m_DetailedReportFormat = eDetailedReportFormat.kRTF;
-            m_ConclusionReportFormat = eTextReportFormat.kRTF;
+            m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
+            m_ConclusionReportFormat = eTextReportFormat.kTxtReportFormat;
             m_sConcreteClass = "C30/37";
             m_StandardEN = eStandardEN.EN_10025;
             m_Steel = eSteel.kExposed;
             m_LoadDirection = eLoadDirection.kParallelWithWeb;
-            m_DisplayOptions = eDisplayOptions.DISPLAY_4;
+            m_DisplayOptions = eDisplayOptions.kDisplayOptionsUsePlainTextForFormula;
             m_dGroutLayerValue = 0;
             m_WeldsThickness = new List<WeldInfo>();
             m_ConclusionDiagramValues = new List<List<double>>();
@@ -164,7 +164,7 @@ namespace EC3JointDesign
 
         public eJointStatus ExportJoint()
         {
-            return eJointStatus.kNotChecked;
+            return eJointStatus.kJointStatusNONE;
         }
 
         public void InitializeDesignModuleData()
@@ -228,12 +228,12 @@ namespace EC3JointDesign
             int nDefaultReportFormat = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat"));
             if (nDefaultReportFormat == 0)
             {
-                m_DetailedReportFormat = eDetailedReportFormat.kRTF;
+                m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
                 return m_joint.GetModuleOutputFileName(this) + ".rtf";
             }
             else
             {
-                m_DetailedReportFormat = eDetailedReportFormat.kHTML;
+                m_DetailedReportFormat = eDetailedReportFormat.kHTMLReportFormat;
                 return m_joint.GetModuleOutputFileName(this) + ".html";
             };
         }
@@ -281,12 +281,12 @@ namespace EC3JointDesign
 
         public eJointStatus ImportJoint()
         {
-            return eJointStatus.kNotChecked;
+            return eJointStatus.kJointStatusNONE;
         }
 
         public eJointStatus CheckJoint()
         {
-            eJointStatus jointStatus = eJointStatus.kNotChecked;
+            eJointStatus jointStatus = eJointStatus.kJointStatusNONE;
 
             int nSecondaryConcreteObject = (int)Utils.getJointParameter(m_joint, "SecondaryConcreteObject", 0);
             if ((nSecondaryConcreteObject == 0 && (int)m_joint.InputObjects.Count != 1) || (nSecondaryConcreteObject == 1 && (int)m_joint.InputObjects.Count != 2))
@@ -294,7 +294,7 @@ namespace EC3JointDesign
                 return jointStatus;
             }
 
-            jointStatus = eJointStatus.kCheckedOk;
+            jointStatus = eJointStatus.kJointStatusOK;
 
             JointDesignReport Report = new JointDesignReport(new UnitsManager(m_joint.Units));
 
@@ -320,7 +320,7 @@ namespace EC3JointDesign
             UtilsBase.addLoadingCases(Report, m_UnitFormattableString, m_dfM, m_dfN, m_dfV, m_sCaseName);
             if (!UtilsBase.checkInputForces(Report, m_joint, this, m_DetailedReportFormat, m_sCaseName))
             {
-                return eJointStatus.kNotChecked;
+                return eJointStatus.kJointStatusNONE;
             }
 
             UtilsBase.addJointDescription(Report, this, m_UnitFormattableString);
@@ -385,7 +385,7 @@ namespace EC3JointDesign
             Report.SetSupportMathMl(true);
             Report.SetSupportGreekLetters(true);
 
-            if (m_ConclusionReportFormat == eTextReportFormat.kRTF)
+            if (m_ConclusionReportFormat == eTextReportFormat.kTxtReportFormat)
             {
                 Report.GenerateConclusionReport((string)m_joint.GetModuleOutputFileName(this) + ".txt");
             }
@@ -394,7 +394,7 @@ namespace EC3JointDesign
                 Report.GenerateShortReport((string)m_joint.GetModuleOutputFileName(this) + ".txt");
             }
 
-            if (m_DetailedReportFormat == eDetailedReportFormat.kRTF)
+            if (m_DetailedReportFormat == eDetailedReportFormat.kRTFReportFormat)
             {
                 Report.GenerateDetailedRTFReport((string)m_joint.GetModuleOutputFileName(this) + ".rtf");
             }
@@ -408,7 +408,7 @@ namespace EC3JointDesign
 
         public eJointStatus PresizeJoint()
         {
-            return eJointStatus.kNotChecked;
+            return eJointStatus.kJointStatusNONE;
         }
 
         public int RecalculateSimpleMaxTorsor
@@ -422,7 +422,7 @@ namespace EC3JointDesign
         {
             bShowLoadCaseName = true;
 
-            m_DesignSystem = DesignSystem.kISO;
+            m_DesignSystem = DesignSystem.DesignSystem_SI;
             Utils.getDesignSystem(m_joint, ref m_DesignSystem);
             m_BoltThreadCondition = (eBoltThreadCondition)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltThreadCondition", (int)0);
             m_ConclusionReportFormat = (eTextReportFormat)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ConclusionReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignConclusionReportFormat"));
@@ -912,7 +912,7 @@ namespace EC3JointDesign
 
         private CheckState getPlateOffsets(JointFillerData fillerData)
         {
-            CheckState checkState = CheckState.kOk;
+            CheckState checkState = CheckState.eVerificationIsMet;
             double dSectionHeight = m_BeamData.H;
             double dSectionWidth = m_BeamData.W;
 
@@ -988,7 +988,7 @@ namespace EC3JointDesign
 
         private eJointStatus checkBolts(JointDesignReport Report, JointFillerData fillerData, RectangularBoltPattern BoltPattern, double spacingBetween2Bolts, int[] nBoltsIndex, int nTorsorsIndex, bool bCircularBeam)
         {
-            eJointStatus jointStatus = eJointStatus.kCheckedOk;
+            eJointStatus jointStatus = eJointStatus.kJointStatusOK;
 
             double[] dPlatesThickness = new double[2];
             dPlatesThickness[0] = fillerData.dThicknessPlate1;
@@ -1040,8 +1040,8 @@ namespace EC3JointDesign
                 boltCheck.NoOfRows = 2;
             }
 
-            jointStatus |= boltCheck.Check(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == CheckState.kOk ? eJointStatus.kCheckedOk : eJointStatus.kCheckedFailed;
-            jointStatus |= boltCheck.BoltShearAndTensionVerification(m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex], Math.Abs(m_dfM[nTorsorsIndex])) == CheckState.kOk ? eJointStatus.kCheckedOk : eJointStatus.kCheckedFailed;
+            jointStatus |= boltCheck.Check(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == CheckState.eVerificationIsMet ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
+            jointStatus |= boltCheck.BoltShearAndTensionVerification(m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex], Math.Abs(m_dfM[nTorsorsIndex])) == CheckState.eVerificationIsMet ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
 
             m_dF_vEd = boltCheck.MinFvbRd;
 
@@ -1055,7 +1055,7 @@ namespace EC3JointDesign
 
         private eJointStatus checkBolts_BasePlateCut(JointDesignReport Report, JointFillerData fillerData, RectangularBoltPattern BoltPattern, int[] nBoltsIndex, bool bCircularPlate, int nTorsorsIndex)
         {
-            eJointStatus jointStatus = eJointStatus.kCheckedOk;
+            eJointStatus jointStatus = eJointStatus.kJointStatusOK;
 
             StiffenersStrengthCheck stiffenersCheck = new StiffenersStrengthCheck(EC3Joints.TubeBasePlate, new UnitsManager(m_joint.Units), Report, m_DesignSystem, m_BeamData.Material);
             stiffenersCheck.Haunch.bTopHaunch = false;
@@ -1151,7 +1151,7 @@ namespace EC3JointDesign
             boltMomentCheck.SignOfMoment = m_dfM[nTorsorsIndex] > 0;
             boltMomentCheck.LoadDirection = m_LoadDirection;
 
-            jointStatus |= boltMomentCheck.Check(m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex], m_dfM[nTorsorsIndex]) == CheckState.kOk ? eJointStatus.kCheckedOk : eJointStatus.kCheckedFailed;
+            jointStatus |= boltMomentCheck.Check(m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex], m_dfM[nTorsorsIndex]) == CheckState.eVerificationIsMet ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
 
             m_dBeffTrWc = boltMomentCheck.BeffTrWc;
             m_dLeffMin_col = boltMomentCheck.MinLeff_col;
@@ -1171,7 +1171,7 @@ namespace EC3JointDesign
 
         private eJointStatus checkWelds(JointDesignReport Report, JointFillerData fillerData, bool bCircularPlate, int nTorsorsIndex)
         {
-            eJointStatus jointStatus = eJointStatus.kCheckedOk;
+            eJointStatus jointStatus = eJointStatus.kJointStatusOK;
             double dSectionHeight = m_BeamData.H;
             double dFlangeThickness = m_BeamData.tf;
             double dSectionWidth = m_BeamData.W;
@@ -1237,7 +1237,7 @@ namespace EC3JointDesign
 
         private eJointStatus checkColumn(JointDesignReport Report, JointFillerData fillerData, RectangularBoltPattern m_BoltPattern, int[] nBoltsIndex, bool bCircularPlate, int nTorsorsIndex)
         {
-            eJointStatus jointStatus = eJointStatus.kCheckedOk;
+            eJointStatus jointStatus = eJointStatus.kJointStatusOK;
             double dPlateWidth = fillerData.dPlateWidth;
             double dPlateLength = fillerData.dPlateLength;
 
@@ -1361,7 +1361,7 @@ namespace EC3JointDesign
             columnBaseCheck.BoltsIndex = nBoltsIndex;
             columnBaseCheck.FrictionCoefficientGLayer = m_dGroutLayerValue;
 
-            jointStatus |= columnBaseCheck.CheckBeam(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == CheckState.kOk ? eJointStatus.kCheckedOk : eJointStatus.kCheckedFailed;
+            jointStatus |= columnBaseCheck.CheckBeam(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == CheckState.eVerificationIsMet ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
 
             m_dBeffFlange = columnBaseCheck.BeffFlange;
             m_dLeffFlange = columnBaseCheck.LeffFlange;
@@ -1376,14 +1376,14 @@ namespace EC3JointDesign
             columnCheck.LoadDirection = m_LoadDirection;
             columnCheck.PlateData = plateData;
 
-            jointStatus |= columnCheck.Check(Math.Abs(m_dfM[nTorsorsIndex]), m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == CheckState.kOk ? eJointStatus.kCheckedOk : eJointStatus.kCheckedFailed;
+            jointStatus |= columnCheck.Check(Math.Abs(m_dfM[nTorsorsIndex]), m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == CheckState.eVerificationIsMet ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
 
             return jointStatus;
         }
 
         private eJointStatus checkRotationalStiffness(JointDesignReport Report, RectangularBoltPattern BoltPattern, JointFillerData fillerData, int[] nBoltsIndex, bool bCircularBeam, int nTorsorIndex)
         {
-            eJointStatus jointStatus = eJointStatus.kCheckedOk;
+            eJointStatus jointStatus = eJointStatus.kJointStatusOK;
 
             double dWasherThickness, dNutThickness, dHeadThickness;
             AstorBase.Instance.getBoltThicknesses(fillerData.strAnchorType, fillerData.strAnchorGrade, fillerData.strAnchorAssembly, BoltPattern.BoltDiameter, out dWasherThickness, out dNutThickness, out dHeadThickness);
@@ -1431,7 +1431,7 @@ namespace EC3JointDesign
             stiffnessCheck.DiagramOutputPath_Stiffness = m_joint.GetModuleOutputFileName(this) + nTorsorIndex.ToString() + "Stiffness.jpg";
             stiffnessCheck.CaseName = m_sCaseName[nTorsorIndex];
 
-            jointStatus |= stiffnessCheck.Check_BasePlateDesign(m_dfM[nTorsorIndex], m_dfN[nTorsorIndex], m_dE) == CheckState.kOk ? eJointStatus.kCheckedOk : eJointStatus.kCheckedFailed;
+            jointStatus |= stiffnessCheck.Check_BasePlateDesign(m_dfM[nTorsorIndex], m_dfN[nTorsorIndex], m_dE) == CheckState.eVerificationIsMet ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
 
             m_ConclusionDiagramValues.Add(stiffnessCheck.OutputValues);
 

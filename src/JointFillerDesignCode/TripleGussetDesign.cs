@@ -151,7 +151,7 @@ namespace EC3JointDesign
             eBeamEnd eRefEnd = default(eBeamEnd);
             beamBrace.getCutOuterCS(false, beamCol, -1, ref csCut, ref eRefEnd, true);
 
-            if (eRefEnd == eBeamEnd.kEndEnd)
+            if (eRefEnd == eBeamEnd.kBeamEnd)
                 xAxisBrace.Multiply(-1);
             IPoint3d ptO = csCut.Origin;
             xAxisCol = csCol.XAxis;

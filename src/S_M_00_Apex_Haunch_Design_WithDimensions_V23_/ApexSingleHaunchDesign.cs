@@ -154,7 +154,7 @@ namespace EC3JointDesign
                 {
                     AstSTEELAUTOMATIONLib.IProfType profType = (AstSTEELAUTOMATIONLib.IProfType)((AstSTEELAUTOMATIONLib.IBeam)m_joint.InputObjects[1]).getProfType();
                     profType.createProfType(fillerData.sHaunchClass1, fillerData.sHaunchSection1);
-                    dMemberDim = profType.getGeometricalData(AstSTEELAUTOMATIONLib.eProfCommonData.cdThickness) / (Math.Cos(dAngleZY));
+                    dMemberDim = profType.getGeometricalData(AstSTEELAUTOMATIONLib.eProfCommonData.kThicknessPlates) / (Math.Cos(dAngleZY));
                 }
                 else
                     dMemberDim = fillerData.dFlangePlateThickness1 / (Math.Cos(dAngleZY));

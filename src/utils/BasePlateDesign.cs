@@ -175,17 +175,17 @@ namespace EC3JointDesign
 
         public BasePlateDesign()
         {
-            m_DesignSystem = DesignSystem.SI;
+            m_DesignSystem = DesignSystem.DesignSystem_SI;
             m_nRecalculateSimpleMaxTorsor = 0;
 
             m_sCaseName = new string[1];
             m_BoltThreadCondition = eBoltThreadCondition.Threaded;
-            m_DetailedReportFormat = eDetailedReportFormat.RTF_FORMAT;
-            m_ConclusionReportFormat = eTextReportFormat.LINE_BREAK_FORMAT;
+            m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
+            m_ConclusionReportFormat = eTextReportFormat.kTxtReportFormat;
             m_sConcreteClass = "C30/37";
             m_StandardEN = eStandardEN.EN_10025;
             m_Steel = eSteel.kExposed;
-            m_DisplayOptions = eDisplayOptions.Header;
+            m_DisplayOptions = eDisplayOptions.kDisplayOptionsUsePlainTextForFormula;
 
             m_LoadDirection = eLoadDirection.kParallelWithWeb;
             m_WeldsThickness = new List<WeldInfo>();
@@ -210,7 +210,7 @@ namespace EC3JointDesign
             return false;
         }
 
-        public eJointStatus ExportJoint() { return eJointStatus.kJsJointResolved; }
+        public eJointStatus ExportJoint() { return eJointStatus.kJointStatusOK; }
 
         //Module methods
         public void InitializeDesignModuleData()
@@ -257,11 +257,11 @@ namespace EC3JointDesign
             int nReportFormat = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint,this, "ReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat")) ;
             if (nReportFormat == 0)
             {
-                m_DetailedReportFormat = eDetailedReportFormat.RTF_FORMAT;
+                m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
                 return m_joint.GetModuleOutputFileName(this) + ".rtf";//$NON-NLS");
             }
 
-            m_DetailedReportFormat = eDetailedReportFormat.HTML_FORMAT;
+            m_DetailedReportFormat = eDetailedReportFormat.kHTMLReportFormat;
             return m_joint.GetModuleOutputFileName(this) + ".html"; //$NON-NLS");
         }
         public void GetProcessingModes(out bool bCheckAvailable, out bool bPresizeAvailable, out bool bImportAvailable, out bool bExportAvailable, out bool bUseLoadCasesAvailable)
@@ -306,19 +306,19 @@ namespace EC3JointDesign
             pageRet.hWnd = (long)m_SimpleTorsorsPage.Handle;
 
         }
-        public eJointStatus ImportJoint() { return eJointStatus.kJsJointResolved; }
+        public eJointStatus ImportJoint() { return eJointStatus.kJointStatusOK; }
 
 		//This method Checks joint with input and output available parameters
         public eJointStatus CheckJoint()
         {
-            eJointStatus jointParametersStatus = eJointStatus.kJsJointResolved;
+            eJointStatus jointParametersStatus = eJointStatus.kJointStatusOK;
             //Get Check
             int nPrimaryConcreteObject = (int)Utils.getJointParameter(m_joint, "SecondaryConcreteObject", 0);
             if ((nPrimaryConcreteObject == 0 && m_joint.InputObjects.Count != 1) ||
                 (nPrimaryConcreteObject == 1 && m_joint.InputObjects.Count != 2))
                 return jointParametersStatus;
             else
-                jointParametersStatus = eJointStatus.kJsJointCalculated;
+                jointParametersStatus = eJointStatus.kJointStatusOK;
 
             //Implement check
             JointDesignReport Report = new JointDesignReport(new UnitsManager(m_joint.Units));
@@ -340,7 +340,7 @@ namespace EC3JointDesign
             
             //Check forces at edges
             if (!UtilsBase.checkInputForces(Report, m_joint, this, m_DetailedReportFormat, m_sCaseName))
-                return eJointStatus.kJsJointResolved;
+                return eJointStatus.kJointStatusOK;
 
             UtilsBase.addJointDescription(Report, this, m_UnitFormattableString);
             UtilsBase.addJointDetailPictures(Report, m_joint, this, m_DetailedReportFormat, "EC3BasePlate_NSAModule"); 
@@ -375,7 +375,7 @@ namespace EC3JointDesign
             Report.SetSupportMathMl(true);
             Report.SetSupportGreekLetters(true);
 
-            if (m_ConclusionReportFormat == eTextReportFormat.LINE_BREAK_FORMAT)
+            if (m_ConclusionReportFormat == eTextReportFormat.kTxtReportFormat)
             {
                 Report.GenerateConclusionReport(m_joint.GetModuleOutputFileName(this) + ".txt");
             }
@@ -384,7 +384,7 @@ namespace EC3JointDesign
                 Report.GenerateShortReport(m_joint.GetModuleOutputFileName(this) + ".txt");
             }
            
-            if (m_DetailedReportFormat == eDetailedReportFormat.RTF_FORMAT)
+            if (m_DetailedReportFormat == eDetailedReportFormat.kRTFReportFormat)
                 Report.GenerateDetailedRTFReport(m_joint.GetModuleOutputFileName(this) + ".rtf");
             else
                 Report.GenerateDetailedReport(m_joint.GetModuleOutputFileName(this) + ".html");
@@ -392,7 +392,7 @@ namespace EC3JointDesign
             return jointParametersStatus;
         }
 
-        public eJointStatus PresizeJoint(){ return eJointStatus.kJsJointResolved; }
+        public eJointStatus PresizeJoint(){ return eJointStatus.kJointStatusOK; }
 
         public int RecalculateSimpleMaxTorsor { get { return m_nRecalculateSimpleMaxTorsor; } set {m_nRecalculateSimpleMaxTorsor = value;} }
 
@@ -401,7 +401,7 @@ namespace EC3JointDesign
         void setDefaultValues(bool bUsedForChecking, out bool bShowLoadCaseName)
         {
             bShowLoadCaseName = true;
-            m_DesignSystem = DesignSystem.SI;
+            m_DesignSystem = DesignSystem.DesignSystem_SI;
             Utils.getDesignSystem(m_joint, ref m_DesignSystem);
             m_BoltThreadCondition = (eBoltThreadCondition)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltThreadCondition", 0);
             m_ConclusionReportFormat = (eTextReportFormat)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ConclusionReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignConclusionReportFormat"));
@@ -589,7 +589,7 @@ namespace EC3JointDesign
             beamNormal = beamCSAtMeetPt.XAxis;
             beamNormal.Normalize();
 
-            if (Beam_end == eBeamEnd.kEnd) beamNormal.Multiply(-1);
+            if (Beam_end == eBeamEnd.kBeamEnd) beamNormal.Multiply(-1);
 
             IVector3d vBaseNormal = (IVector3d)new DSCGEOMCOMLib.Vector3dClass();	
             baseNormal = (IVector3d)new DSCGEOMCOMLib.Vector3dClass();
@@ -663,7 +663,7 @@ namespace EC3JointDesign
         
         CheckState getPlateOffsets(JointFillerData fillerData, RectangularBoltPattern boltPattern)
         {
-            CheckState retState = CheckState.Ok;
+            CheckState retState = CheckState.eVerificationIsMet;
 
             double dfBeamH = m_BeamData.H;
             double dfBeamW = m_BeamData.W;
@@ -1009,7 +1009,7 @@ namespace EC3JointDesign
 
         eJointStatus checkBolts(JointDesignReport Report, JointFillerData fillerData, RectangularBoltPattern BoltPattern, int nTorsorsIndex)
         {
-            int nCheckResult = (int)eJointStatus.kJsJointCalculated;
+            int nCheckResult = (int)eJointStatus.kJointStatusOK;
 
             double[] BasePlateThicknesses = new double[2];
             BasePlateThicknesses[0] = fillerData.dBaseThickness;
@@ -1074,9 +1074,9 @@ namespace EC3JointDesign
             CBoltStrengthCheck.NoOfRows = 1;
 
             
-            nCheckResult |= (CBoltStrengthCheck.Check(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == CheckState.Ok ? 2 : 3);
+            nCheckResult |= (CBoltStrengthCheck.Check(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == CheckState.eVerificationIsMet ? 2 : 3);
 
-            nCheckResult |= (CBoltStrengthCheck.BoltShearAndTensionVerification(m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex], Math.Abs(m_dfM[nTorsorsIndex])) == CheckState.Ok ? 2 : 3);
+            nCheckResult |= (CBoltStrengthCheck.BoltShearAndTensionVerification(m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex], Math.Abs(m_dfM[nTorsorsIndex])) == CheckState.eVerificationIsMet ? 2 : 3);
                 
             dF_vEd = CBoltStrengthCheck.ComputeShearForce();
 
@@ -1086,7 +1086,7 @@ namespace EC3JointDesign
 
         eJointStatus ModifyBoltPattern(RectangularBoltPattern boltPatternInitial, out RectangularBoltPattern boltPatternFinal)
         { 
-            eJointStatus retStatus = eJointStatus.kJsJointCalculated;
+            eJointStatus retStatus = eJointStatus.kJointStatusOK;
 
             int nNumberOfOuterBoltsTop = getNumberOfOuterBolts(boltPatternInitial, true);
             int nNumberOfOuterBoltsBottom = getNumberOfOuterBolts(boltPatternInitial, false);
@@ -1161,7 +1161,7 @@ namespace EC3JointDesign
         
         eJointStatus checkBolts_BasePlateCut(JointDesignReport Report, JointFillerData fillerData, RectangularBoltPattern BoltPattern, int nTorsorsIndex)
         {
-            int nCheckResult = (int)eJointStatus.kJsJointCalculated;
+            int nCheckResult = (int)eJointStatus.kJointStatusOK;
 
             StiffenersStrengthCheck CStiffenersStrengthCheck = new StiffenersStrengthCheck(EC3Joints.BasePlate, new UnitsManager(m_joint.Units), Report, m_DesignSystem, m_BeamData.Material);
 
@@ -1270,7 +1270,7 @@ namespace EC3JointDesign
             bool removeChenterBolts = false;
             m_BoltStrengthCheck_Moment.BoltsIndex = GetBoltsIndex(fillerData, out removeChenterBolts);
             m_BoltStrengthCheck_Moment.CheckAsIndividual = removeChenterBolts;
-            nCheckResult |= (m_BoltStrengthCheck_Moment.Check(m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex], m_dfM[nTorsorsIndex]) == CheckState.Ok ? 2 : 3);
+            nCheckResult |= (m_BoltStrengthCheck_Moment.Check(m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex], m_dfM[nTorsorsIndex]) == CheckState.eVerificationIsMet ? 2 : 3);
 
             m_dBeffTrWc = m_BoltStrengthCheck_Moment.BeffTrWc;
             m_dLeffMin_col = m_BoltStrengthCheck_Moment.MinLeff_col;
@@ -1291,7 +1291,7 @@ namespace EC3JointDesign
 
         eJointStatus checkWelds(JointDesignReport Report, JointFillerData fillerData, int nTorsorsIndex)
         { 
-            eJointStatus retStatus = eJointStatus.kJsJointCalculated;
+            eJointStatus retStatus = eJointStatus.kJointStatusOK;
             double dfHeight = m_BeamData.H;
             double dfFlangeThickness = m_BeamData.tf;
             double dfWebThickness = m_BeamData.tw;
@@ -1316,10 +1316,10 @@ namespace EC3JointDesign
             
             double[] dfThicks = new double[2] {fillerData.dBaseThickness, dfFlangeThickness};
             Report.AddParagraph(Prompts.Instance["JWarningFormula_Welds1"]);//$NON-NLS-1$
-            Array.Sort(dfThicks, new DoubleComparer(eSortType.Ascending));
+            Array.Sort(dfThicks, new DoubleComparer(eSortType.eAscending));
             
             {
-                eJointStatus internal_retStatus = (Report.Inequality("Inequality_Distance", a1, 0.7 * dfThicks[0]) == CheckState.Ok ? eJointStatus.kJsJointCalculated : eJointStatus.kJsJointUnresolved);
+                eJointStatus internal_retStatus = (Report.Inequality("Inequality_Distance", a1, 0.7 * dfThicks[0]) == CheckState.eVerificationIsMet ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL);
                 retStatus |= internal_retStatus;
             }
             {
@@ -1349,10 +1349,10 @@ namespace EC3JointDesign
 
             double[] dfThicks2 = new double[2] {fillerData.dBaseThickness, dfWebThickness};
             Report.AddParagraph(Prompts.Instance["JWarningFormula_Welds2"]);//$NON-NLS-1$
-            Array.Sort(dfThicks2, new DoubleComparer(eSortType.Ascending));
+            Array.Sort(dfThicks2, new DoubleComparer(eSortType.eAscending));
            
             {
-                eJointStatus internal_retStatus = (Report.Inequality("Inequality_Distance", fillerData.dWeldWebValue, 0.7 * dfThicks2[0]) == CheckState.Ok ? eJointStatus.kJsJointCalculated : eJointStatus.kJsJointUnresolved);
+                eJointStatus internal_retStatus = (Report.Inequality("Inequality_Distance", fillerData.dWeldWebValue, 0.7 * dfThicks2[0]) == CheckState.eVerificationIsMet ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL);
                 retStatus |= internal_retStatus;
             }
             {
@@ -1376,7 +1376,7 @@ namespace EC3JointDesign
 
         eJointStatus getCenterOfWebStiffener(JointFillerData fillerData, out double dLength1)
         {
-            eJointStatus retState = eJointStatus.kJsJointCalculated;
+            eJointStatus retState = eJointStatus.kJointStatusOK;
             double thickness = fillerData.dfWebStiffWidth;
             double width = fillerData.dfWebStiffHeight;
 
@@ -1526,7 +1526,7 @@ namespace EC3JointDesign
 
         eJointStatus checkColumn(JointDesignReport Report, JointFillerData fillerData, RectangularBoltPattern m_BoltPattern, int nTorsorsIndex)
         {
-            int nCheckResult = (int)eJointStatus.kJsJointCalculated;
+            int nCheckResult = (int)eJointStatus.kJointStatusOK;
 
             double dHalfOfStiffWidth = 0.0;
             getCenterOfWebStiffener(fillerData, out dHalfOfStiffWidth);
@@ -1687,7 +1687,7 @@ namespace EC3JointDesign
                 Report.AddParagraph(Prompts.Instance["BasePlateCut_ErrorMessage"].ToUpperInvariant(),AstDocReport.ParagraphStatus.Error);
             }
 
-            nCheckResult |= (Column.CheckBeam(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == CheckState.Ok ? 2 : 3);
+            nCheckResult |= (Column.CheckBeam(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == CheckState.eVerificationIsMet ? 2 : 3);
 
             //Use internal properties -> data provided in report referring to the last run
             m_dBeffFlange = Column.BeffFlange;
@@ -1704,14 +1704,14 @@ namespace EC3JointDesign
             ColumnCheckM.LoadDirection = m_LoadDirection;
             ColumnCheckM.HalfOfStiffWidth = dHalfOfStiffWidth;
 
-            nCheckResult |= (((ColumnCheckM.Check(Math.Abs(m_dfM[nTorsorsIndex]), m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == CheckState.Ok ? (int)eJointStatus.kJsJointCalculated : (int)eJointStatus.kJsJointUnresolved)));
+            nCheckResult |= (((ColumnCheckM.Check(Math.Abs(m_dfM[nTorsorsIndex]), m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == CheckState.eVerificationIsMet ? (int)eJointStatus.kJointStatusOK : (int)eJointStatus.kJointStatusVERIFICATION_FAIL)));
 
             return (eJointStatus)nCheckResult;
         }
         
         eJointStatus checkRotationalStiffness(JointDesignReport Report, RectangularBoltPattern BoltPattern, JointFillerData fillerData, int nTorsorIndex)
         {
-            int nCheckResult = (int)eJointStatus.kJsJointCalculated;
+            int nCheckResult = (int)eJointStatus.kJointStatusOK;
 
             double dfBottomBoltThk, dfBottomBoltThread, dfBottomBoltHead;
             AstorBase.Instance.getBoltThicknesses(fillerData.strAnchorType, fillerData.strAnchorGrade,fillerData.strAnchorAssembly, BoltPattern.BoltDiameter, out dfBottomBoltThk, out dfBottomBoltThread, out dfBottomBoltHead);
@@ -1752,7 +1752,7 @@ namespace EC3JointDesign
             CRotationalStiffnessCheck.DiagramOutputPath_Stiffness = m_joint.GetModuleOutputFileName(this) + nTorsorIndex.ToString() + "Stiffness.jpg";
             CRotationalStiffnessCheck.CaseName = m_sCaseName[nTorsorIndex];
           
-            nCheckResult |= (CRotationalStiffnessCheck.Check_BasePlateDesign(m_dfM[nTorsorIndex], m_dfN[nTorsorIndex], m_dE) == CheckState.Ok ? 2 : 3);
+            nCheckResult |= (CRotationalStiffnessCheck.Check_BasePlateDesign(m_dfM[nTorsorIndex], m_dfN[nTorsorIndex], m_dE) == CheckState.eVerificationIsMet ? 2 : 3);
 
             m_ConclusionDiagramValues.Add(CRotationalStiffnessCheck.OutputValues);
 

@@ -194,7 +194,7 @@ namespace EC3JointDesign
 			AstSTEELAUTOMATIONLib.IPoint3d csDiagCutOrigin = csDiagCut.Origin;
 
 			//-- SZS C.105 ALG. 12.5, Fig. 73: L.2 = (0.8 až 0.675) × tgθ·(d2ii + d2),  0.8 – pro cásobní prerušovaný SK, 0.675 –pro nerez a vyztuhy na jedne strane
-			if (eOrientation == AstSTEELAUTOMATIONLib.eBeamEnd.BeamEnd_Start)
+			if (eOrientation == AstSTEELAUTOMATIONLib.eBeamEnd.kBeamStart)
 				Diagxaxis.Multiply(-1);
 
 			AstSTEELAUTOMATIONLib.IPlane iPlaneColumn = (AstSTEELAUTOMATIONLib.IPlane)new DSCGEOMCOMLib.planeClass();
@@ -235,10 +235,10 @@ namespace EC3JointDesign
 			//-- Find the extremes (vertical distances) of the diagonal profile
 			AstSTEELAUTOMATIONLib.IPoint3d refXCLm, refXCLp, refYCLm, refYCLp;
 			AstSTEELAUTOMATIONLib.IVector3d refvec;
-			iBeamDiag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.eProfRefMinus_YC, out refXCLm, out refvec);
-			iBeamDiag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.eProfRefPlus_YC, out refXCLp, out refvec);
-			iBeamDiag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.eProfRefMinus_ZC, out refYCLm, out refvec);
-			iBeamDiag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.eProfRefPlus_ZC, out refYCLp, out refvec);
+			iBeamDiag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.kRefAxisCentrLeft, out refXCLm, out refvec);
+			iBeamDiag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.kRefAxisCentrRight, out refXCLp, out refvec);
+			iBeamDiag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.kRefAxisBotFlgMid, out refYCLm, out refvec);
+			iBeamDiag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.kRefAxisTopFlgMid, out refYCLp, out refvec);
 
 			refXCLm.orthoProject(XLroughStiffPlane);
 			refXCLp.orthoProject(XLroughStiffPlane);
@@ -310,9 +310,9 @@ namespace EC3JointDesign
 			//-- we have to use try & catch due to some singularities (e.g. IPE)
 			try
 			{
-				AstSTEELAUTOMATIONLib.IPoint3dArray iPtArrIntersections = iBeamDiag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContextRefLine).intersectWithLine(iLineDist);
+				AstSTEELAUTOMATIONLib.IPoint3dArray iPtArrIntersections = iBeamDiag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kTrueSolidCenterLine).intersectWithLine(iLineDist);
 				if (iPtArrIntersections.Count == 0)
-					iPtArrIntersections = iBeamDiag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContextPhysical).intersectWithLine(iLineDist);
+					iPtArrIntersections = iBeamDiag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(iLineDist);
 				if (iPtArrIntersections.Count > 0)
 				{
 					double dSortField1 = iPtArrIntersections[0].DistanceTo(ptStiffPlane);
@@ -329,7 +329,7 @@ namespace EC3JointDesign
 			{
 				AstSTEELAUTOMATIONLib.IAugPolygon3d iBeamDiagAugPoly = iBeamDiag.getProfType().getOuterAugPolygon(true, 1e-4, false, false);
 				iBeamDiagAugPoly.TransformBy(iBeamDiag.getMatSysAsXY2Sys());
-				if (eOrientation == AstSTEELAUTOMATIONLib.eBeamEnd.BeamEnd_Start)
+				if (eOrientation == AstSTEELAUTOMATIONLib.eBeamEnd.kBeamStart)
 					iBeamDiagAugPoly.TransformBy(iBeamDiag.PhysicalCSStart.Matrix3d);
 				else
 					iBeamDiagAugPoly.TransformBy(iBeamDiag.PhysicalCSEnd.Matrix3d);
@@ -394,7 +394,7 @@ namespace EC3JointDesign
 			vecCutNormal = csDiagCut.ZAxis;
 			vecCutNormal.Multiply(-1);
 			vecCutNormal.Normalize();
-			if (eOrientation == AstSTEELAUTOMATIONLib.eBeamEnd.BeamEnd_End)
+			if (eOrientation == AstSTEELAUTOMATIONLib.eBeamEnd.kBeamEnd)
 			{
 				ptDiagCutEnd = iBeamDiag.EndPoint;
 				ptDiagOtherEnd = iBeamDiag.StartPoint;
@@ -421,9 +421,9 @@ namespace EC3JointDesign
 			{
 				iLineStiff = (AstSTEELAUTOMATIONLib.ILine3d)new DSCGEOMCOMLib.Line3dClass();
 				iLineStiff.CreateFromVectorAndPoint(ptDiag, vecAxis);
-				iPtArrStiff = iBeamDiag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContextMaxDetailed).intersectWithLine(iLineDist);
+				iPtArrStiff = iBeamDiag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(iLineDist);
 				if (iPtArrStiff.Count == 0)
-					iPtArrStiff = iBeamDiag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContextPhysical).intersectWithLine(iLineDist);
+					iPtArrStiff = iBeamDiag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(iLineDist);
 				vecSortDir.Multiply(-1);
 				if (iPtArrStiff.Count > 0)
 				{
@@ -443,7 +443,7 @@ namespace EC3JointDesign
 					iPlaneColumn.CreateFromPointAndNormal(iBeamColumn.PhysicalCSMid.Origin, csDiagCutZAxis);
 					ptStiff1.Project(iPlaneColumn, Diagxaxis);
 					ptGussetCenter.setFrom(ptStiff1);
-					AstSTEELAUTOMATIONLib.IAstModeler colModeler = iBeamColumn.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContextRefLine);
+					AstSTEELAUTOMATIONLib.IAstModeler colModeler = iBeamColumn.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kTrueSolidCenterLine);
 					iLineStiff.CreateFromVectorAndPoint(ptStiff1, vecAxis);
 					iPtArrStiff = colModeler.intersectWithLine(iLineStiff);
 					if (iPtArrStiff.Count > 0)
@@ -483,7 +483,7 @@ namespace EC3JointDesign
 			{
 				AstSTEELAUTOMATIONLib.IAugPolygon3d iDiagAugPoly = iBeamDiag.getProfType().getOuterAugPolygon(true, 1e-4, false, false);
 				iDiagAugPoly.TransformBy(iBeamDiag.getMatSysAsXY2Sys());
-				if (eOrientation == AstSTEELAUTOMATIONLib.eBeamEnd.BeamEnd_Start)
+				if (eOrientation == AstSTEELAUTOMATIONLib.eBeamEnd.kBeamStart)
 					iDiagAugPoly.TransformBy(iBeamDiag.PhysicalCSStart.Matrix3d);
 				else
 					iDiagAugPoly.TransformBy(iBeamDiag.PhysicalCSEnd.Matrix3d);

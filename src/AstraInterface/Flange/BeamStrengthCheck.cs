@@ -60,7 +60,7 @@ namespace EC3JointDesign
             double dAv = 1.0 * m_BeamProfile.Material.Fy * m_dBeamHeight * m_dBeamThickness/(dGammaM0 * Math.Sqrt(3.0));
             m_Report.AddParagraph(Prompts.Instance["JCheckShearYield_Formula"]);
             m_Report.AddParagraph(Prompts.Instance["JCheckShearYield_Formula_Extended"]);
-            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckShearYield_Formula_Extended_Vals"], dV, 1, m_BeamProfile.Material.Fy, m_dBeamHeight * m_dBeamThickness, dGammaM0, Math.Sqrt(3.0)), ParagraphStatus.NormalIndent);
+            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckShearYield_Formula_Extended_Vals"], dV, 1, m_BeamProfile.Material.Fy, m_dBeamHeight * m_dBeamThickness, dGammaM0, Math.Sqrt(3.0)), ParagraphStatus.NormalStandard);
             state |= m_Report.Inequality("Inequality_Force", dV, dAv);
 
             if (m_EC3Joint == EC3Joints.SingleSideEndPlate ||
@@ -83,7 +83,7 @@ namespace EC3JointDesign
             double dAv_UltimateYield = 0.9 * m_BeamProfile.Material.Fu * dAv_g / (dGammaM2 * Math.Sqrt(3.0));
             m_Report.AddParagraph(Prompts.Instance["JCheckShearUltimate_Formula"]);
             m_Report.AddParagraph(Prompts.Instance["JCheckShearUltimate_Formula_Extended"]);
-            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckShearUltimate_Formula_Extended_Vals"], dV, 1, m_BeamProfile.Material.Fu, dAv_g, dGammaM2, Math.Sqrt(3.0)), ParagraphStatus.NormalIndent);
+            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckShearUltimate_Formula_Extended_Vals"], dV, 1, m_BeamProfile.Material.Fu, dAv_g, dGammaM2, Math.Sqrt(3.0)), ParagraphStatus.NormalStandard);
             state |= m_Report.Inequality("Inequality_Force", dV, dAv_UltimateYield);
             if (m_BoltPattern != null)
             {
@@ -110,7 +110,7 @@ namespace EC3JointDesign
               
                 string Vformula = GenericString.Format(Prompts.Instance["JCheckShearTear_Formula_Extended_Vals"], dV, 1, 
                     m_BeamProfile.Material.Fu, dAnt_UltimateTear, dGammaM2, m_BeamProfile.Material.Fy, dAnv,dGammaM0, Math.Sqrt(3.0));
-                m_Report.AddParagraph(Vformula, ParagraphStatus.NormalIndent);
+                m_Report.AddParagraph(Vformula, ParagraphStatus.NormalStandard);
 
                 state |= m_Report.Inequality("Inequality_Force", dV, dAv_Tear);
             }

@@ -21,7 +21,7 @@ namespace EC3JointDesign
 
         // Joint and Module attributes
         private StressModuleJoint m_joint;
-        private DesignSystem m_DesignSystem = DesignSystem.CC1;
+        private DesignSystem m_DesignSystem = DesignSystem.DesignSystem_SI;
 
         //User IU
         private TorsorsDlg m_pTorsorsPage = null;
@@ -32,8 +32,8 @@ namespace EC3JointDesign
         int m_nRecalculateSimpleMaxTorsor = 0;
 
         eBoltThreadCondition m_BoltThreadCondition = eBoltThreadCondition.Threaded;
-        eDetailedReportFormat m_DetailedReportFormat = eDetailedReportFormat.RTF;
-        eTextReportFormat m_ConclusionReportFormat = eTextReportFormat.Short;
+        eDetailedReportFormat m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
+        eTextReportFormat m_ConclusionReportFormat = eTextReportFormat.kTxtReportFormat;
 
         // Torsors
         string m_sConcreteClass = "C30/37";
@@ -57,12 +57,12 @@ namespace EC3JointDesign
         // **************************************************************************
         public CornerBasePlateDesign()
         {
-            m_DesignSystem = DesignSystem.CC1;
+            m_DesignSystem = DesignSystem.DesignSystem_SI;
             m_nRecalculateSimpleMaxTorsor = 0;
             m_sCaseName = new string[1];
             m_BoltThreadCondition = eBoltThreadCondition.Threaded;
-            m_DetailedReportFormat = eDetailedReportFormat.RTF;
-            m_ConclusionReportFormat = eTextReportFormat.Short;
+            m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
+            m_ConclusionReportFormat = eTextReportFormat.kTxtReportFormat;
             m_StandardEN = eStandardEN.EN_10025;
             m_Steel = eSteel.kExposed;
             m_sConcreteClass = "C30/37";
@@ -113,7 +113,7 @@ namespace EC3JointDesign
 
         public eJointStatus ExportJoint()
         {
-            return eJointStatus.kJointNotUptodate;
+            return eJointStatus.kJointStatusNONE;
         }
 
         public void InitializeDesignModuleData()
@@ -179,12 +179,12 @@ namespace EC3JointDesign
                 int nReportFormat = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat"));
                 if (nReportFormat == 0)
                 {
-                    m_DetailedReportFormat = eDetailedReportFormat.RTF;
+                    m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
                     return ((IStressModuleJoint)m_joint).GetModuleOutputFileName(this) +".rtf";
                 }
                 else
                 {
-                    m_DetailedReportFormat = eDetailedReportFormat.HTML;
+                    m_DetailedReportFormat = eDetailedReportFormat.kHTMLReportFormat;
                     return ((IStressModuleJoint)m_joint).GetModuleOutputFileName(this) +".html";
                 }
             }
@@ -232,19 +232,19 @@ namespace EC3JointDesign
 
         public eJointStatus ImportJoint()
         {
-            return eJointStatus.kJointNotUptodate;
+            return eJointStatus.kJointStatusNONE;
         }
 
         public eJointStatus CheckJoint()
         {
-            eJointStatus bRetValue = eJointStatus.kJointNotUptodate;
+            eJointStatus bRetValue = eJointStatus.kJointStatusNONE;
 
             int nSecondaryConcreteObject = (int)Utils.getJointParameter(m_joint, "SecondaryConcreteObject", 0);
             if ((nSecondaryConcreteObject == 0 && m_joint.InputObjects.Count != 1) ||
                  (nSecondaryConcreteObject == 1 && m_joint.InputObjects.Count != 2))
                 return bRetValue;
 
-            bRetValue = eJointStatus.kJointUptodate;
+            bRetValue = eJointStatus.kJointStatusOK;
 
             // Creation of today's report
             JointDesignReport Report = new JointDesignReport(new UnitsManager(m_joint.Units));
@@ -256,7 +256,7 @@ namespace EC3JointDesign
             EC3Utils.addJointLocalization(Report, m_joint, m_UnitFormattableString);
             UtilsBase.addJointDescription(Report, this, m_UnitFormattableString);
             UtilsBase.addLoadingCases(Report, m_UnitFormattableString, m_dfM, m_dfN, m_dfV, m_sCaseName);
-            if (!UtilsBase.checkInputForces(Report, m_joint, this, m_DetailedReportFormat, m_sCaseName)) return eJointStatus.kJointNotUptodate;
+            if (!UtilsBase.checkInputForces(Report, m_joint, this, m_DetailedReportFormat, m_sCaseName)) return eJointStatus.kJointStatusNONE;
 
             try
             {
@@ -299,12 +299,12 @@ namespace EC3JointDesign
             //Final report generation
             Report.SetSupportMathMl(true);
             Report.SetSupportGreekLetters(true);
-            if (m_ConclusionReportFormat == eTextReportFormat.Short)
+            if (m_ConclusionReportFormat == eTextReportFormat.kTxtReportFormat)
                 Report.GenerateConclusionReport(((IStressModuleJoint)m_joint).GetModuleOutputFileName(this) + ".txt");
             else
                 Report.GenerateShortReport(((IStressModuleJoint)m_joint).GetModuleOutputFileName(this) + ".txt");
 
-            if (m_DetailedReportFormat == eDetailedReportFormat.RTF)
+            if (m_DetailedReportFormat == eDetailedReportFormat.kRTFReportFormat)
                 Report.GenerateDetailedRTFReport(((IStressModuleJoint)m_joint).GetModuleOutputFileName(this) + ".rtf");
             else
                 Report.GenerateDetailedReport(((IStressModuleJoint)m_joint).GetModuleOutputFileName(this) + ".html");
@@ -314,7 +314,7 @@ namespace EC3JointDesign
 
         public eJointStatus PresizeJoint()
         {
-            return eJointStatus.kJointNotUptodate;
+            return eJointStatus.kJointStatusNONE;
         }
 
         public int RecalculateSimpleMaxTorsor
@@ -337,7 +337,7 @@ namespace EC3JointDesign
         {
             bShowLoadCaseName = true;
 
-            m_DesignSystem = DesignSystem.CC1;
+            m_DesignSystem = DesignSystem.DesignSystem_SI;
             Utils.getDesignSystem(m_joint, ref m_DesignSystem);
 
             int nBoltThreadCondition = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this,"BoltThreadCondition", 0);
@@ -348,16 +348,16 @@ namespace EC3JointDesign
 
             int nConclusionReportFormat = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ConclusionReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignConclusionReportFormat"));
             if (nConclusionReportFormat == 0)
-                m_ConclusionReportFormat = eTextReportFormat.Short;
+                m_ConclusionReportFormat = eTextReportFormat.kTxtReportFormat;
             else
                 m_ConclusionReportFormat = eTextReportFormat.Conclusion;
 
             //Detailed report format: Older versions use RTF, newest versions use html.
             int nReportFormat = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat"));
             if (nReportFormat == 0)
-                m_DetailedReportFormat = eDetailedReportFormat.RTF;
+                m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
             else
-                m_DetailedReportFormat = eDetailedReportFormat.HTML;
+                m_DetailedReportFormat = eDetailedReportFormat.kHTMLReportFormat;
 
             int nSecondaryConcreteObject = (int)Utils.getJointParameter(m_joint, "SecondaryConcreteObject", 0);
             if (nSecondaryConcreteObject != 0)
@@ -429,8 +429,8 @@ namespace EC3JointDesign
             fillerData.dProjectionsLeg1 = new double[2];
             fillerData.dProjectionsLeg2 = new double[2];
 
-            double dBeamThickness = ((IBeam)(((IAstObjectsArr)m_joint.InputObjects)[0])).getProfType().getGeometricalData(eProfCommonData.kT);
-            double dBeamHeight = ((IBeam)(((IAstObjectsArr)m_joint.InputObjects)[0])).getProfType().getGeometricalData(eProfCommonData.kH);
+            double dBeamThickness = ((IBeam)(((IAstObjectsArr)m_joint.InputObjects)[0])).getProfType().getGeometricalData(eProfCommonData.kThicknessPlates);
+            double dBeamHeight = ((IBeam)(((IAstObjectsArr)m_joint.InputObjects)[0])).getProfType().getGeometricalData(eProfCommonData.kProfCommonHeight);
             fillerData.dLegWidth[0] = (double)Utils.getJointParameter(m_joint, "LegWidth1", (double)(dBeamThickness + 100));
             fillerData.dLegWidth[1] = (double)Utils.getJointParameter(m_joint, "LegWidth2", (double)(dBeamHeight + 100));
             fillerData.dLegLength[0] = (double)Utils.getJointParameter(m_joint, "LegLength2", 100);
@@ -530,7 +530,7 @@ namespace EC3JointDesign
         {
             cs = new DSCGEOMCOMLib.CS3dClass();
 
-            if (m_InputObject.IsKindOf(eClassType.kBEAM))
+            if (m_InputObject.IsKindOf(eClassType.kBeam))
             {
                 IVector3d vXBeam = (m_InputObject as IBeam).PhysicalCSStart.XAxis;
                 IVector3d vYBeam = (m_InputObject as IBeam).PhysicalCSStart.YAxis;
@@ -899,10 +899,10 @@ namespace EC3JointDesign
             BSC.Steel = m_Steel;
 
             CheckState sdtatus = BSC.Check(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]);
-            if (sdtatus != CheckState.NoError)
-                return eJointStatus.kJointUptodate | eJointStatus.kJointOverStressed;
+            if (sdtatus != CheckState.eVerificationIsMet)
+                return eJointStatus.kJointStatusOK | eJointStatus.kJointStatusVERIFICATION_FAIL;
 
-            return eJointStatus.kJointUptodate;
+            return eJointStatus.kJointStatusOK;
         }
 
         private eJointStatus checkBoltsTension(JointFillerData fillerData, JointDesignReport Report, RectangularBoltPattern BoltPattern, int NumberOfAllBolts, int nTorsorsIndex)
@@ -912,7 +912,7 @@ namespace EC3JointDesign
             BSC.BoltStandard = fillerData.sBoltType;
             BSC.BoltMaterial = fillerData.sBoltGrade;
 
-            return eJointStatus.kJointUptodate;
+            return eJointStatus.kJointStatusOK;
         }
 
         struct JointFillerData

@@ -26,7 +26,7 @@ namespace EC3JointDesign
         /// </summary>
         private eJointStatus GetPlateDirections(JointFillerData fillerData,out IVector3d vect1, out IVector3d coordY1, out IVector3d normal1, out IPoint3d PointPlate4, out IPoint3d PointPlate1, out IPlane csMit1)
         {
-            eJointStatus returned = eJointStatus.eJS_UserError;
+            eJointStatus returned = eJointStatus.kJointStatusDATA_ERROR;
 
             IBeam mBeamFrame = (IBeam)m_joint.InputObjects[0];
             IBeam sBeamFrame = (IBeam)m_joint.InputObjects[1];
@@ -51,9 +51,9 @@ namespace EC3JointDesign
             IVector3d vSecondaryY = sBeamFrame.PhysicalCSMid.YAxis;
             IVector3d vSecondaryZ = sBeamFrame.PhysicalCSMid.ZAxis;
 
-            eBeamEnd MainStart = eBeamEnd.eBE_End;
-            eBeamEnd SecondaryStart = eBeamEnd.eBE_End;
-            eBeamEnd SecondaryStart2Cut = eBeamEnd.eBE_End;
+            eBeamEnd MainStart = eBeamEnd.kBeamEnd;
+            eBeamEnd SecondaryStart = eBeamEnd.kBeamEnd;
+            eBeamEnd SecondaryStart2Cut = eBeamEnd.kBeamEnd;
             bool bReversed = false;
 
 
@@ -131,26 +131,26 @@ namespace EC3JointDesign
                 // compute the closest points on the beams to the CP which is the middle of the two closest points
                 if (dDistStart < DistEnd)
                 {
-                    MainStart = eBeamEnd.eBE_Start;
+                    MainStart = eBeamEnd.kBeamStart;
                     vect1 = mMainEnd.Subtract(mPoint3);
                     mMainClosePoint.setFrom(mMainStart);
                 }
                 else
                 {
-                    MainStart = eBeamEnd.eBE_End;
+                    MainStart = eBeamEnd.kBeamEnd;
                     vect1 = mMainStart.Subtract(mPoint3);
                     mMainClosePoint.setFrom(mMainEnd);
                 }
 
                 if (dSecStart < DistSecEnd)
                 {
-                    SecondaryStart2Cut = eBeamEnd.eBE_Start;
+                    SecondaryStart2Cut = eBeamEnd.kBeamStart;
                     vSecondaryDir = mSecondaryEnd.Subtract(mPoint3);
                     mSecClosePoint.setFrom(mSecondaryStart);
                 }
                 else
                 {
-                    SecondaryStart2Cut = eBeamEnd.eBE_End;
+                    SecondaryStart2Cut = eBeamEnd.kBeamEnd;
                     vSecondaryDir = mSecondaryStart.Subtract(mPoint3);
                     mSecClosePoint.setFrom(mSecondaryEnd);
                 }
@@ -250,7 +250,7 @@ namespace EC3JointDesign
                 vSecondaryNormal = csSecondaryCut.ZAxis;
                 intersectionPlane4.CreateFromPointAndNormal(StartPoint500, vSecondaryNormal);
 
-                if (MainStart == eBeamEnd.eBE_Start)
+                if (MainStart == eBeamEnd.kBeamStart)
                 {
                     vect1 = mMainEnd.Subtract(mMainStart);
                 }
@@ -259,7 +259,7 @@ namespace EC3JointDesign
                     vect1 = mMainStart.Subtract(mMainEnd);
                 }
 
-                if (SecondaryStart2Cut == eBeamEnd.eBE_Start)
+                if (SecondaryStart2Cut == eBeamEnd.kBeamStart)
                 {
                     vSecondaryDir = StartPoint500.Subtract(EndPoint500);
                 }
@@ -405,7 +405,7 @@ namespace EC3JointDesign
         /// </summary>
         private eJointStatus EndPlate2Angles(JointFillerData fillerData, IVector3d normal1, IVector3d normal2, IPoint3d intersectionPoint, IPlane csplane1, IPlane csplane2, IPlane csplane3, IPlane csplane4, IPlane planePtr, out IPoint3d PointPlate1, out IPoint3d PointPlate2, out IPoint3d PointPlate3, out IPoint3d PointPlate4, out IPlane csMit1, out IPlane csMit2)
         {
-            eJointStatus returned = eJointStatus.eJS_UserError;
+            eJointStatus returned = eJointStatus.kJointStatusDATA_ERROR;
 
             IBeam mBeamFrame = (IBeam)m_joint.InputObjects[0];
             IBeam sBeamFrame = (IBeam)m_joint.InputObjects[1];
@@ -542,7 +542,7 @@ namespace EC3JointDesign
             {
                 IProfType profType = sBeamFrame.getProfType();
                 profType.createProfType(fillerData.sHaunchClass1, fillerData.sHaunchSection1);
-                m_dHaunchFlange = profType.getGeometricalData(eProfCommonData.ePC_FlangeWidth);
+                m_dHaunchFlange = profType.getGeometricalData(eProfCommonData.kWidth);
             }
             else
             {

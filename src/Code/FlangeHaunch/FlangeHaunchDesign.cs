@@ -228,7 +228,7 @@ namespace EC3JointDesign
             int nTorsorsIndex)
         {
             // For column flange, end plate and reinforcement plate
-            eJointStatus retVal = eJointStatus.JS_Correct;
+            eJointStatus retVal = eJointStatus.kJointStatusOK;
 
             // Define which thickness has to be used for the haunch section (depending on type of haunch)
             double dHaunchWebThick = fillerData.dHaunchWebPlateThickness;
@@ -365,7 +365,7 @@ namespace EC3JointDesign
             bsc.Steel = m_Steel;
 
             // Check if there are errors
-            retVal |= bsc.Check(m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex], m_dfM[nTorsorsIndex]) == CheckState.JOINT_SAFETY_CHECKED ? eJointStatus.JS_Correct : eJointStatus.JS_ERROR;
+            retVal |= bsc.Check(m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex], m_dfM[nTorsorsIndex]) == CheckState.eVerificationIsMet ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
             if (bReversedRows)
             {
                 Array.Reverse(BoltPattern.IntermedDistRows);
@@ -392,7 +392,7 @@ namespace EC3JointDesign
 
         private eJointStatus checkPlate(JointDesignReport Report, RectangularBoltPattern BoltPattern, JointFillerData fillerData, int nTorsorsIndex)
         {
-            eJointStatus errorStatus = eJointStatus.JS_Correct;
+            eJointStatus errorStatus = eJointStatus.kJointStatusOK;
 
             ShearVerification sv = new ShearVerification(EC3Joints.FlangeHaunch, new UnitsManager(m_joint.Units), Report, m_DesignSystem, BoltPattern,
                         BoltPattern.TotalVerticalLength, fillerData.dEndPlateThickness, m_PlateMaterial);
@@ -403,7 +403,7 @@ namespace EC3JointDesign
             // set V as is in this moment
             sv.PositiveSignOfV = m_dfV_proj[nTorsorsIndex] > 0 ? true : false;
             // check
-            errorStatus |= sv.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) == CheckState.JOINT_SAFETY_CHECKED ? eJointStatus.JS_Correct : eJointStatus.JS_ERROR;
+            errorStatus |= sv.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) == CheckState.eVerificationIsMet ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
 
             return errorStatus;
         }
@@ -444,11 +444,11 @@ namespace EC3JointDesign
             stiffenerInspector.Stiffeners.dThicknessWebPl, stiffenerInspector.Stiffeners.nNoWebPl, stiffenerInspector.Stiffeners.dWidth, dWebStiffThick, nTypeThickness, m_StiffenerMaterial.Fy);
 
             // check
-            if (csc.Check(Math.Abs(m_dfM[nTorsorsIndex]), m_dfN_proj[nTorsorsIndex], m_dfV[nTorsorsIndex]) != CheckState.JOINT_SAFETY_CHECKED)
+            if (csc.Check(Math.Abs(m_dfM[nTorsorsIndex]), m_dfN_proj[nTorsorsIndex], m_dfV[nTorsorsIndex]) != CheckState.eVerificationIsMet)
             {
-                return eJointStatus.JS_ERROR;
+                return eJointStatus.kJointStatusVERIFICATION_FAIL;
             }
-            return eJointStatus.JS_Correct;
+            return eJointStatus.kJointStatusOK;
         }
     }
 }

@@ -253,7 +253,7 @@ namespace EC3JointDesign
             {
                 IProfType prHaunch = beamSecondary.getProfType();
                 prHaunch.createProfType(fillerData.sHaunchClass, fillerData.sHaunchSection);
-                m_dHaunchFlange = prHaunch.getGeometricalData(eProfCommonData.eProfCommonDataTWeb);
+                m_dHaunchFlange = prHaunch.getGeometricalData(eProfCommonData.pcdProfileWebThickness);
             }
             else
                 m_dHaunchFlange = fillerData.dHaunchFlangePlateThickness;
@@ -326,8 +326,8 @@ namespace EC3JointDesign
                 double dNewOffset = 0.0;
                 try
                 {
-                    IAstModeler modeler = beamPrimary.getAstModeler(eBodyContext.eBodyContextPhysical);
-                    IAstModeler modelerSec = beamSecondary.getAstModeler(eBodyContext.eBodyContextPhysical);
+                    IAstModeler modeler = beamPrimary.getAstModeler(eBodyContext.kBCtxtPhysicalDetailed);
+                    IAstModeler modelerSec = beamSecondary.getAstModeler(eBodyContext.kBCtxtPhysicalDetailed);
                     ILine3d line = new Line3dClass();
                     line.CreateFromVectorAndPoint(beamPrimary.PhysicalCSMid.Origin, vecY);
                     IPoint3dArray ptSt = modeler.intersectWithLine(line);
@@ -400,7 +400,7 @@ namespace EC3JointDesign
             eBeamEnd end = default;
             IVector3d vecXPri = beamSecondary.PhysicalCSMid.XAxis;
             beamSecondary.getCutOuterCS(true, beamPrimary, -1, ref cs, ref end, true);
-            if ((int)end == (int)eBeamEnd.eBeamEndStart)
+            if ((int)end == (int)eBeamEnd.kBeamStart)
                 vecXPri.Multiply(-1);
             IVector3d vecZ = m_ColumnCS.ZAxis, vecX = m_ColumnCS.XAxis, vecY = m_ColumnCS.YAxis;
             IPlane cutFace = new planeClass();
@@ -411,7 +411,7 @@ namespace EC3JointDesign
                 ILine3d lineLeft = new Line3dClass();
                 lineLeft.CreateFromVectorAndPoint(beamSecondary.PhysicalCSMid.Origin,
                     beamSecondary.PhysicalCSMid.ZAxis);
-                ptIntersLeft = beamSecondary.getAstModeler(eBodyContext.eBodyContextPhysical).intersectWithLine(lineLeft);
+                ptIntersLeft = beamSecondary.getAstModeler(eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(lineLeft);
             }
             catch (Exception)
             {

@@ -132,7 +132,7 @@ namespace EC3JointDesign
 
         public CheckState Check_BasePlateDesign(double dM, double dN, double dfE)
         {
-            CheckState nState = CheckState.eCheckPassed;
+            CheckState nState = CheckState.eVerificationIsMet;
 
             m_Report.AddChapter(Prompts.Instance["JCheck_RotationalStiffness"]);
 
@@ -720,7 +720,7 @@ namespace EC3JointDesign
 
         private CheckState ComputeEquivalentStiffnessCoeficients(double dN, double dM, double[] dKeff, double dK1, double dK2, out double[] dHr, out double dSj)
         {
-            CheckState nState = CheckState.eCheckPassed;
+            CheckState nState = CheckState.eVerificationIsMet;
 
             double dvalue = 0.0;
 

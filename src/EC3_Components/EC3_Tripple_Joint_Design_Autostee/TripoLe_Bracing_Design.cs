@@ -53,7 +53,7 @@ namespace EC3JointDesign
             ICS3d dummyCS = null;
             eBeamEnd mainBeamEnd = default;
             DiagMember.getCutOuterCS(true, MainBeam, -1, ref dummyCS, ref mainBeamEnd, true);
-            if (mainBeamEnd == eBeamEnd.eBEnd_Start)
+            if (mainBeamEnd == eBeamEnd.kBeamStart)
             {
                 DiagDir.Multiply(-1);
             }
@@ -108,11 +108,11 @@ namespace EC3JointDesign
               pointC,
               pointD;
 
-            DiagMember.getRefAxisWCS(eProfRefAxis.eRef_Left, out pointA, out _);
-            DiagMember.getRefAxisWCS(eProfRefAxis.eRef_Right, out pointB, out _);
+            DiagMember.getRefAxisWCS(eProfRefAxis.kRefAxisCentrLeft, out pointA, out _);
+            DiagMember.getRefAxisWCS(eProfRefAxis.kRefAxisCentrRight, out pointB, out _);
 
-            DiagMember.getRefAxisWCS(eProfRefAxis.eRef_Top, out pointC, out _);
-            DiagMember.getRefAxisWCS(eProfRefAxis.eRef_Bottom, out pointD, out _);
+            DiagMember.getRefAxisWCS(eProfRefAxis.kRefAxisTopFlgMid, out pointC, out _);
+            DiagMember.getRefAxisWCS(eProfRefAxis.kRefAxisBotFlgMid, out pointD, out _);
 
             pointA.orthoProject(edgePlane);
             pointB.orthoProject(edgePlane);
@@ -190,7 +190,7 @@ namespace EC3JointDesign
 
                 if (pts.Count == 0)
                 {
-                    pts = DiagMember.getAstModeler(eBodyContext.eBody_ProfileSkel).
+                    pts = DiagMember.getAstModeler(eBodyContext.kTrueSolidCenterLine).
                       intersectWithLine(xPlaneDiagCrossingLine);
                 }
 
@@ -220,7 +220,7 @@ namespace EC3JointDesign
 
                 poly.TransformBy(DiagMember.getMatSysAsXY2Sys());
 
-                if (mainBeamEnd == eBeamEnd.eBEnd_Start)
+                if (mainBeamEnd == eBeamEnd.kBeamStart)
                     poly.TransformBy(DiagMember.PhysicalCSStart.Matrix3d);
                 else
                     poly.TransformBy(DiagMember.PhysicalCSEnd.Matrix3d);

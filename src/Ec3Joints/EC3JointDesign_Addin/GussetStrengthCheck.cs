@@ -63,7 +63,7 @@ namespace EC3JointDesign
 
     public CheckState Check(double dN)
     {
-      CheckState returnCheckState = CheckState.kSucceeded;
+      CheckState returnCheckState = CheckState.eVerificationIsMet;
 
       switch (m_CheckType)
       {
@@ -112,14 +112,14 @@ namespace EC3JointDesign
       double dChi = Math.Min(1.0, 1.0 / (dPhi + Math.Sqrt(dPhi * dPhi - dLambdaBar * dLambdaBar)));
 
       m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_ComprBuck_Formula_Vals"],
-                                                 dN, dChi, m_dBucklingArea, m_GussetMaterial.Fy, m_dGammaM1), ParagraphStatus.Data);
+                                                 dN, dChi, m_dBucklingArea, m_GussetMaterial.Fy, m_dGammaM1), ParagraphStatus.NormalStandard);
 
       return m_Report.Inequality("Inequality_Force", dN, dChi * m_dBucklingArea * m_GussetMaterial.Fy / m_dGammaM1);
     }
 
     private CheckState BlockTearingCheck(double dN)
     {
-      CheckState returnCheckState = CheckState.kSucceeded;
+      CheckState returnCheckState = CheckState.eVerificationIsMet;
 
       if (m_BoltPattern.nh == 0 || m_BoltPattern.nv == 0)
         return returnCheckState;
@@ -142,7 +142,7 @@ namespace EC3JointDesign
         dAvt *= 2.0;
 
       m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBracing_BlockTear_Formula2_Vals"], dN, m_nNumberOfIdenticalConnObjs,
-                                                 m_GussetMaterial.Fu, dAnt, m_dGammaM2, m_GussetMaterial.Fy, dAvt, m_dGammaM0, Math.Sqrt(3.0)), ParagraphStatus.Data);
+                                                 m_GussetMaterial.Fu, dAnt, m_dGammaM2, m_GussetMaterial.Fy, dAvt, m_dGammaM0, Math.Sqrt(3.0)), ParagraphStatus.NormalStandard);
       returnCheckState =
         m_Report.Inequality("Inequality_Force", dN, m_nNumberOfIdenticalConnObjs * ((m_GussetMaterial.Fu * dAnt) / m_dGammaM2 + (m_GussetMaterial.Fy * dAvt) / (m_dGammaM0 * Math.Sqrt(3.0))));
 
@@ -151,7 +151,7 @@ namespace EC3JointDesign
 
     private CheckState TensionUltimateCheck(double dN)
     {
-      CheckState returnCheckState = CheckState.kSucceeded;
+      CheckState returnCheckState = CheckState.eVerificationIsMet;
 
       if (m_BoltPattern.nh == 1 && m_BoltPattern.nv == 1)
         return returnCheckState;
@@ -208,7 +208,7 @@ namespace EC3JointDesign
 
       m_Report.AddParagraph(Prompts.Instance["JCheckBracing_TensonUltim_Formula1_Extended"]);
       m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBracing_TensonUltim_Formula1_Vals"], dN, m_nNumberOfIdenticalConnObjs,
-                                                 dLnetCGuss, m_GussetMaterial.Fu, m_dGammaM2), ParagraphStatus.Data);
+                                                 dLnetCGuss, m_GussetMaterial.Fu, m_dGammaM2), ParagraphStatus.NormalStandard);
       returnCheckState =
         m_Report.Inequality("Inequality_Force", dN, m_nNumberOfIdenticalConnObjs * dLnet * m_GussetMaterial.Fu / m_dGammaM2);
 
@@ -217,7 +217,7 @@ namespace EC3JointDesign
 
     private CheckState TensionCompressionYieldingCheck(double dN)
     {
-      CheckState returnCheckState = CheckState.kSucceeded;
+      CheckState returnCheckState = CheckState.eVerificationIsMet;
 
       if (m_BoltPattern.nh == 1 && m_BoltPattern.nv == 1)
         return returnCheckState;
@@ -271,7 +271,7 @@ namespace EC3JointDesign
       dLvg *= m_dGussetThickness;
 
       m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBracing_TensonYield_Formula_Vals"], Math.Abs(dN), m_nNumberOfIdenticalConnObjs,
-                                                 dLvg, m_GussetMaterial.Fy, m_dGammaM0), ParagraphStatus.Data);
+                                                 dLvg, m_GussetMaterial.Fy, m_dGammaM0), ParagraphStatus.NormalStandard);
       returnCheckState =
         m_Report.Inequality("Inequality_Force", Math.Abs(dN), m_nNumberOfIdenticalConnObjs * dLvg * m_GussetMaterial.Fy / m_dGammaM0);
 

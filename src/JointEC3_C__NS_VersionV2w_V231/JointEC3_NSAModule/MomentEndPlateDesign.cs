@@ -68,10 +68,10 @@ namespace EC3JointDesign
 
 		public MomentEndPlateDesign()
 		{
-			m_DesignSystem = DesignSystem.kYieldStrength;
+			m_DesignSystem = DesignSystem.DesignSystem_SI;
 			m_nRecalculateSimpleMaxTorsor = 0;
 			m_BoltThreadCondition = eBoltThreadCondition.Threaded;
-			m_DetailedReportFormat = eDetailedReportFormat.RTF;
+			m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
 			m_ConclusionReportFormat = eTextReportFormat.Conclusion;
 			m_StandardEN = eStandardEN.EN_10025;
 			m_Steel = eSteel.kExposed;
@@ -219,7 +219,7 @@ namespace EC3JointDesign
 			int reportFormatValue = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat"));
 			if(reportFormatValue == 0)
 			{
-				m_DetailedReportFormat = eDetailedReportFormat.RTF;
+				m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
 				return m_joint.GetModuleOutputFileName(this) + ".rtf";
 			}
 			else
@@ -369,12 +369,12 @@ namespace EC3JointDesign
 				}
 				else if(nConnCase == 2 || (nConnCase == 1 && Math.Abs(m_dfM[i]) < 1e-06))
 				{
-					Report.Description[0].AddParagraph(Prompts.Instance["JWarningMomentEndPlate"], ParagraphStatus.kWarning);
+					Report.Description[0].AddParagraph(Prompts.Instance["JWarningMomentEndPlate"], ParagraphStatus.PS_VERIFICATION_WARNING);
 					connStatus |= CheckJoint_BeamBeam(Report, fillerData, BoltPattern, i);
 				}
 				else
 				{
-					Report.Description[0].AddParagraph(Prompts.Instance["JCheck_ErrorMessage"].ToUpperInvariant(), ParagraphStatus.kError);
+					Report.Description[0].AddParagraph(Prompts.Instance["JCheck_ErrorMessage"].ToUpperInvariant(), ParagraphStatus.Error);
 					connStatus = eJointStatus.kJointStatusDATA_ERROR;
 				}
 			}
@@ -397,7 +397,7 @@ namespace EC3JointDesign
 				Report.GenerateShortReport(m_joint.GetModuleOutputFileName(this) + ".txt");
 			}
 
-			if(m_DetailedReportFormat == eDetailedReportFormat.RTF)
+			if(m_DetailedReportFormat == eDetailedReportFormat.kRTFReportFormat)
 			{
 				Report.GenerateDetailedRTFReport(m_joint.GetModuleOutputFileName(this) + ".rtf");
 			}
@@ -525,7 +525,7 @@ namespace EC3JointDesign
 			CheckStatus |= checkPlate(Report, BoltPattern, fillerData, nTorsorsIndex);
 			CheckStatus |= checkColumn_MomentFlange(Report, BoltPattern, fillerData, stiffenerInspector, nTorsorsIndex);
 			CheckStatus |= checkWeldOnSecondaryBeam(Report, BoltPattern, fillerData, true, nTorsorsIndex);
-			CheckStatus |= (stiffenerInspector.Check() == CheckState.kPassed ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL);
+			CheckStatus |= (stiffenerInspector.Check() == CheckState.eVerificationIsMet ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL);
 			CheckStatus |= checkRotationalStiffness(Report, BoltPattern, fillerData, stiffenerInspector, dBeffTrWc, dLeffMin_col, dLeffMin_plate, dM_col, dM_plate, dMx_plate, dFtrRd, nTorsorsIndex);          
 			return CheckStatus;
 		}
@@ -803,7 +803,7 @@ namespace EC3JointDesign
 			MomentBoltInspector.MoreThanTwoOutSideBolts = (m_dCalculatedDistTop == 0 && m_dCalculatedDistBottom == 0) ? false : true;
 
 			CheckStatus = (MomentBoltInspector.Check(m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex],
-														Math.Abs(m_dfM[nTorsorsIndex])) == CheckState.kPassed ? eJointStatus.kJointStatusOK :
+														Math.Abs(m_dfM[nTorsorsIndex])) == CheckState.eVerificationIsMet ? eJointStatus.kJointStatusOK :
 														eJointStatus.kJointStatusVERIFICATION_FAIL);
 
 			if(bNegativeMoment)
@@ -891,10 +891,10 @@ namespace EC3JointDesign
 			BoltInspector.StandardEN = m_StandardEN;
 			BoltInspector.Steel = m_Steel;
 			BoltInspector.BeamWebThickness = m_ProfilesData[1].tw;
-			CheckStatus = (BoltInspector.Check(0, m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex]) == CheckState.kPassed ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL);
+			CheckStatus = (BoltInspector.Check(0, m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex]) == CheckState.eVerificationIsMet ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL);
 			if(m_dfN_proj[nTorsorsIndex] > 0)
 			{
-                CheckStatus |= (BoltInspector.BoltShearAndTensionVerification(m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex], Math.Abs(m_dfM[nTorsorsIndex])) == CheckState.kPassed ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL);
+                CheckStatus |= (BoltInspector.BoltShearAndTensionVerification(m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex], Math.Abs(m_dfM[nTorsorsIndex])) == CheckState.eVerificationIsMet ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL);
 			}
 
 			return CheckStatus;
@@ -912,7 +912,7 @@ namespace EC3JointDesign
 			ShearInspector.NumberOfIdenticalConnObjs = 1;
 			ShearInspector.ShearCheckingOnMain = true;
 			ShearInspector.PositiveSignOfV = (m_dfV_proj[nTorsorsIndex] > 0);
-			if(ShearInspector.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) != CheckState.kPassed)
+			if(ShearInspector.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) != CheckState.eVerificationIsMet)
 			{
 				return eJointStatus.kJointStatusVERIFICATION_FAIL;
 			}
@@ -928,7 +928,7 @@ namespace EC3JointDesign
 			BeamInspector.BottomOffset = m_dBottomSecOff;
 			BeamInspector.LeftOffset = -fillerData.dPlateClearance;
 			BeamInspector.PositiveSignOfV = (m_dfV_proj[nTorsorsIndex] > 0);
-			if(BeamInspector.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) != CheckState.kPassed)
+			if(BeamInspector.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) != CheckState.eVerificationIsMet)
 			{
 				return eJointStatus.kJointStatusVERIFICATION_FAIL;
 			}
@@ -1047,7 +1047,7 @@ namespace EC3JointDesign
 
 			ColumnInspector.BucklingMomentOfInertia = Utils.getInertialMoment4Buckling(m_ProfilesData[0].H - (m_ProfilesData[0].tf + m_ProfilesData[0].tfb), m_ProfilesData[0].tw, m_ProfilesData[1].tf, stiffenerInspector.Stiffeners.dThicknessWebPl, stiffenerInspector.Stiffeners.nNoWebPl, stiffenerInspector.Stiffeners.dWidth, dStiffTran, nStiff_f, m_StiffenerMaterial.Fy);
 
-			if(ColumnInspector.Check(Math.Abs(m_dfM[nTorsorsIndex]), m_dfN_proj[nTorsorsIndex],m_dfV[nTorsorsIndex]) != CheckState.kPassed)
+			if(ColumnInspector.Check(Math.Abs(m_dfM[nTorsorsIndex]), m_dfN_proj[nTorsorsIndex],m_dfV[nTorsorsIndex]) != CheckState.eVerificationIsMet)
 			{
 				return eJointStatus.kJointStatusVERIFICATION_FAIL;
 			}
@@ -1136,7 +1136,7 @@ namespace EC3JointDesign
 			double dBeamArea = m_ProfilesData[1].SectionalArea;
 			RotStiffnessInspector.BeamArea = dBeamArea;
 
-			eJointStatus CheckStatus = (RotStiffnessInspector.Check(m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex], m_dfM[nTorsorsIndex]) == CheckState.kPassed ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL);
+			eJointStatus CheckStatus = (RotStiffnessInspector.Check(m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex], m_dfM[nTorsorsIndex]) == CheckState.eVerificationIsMet ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL);
 			m_ConclusionDiagramValues.Add(RotStiffnessInspector.OutputValues);
 
 			if(bNegativeMoment)
@@ -1244,7 +1244,7 @@ namespace EC3JointDesign
 				stiffenerInspector.Stiffeners.dThicknessWebPl = dThick;
 				stiffenerInspector.Stiffeners.dWeldThicknessWebPl = fillerData.dfWDThickness1;
 
-				eWeldType wType = eWeldType.kNone;
+				eWeldType wType = eWeldType.eWeldType_NoWeld;
 				nNoSeamsDiag = 1;
 				for(int nIndex = 0; nIndex < (int)(m_joint.CreatedObjects).Count; nIndex++)
 				{
@@ -1252,12 +1252,12 @@ namespace EC3JointDesign
 					if(role == "Weld#22" || role == "Weld#23" || role == "Weld#24" || role == "Weld#25" || role == "Weld#26" || role == "Weld#27" || role == "Weld#28" || role == "Weld#29")
 					{
 						bWeldingType = ((m_joint.CreatedObjects[nIndex] as IWeld)).IsCombiWelding();
-						wType = (m_joint.CreatedObjects[nIndex] as IWeld).GetWeldType(eWeldSeam.kMainSeam);
+						wType = (m_joint.CreatedObjects[nIndex] as IWeld).GetWeldType(eWeldSeam.eWeldSeam_A);
 						if((int)wType != 0)
 						{
 							break;
 						}
-						wType = (m_joint.CreatedObjects[nIndex] as IWeld).GetWeldType(eWeldSeam.kSubSeam);
+						wType = (m_joint.CreatedObjects[nIndex] as IWeld).GetWeldType(eWeldSeam.eWeldSeam_B);
 						break;
 					}
 				}
@@ -1267,7 +1267,7 @@ namespace EC3JointDesign
 				}
 				
 				stiffenerInspector.Stiffeners.nNoSeamsWebPl = nNoSeamsDiag;
-				stiffenerInspector.Stiffeners.bButtWeldWebPl = (wType != eWeldType.kNone && (int)wType != 1011);
+				stiffenerInspector.Stiffeners.bButtWeldWebPl = (wType != eWeldType.eWeldType_NoWeld && (int)wType != 1011);
 			}
 			stiffenerInspector.Stiffeners.bMiddleStiff = false;
 			stiffenerInspector.Stiffeners.bWebStiff = false;
@@ -1353,7 +1353,7 @@ namespace EC3JointDesign
 			eBeamEnd beamEnd = default;
 			IVector3d xAxis = sB.PhysicalCSMid.XAxis;
 			sB.getCutOuterCS(true, mB, -1, ref cs, ref beamEnd, true);
-			if(beamEnd == eBeamEnd.kEnd)
+			if(beamEnd == eBeamEnd.kBeamEnd)
 			{
 				xAxis.Multiply(-1);
 			}
@@ -1370,7 +1370,7 @@ namespace EC3JointDesign
 				ILine3d lTemp = (ILine3d)new Line3dClass();
 				lTemp.CreateFromVectorAndPoint(sB.PhysicalCSMid.Origin, sB.PhysicalCSMid.ZAxis);
 				
-				ppHintersChannel = sB.getAstModeler(eBodyContext.kModelerParasolid).intersectWithLine(lTemp);
+				ppHintersChannel = sB.getAstModeler(eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(lTemp);
 			}
 			catch(Exception e)
 			{
@@ -1962,7 +1962,7 @@ namespace EC3JointDesign
 			Utils.isMainBeamRotated(sB, mB, out bRotatedInvert);
 			if(!bRotated && !bRotatedInvert && fillerData.nBoltsOnGaugeLine == 1)
 			{
-				if(!sB.IsKindOf(eClassType.kBeamMember))
+				if(!sB.IsKindOf(eClassType.kBeam))
 				{
 					Utils.GetGaugeLinesDist((IBeam)(m_joint.InputObjects[0]), out fillerData.dCenterDistance);
 					bUse4Bolts = false;
@@ -2087,7 +2087,7 @@ namespace EC3JointDesign
 			try
 			{
 				l.CreateFromVectorAndPoint(mB.PhysicalCSMid.Origin, (IVector3d)vPlWeldHHDir);
-				ppH = mB.getAstModeler(eBodyContext.kModelerSolid).intersectWithLine(l);
+				ppH = mB.getAstModeler(eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(l);
 			}
 			catch(Exception e)
 			{
@@ -2139,7 +2139,7 @@ namespace EC3JointDesign
 				ICS3d cs = null;
 				eBeamEnd beamEnd = default;
 				sB.getCutOuterCS(true, mB, -1, ref cs, ref beamEnd, true);
-				if(beamEnd == eBeamEnd.kEnd)
+				if(beamEnd == eBeamEnd.kBeamEnd)
 				{
 					end = sB.PhysicalCSStart.Origin;
 				}
@@ -2175,7 +2175,7 @@ namespace EC3JointDesign
 				try
 				{
 					l.CreateFromVectorAndPoint(end, vPlWeldHHDir);
-					ppH = sB.getAstModeler(eBodyContext.kModelerSolidWithRibs).intersectWithLine(l);
+					ppH = sB.getAstModeler(eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(l);
 				}
 				catch(Exception e)
 				{
@@ -2515,7 +2515,7 @@ namespace EC3JointDesign
 
 				try
 				{
-					IAstModeler mod = mB.getAstModeler(eBodyContext.kModelerSolid);
+					IAstModeler mod = mB.getAstModeler(eBodyContext.kBCtxtPhysicalDetailed);
 					l1.CreateFromVectorAndPoint(mB.PhysicalCSMid.Origin, (IVector3d)vPlSideDir);
 					pts = mod.intersectWithLine(l1);
 				}
@@ -2596,7 +2596,7 @@ namespace EC3JointDesign
 					try
 					{
 						l1.CreateFromVectorAndPoint(sB.PhysicalCSMid.Origin, (IVector3d)vPlSideDir);
-						pts = sB.getAstModeler(eBodyContext.kModelerSolid).intersectWithLine(l1);
+						pts = sB.getAstModeler(eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(l1);
 					}
 					catch(Exception e)
 					{
@@ -2786,7 +2786,7 @@ namespace EC3JointDesign
 				sB.getCutOuterCS(false, mB, -1, ref cs, ref beamEnd, true);
 				ILine3d l = (ILine3d)new Line3dClass();
 				l.CreateFromVectorAndPoint(cs.Origin, cs.ZAxis);
-				IPoint3dArray pts = mB.getAstModeler(eBodyContext.kModelerParasolid).intersectWithLine(l);
+				IPoint3dArray pts = mB.getAstModeler(eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(l);
 				Utils.SortPoints(ref pts, cs.ZAxis);
 
 				IPoint3d a = (IPoint3d)new Point3dClass();
@@ -2816,7 +2816,7 @@ namespace EC3JointDesign
 			bShowLoadCaseName = true;
 
 			// Design System
-			m_DesignSystem = DesignSystem.kYieldStrength;
+			m_DesignSystem = DesignSystem.DesignSystem_SI;
 			Utils.getDesignSystem(m_joint, ref m_DesignSystem);
 
 			//Bolt setting
@@ -2861,7 +2861,7 @@ namespace EC3JointDesign
 					((IBeam)m_joint.InputObjects[i]).getCutOuterCS(true, (IBeam)m_joint.InputObjects[0], -1, ref cs, ref beamEnd, true);
 					ILine3d l = (ILine3d)new Line3dClass();
 					l.CreateFromVectorAndPoint(cs.Origin, cs.ZAxis);
-					IPoint3dArray pts = ((IBeam)m_joint.InputObjects[0]).getAstModeler(eBodyContext.kModelerParasolid).intersectWithLine(l);
+					IPoint3dArray pts = ((IBeam)m_joint.InputObjects[0]).getAstModeler(eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(l);
 					Utils.SortPoints(ref pts, cs.ZAxis);
 
 					IPoint3d a = (IPoint3d)new Point3dClass();
@@ -3021,7 +3021,7 @@ namespace EC3JointDesign
 			IBeam mainBeam = (IBeam)(m_joint.InputObjects[0]);
 			IBeam secBeam = (IBeam)(m_joint.InputObjects[1]);
 
-			IAugPolygonsArray shortItsct = secBeam.getOuterAugPolygonsAtPlane(eBodyContext.kModelerParasolid, plShort, plShort.PointOnPlane, 1e-06);
+			IAugPolygonsArray shortItsct = secBeam.getOuterAugPolygonsAtPlane(eBodyContext.kBCtxtPhysicalDetailed, plShort, plShort.PointOnPlane, 1e-06);
 			bool bRotated;
 			Utils.isMainBeamRotated(secBeam, mainBeam, out bRotated);
 			if(bRotated)
@@ -3081,7 +3081,7 @@ namespace EC3JointDesign
 
 			try
 			{
-				IAstModeler mod = secBeam.getAstModeler(eBodyContext.kModelerSolidWithRibs);
+				IAstModeler mod = secBeam.getAstModeler(eBodyContext.kBCtxtPhysicalDetailed);
 				ILine3d l = (ILine3d)new Line3dClass();
 				l.CreateFromVectorAndPoint(secBeam.PhysicalCSMid.Origin, secBeam.PhysicalCSMid.YAxis);
 				IPoint3dArray pts = mod.intersectWithLine(l);

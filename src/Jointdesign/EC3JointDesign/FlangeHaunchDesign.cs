@@ -131,7 +131,7 @@ namespace EC3JointDesign
             ILine3d ln = new Line3dClass();
             try
             {
-                IAstModeler modeler = mainBeam.getAstModeler(eBodyContext.eBody_bolting);
+                IAstModeler modeler = mainBeam.getAstModeler(eBodyContext.kBCtxtPhysicalDetailed);
                 ln.CreateFromVectorAndPoint(mainBeam.PhysicalCSMid.Origin, vecVertDir);
                 intersectPts = modeler.intersectWithLine(ln);
             }
@@ -162,7 +162,7 @@ namespace EC3JointDesign
 
                 try
                 {
-                    IAstModeler modeler = secBeam.getAstModeler(eBodyContext.eBody_bolting);
+                    IAstModeler modeler = secBeam.getAstModeler(eBodyContext.kBCtxtPhysicalDetailed);
                     ln.CreateFromVectorAndPoint(point2, vecVertDir);
                     intersectPts = modeler.intersectWithLine(ln);
                 }
@@ -292,10 +292,10 @@ namespace EC3JointDesign
             else
             {
                 column.getCutOuterCS(true, rafter, -1, ref columnCS, ref columnEnd, true);
-                if (eBeamEnd.eBeamEnd_startPoint == columnEnd)
-                    columnEnd = eBeamEnd.eBeamEnd_endPoint;
+                if (eBeamEnd.kBeamStart == columnEnd)
+                    columnEnd = eBeamEnd.kBeamEnd;
                 else
-                    columnEnd = eBeamEnd.eBeamEnd_startPoint;
+                    columnEnd = eBeamEnd.kBeamStart;
                 IVector3d vec1 = new Vector3dClass();
                 IVector3d vec2 = new Vector3dClass();
                 vec1 = columnCS.ZAxis;
@@ -375,7 +375,7 @@ namespace EC3JointDesign
             IBeam mainBeam = (IBeam)((IStressModuleJoint)m_joint).InputObjects[0];
             IBeam secBeam = (IBeam)((IStressModuleJoint)m_joint).InputObjects[1];
 
-            IAugPolygonsArray augsBeam = secBeam.getOuterAugPolygonsAtPlane(eBodyContext.eBody_euroCode, plShort, plShort.PointOnPlane, 0.000001);
+            IAugPolygonsArray augsBeam = secBeam.getOuterAugPolygonsAtPlane(eBodyContext.kBCtxtPhysicalDetailed, plShort, plShort.PointOnPlane, 0.000001);
 
             bool bIsRotated;
             Utils.isMainBeamRotated(secBeam, mainBeam, out bIsRotated, true);

@@ -24,17 +24,17 @@ namespace EC3JointDesign
    {
       public SpliceJointDesign()
       {
-         m_DesignSystem = DesignSystem._ENGLISH_;
+         m_DesignSystem = DesignSystem.Imperial;
 
          m_nRecalculateSimpleMaxTorsor = 0;
 
          m_BoltThreadCondition = eBoltThreadCondition.Threaded;
-         m_DetailedReportFormat = eDetailedReportFormat.RTF_TEXT;
-         m_ConclusionReportFormat = eTextReportFormat.LONG;
+         m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
+         m_ConclusionReportFormat = eTextReportFormat.Conclusion;
          m_StandardEN = eStandardEN.EN_10025;
          m_Steel = eSteel.kExposed;
          m_BoltsOption = eBoltsOption.Normal;
-         m_DisplayOptions = eDisplayOptions.Display_DescriptionNormal;
+         m_DisplayOptions = eDisplayOptions.kDisplayOptionsUsePlainTextForFormula;
 
          m_dFrictionCoefficient = 0.5;
 
@@ -87,7 +87,7 @@ namespace EC3JointDesign
 
       public eJointStatus ExportJoint()
       {
-         eJointStatus ejsRet = eJointStatus.eJointStatus_OK;
+         eJointStatus ejsRet = eJointStatus.kJointStatusOK;
          return ejsRet;
       }
 
@@ -156,12 +156,12 @@ namespace EC3JointDesign
                 (this.m_joint, this, "ReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat"));
             if (nReportFormat == 0)
             {
-               m_DetailedReportFormat = eDetailedReportFormat.RTF_TEXT;
+               m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
                sReportFilename = this.m_joint.GetModuleOutputFileName(this) + ".rtf";
             }
             else
             {
-               m_DetailedReportFormat = eDetailedReportFormat.HTML_TEXT;
+               m_DetailedReportFormat = eDetailedReportFormat.kHTMLReportFormat;
                sReportFilename = this.m_joint.GetModuleOutputFileName(this) + ".html";
             }
          }
@@ -213,19 +213,19 @@ namespace EC3JointDesign
 
       public eJointStatus ImportJoint()
       {
-         eJointStatus ejsRet = eJointStatus.eJointStatus_OK;
+         eJointStatus ejsRet = eJointStatus.kJointStatusOK;
 
          return ejsRet;
       }
 
       public eJointStatus CheckJoint()
       {
-         eJointStatus ejsRet = eJointStatus.eJointStatus_OK;
+         eJointStatus ejsRet = eJointStatus.kJointStatusOK;
 
          if ((int) this.m_joint.InputObjects.Count != 2)
             return ejsRet;
 
-         ejsRet = eJointStatus.eJointStatus_ERROR;
+         ejsRet = eJointStatus.kJointStatusVERIFICATION_FAIL;
 
          JointDesignReport Report = new JointDesignReport(new UnitsManager(this.m_joint.Units));
          Report.Name = Prompts.Instance["SpliceJoint_ReportTitle"];
@@ -247,7 +247,7 @@ namespace EC3JointDesign
          JointDesignUtils.UtilsBase.addLoadingCases(Report, m_UnitFormattableString, m_dfM, m_dfN, m_dfV, m_sCaseName);
 
          if (JointDesignUtils.UtilsBase.checkInputForces(Report, m_joint, this, m_DetailedReportFormat, m_sCaseName) == false)
-            return eJointStatus.eJointStatus_OK;
+            return eJointStatus.kJointStatusOK;
 
          JointDesignUtils.UtilsBase.addJointDescription(Report, this, m_UnitFormattableString);
          JointDesignUtils.UtilsBase.addJointDetailPictures(Report, this.m_joint, this, m_DetailedReportFormat, "EC3SpliceJoint_NSAModule");
@@ -316,11 +316,11 @@ namespace EC3JointDesign
          Report.SetSupportMathMl(true);
          Report.SetSupportGreekLetters(true);
 
-         if (m_ConclusionReportFormat != eTextReportFormat.LONG)
+         if (m_ConclusionReportFormat != eTextReportFormat.Conclusion)
             Report.GenerateShortReport(this.m_joint.GetModuleOutputFileName(this) + ".txt");
          else
             Report.GenerateConclusionReport(this.m_joint.GetModuleOutputFileName(this) + ".txt");
-         if (m_DetailedReportFormat == eDetailedReportFormat.RTF_TEXT)
+         if (m_DetailedReportFormat == eDetailedReportFormat.kRTFReportFormat)
             Report.GenerateDetailedRTFReport(this.m_joint.GetModuleOutputFileName(this) + ".rtf");
          else
             Report.GenerateDetailedReport(this.m_joint.GetModuleOutputFileName(this) + ".html");
@@ -330,7 +330,7 @@ namespace EC3JointDesign
 
       public eJointStatus PresizeJoint()
       {
-         eJointStatus ejsRet = eJointStatus.eJointStatus_OK;
+         eJointStatus ejsRet = eJointStatus.kJointStatusOK;
 
          return ejsRet;
       }
@@ -361,7 +361,7 @@ namespace EC3JointDesign
          bShowLoadCaseName = true;
 
          // FORMATTING
-         m_DesignSystem = DesignSystem._ENGLISH_;
+         m_DesignSystem = DesignSystem.Imperial;
          JointDesignUtils.Utils.getDesignSystem(this.m_joint, ref m_DesignSystem);
 
          m_BoltThreadCondition = (eBoltThreadCondition)JointDesignUtils.Utils.GetOrInitJointNSAModuleSpecificData
@@ -871,7 +871,7 @@ namespace EC3JointDesign
       private CheckState WebPlateVerifications(JointDesignReport Report, RectangularBoltPattern BoltPattern,
                                                      ref JointFillerData fillerData, int nTorsorsIndex, bool right, BoltStrengthCheck BoltInspector, bool forBolts)
       {
-         CheckState inequality = CheckState.eUndone;
+         CheckState inequality = CheckState.eVerificationIsMet;
 
          Report.AddSection(Prompts.Instance["JCheck_WebPlateVerifications"]);
 
@@ -1214,7 +1214,7 @@ namespace EC3JointDesign
                                                                     RectangularBoltPattern BoltPattern, ref JointFillerData fillerData, int nTorsorsIndex,
                                                                     bool right, BoltStrengthCheck BoltInspector)
       {
-         CheckState inequality = CheckState.eUndone;
+         CheckState inequality = CheckState.eVerificationIsMet;
 
          /* determine tension using momentarm
          */

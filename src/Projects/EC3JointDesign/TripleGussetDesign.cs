@@ -43,7 +43,7 @@ namespace EC3JointDesign
             AstSTEELAUTOMATIONLib.ILine3d cutLine = new DSCGEOMCOMLib.Line3dClass();
             cutLine.CreateFromVectorAndPoint(cutOrgin, norm);
 
-            if (beamEndPart == AstSTEELAUTOMATIONLib.eBeamEnd.eBeamEnd_Start)
+            if (beamEndPart == AstSTEELAUTOMATIONLib.eBeamEnd.kBeamStart)
                 iBeamMidBF.Multiply(-1);
 
             bool isRotated;
@@ -87,7 +87,7 @@ namespace EC3JointDesign
 
             iBeamMiddle.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.eProfAxis_OppositeWebLeft, out ptExtBottom, out xAxis);
             iBeamMiddle.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.eProfAxis_OppositeWebRight, out ptInnTop, out xAxis);
-            iBeamMiddle.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.eProfAxis_WebLeft, out ptInnBottom, out xAxis);
+            iBeamMiddle.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.kWebLeftSideAxis, out ptInnBottom, out xAxis);
             iBeamMiddle.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.eProfAxis_WebRight, out ptSec, out xAxis);
 
             ptExtBottom.orthoProject(originPlane);
@@ -163,7 +163,7 @@ namespace EC3JointDesign
             {
                 AstSTEELAUTOMATIONLib.IPoint3dArray pointIntArray = iBeamMiddle.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContext_BeamInternal).intersectWithLine(line3d);
                 if (pointIntArray.Count == 0)
-                    pointIntArray = iBeamMiddle.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContext_BeamExternal).intersectWithLine(line3d);
+                    pointIntArray = iBeamMiddle.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line3d);
 
                 if (pointIntArray.Count > 0)
                 {
@@ -183,7 +183,7 @@ namespace EC3JointDesign
                 AstSTEELAUTOMATIONLib.IAugPolygon3d m_pro = iBeamMiddle.getProfType().getOuterAugPolygon(true, 1e-4, false, false);
                 m_pro.TransformBy(iBeamMiddle.getMatSysAsXY2Sys());
 
-                if (beamEndPart == AstSTEELAUTOMATIONLib.eBeamEnd.eBeamEnd_Start)
+                if (beamEndPart == AstSTEELAUTOMATIONLib.eBeamEnd.kBeamStart)
                     m_pro.TransformBy(iBeamMiddle.PhysicalCSStart.Matrix3d);
                 else
                     m_pro.TransformBy(iBeamMiddle.PhysicalCSEnd.Matrix3d);
@@ -298,10 +298,10 @@ namespace EC3JointDesign
 
                     line3d.CreateFromPoints(pt2D_1, pt2D_2);
 
-                    AstSTEELAUTOMATIONLib.IPoint3dArray interPointArr = beamTopPart.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContext_All).intersectWithLine(line3d);
+                    AstSTEELAUTOMATIONLib.IPoint3dArray interPointArr = beamTopPart.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line3d);
 
                     if (interPointArr.Count == 0)
-                        interPointArr = beamTopPart.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContext_BeamExternal).intersectWithLine(line3d);
+                        interPointArr = beamTopPart.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line3d);
 
                     JointDesignUtils.Utils.SortPoints(ref interPointArr, testVec);
 
@@ -323,10 +323,10 @@ namespace EC3JointDesign
 
                     line3d.CreateFromPoints(pt2D_1, pt2D_2);
 
-                    interPointArr = iBeamMiddle.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContext_All).intersectWithLine(line3d);
+                    interPointArr = iBeamMiddle.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line3d);
 
                     if (interPointArr.Count == 0)
-                        interPointArr = iBeamMiddle.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContext_BeamExternal).intersectWithLine(line3d);
+                        interPointArr = iBeamMiddle.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line3d);
 
                     JointDesignUtils.Utils.SortPoints(ref interPointArr, testVec);
 
@@ -361,10 +361,10 @@ namespace EC3JointDesign
 
                     line3d.CreateFromPoints(pt2D_1, pt2D_2);
 
-                    interPointArr = iBeamBottom.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContext_All).intersectWithLine(line3d);
+                    interPointArr = iBeamBottom.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line3d);
 
                     if (interPointArr.Count == 0)
-                        interPointArr = iBeamBottom.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContext_BeamExternal).intersectWithLine(line3d);
+                        interPointArr = iBeamBottom.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line3d);
 
                     JointDesignUtils.Utils.SortPoints(ref interPointArr, testVec);
 
@@ -417,7 +417,7 @@ namespace EC3JointDesign
 
                     AstSTEELAUTOMATIONLib.IVector3d vecBase;
 
-                    if (AstSTEELAUTOMATIONLib.eBeamEnd.eBeamEnd_Start == part)
+                    if (AstSTEELAUTOMATIONLib.eBeamEnd.kBeamStart == part)
                         vecBase = iStart.Subtract(iEnd);
                     else
                         vecBase = iEnd.Subtract(iStart);
@@ -460,7 +460,7 @@ namespace EC3JointDesign
                     iStart = iBeamBottom.PhysicalCSStart.Origin;
                     iEnd = iBeamBottom.PhysicalCSEnd.Origin;
 
-                    if (AstSTEELAUTOMATIONLib.eBeamEnd.eBeamEnd_Start == part)
+                    if (AstSTEELAUTOMATIONLib.eBeamEnd.kBeamStart == part)
                         vecBase = iStart.Subtract(iEnd);
                     else
                         vecBase = iEnd.Subtract(iStart);
@@ -491,7 +491,7 @@ namespace EC3JointDesign
                     iStart = iBeamMiddle.PhysicalCSStart.Origin;
                     iEnd = iBeamMiddle.PhysicalCSEnd.Origin;
 
-                    if (AstSTEELAUTOMATIONLib.eBeamEnd.eBeamEnd_Start == part)
+                    if (AstSTEELAUTOMATIONLib.eBeamEnd.kBeamStart == part)
                         vecBase = iStart.Subtract(iEnd);
                     else
                         vecBase = iEnd.Subtract(iStart);
@@ -560,10 +560,10 @@ namespace EC3JointDesign
 
                     line3d.CreateFromPoints(ptExteriorGusset1, ptExteriorGusset3);
 
-                    AstSTEELAUTOMATIONLib.IPoint3dArray interPointArr = beamTopPart.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContext_All).intersectWithLine(line3d);
+                    AstSTEELAUTOMATIONLib.IPoint3dArray interPointArr = beamTopPart.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line3d);
 
                     if (interPointArr.Count == 0)
-                        interPointArr = beamTopPart.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContext_BeamExternal).intersectWithLine(line3d);
+                        interPointArr = beamTopPart.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line3d);
 
                     JointDesignUtils.Utils.SortPoints(ref interPointArr, testVec);
 
@@ -573,10 +573,10 @@ namespace EC3JointDesign
                         dWeldLengthBottom[0] = interPointArr[interPointArr.Count - 1].DistanceTo(ptInteriorGussetShort1);
                     }
 
-                    interPointArr = beamTopPart.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContext_All).intersectWithLine(line3d);
+                    interPointArr = beamTopPart.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line3d);
 
                     if (interPointArr.Count == 0)
-                        interPointArr = beamTopPart.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContext_BeamExternal).intersectWithLine(line3d);
+                        interPointArr = beamTopPart.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line3d);
 
                     JointDesignUtils.Utils.SortPoints(ref interPointArr, testVec);
 
@@ -586,10 +586,10 @@ namespace EC3JointDesign
                         dWeldLengthBottom[1] = interPointArr[0].DistanceTo(diag2TipPoini);
                     }
 
-                    interPointArr = iBeamBottom.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContext_All).intersectWithLine(line3d);
+                    interPointArr = iBeamBottom.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line3d);
 
                     if (interPointArr.Count == 0)
-                        interPointArr = iBeamBottom.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.eBodyContext_BeamExternal).intersectWithLine(line3d);
+                        interPointArr = iBeamBottom.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line3d);
 
                     JointDesignUtils.Utils.SortPoints(ref interPointArr, testVec);
 
@@ -659,7 +659,7 @@ namespace EC3JointDesign
 
                     AstSTEELAUTOMATIONLib.IVector3d vecBase;
 
-                    if (AstSTEELAUTOMATIONLib.eBeamEnd.eBeamEnd_Start == part)
+                    if (AstSTEELAUTOMATIONLib.eBeamEnd.kBeamStart == part)
                         vecBase = iStart.Subtract(iEnd);
                     else
                         vecBase = iEnd.Subtract(iStart);
@@ -697,7 +697,7 @@ namespace EC3JointDesign
                     iStart = iBeamMiddle.PhysicalCSStart.Origin;
                     iEnd = iBeamMiddle.PhysicalCSEnd.Origin;
 
-                    if (AstSTEELAUTOMATIONLib.eBeamEnd.eBeamEnd_Start == part)
+                    if (AstSTEELAUTOMATIONLib.eBeamEnd.kBeamStart == part)
                         vecBase = iStart.Subtract(iEnd);
                     else
                         vecBase = iEnd.Subtract(iStart);
@@ -728,7 +728,7 @@ namespace EC3JointDesign
                     iStart = iBeamBottom.PhysicalCSStart.Origin;
                     iEnd = iBeamBottom.PhysicalCSEnd.Origin;
 
-                    if (AstSTEELAUTOMATIONLib.eBeamEnd.eBeamEnd_Start == part)
+                    if (AstSTEELAUTOMATIONLib.eBeamEnd.kBeamStart == part)
                         vecBase = iStart.Subtract(iEnd);
                     else
                         vecBase = iEnd.Subtract(iStart);

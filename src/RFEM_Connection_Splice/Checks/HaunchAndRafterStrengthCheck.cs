@@ -91,7 +91,7 @@ namespace EC3JointDesign
         //Haunch and Rafter strength checks
         public CheckState Check(double dM, double dN, double dV, double dN_proj)
         {
-            CheckState ret = CheckState.Normal;
+            CheckState ret = CheckState.eVerificationIsMet;
             double dFWbEd = 0.0;
 
             if (m_bTopHaunch)
@@ -121,7 +121,7 @@ namespace EC3JointDesign
 
         private CheckState VerifyConditions(double dAlpha, double dBeta, double dTwb, double dTwh, double dTfb, double dTfh)
         {
-            CheckState ret = CheckState.Normal;
+            CheckState ret = CheckState.eVerificationIsMet;
 
             m_Report.AddSection(Prompts.Instance["JCheckBolts_Conditions"]);
 
@@ -139,7 +139,7 @@ namespace EC3JointDesign
 
             m_Report.AddSubSection(Prompts.Instance["JCheck_Haunch_Conditions3"]);
             m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_Haunch_Conditions3_Formula"], 45.0));
-            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_Haunch_Conditions3_Formula_Extended"], dBeta * 180 / Math.PI, dAlpha * 180 / Math.PI, 45.0), AstDocReport.ParagraphStatus.important);
+            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_Haunch_Conditions3_Formula_Extended"], dBeta * 180 / Math.PI, dAlpha * 180 / Math.PI, 45.0), AstDocReport.ParagraphStatus.NormalStandard);
             ret |= m_Report.Inequality("Inequality_Angle", Math.Abs(dBeta - dAlpha) * 180 / Math.PI, 45);
 
             return ret;
@@ -147,7 +147,7 @@ namespace EC3JointDesign
 
         private CheckState CheckHaunch(double dM, double dN, double dV, double dN_proj, bool bOnTop, out double dFWbEd)
         {
-            CheckState ret = CheckState.Normal;
+            CheckState ret = CheckState.eVerificationIsMet;
 
             double gammaM0 = AstorJointsCalculation.Instance.getPartialSafetyFactors("gammaM0");
 
@@ -234,14 +234,14 @@ namespace EC3JointDesign
                     WpByHalfPl = rho * m_HaunchMaterial.Fy * PlasticModulus.GetSectionPlasticModulus4Haunch(m_dSecBeamFlange,
                         profData_SecBeam.tw, m_dSecBeamHeight, profData_SecBeam.W, m_dBottomHaunchFlange, m_dBottomHaunchWeb, m_dBottomHaunchHeight, m_dBottomHaunchWidth);
                     NtRd = Math.Min(WpByHalfPl / (dHeight - m_dBottomHaunchFlange), (m_dBottomHaunchFlange + m_dAdditionalPlateThickness) * m_dBottomHaunchWidth * m_HaunchMaterial.Fy);
-                    m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_Haunch_Compression_FormulaExtended1_Vals"], dFfHEd, WpByHalfPl / 1e3, dHeight, m_dBottomHaunchFlange, m_dBottomHaunchFlange, m_dAdditionalPlateThickness, m_dBottomHaunchWidth, m_HaunchMaterial.Fy), AstDocReport.ParagraphStatus.important);
+                    m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_Haunch_Compression_FormulaExtended1_Vals"], dFfHEd, WpByHalfPl / 1e3, dHeight, m_dBottomHaunchFlange, m_dBottomHaunchFlange, m_dAdditionalPlateThickness, m_dBottomHaunchWidth, m_HaunchMaterial.Fy), AstDocReport.ParagraphStatus.NormalStandard);
                 }
                 else
                 {
                     WpByHalfPl = rho * m_HaunchMaterial.Fy * PlasticModulus.GetSectionPlasticModulus4Haunch(m_dSecBeamFlange,
                         profData_SecBeam.tw, m_dSecBeamHeight, profData_SecBeam.W, m_dTopHaunchFlange, m_dTopHaunchWeb, m_dTopHaunchHeight, m_dTopHaunchWidth);
                     NtRd = Math.Min(WpByHalfPl / (dHeight - m_dTopHaunchFlange), (m_dTopHaunchFlange + m_dAdditionalPlateThickness) * m_dTopHaunchWidth * m_HaunchMaterial.Fy);
-                    m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_Haunch_Compression_FormulaExtended1_Vals"], dFfHEd, WpByHalfPl / 1e3, dHeight, m_dTopHaunchFlange, m_dTopHaunchFlange, m_dAdditionalPlateThickness, m_dTopHaunchWidth, m_HaunchMaterial.Fy), AstDocReport.ParagraphStatus.important);
+                    m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_Haunch_Compression_FormulaExtended1_Vals"], dFfHEd, WpByHalfPl / 1e3, dHeight, m_dTopHaunchFlange, m_dTopHaunchFlange, m_dAdditionalPlateThickness, m_dTopHaunchWidth, m_HaunchMaterial.Fy), AstDocReport.ParagraphStatus.NormalStandard);
                 }
                 ret |= m_Report.Inequality("Inequality_Force", dFfHEd, NtRd);
             }
@@ -308,7 +308,7 @@ namespace EC3JointDesign
                         NtRd = Math.Min(WpByHalfPl / (dHeight - m_dBottomHaunchFlange), 
                             (m_dBottomHaunchFlange + m_dAdditionalPlateThickness) * m_dBottomHaunchWidth * m_HaunchMaterial.Fy);
                         m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_Haunch_Compression_FormulaExtended1_Vals"], dFfHEd, WpByHalfPl / 1e3, dHeight, 
-                            m_dBottomHaunchFlange, m_dBottomHaunchFlange, m_dAdditionalPlateThickness, m_dBottomHaunchWidth, m_HaunchMaterial.Fy), AstDocReport.ParagraphStatus.important);
+                            m_dBottomHaunchFlange, m_dBottomHaunchFlange, m_dAdditionalPlateThickness, m_dBottomHaunchWidth, m_HaunchMaterial.Fy), AstDocReport.ParagraphStatus.NormalStandard);
                     }
                     else
                     {
@@ -317,7 +317,7 @@ namespace EC3JointDesign
                         NtRd = Math.Min(WpByHalfPl / (dHeight - m_dTopHaunchFlange), 
                             (m_dTopHaunchFlange + m_dAdditionalPlateThickness) * m_dTopHaunchWidth * m_HaunchMaterial.Fy);
                         m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_Haunch_Compression_FormulaExtended1_Vals"], dFfHEd, WpByHalfPl / 1e3, dHeight, 
-                            m_dTopHaunchFlange, m_dTopHaunchFlange,m_dAdditionalPlateThickness, m_dTopHaunchWidth, m_HaunchMaterial.Fy), AstDocReport.ParagraphStatus.important);
+                            m_dTopHaunchFlange, m_dTopHaunchFlange,m_dAdditionalPlateThickness, m_dTopHaunchWidth, m_HaunchMaterial.Fy), AstDocReport.ParagraphStatus.NormalStandard);
                     }
                 }
                 else
@@ -330,7 +330,7 @@ namespace EC3JointDesign
                         NtRd = Math.Min(WpByHalfPl / (dHeight - m_dBottomHaunchFlange), 
                             (m_dBottomHaunchFlange + m_dAdditionalPlateThickness) * m_dBottomHaunchWidth * m_HaunchMaterial.Fy / 0.8);
                         m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_Haunch_Compression_FormulaExtended2_Vals"], dFfHEd, WpByHalfPl / 1e3, dHeight,
-                            m_dBottomHaunchFlange, m_dBottomHaunchFlange, m_dAdditionalPlateThickness , m_dBottomHaunchWidth, m_HaunchMaterial.Fy), AstDocReport.ParagraphStatus.important);
+                            m_dBottomHaunchFlange, m_dBottomHaunchFlange, m_dAdditionalPlateThickness , m_dBottomHaunchWidth, m_HaunchMaterial.Fy), AstDocReport.ParagraphStatus.NormalStandard);
                     }
                     else
                     {
@@ -339,7 +339,7 @@ namespace EC3JointDesign
                         NtRd = Math.Min(WpByHalfPl / (dHeight - m_dTopHaunchFlange), 
                             (m_dTopHaunchFlange + m_dAdditionalPlateThickness) * m_dTopHaunchWidth * m_HaunchMaterial.Fy / 0.8);
                         m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_Haunch_Compression_FormulaExtended2_Vals"], dFfHEd, WpByHalfPl / 1e3, dHeight,
-                            m_dTopHaunchFlange, m_dTopHaunchFlange, m_dAdditionalPlateThickness,  m_dTopHaunchWidth, m_HaunchMaterial.Fy), AstDocReport.ParagraphStatus.important);
+                            m_dTopHaunchFlange, m_dTopHaunchFlange, m_dAdditionalPlateThickness,  m_dTopHaunchWidth, m_HaunchMaterial.Fy), AstDocReport.ParagraphStatus.NormalStandard);
                     }
                 }
                 ret |= m_Report.Inequality("Inequality_Force", dFfHEd, NtRd);
@@ -351,7 +351,7 @@ namespace EC3JointDesign
         //Check the beam web against the force transferred by the haunch
         private CheckState CheckBeam(double dM, double dN, double dV, double dN_proj, double dFWbEd)
         {
-            CheckState ret = CheckState.Normal;
+            CheckState ret = CheckState.eVerificationIsMet;
 
             double gammaM0 = AstorJointsCalculation.Instance.getPartialSafetyFactors("gammaM0");
             double gammaM1 = AstorJointsCalculation.Instance.getPartialSafetyFactors("gammaM1");
@@ -395,7 +395,7 @@ namespace EC3JointDesign
                 {
                     m_Report.AddParagraph(Prompts.Instance["JCheck_Beam_Compression_Formula_Extended"]);
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_Beam_Compression_Formula_Vals"], Math.Abs(dFWbEd), rhoatNRd, 1, Weff_wp, profData_SecBeam.tw, m_SecBeamMaterial.Fy, gammaM0,
-                        rhoatNRd, 1, betaM, Weff_wp, profData_SecBeam.tw, m_SecBeamMaterial.Fy, gammaM1), AstDocReport.ParagraphStatus.important);
+                        rhoatNRd, 1, betaM, Weff_wp, profData_SecBeam.tw, m_SecBeamMaterial.Fy, gammaM1), AstDocReport.ParagraphStatus.NormalStandard);
                 }
                 else
                 {
@@ -407,7 +407,7 @@ namespace EC3JointDesign
                     dummy += strCnclStiff;
                     dummy2 += strCnclStiff2;
                     m_Report.AddParagraph(dummy);
-                    m_Report.AddParagraph(dummy2, AstDocReport.ParagraphStatus.important);
+                    m_Report.AddParagraph(dummy2, AstDocReport.ParagraphStatus.NormalStandard);
                     // Sum the design resistance obtained by the beam web plates with the part of compression taken by the additional plates
                     dFc_wb_Rd +=StiffenerInspector.FcRaftStRd;
                 }
@@ -424,7 +424,7 @@ namespace EC3JointDesign
                 if (dFWbEd < dFc_wb_Rd || dFc_wb_Rd == dFWbEd || !StiffenerInspector.Stiffeners.bRaftStiff || StiffenerInspector.FtRaftStRd < 1e-6)
                 {
                     m_Report.AddParagraph(Prompts.Instance["JCheck_Beam_Tension_Formula_Extended"]);
-                    m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_Beam_Tension_Formula_Vals"], Math.Abs(dFWbEd), Weff_wp, profData_SecBeam.tw, m_SecBeamMaterial.Fy, gammaM0), AstDocReport.ParagraphStatus.important);
+                    m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_Beam_Tension_Formula_Vals"], Math.Abs(dFWbEd), Weff_wp, profData_SecBeam.tw, m_SecBeamMaterial.Fy, gammaM0), AstDocReport.ParagraphStatus.NormalStandard);
                 }
                 else
                 {
@@ -436,7 +436,7 @@ namespace EC3JointDesign
                     dummy += strCnclStiff;
                     dummy2 += strCnclStiff2;
                     m_Report.AddParagraph(dummy);
-                    m_Report.AddParagraph(dummy2, AstDocReport.ParagraphStatus.important);
+                    m_Report.AddParagraph(dummy2, AstDocReport.ParagraphStatus.NormalStandard);
                     dFc_wb_Rd += StiffenerInspector.FtRaftStRd;
                 }
 

@@ -119,7 +119,7 @@ namespace EC3JointDesign
 		
         //primitives
         AstSTEELAUTOMATIONLib.StressModuleJoint m_joint;
-        private DesignSystem m_DesignSystem = DesignSystem.kMetric;
+        private DesignSystem m_DesignSystem = DesignSystem.DesignSystem_SI;
 
         private	TorsorsDlg  m_pTorsorsPage; //user specified torsors 
         private SimpleTorsorsDlg m_SimpleTorsorsPage; //simplified user specified torsors
@@ -127,8 +127,8 @@ namespace EC3JointDesign
         private SettingsDlg m_SettingsPage;
 
         private eBoltThreadCondition m_BoltThreadCondition = eBoltThreadCondition.Threaded;
-        private eDetailedReportFormat m_DetailedReportFormat = eDetailedReportFormat.kRTF;
-        private eTextReportFormat m_ConclusionReportFormat = eTextReportFormat.kText;
+        private eDetailedReportFormat m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
+        private eTextReportFormat m_ConclusionReportFormat = eTextReportFormat.kTxtReportFormat;
 
         private eStandardEN m_StandardEN = eStandardEN.EN_10025;
         private eSteel m_Steel = eSteel.kExposed;
@@ -176,7 +176,7 @@ namespace EC3JointDesign
         {
             bShowLoadCaseName = true;
 
-            m_DesignSystem = DesignSystem.kMetric;
+            m_DesignSystem = DesignSystem.DesignSystem_SI;
             Utils.getDesignSystem(m_joint, ref m_DesignSystem);
 
             m_BoltThreadCondition = (eBoltThreadCondition)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, (INodeStressAppModule)this, "BoltThreadCondition", (object)0);
@@ -323,7 +323,7 @@ namespace EC3JointDesign
             ICS3d CS = linkedProfile.getSysCSAt(eBeamEnd);
             IPoint3d ptOrigin = CS.Origin;
             beamNormal = CS.XAxis; beamNormal.Normalize();
-            if (eBeamEnd == eBeamEnd.kAtEnd)
+            if (eBeamEnd == eBeamEnd.kBeamEnd)
                 beamNormal.Multiply(-1);
 
             IVector3d tmpVect = new Vector3dClass();
@@ -370,7 +370,7 @@ namespace EC3JointDesign
 
         private CheckState getPlateOffsets(JointFillerData fillerData)
         {
-            CheckState res = CheckState.kOk;
+            CheckState res = CheckState.eVerificationIsMet;
             double dBeamHeight = m_BeamData.H;
             double dBeamWidth = m_BeamData.W;
             double dMinBaseLength = 0;
@@ -520,7 +520,7 @@ namespace EC3JointDesign
 
         private AstSTEELAUTOMATIONLib.eJointStatus checkBolts(JointDesignReport Report, JointFillerData fillerData,RectangularBoltPattern BoltPattern,int nTorsorsIndex)
         {
-            int nSeverityIndex = (int)eJointStatus.JS_noerror;
+            int nSeverityIndex = (int)eJointStatus.kJointStatusOK;
 
             bool bHogging = false;
             if (m_dfM[nTorsorsIndex] < 0)
@@ -569,9 +569,9 @@ namespace EC3JointDesign
             BoltInspector.StandardEN = m_StandardEN;
             BoltInspector.Steel = m_Steel;
 
-            nSeverityIndex |= ((BoltInspector.Check(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == 0) ? (int)eJointStatus.JS_noerror : (int)eJointStatus.JS_warning);
+            nSeverityIndex |= ((BoltInspector.Check(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == 0) ? (int)eJointStatus.kJointStatusOK : (int)eJointStatus.JS_warning);
             nSeverityIndex |= ((BoltInspector.BoltShearAndTensionVerification(m_dfN[nTorsorsIndex],
-                            m_dfV[nTorsorsIndex], Math.Abs(m_dfM[nTorsorsIndex])) == 0) ? (int)eJointStatus.JS_noerror : (int)eJointStatus.JS_warning);
+                            m_dfV[nTorsorsIndex], Math.Abs(m_dfM[nTorsorsIndex])) == 0) ? (int)eJointStatus.kJointStatusOK : (int)eJointStatus.JS_warning);
 
             dF_vEd = BoltInspector.ComputeShearForce();
             if (bHogging)
@@ -581,7 +581,7 @@ namespace EC3JointDesign
         }
         private AstSTEELAUTOMATIONLib.eJointStatus checkBolts_BasePlateCut(JointDesignReport Report, JointFillerData fillerData, RectangularBoltPattern BoltPattern, StiffenersStrengthCheck stiffenerInspector,int nTorsorsIndex)
         {
-            int nSeverityIndex = (int)eJointStatus.JS_noerror;
+            int nSeverityIndex = (int)eJointStatus.kJointStatusOK;
 
             double[] Ti = new double[3];
             double[] Fu = new double[3];
@@ -673,14 +673,14 @@ namespace EC3JointDesign
             else
                 BoltInspector.EndPlateFlangeConn = true;
 
-            nSeverityIndex |= (((BoltInspector.Check(m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex], m_dfM[nTorsorsIndex]) == 0) ? (int)eJointStatus.JS_noerror : (int)eJointStatus.JS_warning));
+            nSeverityIndex |= (((BoltInspector.Check(m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex], m_dfM[nTorsorsIndex]) == 0) ? (int)eJointStatus.kJointStatusOK : (int)eJointStatus.JS_warning));
             dF_tEpRd = BoltInspector.DesignTensionResistance;
             m_dFtrEd = BoltInspector.FtrEd;
             return (eJointStatus)nSeverityIndex;
         }
         private eJointStatus checkWelds(JointDesignReport Report, JointFillerData fillerData, int nTorsorsIndex)
         {
-            eJointStatus nSeverityIndex = eJointStatus.JS_noerror;
+            eJointStatus nSeverityIndex = eJointStatus.kJointStatusOK;
             
             // WELDS VERIFICATION
             double dBeamHeight = m_BeamData.H;
@@ -813,7 +813,7 @@ namespace EC3JointDesign
         private AstSTEELAUTOMATIONLib.eJointStatus checkColumn(JointDesignReport Report, JointFillerData fillerData, RectangularBoltPattern m_BoltPattern,StiffenersStrengthCheck stiffenerInspector, int nTorsorsIndex)
         {
             // COLUMN VERIFICATION
-            int nSeverityIndex = (int)eJointStatus.JS_noerror;
+            int nSeverityIndex = (int)eJointStatus.kJointStatusOK;
             if (fillerData.nAnchorNumber == 0 || fillerData.nAnchorNumber2 == 0)
                 dF_tEpRd = new double[] { 0, 0 }; // base plate is not fixed by bolts
             double dBeamHeight;
@@ -856,9 +856,9 @@ namespace EC3JointDesign
             if (Utils.Equals(m_BeamData.SectionPlasticModulus, 0))
             {
                 Report.AddParagraph(""); Report.AddParagraph("");
-                Report.AddParagraph(Prompts.Instance["BasePlateCut_ErrorMessage"].ToUpperInvariant(),ParagraphStatus.kCritical);
+                Report.AddParagraph(Prompts.Instance["BasePlateCut_ErrorMessage"].ToUpperInvariant(),ParagraphStatus.Error);
             }
-            nSeverityIndex |= ColumnBasesDesignCheck.CheckBeam(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == 0 ? (int)eJointStatus.JS_noerror : (int)eJointStatus.JS_warning;
+            nSeverityIndex |= ColumnBasesDesignCheck.CheckBeam(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == 0 ? (int)eJointStatus.kJointStatusOK : (int)eJointStatus.JS_warning;
 
             ColumnStrengthCheck_Moment ColumnInspector = new ColumnStrengthCheck_Moment(
                                             EC3Joints.BasePlateCut, 
@@ -879,7 +879,7 @@ namespace EC3JointDesign
             ColumnInspector.CenterlinesStiffenersDist = dStiffenDist;
             if (fillerData.nCutColumnBeam != 0 && fillerData.nCreateHorizStiff != 0)
                 ColumnInspector.CenterlinesStiffenersDist = fillerData.dCutHeight + fillerData.dHorizOffsetFromSlope + fillerData.dHorizStiffThick / 2;
-            nSeverityIndex |= ((ColumnInspector.Check(Math.Abs(m_dfM[nTorsorsIndex]), m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == 0) ? (int)eJointStatus.JS_noerror : (int)eJointStatus.JS_warning);
+            nSeverityIndex |= ((ColumnInspector.Check(Math.Abs(m_dfM[nTorsorsIndex]), m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == 0) ? (int)eJointStatus.kJointStatusOK : (int)eJointStatus.JS_warning);
 
             return ((eJointStatus)nSeverityIndex);
         }
@@ -1251,12 +1251,12 @@ namespace EC3JointDesign
             int nReportFormat = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, (INodeStressAppModule)this, "ReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat"));
             if (nReportFormat == 0)
             {
-                m_DetailedReportFormat = eDetailedReportFormat.kRTF;
+                m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
                 return m_joint.GetModuleOutputFileName((INodeStressAppModule)this) + ".rtf";// gets the default folder
             }
             else
             {
-                m_DetailedReportFormat = eDetailedReportFormat.kHTML;
+                m_DetailedReportFormat = eDetailedReportFormat.kHTMLReportFormat;
                 return m_joint.GetModuleOutputFileName((INodeStressAppModule)this) + ".html";// gets the default folder
             }
         }
@@ -1323,7 +1323,7 @@ namespace EC3JointDesign
             {
                 return nSeverityIndex;
             }
-            nSeverityIndex = eJointStatus.JS_noerror;
+            nSeverityIndex = eJointStatus.kJointStatusOK;
             // new instance of Report for EN -1993-8
             JointDesignReport Report = new JointDesignReport(new UnitsManager(m_joint.Units));
             Report.Name = Prompts.Instance["BasePlateCut_ReportTitle"];
@@ -1389,12 +1389,12 @@ namespace EC3JointDesign
             Report.SetSupportMathMl(true);
             Report.SetSupportGreekLetters(true);
 
-            if (m_ConclusionReportFormat == eTextReportFormat.kText)
+            if (m_ConclusionReportFormat == eTextReportFormat.kTxtReportFormat)
                 Report.GenerateConclusionReport(m_joint.GetModuleOutputFileName((INodeStressAppModule)this) + ".txt");
             else
                 Report.GenerateShortReport(m_joint.GetModuleOutputFileName((INodeStressAppModule)this) + ".txt");
 
-            if (m_DetailedReportFormat == eDetailedReportFormat.kRTF)
+            if (m_DetailedReportFormat == eDetailedReportFormat.kRTFReportFormat)
                 Report.GenerateDetailedRTFReport(m_joint.GetModuleOutputFileName((INodeStressAppModule)this) + ".rtf");
             else
                 Report.GenerateDetailedReport(m_joint.GetModuleOutputFileName((INodeStressAppModule)this) + ".html");

@@ -203,7 +203,7 @@ namespace EC3JointDesign
             convertOldMaxTorsorsInternalNames();
 
             bShowLoadCaseName = true;
-            m_DesignSystem = DesignSystem.ecEurocode;
+            m_DesignSystem = DesignSystem.DesignSystem_SI;
             Utils.getDesignSystem(m_joint, ref m_DesignSystem);
 
             m_BoltThreadCondition = (eBoltThreadCondition)(Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltThreadCondition", 0));
@@ -238,7 +238,7 @@ namespace EC3JointDesign
                 else
                 {
                     ICS3d member3 = null;
-                    eBeamEnd end3 = eBeamEnd.ecBeamStart;
+                    eBeamEnd end3 = eBeamEnd.kBeamStart;
                     ((IBeam)m_joint.InputObjects[i]).getCutOuterCS(true, (IBeam)m_joint.InputObjects[0], -1, ref member3, ref end3, true);
                     m_ProfilesData[i] = new ProfileData((IBeam)m_joint.InputObjects[i], member3.Origin);
                 }

@@ -20,14 +20,14 @@ namespace EC3JointDesign
 
         public ApexSingleHaunchDesign()
         {
-            m_DesignSystem = DesignSystem.kESecSI;
+            m_DesignSystem = DesignSystem.DesignSystem_SI;
             m_nRecalculateSimpleMaxTorsor = 0;
             m_BoltThreadCondition = eBoltThreadCondition.Threaded;
-            m_DetailedReportFormat = eDetailedReportFormat.eRTF;
-            m_ConclusionReportFormat = eTextReportFormat.eTxt;
+            m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
+            m_ConclusionReportFormat = eTextReportFormat.kTxtReportFormat;
             m_StandardEN = eStandardEN.EN_10025;
             m_Steel = eSteel.kExposed;
-            m_DisplayOptions = eDisplayOptions.DisplayAsMathMLFormula;
+            m_DisplayOptions = eDisplayOptions.kDisplayOptionsUsePlainTextForFormula;
             m_sCaseName = new string[1];
             m_dfV = new double[1];
             m_dfN = new double[1];
@@ -69,7 +69,7 @@ namespace EC3JointDesign
             true;
 
         public eJointStatus ExportJoint() =>
-            eJointStatus.kJointStatusBad;
+            eJointStatus.kJointStatusNONE;
 
         public void InitializeDesignModuleData()
         {
@@ -128,11 +128,11 @@ namespace EC3JointDesign
 
             if (nFormat == 0)
             {
-                m_DetailedReportFormat = eDetailedReportFormat.eRTF;
+                m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
                 return $"{m_joint.GetModuleOutputFileName(this)}.rtf";
             }
 
-            m_DetailedReportFormat = eDetailedReportFormat.eHTML;
+            m_DetailedReportFormat = eDetailedReportFormat.kHTMLReportFormat;
             return $"{m_joint.GetModuleOutputFileName(this)}.html";
         }
 
@@ -176,17 +176,17 @@ namespace EC3JointDesign
         }
 
         public eJointStatus ImportJoint() =>
-            eJointStatus.kJointStatusBad;
+            eJointStatus.kJointStatusNONE;
 
         public eJointStatus PresizeJoint() =>
-            eJointStatus.kJointStatusBad;
+            eJointStatus.kJointStatusNONE;
 
         public eJointStatus CheckJoint()
         {
-            var eResult = eJointStatus.kJointStatusBad;
+            var eResult = eJointStatus.kJointStatusNONE;
             if (m_joint.InputObjects.Count != 2)
                 return eResult;
-            eResult = eJointStatus.kJointStatusOk;
+            eResult = eJointStatus.kJointStatusOK;
 
             var sReport = new JointDesignReport(new UnitsManager(m_joint.Units))
             {
@@ -208,7 +208,7 @@ namespace EC3JointDesign
             UtilsBase.addForcesAtEdges();
             UtilsBase.addLoadingCases(sReport, m_UnitFormattableString, m_dfM, m_dfN, m_dfV, m_sCaseName);
             if (!UtilsBase.checkInputForces(sReport, m_joint, this, m_DetailedReportFormat, m_sCaseName))
-                return eJointStatus.kJointStatusBad;
+                return eJointStatus.kJointStatusNONE;
 
             UtilsBase.addJointDescription(sReport, this, m_UnitFormattableString);
             UtilsBase.addJointDetailPictures(sReport, m_joint, this, m_DetailedReportFormat, "EC3ApexSingleHaunch_NSAModule");
@@ -299,12 +299,12 @@ namespace EC3JointDesign
             sReport.SetSupportGreekLetters(true);
             sReport.SetDisplayFormula(m_DisplayOptions);
 
-            if (m_ConclusionReportFormat == eTextReportFormat.eTxt)
+            if (m_ConclusionReportFormat == eTextReportFormat.kTxtReportFormat)
                 sReport.GenerateConclusionReport($"{m_joint.GetModuleOutputFileName(this)}.txt");
             else
                 sReport.GenerateShortReport($"{m_joint.GetModuleOutputFileName(this)}.txt");
 
-            if (m_DetailedReportFormat == eDetailedReportFormat.eRTF)
+            if (m_DetailedReportFormat == eDetailedReportFormat.kRTFReportFormat)
                 sReport.GenerateDetailedRTFReport($"{m_joint.GetModuleOutputFileName(this)}.rtf");
             else
                 sReport.GenerateDetailedReport($"{m_joint.GetModuleOutputFileName(this)}.html");

@@ -22,7 +22,7 @@ namespace EC3JointDesign
       /// </summary>
       public SingleSideEndPlateDesign()
       {
-         m_DesignSystem = JointDesignUtils.DesignSystem.kSI;
+         m_DesignSystem = JointDesignUtils.DesignSystem.DesignSystem_SI;
          m_nRecalculateSimpleMaxTorsor = 0;
          m_sCaseName = new string[1];
          m_dfV = new double[1];
@@ -35,7 +35,7 @@ namespace EC3JointDesign
          m_ConclusionReportFormat = eTextReportFormat.kTxtReportFormat;
          m_StandardEN = eStandardEN.EN_10025;
          m_Steel = eSteel.kExposed;
-         m_DisplayOptions = eDisplayOptions.kDisplayChecking;
+         m_DisplayOptions = eDisplayOptions.kDisplayOptionsUsePlainTextForFormula;
          m_dSecBeamHeight = 0;
          m_dSecBeamWidth =  0;
          m_dSecBeamFlangeThick = 0;
@@ -339,7 +339,7 @@ namespace EC3JointDesign
             return eStatusRet;
          }
 
-         eStatusRet = eJointStatus.kJointStatus_Good; // green
+         eStatusRet = eJointStatus.kJointStatusOK; // green
 
          JointDesignReport Report = new JointDesignReport(new UnitsManager(m_joint.Units))
          {
@@ -454,7 +454,7 @@ namespace EC3JointDesign
       /// </summary>
       private eJointStatus checkWeldOnSecondaryBeam(JointDesignReport Report, RectangularBoltPattern BoltPattern, JointFillerData fillerData, int nTorsorsIndex)
       {
-         eJointStatus eStatusRet = eJointStatus.kJointStatus_Good;
+         eJointStatus eStatusRet = eJointStatus.kJointStatusOK;
          List<double> dWeldLengthOnFlangeTop;
          List<double> dWeldLengthOnFlangeBottom;
          List<double> dWeldLengthOnWeb;
@@ -528,7 +528,7 @@ namespace EC3JointDesign
       /// </summary>
       private eJointStatus checkBolts(JointDesignReport Report, RectangularBoltPattern BoltPattern, JointFillerData fillerData, int nTorsorsIndex)
       {
-         eJointStatus eStatusRet = eJointStatus.kJointStatus_Good;
+         eJointStatus eStatusRet = eJointStatus.kJointStatusOK;
 
          double[] dPlateElementsThickness = new double[2];
          double[] dPlateElementsFu = new double[2];
@@ -620,10 +620,10 @@ namespace EC3JointDesign
          CheckBolts.StandardEN = m_StandardEN;
          CheckBolts.Steel = m_Steel;
 
-         eStatusRet = (CheckBolts.Check(0, m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex]) == CheckState.kSuccess) ? eJointStatus.kJointStatus_Good : eJointStatus.kJointStatus_Wrong;
+         eStatusRet = (CheckBolts.Check(0, m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex]) == CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
          if (m_dfN_proj[nTorsorsIndex] > 0)
          {
-            eStatusRet |= (CheckBolts.BoltShearAndTensionVerification(m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex], 0) == CheckState.kSuccess) ? eJointStatus.kJointStatus_Good : eJointStatus.kJointStatus_Wrong;
+            eStatusRet |= (CheckBolts.BoltShearAndTensionVerification(m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex], 0) == CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
          }
 
          return eStatusRet;
@@ -640,12 +640,12 @@ namespace EC3JointDesign
          CheckPlatShear.NumberOfIdenticalConnObjs = 1;
          CheckPlatShear.ShearCheckingOnMain = true;
 
-         if (CheckPlatShear.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) != CheckState.kSuccess)
+         if (CheckPlatShear.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) != CheckState.eVerificationIsMet)
          {
-            return eJointStatus.kJointStatus_Wrong;
+            return eJointStatus.kJointStatusVERIFICATION_FAIL;
          }
 
-         return eJointStatus.kJointStatus_Good;
+         return eJointStatus.kJointStatusOK;
       }
 
 
@@ -663,12 +663,12 @@ namespace EC3JointDesign
          CheckBeamStrength.TopOffset = m_dTopSecOff;
          CheckBeamStrength.LeftOffset = -(double)fillerData.dPlateClearance;
          CheckBeamStrength.PositiveSignOfV = false;
-         if (CheckBeamStrength.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) != CheckState.kSuccess)
+         if (CheckBeamStrength.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) != CheckState.eVerificationIsMet)
          {
-            return eJointStatus.kJointStatus_Wrong;
+            return eJointStatus.kJointStatusVERIFICATION_FAIL;
          }
 
-         return eJointStatus.kJointStatus_Good;
+         return eJointStatus.kJointStatusOK;
       }
 
 
@@ -717,13 +717,13 @@ namespace EC3JointDesign
             JointDesignUtils.Utils.movePoint(CopePoint, Part1CS.ZAxis, -(double)fillerData.dPlateThickness, out CopePoint);
             CheckCope.PlasticSectionModulus = PlasticModulus.GetPlasticModulus(((IBeam)m_joint.InputObjects[1]), m_dfTopCopeDepth, m_dfJCopeDepth, CopePoint);
 
-            if (CheckCope.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) != CheckState.kSuccess)
+            if (CheckCope.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) != CheckState.eVerificationIsMet)
             {
-               return eJointStatus.kJointStatus_Wrong;
+               return eJointStatus.kJointStatusVERIFICATION_FAIL;
             }
          }
 
-         return eJointStatus.kJointStatus_Good;
+         return eJointStatus.kJointStatusOK;
       }
 
 
@@ -1068,7 +1068,7 @@ namespace EC3JointDesign
          AstSTEELAUTOMATIONLib.IAugPolygon3d outerPoly = SecBeam.getProfType().getOuterAugPolygon(false, 0.0001, false, false);
 
          AstSTEELAUTOMATIONLib.IMatrix3d mat1 = SecBeam.getMatSysAsXY2Sys();
-         AstSTEELAUTOMATIONLib.IMatrix3d mat2 = SecBeam.get_PhysicalCSAt(eBeamEnd.kBeamEnd_End).Matrix3d;
+         AstSTEELAUTOMATIONLib.IMatrix3d mat2 = SecBeam.get_PhysicalCSAt(eBeamEnd.kBeamEnd).Matrix3d;
          outerPoly.TransformBy(mat1);
          outerPoly.TransformBy(mat2);
          double dPerimeter = (double)outerPoly.Perimeter / 2;
@@ -1549,7 +1549,7 @@ namespace EC3JointDesign
       {
          bShowLoadCaseName = true;
          // Get design system
-         m_DesignSystem = JointDesignUtils.DesignSystem.kSI;
+         m_DesignSystem = JointDesignUtils.DesignSystem.DesignSystem_SI;
          Utils.getDesignSystem(m_joint, ref m_DesignSystem);
          m_BoltThreadCondition = (eBoltThreadCondition)(Int32)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltThreadCondition", 0);
          m_ConclusionReportFormat = (eTextReportFormat)(Int32)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ConclusionReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignConclusionReportFormat"));

@@ -161,10 +161,10 @@ namespace EC3JointDesign
             else
             {
                 actBeam.getCutOuterCS(true, actBeam_SecBeam, -1, ref BeamCS, ref del, true);
-                if (del == AstSTEELAUTOMATIONLib.eBeamEnd.kBeginInOwnGCS)
-                    del = AstSTEELAUTOMATIONLib.eBeamEnd.kEndInOwnGCS;
+                if (del == AstSTEELAUTOMATIONLib.eBeamEnd.kBeamStart)
+                    del = AstSTEELAUTOMATIONLib.eBeamEnd.kBeamEnd;
                 else
-                    del = AstSTEELAUTOMATIONLib.eBeamEnd.kBeginInOwnGCS;
+                    del = AstSTEELAUTOMATIONLib.eBeamEnd.kBeamStart;
 
                 BeamZVec = BeamCS.ZAxis;
                 YVec = BeamCS.YAxis;
@@ -589,7 +589,7 @@ namespace EC3JointDesign
                 {
                     AstSTEELAUTOMATIONLib.IProfType profile = ((AstSTEELAUTOMATIONLib.IBeam)m_joint.InputObjects[1]).getProfType();
                     profile.createProfType(fillerData.sHaunchClass, fillerData.sHaunchSection);
-                    haunchTangentHt = profile.getGeometricalData(AstSTEELAUTOMATIONLib.eProfCommonData.kThick) / Math.Cos(tangentAngle);
+                    haunchTangentHt = profile.getGeometricalData(AstSTEELAUTOMATIONLib.eProfCommonData.kThicknessPlates) / Math.Cos(tangentAngle);
                 }
                 else 
                 {

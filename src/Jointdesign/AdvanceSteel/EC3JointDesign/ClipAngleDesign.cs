@@ -96,11 +96,11 @@ namespace EC3JointDesign
             m_dfBottomCopeDepth = 0.0;
 
             m_BoltThreadCondition = eBoltThreadCondition.Threaded;
-            m_DetailedReportFormat = eDetailedReportFormat.Rtf;
-            m_ConclusionReportFormat = eTextReportFormat.Full;
+            m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
+            m_ConclusionReportFormat = eTextReportFormat.Conclusion;
             m_StandardEN = eStandardEN.EN_10025;
             m_Steel = eSteel.kExposed;
-            m_DisplayOptions = eDisplayOptions.NoConfirmationFormula;
+            m_DisplayOptions = eDisplayOptions.kDisplayOptionsUsePlainTextForFormula;
 
             m_WeldsThickness = new List<WeldInfo>();
 	    }
@@ -148,7 +148,7 @@ namespace EC3JointDesign
 
         public eJointStatus ExportJoint()
         {
-            return eJointStatus.eJointStatus_Undefined;
+            return eJointStatus.kJointStatusNONE;
         }
 
         public void InitializeDesignModuleData()
@@ -215,12 +215,12 @@ namespace EC3JointDesign
 
                 if (addinReportFormat == 0)
                 {
-                    m_DetailedReportFormat = eDetailedReportFormat.Rtf;
+                    m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
                     return m_joint.GetModuleOutputFileName(this) + ".rtf";
                 }
                 else
                 {
-                    m_DetailedReportFormat = eDetailedReportFormat.Html;
+                    m_DetailedReportFormat = eDetailedReportFormat.kHTMLReportFormat;
                     return m_joint.GetModuleOutputFileName(this) + ".html";
                 }
             }
@@ -272,16 +272,16 @@ namespace EC3JointDesign
 
         public eJointStatus ImportJoint()
         {
-            return eJointStatus.eJointStatus_Undefined;
+            return eJointStatus.kJointStatusNONE;
         }
 
         public eJointStatus CheckJoint()
         {
-            eJointStatus jntStatus = eJointStatus.eJointStatus_Undefined;
+            eJointStatus jntStatus = eJointStatus.kJointStatusNONE;
 
             if (m_joint.InputObjects.Count != 2)
                 return jntStatus;
-            jntStatus = eJointStatus.eJointStatus_Passed;
+            jntStatus = eJointStatus.kJointStatusOK;
 
             //-------------------Initializarea raportului--------------------------------
             JointDesignReport Rep = new JointDesignReport(new UnitsManager(m_joint.Units));
@@ -300,7 +300,7 @@ namespace EC3JointDesign
             UtilsBase.addForcesAtEdges();
             UtilsBase.addLoadingCases(Rep, m_UnitFormattableString, new double[m_dfN.Length], m_dfN, m_dfV, m_sCaseName);
             if (!UtilsBase.checkInputForces(Rep, m_joint, this, m_DetailedReportFormat, m_sCaseName))
-                return eJointStatus.eJointStatus_Undefined;
+                return eJointStatus.kJointStatusNONE;
             UtilsBase.addJointDescription(Rep, this, m_UnitFormattableString);
             UtilsBase.addJointDetailPictures(Rep, m_joint, this, m_DetailedReportFormat, "EC3ClipAngle_NSAModule");
 
@@ -362,12 +362,12 @@ namespace EC3JointDesign
             Rep.SetSupportMathMl(true);
             Rep.SetSupportGreekLetters(true);
 
-            if (m_ConclusionReportFormat == eTextReportFormat.Full)
+            if (m_ConclusionReportFormat == eTextReportFormat.Conclusion)
                 Rep.GenerateConclusionReport(m_joint.GetModuleOutputFileName(this) + ".txt");
             else
                 Rep.GenerateShortReport(m_joint.GetModuleOutputFileName(this) + ".txt");
 
-            if (m_DetailedReportFormat == eDetailedReportFormat.Rtf)
+            if (m_DetailedReportFormat == eDetailedReportFormat.kRTFReportFormat)
                 Rep.GenerateDetailedRTFReport(m_joint.GetModuleOutputFileName(this) + ".rtf");
             else
                 Rep.GenerateDetailedReport(m_joint.GetModuleOutputFileName(this) + ".html");
@@ -377,7 +377,7 @@ namespace EC3JointDesign
 
         public eJointStatus PresizeJoint()
         {
-            return eJointStatus.eJointStatus_Undefined;
+            return eJointStatus.kJointStatusNONE;
         }
 
         public int RecalculateSimpleMaxTorsor
@@ -453,18 +453,18 @@ namespace EC3JointDesign
             BoltChecking.Steel = m_Steel;
 
             //Check bolt shear
-            if (BoltChecking.Check(0.0, m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex]) == CheckState.CheckPassed)
-                JntStatus = eJointStatus.eJointStatus_Passed;
+            if (BoltChecking.Check(0.0, m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex]) == CheckState.eVerificationIsMet)
+                JntStatus = eJointStatus.kJointStatusOK;
             else
-                JntStatus = eJointStatus.eJointStatus_NotPassed;
+                JntStatus = eJointStatus.kJointStatusVERIFICATION_FAIL;
 
             //And after check bolt shear/tension if exist axial tensor force
             if (m_dfN_proj[nTorsorsIndex] > 0)
             {
-                if (BoltChecking.BoltShearAndTensionVerification(m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex], 0.0) == CheckState.CheckPassed)
-                    JntStatus |= eJointStatus.eJointStatus_Passed;
+                if (BoltChecking.BoltShearAndTensionVerification(m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex], 0.0) == CheckState.eVerificationIsMet)
+                    JntStatus |= eJointStatus.kJointStatusOK;
                 else
-                    JntStatus |= eJointStatus.eJointStatus_NotPassed;
+                    JntStatus |= eJointStatus.kJointStatusVERIFICATION_FAIL;
             }
 
             return JntStatus;
@@ -513,18 +513,18 @@ namespace EC3JointDesign
             if (fillerData.nBoltsAlignment == 0)
             {
                 //Check bolt shear and tension with forces projections on the bolt axes
-                if (BoltChecking.Check(0.0, m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex]) == CheckState.CheckPassed)
-                    JntStatus = eJointStatus.eJointStatus_Passed;
+                if (BoltChecking.Check(0.0, m_dfN_proj[nTorsorsIndex], m_dfV_proj[nTorsorsIndex]) == CheckState.eVerificationIsMet)
+                    JntStatus = eJointStatus.kJointStatusOK;
                 else
-                    JntStatus = eJointStatus.eJointStatus_NotPassed;
+                    JntStatus = eJointStatus.kJointStatusVERIFICATION_FAIL;
             }
             else
             {
                 //Check bolt shear and tension with force combinations (according to beam axes)
-                if (BoltChecking.Check(0.0, m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == CheckState.CheckPassed)
-                    JntStatus = eJointStatus.eJointStatus_Passed;
+                if (BoltChecking.Check(0.0, m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == CheckState.eVerificationIsMet)
+                    JntStatus = eJointStatus.kJointStatusOK;
                 else
-                    JntStatus = eJointStatus.eJointStatus_NotPassed;
+                    JntStatus = eJointStatus.kJointStatusVERIFICATION_FAIL;
             }
             return JntStatus;
         }
@@ -566,10 +566,10 @@ namespace EC3JointDesign
             AngleShearChecking.PositiveSignOfV = m_dfV_proj[nTorsorsIndex] > 0.0;
 
             //Check angle shear
-            if (AngleShearChecking.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) != CheckState.CheckPassed)
-                return eJointStatus.eJointStatus_NotPassed;
+            if (AngleShearChecking.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) != CheckState.eVerificationIsMet)
+                return eJointStatus.kJointStatusVERIFICATION_FAIL;
 
-            return eJointStatus.eJointStatus_Passed;
+            return eJointStatus.kJointStatusOK;
         }
 
         private eJointStatus checkAngleOnSecondary(JointDesignReport Report, RectangularBoltPattern BoltPattern, JointFillerData fillerData, int nTorsorsIndex)
@@ -603,10 +603,10 @@ namespace EC3JointDesign
             AngleShearChecking.PositiveSignOfV = m_dfV_proj[nTorsorsIndex] > 0.0;
 
             //Check angle shear
-            if (AngleShearChecking.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) != CheckState.CheckPassed)
-                return eJointStatus.eJointStatus_NotPassed;
+            if (AngleShearChecking.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) != CheckState.eVerificationIsMet)
+                return eJointStatus.kJointStatusVERIFICATION_FAIL;
 
-            return eJointStatus.eJointStatus_Passed;
+            return eJointStatus.kJointStatusOK;
         }
 
         #endregion
@@ -634,10 +634,10 @@ namespace EC3JointDesign
             BeamStrengthChecking.PositiveSignOfV = m_dfV_proj[nTorsorsIndex] > 0.0;
 
             //Check initial beam strength
-            if (BeamStrengthChecking.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) != CheckState.CheckPassed)
-                return eJointStatus.eJointStatus_NotPassed;
+            if (BeamStrengthChecking.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) != CheckState.eVerificationIsMet)
+                return eJointStatus.kJointStatusVERIFICATION_FAIL;
 
-            return eJointStatus.eJointStatus_Passed;
+            return eJointStatus.kJointStatusOK;
         }
 
         private eJointStatus checkCopedBeamStrength(JointDesignReport Report, JointFillerData fillerData, int nTorsorsIndex)
@@ -658,7 +658,7 @@ namespace EC3JointDesign
                 m_dfTopCopeLength < 0.0 || Utils.Equals(m_dfTopCopeLength, 0.0)) &&
                 (fillerData.nBottomCope > 1 || m_dfBottomCopeDepth < 0.0 || Utils.Equals(m_dfBottomCopeDepth, 0.0) ||
                 m_dfBottomCopeLength < 0.0 || Utils.Equals(m_dfBottomCopeLength, 0.0)))
-                return eJointStatus.eJointStatus_Passed;
+                return eJointStatus.kJointStatusOK;
 
             CopedBeamStrengthCheck CopedBeamStrengthChecking = new CopedBeamStrengthCheck(EC3Joints.ClipAngle,
                                                                        new UnitsManager(m_joint.Units),
@@ -674,7 +674,7 @@ namespace EC3JointDesign
 
             ILine3d line = (ILine3d)new DSCGEOMCOMLib.Line3dClass();
             line.CreateFromVectorAndPoint(CutOuterCS.Origin, CutOuterCS.ZAxis);
-            IPoint3dArray InterfacePointsArr = m_joint.InputObjects[0].getAstModeler(eBodyContext.kPartBodyStraight).intersectWithLine(line);
+            IPoint3dArray InterfacePointsArr = m_joint.InputObjects[0].getAstModeler(eBodyContext.kBCtxtPhysicalSimple).intersectWithLine(line);
 
             Utils.SortPoints(ref InterfacePointsArr, CutOuterCS.ZAxis);
 
@@ -685,10 +685,10 @@ namespace EC3JointDesign
 
             CopedBeamStrengthChecking.PlasticSectionModulus = PlasticModulus.GetPlasticModulus(m_joint.InputObjects[1], m_dfTopCopeDepth, m_dfBottomCopeDepth, InterfacePoint);
             //Check initial beam with cope strength
-            if (CopedBeamStrengthChecking.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) != CheckState.CheckPassed)
-                    return eJointStatus.eJointStatus_NotPassed;
+            if (CopedBeamStrengthChecking.Check(Math.Abs(m_dfV_proj[nTorsorsIndex])) != CheckState.eVerificationIsMet)
+                    return eJointStatus.kJointStatusVERIFICATION_FAIL;
 
-            return eJointStatus.eJointStatus_Passed;
+            return eJointStatus.kJointStatusOK;
         }
 
         #endregion
@@ -1134,7 +1134,7 @@ namespace EC3JointDesign
 
                     ILine3d line = (ILine3d)new DSCGEOMCOMLib.Line3dClass();
                     line.CreateFromVectorAndPoint(CutOuterCS.Origin, CutOuterCS.ZAxis);
-                    IPoint3dArray InterfacePointsArr = m_joint.InputObjects[0].getAstModeler(eBodyContext.kPartBodyStraight).intersectWithLine(line);
+                    IPoint3dArray InterfacePointsArr = m_joint.InputObjects[0].getAstModeler(eBodyContext.kBCtxtPhysicalSimple).intersectWithLine(line);
 
                     Utils.SortPoints(ref InterfacePointsArr, CutOuterCS.ZAxis); 
 
@@ -1263,8 +1263,8 @@ namespace EC3JointDesign
             strName = (string)Utils.getJointParameter(m_joint, "AngleSize", strName);
             ProfileTypeObj.createProfType(strStd, strName);
 
-            double cleatHSbyDSTV = ProfileTypeObj.getGeometricalData(eProfCommonData.eProf_W);
-            double cleatBSbyDSTV = ProfileTypeObj.getGeometricalData(eProfCommonData.eProf_H);
+            double cleatHSbyDSTV = ProfileTypeObj.getGeometricalData(eProfCommonData.kWidth);
+            double cleatBSbyDSTV = ProfileTypeObj.getGeometricalData(eProfCommonData.kProfCommonHeight);
 
             IProfTypeDSTVValues dstvValues = ProfileTypeObj.getDSTVValues();
             double Kg = 0.0;
@@ -1425,17 +1425,17 @@ namespace EC3JointDesign
             ProfType AngleProfileProfType = new ProfTypeClass();
             AngleProfileProfType.createProfType(strStd, strName);
 
-            m_dfAngleThickness = AngleProfileProfType.getGeometricalData(eProfCommonData.eProf_Tf);
+            m_dfAngleThickness = AngleProfileProfType.getGeometricalData(eProfCommonData.PCD_ProfTFlange);
             int nLongAndShortLeg = (int)Utils.getJointParameter(m_joint, "LongLegSide", 0);
             if (1 == nLongAndShortLeg)
             {
-                m_dfLegLengthOnMain = AngleProfileProfType.getGeometricalData(eProfCommonData.eProf_W);
-                m_dfLegLengthOnSec = AngleProfileProfType.getGeometricalData(eProfCommonData.eProf_H);
+                m_dfLegLengthOnMain = AngleProfileProfType.getGeometricalData(eProfCommonData.kWidth);
+                m_dfLegLengthOnSec = AngleProfileProfType.getGeometricalData(eProfCommonData.kProfCommonHeight);
             }
             else
             {
-                m_dfLegLengthOnSec = AngleProfileProfType.getGeometricalData(eProfCommonData.eProf_W);
-                m_dfLegLengthOnMain = AngleProfileProfType.getGeometricalData(eProfCommonData.eProf_H);
+                m_dfLegLengthOnSec = AngleProfileProfType.getGeometricalData(eProfCommonData.kWidth);
+                m_dfLegLengthOnMain = AngleProfileProfType.getGeometricalData(eProfCommonData.kProfCommonHeight);
             }
         }
 

@@ -95,8 +95,8 @@ namespace EC3JointDesign
             m_DesignSystem = DesignSystem.Imperial;
             m_nRecalculateSimpleMaxTorsor = 0;
             m_BoltThreadCondition = eBoltThreadCondition.Threaded;
-            m_DetailedReportFormat = eDetailedReportFormat.RTF;
-            m_ConclusionReportFormat = eTextReportFormat.User1;
+            m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
+            m_ConclusionReportFormat = eTextReportFormat.Conclusion;
             m_StandardEN = eStandardEN.EN_10025;
             m_Steel = eSteel.kExposed;
             m_BoltsOption = eBoltsOption.Normal;
@@ -139,7 +139,7 @@ namespace EC3JointDesign
 
         public eJointStatus ExportJoint()
         {
-            const eJointStatus retStatus = eJointStatus.kStatusNotCalculated;
+            const eJointStatus retStatus = eJointStatus.kJointStatusNONE;
             return retStatus;
         }
 
@@ -216,14 +216,14 @@ namespace EC3JointDesign
                 int nDetailedReportFormat =
                     (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat",
                         ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat"));
-                if (nDetailedReportFormat == (int)eDetailedReportFormat.RTF)
+                if (nDetailedReportFormat == (int)eDetailedReportFormat.kRTFReportFormat)
                 {
-                    m_DetailedReportFormat = eDetailedReportFormat.RTF;
+                    m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
                     return (m_joint.GetModuleOutputFileName(this) + @".rtf");
                 }
                 else
                 {
-                    m_DetailedReportFormat = eDetailedReportFormat.HTML;
+                    m_DetailedReportFormat = eDetailedReportFormat.kHTMLReportFormat;
                     return (m_joint.GetModuleOutputFileName(this) + @".html");
                 }
             }
@@ -296,7 +296,7 @@ namespace EC3JointDesign
 
         public eJointStatus ImportJoint()
         {
-            eJointStatus retStatus = eJointStatus.kStatusNotCalculated;
+            eJointStatus retStatus = eJointStatus.kJointStatusNONE;
             return retStatus;
         }
 
@@ -304,12 +304,12 @@ namespace EC3JointDesign
         public eJointStatus CheckJoint()
         {
             // status check
-            var retStatus = eJointStatus.kStatusNotCalculated;
+            var retStatus = eJointStatus.kJointStatusNONE;
 
             if (m_joint.InputObjects.Count != 3)
                 return retStatus;
 
-            retStatus = eJointStatus.kStatusOK;
+            retStatus = eJointStatus.kJointStatusOK;
             var doubleSideClipAngleReport = new JointDesignReport(new UnitsManager(m_joint.Units))
             {
                 Name = Prompts.Instance["DoubleSideClipAngle_ReportTitle"]
@@ -342,7 +342,7 @@ namespace EC3JointDesign
             if (false == UtilsBase.checkInputForces(doubleSideClipAngleReport, m_joint, this,
                     m_DetailedReportFormat, m_sCaseName1))
             {
-                return eJointStatus.kStatusNotCalculated;
+                return eJointStatus.kJointStatusNONE;
             }
 
             UtilsBase.addLoadingCases(doubleSideClipAngleReport, m_UnitFormattableString, m_dfM2, m_dfN2, m_dfV2,
@@ -350,7 +350,7 @@ namespace EC3JointDesign
             if (false == UtilsBase.checkInputForces(doubleSideClipAngleReport, m_joint, this,
                     m_DetailedReportFormat, m_sCaseName2))
             {
-                return eJointStatus.kStatusNotCalculated;
+                return eJointStatus.kJointStatusNONE;
             }
 
             UtilsBase.addJointDescription(doubleSideClipAngleReport, this, m_UnitFormattableString);
@@ -500,7 +500,7 @@ namespace EC3JointDesign
             doubleSideClipAngleReport.SetSupportMathMl(true);
             doubleSideClipAngleReport.SetSupportGreekLetters(true);
 
-            if (m_ConclusionReportFormat == eTextReportFormat.User1)
+            if (m_ConclusionReportFormat == eTextReportFormat.Conclusion)
             {
                 doubleSideClipAngleReport.GenerateConclusionReport(m_joint.GetModuleOutputFileName(this) + @".txt");
             }
@@ -509,7 +509,7 @@ namespace EC3JointDesign
                 doubleSideClipAngleReport.GenerateShortReport(m_joint.GetModuleOutputFileName(this) + @".txt");
             }
 
-            if (m_DetailedReportFormat == eDetailedReportFormat.RTF)
+            if (m_DetailedReportFormat == eDetailedReportFormat.kRTFReportFormat)
             {
                 doubleSideClipAngleReport.GenerateDetailedRTFReport(m_joint.GetModuleOutputFileName(this) + @".rtf");
             }
@@ -523,7 +523,7 @@ namespace EC3JointDesign
 
         public eJointStatus PresizeJoint()
         {
-            const eJointStatus retStatus = eJointStatus.kStatusNotCalculated;
+            const eJointStatus retStatus = eJointStatus.kJointStatusNONE;
             return retStatus;
         }
 
@@ -615,7 +615,7 @@ namespace EC3JointDesign
                     ILine3d pLine = (ILine3d)new Line3dClass();
                     pLine.CreateFromVectorAndPoint(csCutOutMid.Origin, csCutOutMid.ZAxis);
 
-                    var ppoint3dArray = ((IBeam)m_joint.InputObjects[0]).getAstModeler(eBodyContext.kLocal).intersectWithLine(pLine);
+                    var ppoint3dArray = ((IBeam)m_joint.InputObjects[0]).getAstModeler(eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(pLine);
                     Utils.SortPoints(ref ppoint3dArray, csCutOutMid.ZAxis);
 
                     IPoint3d ptOut = (IPoint3d)new Point3dClass();
@@ -1592,7 +1592,7 @@ namespace EC3JointDesign
                 profileType.createProfType(fillerData.sAngleTypeSide[i],
                     fillerData.sAngleSizeSide[i]);
                 dLegLengthOfAngles[i] =
-                    profileType.getGeometricalData(eProfCommonData.PROF_TW);
+                    profileType.getGeometricalData(eProfCommonData.pcdProfileWebThickness);
             }
 
             // ei
@@ -1695,70 +1695,70 @@ namespace EC3JointDesign
             eJointStatus retStatus;
             if (1 == nSecBeamIndex)
             {
-                retStatus = (CheckState.kPass == boltStrengthCheck.Check(m_dfM1[nTorsorsIndex],
+                retStatus = (CheckState.eVerificationIsMet == boltStrengthCheck.Check(m_dfM1[nTorsorsIndex],
                                 m_dfN1[nTorsorsIndex],
                                 m_dfV1[nTorsorsIndex]))
-                    ? eJointStatus.kStatusOK
-                    : eJointStatus.kStatusFailed;
+                    ? eJointStatus.kJointStatusOK
+                    : eJointStatus.kJointStatusVERIFICATION_FAIL;
                 if (m_BoltsOption == eBoltsOption.Normal)
                 {
                     retStatus |=
-                        CheckState.kPass == boltStrengthCheck.BoltShearAndTensionVerification(m_dfN1[nTorsorsIndex],
+                        CheckState.eVerificationIsMet == boltStrengthCheck.BoltShearAndTensionVerification(m_dfN1[nTorsorsIndex],
                             m_dfV1[nTorsorsIndex],
                             Math.Abs(m_dfM1[nTorsorsIndex]))
-                            ? eJointStatus.kStatusOK
-                            : eJointStatus.kStatusFailed;
+                            ? eJointStatus.kJointStatusOK
+                            : eJointStatus.kJointStatusVERIFICATION_FAIL;
                 }
                 else
                 {
                     retStatus |=
-                        CheckState.kPass ==
+                        CheckState.eVerificationIsMet ==
                         boltStrengthCheck.CombinedTensionAndShearVerification(m_dfN1[nTorsorsIndex],
                             m_dfV1[nTorsorsIndex],
                             Math.Abs(m_dfM1[nTorsorsIndex]))
-                            ? eJointStatus.kStatusOK
-                            : eJointStatus.kStatusFailed;
+                            ? eJointStatus.kJointStatusOK
+                            : eJointStatus.kJointStatusVERIFICATION_FAIL;
                     retStatus |=
-                        CheckState.kPass ==
+                        CheckState.eVerificationIsMet ==
                         boltStrengthCheck.BearingCapacityOfMainBeamWeb(m_dfV1[nTorsorsIndex],
                             m_dfV2[nTorsorsIndex],
                             numberOfBolts)
-                            ? eJointStatus.kStatusOK
-                            : eJointStatus.kStatusFailed;
+                            ? eJointStatus.kJointStatusOK
+                            : eJointStatus.kJointStatusVERIFICATION_FAIL;
                 }
             }
             else
             {
-                retStatus = (CheckState.kPass == boltStrengthCheck.Check(m_dfM2[nTorsorsIndex],
+                retStatus = (CheckState.eVerificationIsMet == boltStrengthCheck.Check(m_dfM2[nTorsorsIndex],
                                 m_dfN2[nTorsorsIndex],
                                 m_dfV2[nTorsorsIndex]))
-                    ? eJointStatus.kStatusOK
-                    : eJointStatus.kStatusFailed;
+                    ? eJointStatus.kJointStatusOK
+                    : eJointStatus.kJointStatusVERIFICATION_FAIL;
                 if (m_BoltsOption == eBoltsOption.Normal)
                 {
                     retStatus |=
-                        CheckState.kPass == boltStrengthCheck.BoltShearAndTensionVerification(m_dfN2[nTorsorsIndex],
+                        CheckState.eVerificationIsMet == boltStrengthCheck.BoltShearAndTensionVerification(m_dfN2[nTorsorsIndex],
                             m_dfV2[nTorsorsIndex],
                             Math.Abs(m_dfM2[nTorsorsIndex]))
-                            ? eJointStatus.kStatusOK
-                            : eJointStatus.kStatusFailed;
+                            ? eJointStatus.kJointStatusOK
+                            : eJointStatus.kJointStatusVERIFICATION_FAIL;
                 }
                 else
                 {
                     retStatus |=
-                        CheckState.kPass ==
+                        CheckState.eVerificationIsMet ==
                         boltStrengthCheck.CombinedTensionAndShearVerification(m_dfN2[nTorsorsIndex],
                             m_dfV2[nTorsorsIndex],
                             Math.Abs(m_dfM2[nTorsorsIndex]))
-                            ? eJointStatus.kStatusOK
-                            : eJointStatus.kStatusFailed;
+                            ? eJointStatus.kJointStatusOK
+                            : eJointStatus.kJointStatusVERIFICATION_FAIL;
                     retStatus |=
-                        CheckState.kPass ==
+                        CheckState.eVerificationIsMet ==
                         boltStrengthCheck.BearingCapacityOfMainBeamWeb(m_dfV1[nTorsorsIndex],
                             m_dfV2[nTorsorsIndex],
                             numberOfBolts)
-                            ? eJointStatus.kStatusOK
-                            : eJointStatus.kStatusFailed;
+                            ? eJointStatus.kJointStatusOK
+                            : eJointStatus.kJointStatusVERIFICATION_FAIL;
                 }
             }
 
@@ -1779,7 +1779,7 @@ namespace EC3JointDesign
                 prof_type.createProfType(fillerData.sAngleTypeSide[i],
                     fillerData.sAngleSizeSide[i]);
                 dLegLengthOfAngles[i] =
-                    prof_type.getGeometricalData(eProfCommonData.PROF_TW);
+                    prof_type.getGeometricalData(eProfCommonData.pcdProfileWebThickness);
             }
 
             // ei
@@ -1885,25 +1885,25 @@ namespace EC3JointDesign
                 {
                     retStatus = (boltSecondaryStrengthCheck.Check(m_dfM1[nTorsorsIndex],
                                     m_dfN1_Proj[nTorsorsIndex],
-                                    m_dfV1_Proj[nTorsorsIndex])) == CheckState.kPass
-                        ? eJointStatus.kStatusOK
-                        : eJointStatus.kStatusFailed;
+                                    m_dfV1_Proj[nTorsorsIndex])) == CheckState.eVerificationIsMet
+                        ? eJointStatus.kJointStatusOK
+                        : eJointStatus.kJointStatusVERIFICATION_FAIL;
                 }
                 else
                 {
                     retStatus = (boltSecondaryStrengthCheck.Check(m_dfM1[nTorsorsIndex],
                                     m_dfN1[nTorsorsIndex],
-                                    m_dfV1[nTorsorsIndex])) == CheckState.kPass
-                        ? eJointStatus.kStatusOK
-                        : eJointStatus.kStatusFailed;
+                                    m_dfV1[nTorsorsIndex])) == CheckState.eVerificationIsMet
+                        ? eJointStatus.kJointStatusOK
+                        : eJointStatus.kJointStatusVERIFICATION_FAIL;
                 }
                 if (m_BoltsOption == eBoltsOption.Preloaded && m_SlipResistant == eSlipResistant.UltimateLimitState)
                 {
                     retStatus = (boltSecondaryStrengthCheck.TensionVerificationUltimateLimitState(
                                      m_dfN1[nTorsorsIndex])) ==
-                                 CheckState.kPass
-                        ? eJointStatus.kStatusOK
-                        : eJointStatus.kStatusFailed;
+                                 CheckState.eVerificationIsMet
+                        ? eJointStatus.kJointStatusOK
+                        : eJointStatus.kJointStatusVERIFICATION_FAIL;
                 }
             }
             else
@@ -1912,25 +1912,25 @@ namespace EC3JointDesign
                 {
                     retStatus = (boltSecondaryStrengthCheck.Check(m_dfM2[nTorsorsIndex],
                                     m_dfN2_Proj[nTorsorsIndex],
-                                    m_dfV2_Proj[nTorsorsIndex])) == CheckState.kPass
-                        ? eJointStatus.kStatusOK
-                        : eJointStatus.kStatusFailed;
+                                    m_dfV2_Proj[nTorsorsIndex])) == CheckState.eVerificationIsMet
+                        ? eJointStatus.kJointStatusOK
+                        : eJointStatus.kJointStatusVERIFICATION_FAIL;
                 }
                 else
                 {
                     retStatus = (boltSecondaryStrengthCheck.Check(m_dfM2[nTorsorsIndex],
                                     m_dfN2[nTorsorsIndex],
-                                    m_dfV2[nTorsorsIndex])) == CheckState.kPass
-                        ? eJointStatus.kStatusOK
-                        : eJointStatus.kStatusFailed;
+                                    m_dfV2[nTorsorsIndex])) == CheckState.eVerificationIsMet
+                        ? eJointStatus.kJointStatusOK
+                        : eJointStatus.kJointStatusVERIFICATION_FAIL;
                 }
                 if (m_BoltsOption == eBoltsOption.Preloaded && m_SlipResistant == eSlipResistant.UltimateLimitState)
                 {
                     retStatus = (boltSecondaryStrengthCheck.TensionVerificationUltimateLimitState(
                                      m_dfN2[nTorsorsIndex])) ==
-                                 CheckState.kPass
-                        ? eJointStatus.kStatusOK
-                        : eJointStatus.kStatusFailed;
+                                 CheckState.eVerificationIsMet
+                        ? eJointStatus.kJointStatusOK
+                        : eJointStatus.kJointStatusVERIFICATION_FAIL;
                 }
             }
             return retStatus;
@@ -2045,13 +2045,13 @@ namespace EC3JointDesign
                 fillerData.sAngleSizeSide[nSecbeamIndex - 1]);
             if (1 == fillerData.nLongLegSideSide[nSecbeamIndex - 1])
             {
-                dfLegLengthOnMain = profType.getGeometricalData(eProfCommonData.PROF_F);
-                dfLegLengthOnSec = profType.getGeometricalData(eProfCommonData.PROF_G);
+                dfLegLengthOnMain = profType.getGeometricalData(eProfCommonData.kWidth);
+                dfLegLengthOnSec = profType.getGeometricalData(eProfCommonData.kProfCommonHeight);
             }
             else
             {
-                dfLegLengthOnSec = profType.getGeometricalData(eProfCommonData.PROF_F);
-                dfLegLengthOnMain = profType.getGeometricalData(eProfCommonData.PROF_G);
+                dfLegLengthOnSec = profType.getGeometricalData(eProfCommonData.kWidth);
+                dfLegLengthOnMain = profType.getGeometricalData(eProfCommonData.kProfCommonHeight);
             }
         }
 
@@ -2066,7 +2066,7 @@ namespace EC3JointDesign
             profType = new ProfTypeClass();
             profType.createProfType(fillerData.sAngleTypeSide[nSecBeamIndex - 1],
                 fillerData.sAngleSizeSide[nSecBeamIndex - 1]);
-            double angleThickness = profType.getGeometricalData(eProfCommonData.PROF_TW);
+            double angleThickness = profType.getGeometricalData(eProfCommonData.pcdProfileWebThickness);
 
             var shearVerification = new ShearVerification(EC3Joints.DoubleSideClipAngle,
                 new UnitsManager(m_joint.Units), Report,
@@ -2091,15 +2091,15 @@ namespace EC3JointDesign
                     : (fillerData.nAngle % 2)]
             };
 
-            if (CheckState.kPass !=
+            if (CheckState.eVerificationIsMet !=
                 shearVerification.Check(Math.Abs((1 == nSecBeamIndex)
                     ? m_dfV1[nTorsIndex]
                     : m_dfV2[nTorsIndex])))
             {
-                return eJointStatus.kStatusFailed;
+                return eJointStatus.kJointStatusVERIFICATION_FAIL;
             }
 
-            return eJointStatus.kStatusOK;
+            return eJointStatus.kJointStatusOK;
         }
 
         private eJointStatus checkAnglesOnSec(JointDesignReport Report,
@@ -2111,7 +2111,7 @@ namespace EC3JointDesign
             ProfTypeClass profType = new ProfTypeClass();
             profType.createProfType(fillerData.sAngleTypeSide[nSecBeamIndex - 1],
                 fillerData.sAngleSizeSide[nSecBeamIndex - 1]);
-            double angleThickness = profType.getGeometricalData(eProfCommonData.PROF_TW);
+            double angleThickness = profType.getGeometricalData(eProfCommonData.pcdProfileWebThickness);
 
             // eccentricity on second beam
             GetEccentricityOnSecondary(fillerData, BoltPattern, nSecBeamIndex,
@@ -2145,15 +2145,15 @@ namespace EC3JointDesign
                 shearVerification.SlotedDirection = 0;
             }
 
-            if (CheckState.kPass !=
+            if (CheckState.eVerificationIsMet !=
                 shearVerification.Check(Math.Abs((1 == nSecBeamIndex)
                     ? m_dfV1[nTorsIndex]
                     : m_dfV2[nTorsIndex])))
             {
-                return eJointStatus.kStatusFailed;
+                return eJointStatus.kJointStatusVERIFICATION_FAIL;
             }
 
-            return eJointStatus.kStatusOK;
+            return eJointStatus.kJointStatusOK;
         }
 
         private eJointStatus checkSecondaryBeam(JointDesignReport Report, RectangularBoltPattern[] BoltPattern,
@@ -2175,19 +2175,19 @@ namespace EC3JointDesign
             beamStrengthCheck.PositiveSignOfV = (1 == nSecBeamIndex)
                 ? m_dfV1[nTorsIndex] > 0.0
                 : m_dfV2[nTorsIndex] > 0.0;
-            if (CheckState.kPass != beamStrengthCheck.Check(Math.Abs((1 == nSecBeamIndex)
+            if (CheckState.eVerificationIsMet != beamStrengthCheck.Check(Math.Abs((1 == nSecBeamIndex)
                 ? m_dfV1[nTorsIndex] //  shear force
                 : m_dfV2[nTorsIndex])))
             {
-                return eJointStatus.kStatusFailed;
+                return eJointStatus.kJointStatusVERIFICATION_FAIL;
             }
 
-            return eJointStatus.kStatusOK;
+            return eJointStatus.kJointStatusOK;
         }
 
         private eJointStatus checkCopedBeamStrength(JointDesignReport Report, ref JointFillerData fillerData, int nTorsindex, int nBeamIndex)
         {
-            var retStatus = eJointStatus.kStatusOK;
+            var retStatus = eJointStatus.kJointStatusOK;
 
             // verify if there are defined copes
             if (!Utils.Equals(fillerData.dTopCopeLengthSec[nBeamIndex - 1], 0.0) ||
@@ -2232,7 +2232,7 @@ namespace EC3JointDesign
                 ILine3d pLine = (ILine3d)new Line3dClass();
                 pLine.CreateFromVectorAndPoint(csCutOutMid.Origin, csCutOutMid.ZAxis);
 
-                var ppoint3dArray = ((IBeam)m_joint.InputObjects[0]).getAstModeler(eBodyContext.kLocal).intersectWithLine(pLine);
+                var ppoint3dArray = ((IBeam)m_joint.InputObjects[0]).getAstModeler(eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(pLine);
                 Utils.SortPoints(ref ppoint3dArray, csCutOutMid.ZAxis);
 
                 IPoint3d ptOut = (IPoint3d)new Point3dClass();
@@ -2246,12 +2246,12 @@ namespace EC3JointDesign
                         fillerData.dTopCopeDepthSec[nBeamIndex - 1],
                         fillerData.dBottomCopeDepthSec[nBeamIndex - 1], ptOut);
 
-                retStatus = (CheckState.kPass ==
+                retStatus = (CheckState.eVerificationIsMet ==
                              copedBeamStrength.Check(Math.Abs((1 == nBeamIndex)
                                  ? m_dfV1_Proj[nTorsindex] //  shear force
                                  : m_dfV2_Proj[nTorsindex])))
-                    ? eJointStatus.kStatusOK
-                    : eJointStatus.kStatusFailed;
+                    ? eJointStatus.kJointStatusOK
+                    : eJointStatus.kJointStatusVERIFICATION_FAIL;
             }
 
             return retStatus;
@@ -2420,7 +2420,7 @@ namespace EC3JointDesign
         private eJointStatus checkWeldOnMain(JointDesignReport Report, JointFillerData fillerData,
                                              RectangularBoltPattern BoltPattern, int nTorsorsIndex, int nSecBeamIndex)
         {
-            eJointStatus retStatus = eJointStatus.kStatusOK;
+            eJointStatus retStatus = eJointStatus.kJointStatusOK;
 
             // compute eccentricity
             ProfTypeClass profType = new ProfTypeClass();
@@ -2462,7 +2462,7 @@ namespace EC3JointDesign
             double[] arrThicknessOfTheElementsI =
             {
                 m_ProfilesData[nSecBeamIndex].tw,
-                profType.getGeometricalData(eProfCommonData.PROF_TW)
+                profType.getGeometricalData(eProfCommonData.pcdProfileWebThickness)
             };
 
             retStatus |= weldStrengthCheck.CheckConditions2(Math.Min(arrThicknessOfTheElementsI[0],
@@ -2502,7 +2502,7 @@ namespace EC3JointDesign
         private eJointStatus checkWeldOnSecondary(JointDesignReport Report, JointFillerData fillerData,
                                                   RectangularBoltPattern BoltPattern, int nTorsorsIndex, int nSecBeamIndex)
         {
-            eJointStatus retStatus = eJointStatus.kStatusOK;
+            eJointStatus retStatus = eJointStatus.kJointStatusOK;
 
             // compute eccentricity
             ProfTypeClass profType = new ProfTypeClass();
@@ -2544,7 +2544,7 @@ namespace EC3JointDesign
             double[] arrThicknessOfTheElementsI =
             {
                 m_ProfilesData[nSecBeamIndex].tw,
-                profType.getGeometricalData(eProfCommonData.PROF_TW)
+                profType.getGeometricalData(eProfCommonData.pcdProfileWebThickness)
             };
 
             retStatus |=

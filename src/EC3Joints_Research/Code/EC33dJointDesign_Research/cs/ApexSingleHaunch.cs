@@ -23,7 +23,7 @@ namespace EC3JointDesign
             out IPoint3d m_HaunchStart,
             out IPoint3d m_HaunchEnd)
         {
-            eJointStatus functionReturnValue = eJointStatus.JS_Ok;
+            eJointStatus functionReturnValue = eJointStatus.kJointStatusOK;
             IBeam pBeam = (IBeam)((IStressModuleJoint)m_joint).InputObjects[0];
 
             IPoint3d PointOnBeam = new Point3dClass();
@@ -90,7 +90,7 @@ namespace EC3JointDesign
             dChamferWeb = fillerData.dHaunchChamfer2;
             dChamferFlange = fillerData.dHaunchChamfer3;
 
-            if (!pBeam.IsKindOf(eClassType.ASTBentBeam))
+            if (!pBeam.IsKindOf(eClassType.eBentBeam))
             {
                 n = vector2.GetAngle(vector1);
 
@@ -332,7 +332,7 @@ namespace EC3JointDesign
 
         private eJointStatus GetArcLength(IArc3d beamArc, double dfDistance, out double dfArcLength, out double dfAngle)
         {
-            eJointStatus functionReturnValue = eJointStatus.JS_Ok;
+            eJointStatus functionReturnValue = eJointStatus.kJointStatusOK;
 
             double dfR = beamArc.Radius;
             dfAngle = Math.Asin(dfDistance / dfR);
@@ -344,7 +344,7 @@ namespace EC3JointDesign
         private eJointStatus getCirclePoint(IPlane spPlane, IArc3d spArc, IPoint3d spPoint, IVector3d spVector, double haunchlenght, out IPoint3d spCirclePoint)
         {
 
-            eJointStatus functionReturnValue = eJointStatus.JS_Ok;
+            eJointStatus functionReturnValue = eJointStatus.kJointStatusOK;
             IVector3d Normal = spArc.Normal;
             IPoint3d center = spArc.Center;
 
@@ -377,7 +377,7 @@ namespace EC3JointDesign
 
         private eJointStatus getHaunchDimensions(IPlane spPlane, IPoint3d startPoint, IVector3d vect1, IVector3d vect2, double haunchHeight, double haunchLength, double chamfer, out double dist1, out double dist5)
         {
-            eJointStatus functionReturnValue = eJointStatus.JS_Ok;
+            eJointStatus functionReturnValue = eJointStatus.kJointStatusOK;
 
             IBeam pBeam = (IBeam)((IStressModuleJoint)m_joint).InputObjects[1];
             double dfDistPlus;
@@ -479,7 +479,7 @@ namespace EC3JointDesign
 
         private eJointStatus getNormal(IVector3d vect1, IVector3d vect2, IVector3d vToRotate, out IVector3d normal)
         {
-            eJointStatus functionReturnValue = eJointStatus.JS_Ok;
+            eJointStatus functionReturnValue = eJointStatus.kJointStatusOK;
 
             normal = new Vector3dClass();
             IVector3d pNormal = vect1.CrossProduct(vect2);
@@ -518,7 +518,7 @@ namespace EC3JointDesign
         private eJointStatus checkHaunchAndRafter(JointDesignReport Report, ApexSingleHaunchDesign.JointFillerData fillerData, StiffenersStrengthCheck stiffenerInspector,
             out double dFfHEd_sloped, out double dFfHEd, out double dFfBEd_sloped, double dAlpha, double dBeta, int nTorsorsIndex)
         {
-            eJointStatus functionReturnValue = eJointStatus.JS_Ok;
+            eJointStatus functionReturnValue = eJointStatus.kJointStatusOK;
 
             if (0 == fillerData.nSide2)             //  No 2nd haunch
             {
@@ -548,9 +548,9 @@ namespace EC3JointDesign
             {
                 IProfType webType = ((IBeam)((IStressModuleJoint)m_joint).InputObjects[1]).getProfType();
                 webType.createProfType(fillerData.sHaunchClass1, fillerData.sHaunchSection1);
-                BottomHaunchWeb = webType.getGeometricalData(eProfCommonData.PCD_ProfTWeb);//Thickness
+                BottomHaunchWeb = webType.getGeometricalData(eProfCommonData.pcdProfileWebThickness);//Thickness
                 BottomHaunchFlange = webType.getGeometricalData(eProfCommonData.PCD_ProfTFlange);
-                BottomHaunchWidth = webType.getGeometricalData(eProfCommonData.PCD_ProfDtot);
+                BottomHaunchWidth = webType.getGeometricalData(eProfCommonData.kProfCommonHeight);
             }
             else                            // 2nd haunch was created as a haunch
             {
@@ -585,8 +585,8 @@ namespace EC3JointDesign
             hrCheck.StiffenerInspector = stiffenerInspector;
             hrCheck.HaunchFlangeMissing = m_bFlangeHaunchMissing;
 
-            functionReturnValue |= hrCheck.Check(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex], m_dfN_proj[nTorsorsIndex]) == CheckState.NoError ?
-                eJointStatus.JS_Ok : eJointStatus.JS_Error;
+            functionReturnValue |= hrCheck.Check(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex], m_dfN_proj[nTorsorsIndex]) == CheckState.eVerificationIsMet ?
+                eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
 
             dFfHEd_sloped = Math.Min(hrCheck.FfHEd_sloped_top, hrCheck.FfHEd_sloped_bottom);
             dFfHEd = Math.Min(hrCheck.FfHEd_top, hrCheck.FfHEd_bottom);

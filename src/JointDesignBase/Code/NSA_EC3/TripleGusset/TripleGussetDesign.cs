@@ -19,14 +19,14 @@ namespace EC3JointDesign
         #region constructors
 		public TripleGussetDesign()
 		{
-			m_DesignSystem = DesignSystem.kRoundBolts;
+			m_DesignSystem = DesignSystem.DesignSystem_SI;
 			m_nRecalculateSimpleMaxTorsor = 0;
 			m_BoltThreadCondition = eBoltThreadCondition.Threaded;
-			m_DetailedReportFormat = eDetailedReportFormat.RTF;
-			m_ConclusionReportFormat = eTextReportFormat.kReportFormatText;
+			m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
+			m_ConclusionReportFormat = eTextReportFormat.kTxtReportFormat;
 			m_StandardEN = eStandardEN.EN_10025;
 			m_Steel = eSteel.kExposed;
-			m_DisplayOptions = eDisplayOptions.OnlyExtremaBracingFormula;
+			m_DisplayOptions = eDisplayOptions.kDisplayOptionsUsePlainTextForFormula;
 			m_dGussetLengthAtColumn = 0.0;
 			m_dDiag1HeightAtGusset = 0.0;
 			m_dDiag2HeightAtGusset = 0.0;
@@ -88,7 +88,7 @@ namespace EC3JointDesign
 		}
 		public AstSTEELAUTOMATIONLib.eJointStatus ExportJoint()
 		{
-			return AstSTEELAUTOMATIONLib.eJointStatus.kJointNotChecked; 
+			return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusNONE; 
 		}
 		public void InitializeDesignModuleData() 
 		{
@@ -149,16 +149,16 @@ namespace EC3JointDesign
 			if (bQuickReportFilename)
 				return m_joint.GetModuleOutputFileName(this) + ".txt";
 
-			int nFormat = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat", (object)ASDefaultsProvider.Instance.GetDefaultInt((int)eTextReportFormat.kReportFormatText, "JointDesignReportFormat"));
+			int nFormat = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat", (object)ASDefaultsProvider.Instance.GetDefaultInt((int)eTextReportFormat.kTxtReportFormat, "JointDesignReportFormat"));
 
-			if (nFormat == (int)eDetailedReportFormat.RTF)
+			if (nFormat == (int)eDetailedReportFormat.kRTFReportFormat)
 			{
-				m_DetailedReportFormat = eDetailedReportFormat.RTF;
+				m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
 				return m_joint.GetModuleOutputFileName(this) + ".rtf";
 			}
 			else
 			{
-				m_DetailedReportFormat = eDetailedReportFormat.HTML;
+				m_DetailedReportFormat = eDetailedReportFormat.kHTMLReportFormat;
 				return m_joint.GetModuleOutputFileName(this) + ".html";
 			}		
 		}
@@ -215,19 +215,19 @@ namespace EC3JointDesign
 		}
 		public AstSTEELAUTOMATIONLib.eJointStatus ImportJoint() 
 		{
-			return AstSTEELAUTOMATIONLib.eJointStatus.kJointNotChecked; 
+			return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusNONE; 
 		}
 		public AstSTEELAUTOMATIONLib.eJointStatus PresizeJoint() 
 		{
-			return AstSTEELAUTOMATIONLib.eJointStatus.kJointNotChecked; 
+			return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusNONE; 
 		}
 		public AstSTEELAUTOMATIONLib.eJointStatus CheckJoint()
 		{
-			eJointStatus nElementStatus = eJointStatus.kJointNotChecked;
+			eJointStatus nElementStatus = eJointStatus.kJointStatusNONE;
 			//at least 4 IOR children
 			if (m_joint.InputObjects.Count < 4)
 				return nElementStatus;
-			nElementStatus = eJointStatus.kJointUpToDateOK;
+			nElementStatus = eJointStatus.kJointStatusOK;
 
 			JointDesignReport Report = new JointDesignReport(new UnitsManager(m_joint.Units));
 			Report.Name = Prompts.Instance["TripleGusset_ReportTitle"];
@@ -251,13 +251,13 @@ namespace EC3JointDesign
 
 			UtilsBase.addLoadingCases(Report, m_UnitFormattableString, m_dfM1, m_dfN1, m_dfV1, m_sCaseName1);
 			if (!UtilsBase.checkInputForces(Report, m_joint, this, m_DetailedReportFormat, m_sCaseName1))
-				return eJointStatus.kJointNotChecked;
+				return eJointStatus.kJointStatusNONE;
 			UtilsBase.addLoadingCases(Report, m_UnitFormattableString, m_dfM2, m_dfN2, m_dfV2, m_sCaseName2);
 			if (!UtilsBase.checkInputForces(Report, m_joint, this, m_DetailedReportFormat, m_sCaseName2))
-				return eJointStatus.kJointNotChecked;
+				return eJointStatus.kJointStatusNONE;
 			UtilsBase.addLoadingCases(Report, m_UnitFormattableString, m_dfM3, m_dfN3, m_dfV3, m_sCaseName3);
 			if (!UtilsBase.checkInputForces(Report, m_joint, this, m_DetailedReportFormat, m_sCaseName3))
-				return eJointStatus.kJointNotChecked;
+				return eJointStatus.kJointStatusNONE;
 
 			UtilsBase.addJointDescription(Report, this, m_UnitFormattableString);
 			UtilsBase.addJointDetailPictures(Report, m_joint, this, m_DetailedReportFormat, "EC3TripleGusset_NSAModule");
@@ -344,7 +344,7 @@ namespace EC3JointDesign
 					{
 						Report.AddChapter(GenericString.Format(Prompts.Instance["JCheck_BracingGussetConnection_n"], j + 1));
 						Report.AddSection(Prompts.Instance["JCheckBolts_Conditions"]);
-						Report.AddParagraph(Prompts.Instance["WarningMessageTripleGusset"], ParagraphStatus.parWarning);
+						Report.AddParagraph(Prompts.Instance["WarningMessageTripleGusset"], ParagraphStatus.PS_VERIFICATION_WARNING);
 						// nothing to check for bracings, leave nElementStatus unchanged
 					}
 					nElementStatus |= checkBracing(Report, BoltPattern[j], fillerData, i, j + 1);
@@ -392,12 +392,12 @@ namespace EC3JointDesign
 			Report.SetSupportGreekLetters(true);
 
 			//generate reports
-			if (m_ConclusionReportFormat == eTextReportFormat.kReportFormatText)
+			if (m_ConclusionReportFormat == eTextReportFormat.kTxtReportFormat)
 				Report.GenerateConclusionReport(m_joint.GetModuleOutputFileName(this) + ".txt");
 			else
 				Report.GenerateShortReport(m_joint.GetModuleOutputFileName(this) + ".txt");
 			
-			if (m_DetailedReportFormat == eDetailedReportFormat.RTF)
+			if (m_DetailedReportFormat == eDetailedReportFormat.kRTFReportFormat)
 				Report.GenerateDetailedRTFReport(m_joint.GetModuleOutputFileName(this) + ".rtf");
 			else
 				Report.GenerateDetailedReport(m_joint.GetModuleOutputFileName(this) + ".html");
@@ -452,7 +452,7 @@ namespace EC3JointDesign
 		#region private methods
 		private eJointStatus checkBoltsOnColumn(JointDesignReport Report, RectangularBoltPattern BoltPattern, JointFillerData fillerData, double dLeftOffset, double dRightOffset, int nTorsorsIndex)
 		{
-			eJointStatus status = eJointStatus.kJointUpToDateOK;
+			eJointStatus status = eJointStatus.kJointStatusOK;
 
 			// bolt group thickness to determine bolt effective length
 			double[] Thicknesses = new double[2];
@@ -484,8 +484,8 @@ namespace EC3JointDesign
 			Check.BoltPositionForGussetJoints = 1;
 			Check.StandardEN = m_StandardEN;
 			Check.Steel = m_Steel;
-			status |= Check.Check(Math.Abs(m_dfMc[nTorsorsIndex]), Math.Abs(m_dfNc[nTorsorsIndex]), Math.Abs(m_dfVc[nTorsorsIndex])) == CheckState.kCheckPassed ? 
-				eJointStatus.kJointUpToDateOK : eJointStatus.kJointUpToDateError;
+			status |= Check.Check(Math.Abs(m_dfMc[nTorsorsIndex]), Math.Abs(m_dfNc[nTorsorsIndex]), Math.Abs(m_dfVc[nTorsorsIndex])) == CheckState.eVerificationIsMet ? 
+				eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL;
 			
 			return status;
 		}

@@ -443,23 +443,23 @@ namespace EC3JointDesign
             if ( m_EC3Joint == EC3Joints.DoubleSideClipAngle)
             {
                 m_Report.AddParagraph(Prompts.Instance["JCheckBolts_TensionVerification_Formula_Extended3"]);
-                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBolts_TensionVerification_Formula_Extended_Vals3"], dN, m_nNumberOfIdenticalConnObjs, nTotalNumberofBolts, dM, m_dYmax, m_dSum_yi, k2, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.Valid);
+                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBolts_TensionVerification_Formula_Extended_Vals3"], dN, m_nNumberOfIdenticalConnObjs, nTotalNumberofBolts, dM, m_dYmax, m_dSum_yi, k2, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.NormalStandard);
             }
             else if (Math.Abs(dM) < 1e-06)
             {
                 m_Report.AddParagraph(Prompts.Instance["JCheckBolts_TensionVerification_Formula_Extended"]);
-                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBolts_TensionVerification_Formula_Extended_Vals"], dN, m_nNumberOfIdenticalConnObjs, nTotalNumberofBolts, k2, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.Valid);
+                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBolts_TensionVerification_Formula_Extended_Vals"], dN, m_nNumberOfIdenticalConnObjs, nTotalNumberofBolts, k2, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.NormalStandard);
             }
             else
             {
                 m_Report.AddParagraph(Prompts.Instance["JCheckBolts_TensionVerification_Formula_Extended2"]);
-                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBolts_TensionVerification_Formula_Extended_Vals2"], dM, dHr1, biggerLine, dHr_sum, dN, m_nNumberOfIdenticalConnObjs, nTotalNumberofBolts, k2, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.Valid);
+                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBolts_TensionVerification_Formula_Extended_Vals2"], dM, dHr1, biggerLine, dHr_sum, dN, m_nNumberOfIdenticalConnObjs, nTotalNumberofBolts, k2, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.NormalStandard);
             }
 
             //if only compression appears
             if (dFtEd < 0.0 || JDUtils.Equals(dFtEd, 0.0))
             {
-                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBolts_TensionVerification_Formula1"], dFtEd), ParagraphStatus.Valid);
+                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBolts_TensionVerification_Formula1"], dFtEd), ParagraphStatus.NormalStandard);
                 m_Report.AddParagraph(Prompts.Instance["JCheckBolts_TensionVerification_Formula2"]);
                 m_Report.AddParagraph(Prompts.Instance["JCheck_VerificationNotNecessary"], ParagraphStatus.Note);
                 m_Report.AddParagraph("");
@@ -514,7 +514,7 @@ namespace EC3JointDesign
 
                 m_Report.AddParagraph(Prompts.Instance["JCheckBolts_PunchingVerification1_Formula"]);
                 m_Report.AddParagraph(Prompts.Instance["JCheckBolts_PunchingVerification1_Formula_Extended"]);
-                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBolts_PunchingVerification1_Formula_Extended_Vals"], Math.Abs(dV), m_nNumberOfIdenticalConnObjs, m_nNoOfColumns * m_nNoOfRows, alphaB, k1, m_ConnObjTensileStrength[0], m_BoltPattern.BoltDiameter, m_dTiSum_OnPlate, m_dGammaMb, avValue, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.Valid);
+                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBolts_PunchingVerification1_Formula_Extended_Vals"], Math.Abs(dV), m_nNumberOfIdenticalConnObjs, m_nNoOfColumns * m_nNoOfRows, alphaB, k1, m_ConnObjTensileStrength[0], m_BoltPattern.BoltDiameter, m_dTiSum_OnPlate, m_dGammaMb, avValue, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.NormalStandard);
 
                 retCheck |= m_Report.Inequality("Inequality_Force", Av, m_dMinFvbRd);
             }
@@ -542,7 +542,7 @@ namespace EC3JointDesign
                 double res = 0.6 * Math.PI * dm * t * m_ConnObjTensileStrength[indice] / m_dGammaMb;
                 m_Report.AddParagraph(Prompts.Instance["JCheckBolts_PunchingVerification_Formula"]);
                 m_Report.AddParagraph(Prompts.Instance["JCheckBolts_PunchingVerification_Formula_Extended"]);
-                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBolts_PunchingVerification_Formula_Extended_Vals"], dFtEd, Math.PI, dm, t, m_ConnObjTensileStrength[indice], m_dGammaMb), ParagraphStatus.Valid);
+                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBolts_PunchingVerification_Formula_Extended_Vals"], dFtEd, Math.PI, dm, t, m_ConnObjTensileStrength[indice], m_dGammaMb), ParagraphStatus.NormalStandard);
                 retCheck |= m_Report.Inequality("Inequality_Force", dFtEd, res);
             }
 
@@ -578,7 +578,7 @@ namespace EC3JointDesign
                 fvrd = m_dMinFvbRd;
 
             m_Report.AddParagraph(Prompts.Instance["JCheckBolts_ShearTensionVerification_Formula"]);
-            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBolts_ShearTensionVerification_Formula_Vals"], shearVal, fvrd, Math.Abs(dFtEd), dFtRd), ParagraphStatus.Valid);
+            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBolts_ShearTensionVerification_Formula_Vals"], shearVal, fvrd, Math.Abs(dFtEd), dFtRd), ParagraphStatus.NormalStandard);
             retCheck |= m_Report.Inequality("Inequality", shearVal / fvrd + Math.Abs(dFtEd) / (1.4 * dFtRd), 1.0);
             return retCheck;
         }
@@ -625,7 +625,7 @@ namespace EC3JointDesign
 
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals4"], Math.Abs(dV), m_nNumberOfIdenticalConnObjs,
                         totalNumberOfBolts, m_nNumberOfFrictionPlanes, kS,
-                        m_dFrictionCoefficient, 0.7, m_dFub, dBoltArea, 0.8, tensionForPreload, kSValues[(int)m_SlipResistant]), ParagraphStatus.Valid);
+                        m_dFrictionCoefficient, 0.7, m_dFub, dBoltArea, 0.8, tensionForPreload, kSValues[(int)m_SlipResistant]), ParagraphStatus.NormalStandard);
 
                     retCheck |= m_Report.Inequality("Inequality_Force", Math.Abs(shearVal), shearValDes);
                 }
@@ -656,7 +656,7 @@ namespace EC3JointDesign
             fvbMainBeamWebRd *= Epsilon(0);
 
             m_Report.AddParagraph(Prompts.Instance["JCheckBearingCapacity_Formula"]);
-            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBearingCapacity_Formula_Vals"], Math.Abs(dV1), numberOfBolts[0], dV2, numberOfBolts[1], alphaB, k1, m_ConnObjTensileStrength[1], thickness, m_dTiSum_OnBeam, m_dGammaMb), ParagraphStatus.Valid);
+            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBearingCapacity_Formula_Vals"], Math.Abs(dV1), numberOfBolts[0], dV2, numberOfBolts[1], alphaB, k1, m_ConnObjTensileStrength[1], thickness, m_dTiSum_OnBeam, m_dGammaMb), ParagraphStatus.NormalStandard);
 
             retCheck |= m_Report.Inequality("Inequality_Force", Math.Abs(Fed), fvbMainBeamWebRd);
 
@@ -697,7 +697,7 @@ namespace EC3JointDesign
             nDesignCapacity = netArea * m_dNominalYieldStrength / gammaM0;
 
             m_Report.AddParagraph(Prompts.Instance["JCheckPlate_TensonUltim_Formula2"]);
-            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckPlate_TensonUltim_Formula2_Vals"], Math.Abs(dN), totalNumberOfBolts, netArea, m_dNominalYieldStrength, m_dGammaM0), ParagraphStatus.Valid);
+            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckPlate_TensonUltim_Formula2_Vals"], Math.Abs(dN), totalNumberOfBolts, netArea, m_dNominalYieldStrength, m_dGammaM0), ParagraphStatus.NormalStandard);
 
             retCheck = m_Report.Inequality("Inequality_Force", NStrength, nDesignCapacity);
             return retCheck;
@@ -962,7 +962,7 @@ namespace EC3JointDesign
             else
                 m_Report.AddParagraph(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_UnTh"]);
 
-            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals"], dFvEdNx, dFvEdMx[k_max], dFvEdVy, dFvEdMy[k_max], m_nNumberOfShearPlanes, alphav, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.Valid);
+            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals"], dFvEdNx, dFvEdMx[k_max], dFvEdVy, dFvEdMy[k_max], m_nNumberOfShearPlanes, alphav, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.NormalStandard);
 
             retCheck |= m_Report.Inequality("Inequality_Force", dFvEd, fvrd);
 
@@ -1004,7 +1004,7 @@ namespace EC3JointDesign
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended3"]));
 
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals5"], dFvEdNx, dFvEdMx[k_max], dFvEdVy, dFvEdMy[k_max],
-                        m_nNumberOfFrictionPlanes, kS, m_dFrictionCoefficient, m_dFub, dBoltArea, kSValues[(int)m_SlipResistant]), ParagraphStatus.Valid);
+                        m_nNumberOfFrictionPlanes, kS, m_dFrictionCoefficient, m_dFub, dBoltArea, kSValues[(int)m_SlipResistant]), ParagraphStatus.NormalStandard);
 
                     retCheck |= m_Report.Inequality("Inequality_Force", Math.Abs(dFvEd), shearValDes);
                 }
@@ -1053,7 +1053,7 @@ namespace EC3JointDesign
                         else
                             m_Report.AddParagraph(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_UnTh2"]);
 
-                        m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals2"], Math.Abs(dV), m_nNumberOfIdenticalConnObjs, totalNumberOfBolts, m_nNumberOfShearPlanes, alphav, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.Valid);
+                        m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals2"], Math.Abs(dV), m_nNumberOfIdenticalConnObjs, totalNumberOfBolts, m_nNumberOfShearPlanes, alphav, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.NormalStandard);
 
                         retCheck |= m_Report.Inequality("Inequality_Force", Math.Abs(dFvEd), fvrd);
                         return retCheck;
@@ -1072,7 +1072,7 @@ namespace EC3JointDesign
                         else
                             m_Report.AddParagraph(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_UnTh2"]);
                         m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals2"], dV, m_nNumberOfIdenticalConnObjs,
-                            totalNumberOfBolts, m_nNumberOfShearPlanes, alphav, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.Valid);
+                            totalNumberOfBolts, m_nNumberOfShearPlanes, alphav, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.NormalStandard);
                     }
                     else
                     {
@@ -1085,7 +1085,7 @@ namespace EC3JointDesign
 
                         m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals2"], dN, m_nNumberOfIdenticalConnObjs,
                             totalNumberOfBolts,
-                            m_nNumberOfShearPlanes, alphav, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.Valid);
+                            m_nNumberOfShearPlanes, alphav, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.NormalStandard);
                     }
 
                     retCheck |= m_Report.Inequality("Inequality_Force", dFvEd, fvrd);
@@ -1126,7 +1126,7 @@ namespace EC3JointDesign
                             else
                                 m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_UnTh4"], (NofF > 0.0 ? "+" : "-")));
 
-                            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals7"], dN, totalNumberOfBolts, m_nNumberOfFlanges, (NofF > 0.0 ? "+" : "-"), xFed, totalNumberOfBolts, m_nNumberOfShearPlanes, alphav, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.Valid);
+                            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals7"], dN, totalNumberOfBolts, m_nNumberOfFlanges, (NofF > 0.0 ? "+" : "-"), xFed, totalNumberOfBolts, m_nNumberOfShearPlanes, alphav, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.NormalStandard);
                         }
                         else
                         {
@@ -1138,7 +1138,7 @@ namespace EC3JointDesign
                             else
                                 m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_UnTh5"], (NofF > 0.0 ? "+" : "-")));
 
-                            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals8"], m_SpliceEff.A_flange, m_SpliceEff.A_profile, dN, totalNumberOfBolts, (NofF > 0.0 ? "+" : "-"), xFed, totalNumberOfBolts, m_nNumberOfShearPlanes, alphav, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.Valid);
+                            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals8"], m_SpliceEff.A_flange, m_SpliceEff.A_profile, dN, totalNumberOfBolts, (NofF > 0.0 ? "+" : "-"), xFed, totalNumberOfBolts, m_nNumberOfShearPlanes, alphav, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.NormalStandard);
                         }
 
                         retCheck |= m_Report.Inequality("Inequality_Force", dFvEd, fvrd);
@@ -1160,7 +1160,7 @@ namespace EC3JointDesign
             else
                 m_Report.AddParagraph(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_UnTh"]);
             m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals"], dFvEdNx, dFvEdMx[k_max], dFvEdVy, dFvEdMy[k_max],
-                m_nNumberOfShearPlanes, alphav, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.Valid);
+                m_nNumberOfShearPlanes, alphav, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.NormalStandard);
 
             retCheck |= m_Report.Inequality("Inequality_Force", dFvEd, fvrd);
 
@@ -1195,7 +1195,7 @@ namespace EC3JointDesign
 
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals3"], Math.Abs(dV), m_nNumberOfIdenticalConnObjs,
                         m_nNoOfColumns * m_nNoOfRows, kS,
-                        m_nNumberOfFrictionPlanes, m_dFrictionCoefficient, 0.7, m_dFub, dBoltArea, kSValues[(int)m_SlipResistant]), ParagraphStatus.Valid);
+                        m_nNumberOfFrictionPlanes, m_dFrictionCoefficient, 0.7, m_dFub, dBoltArea, kSValues[(int)m_SlipResistant]), ParagraphStatus.NormalStandard);
 
                     retCheck |= m_Report.Inequality("Inequality_Force", Math.Abs(dFvEd), shearValDes);
                 }
@@ -1247,7 +1247,7 @@ namespace EC3JointDesign
                         m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended4"], (NofF > 0 ? "+" : "-")));
 
                         m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals9"], dN, totalNumberOfBolts, m_nNumberOfFlanges, (NofF > 0 ? "+" : "-"), NF, totalNumberOfBolts,
-                            kS, m_nNumberOfFrictionPlanes, m_dFrictionCoefficient, 0.7, m_dFub, dBoltArea, kSValues[(int)m_SlipResistant]), ParagraphStatus.Valid);
+                            kS, m_nNumberOfFrictionPlanes, m_dFrictionCoefficient, 0.7, m_dFub, dBoltArea, kSValues[(int)m_SlipResistant]), ParagraphStatus.NormalStandard);
                     }
                     else // on the web
                     {
@@ -1261,7 +1261,7 @@ namespace EC3JointDesign
                         m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended6"]));
                         m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals11"], dFvEdNx, dFvEdMx[k_max], dFvEdVy, dFvEdMy[k_max],
                             kS,
-                            m_nNumberOfFrictionPlanes, m_dFrictionCoefficient, 0.7, m_dFub, dBoltArea, kSValues[(int)m_SlipResistant]), ParagraphStatus.Valid);
+                            m_nNumberOfFrictionPlanes, m_dFrictionCoefficient, 0.7, m_dFub, dBoltArea, kSValues[(int)m_SlipResistant]), ParagraphStatus.NormalStandard);
                     }
 
                     retCheck |= m_Report.Inequality("Inequality_Force", Math.Abs(dFvEd), shearValDes);
@@ -1330,7 +1330,7 @@ namespace EC3JointDesign
             m_Report.AddParagraph(Prompts.Instance["JCheck_BoltBearing_Formula"]);
             m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_BoltBearing_Formula_ExtendedEps"], Epsilon(0)));
             m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_BoltBearing_Formula_ExtendedEps_Vals"],
-                Math.Abs(dFvEd), Epsilon(0), alphaB, k1, m_ConnObjTensileStrength[0], m_BoltPattern.BoltDiameter, m_dTiSum_OnPlate, m_dGammaMb), ParagraphStatus.Valid);
+                Math.Abs(dFvEd), Epsilon(0), alphaB, k1, m_ConnObjTensileStrength[0], m_BoltPattern.BoltDiameter, m_dTiSum_OnPlate, m_dGammaMb), ParagraphStatus.NormalStandard);
 
             retCheck |= m_Report.Inequality("Inequality_Force", Math.Abs(dFvEd), fBbPlateRD);
 
@@ -1390,7 +1390,7 @@ namespace EC3JointDesign
             m_Report.AddParagraph(Prompts.Instance["JCheck_BoltBearing_Formula"]);
             m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_BoltBearing_Formula_ExtendedEps"], Epsilon(1)));
             m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_BoltBearing_Formula_ExtendedEps_Vals"],
-                Math.Abs(dFvEd), Epsilon(1), alphaB, k1, m_ConnObjTensileStrength[1], m_BoltPattern.BoltDiameter, m_dTiSum_OnBeam, m_dGammaMb), ParagraphStatus.Valid);
+                Math.Abs(dFvEd), Epsilon(1), alphaB, k1, m_ConnObjTensileStrength[1], m_BoltPattern.BoltDiameter, m_dTiSum_OnBeam, m_dGammaMb), ParagraphStatus.NormalStandard);
 
             retCheck |= m_Report.Inequality("Inequality_Force", Math.Abs(dFvEd), fBbBeamRD);
 
@@ -1423,7 +1423,7 @@ namespace EC3JointDesign
             else
                 m_Report.AddParagraph(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_UnTh"]);
 
-            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals6"], dFvEd, m_nNumberOfShearPlanes, alphav, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.Valid);
+            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals6"], dFvEd, m_nNumberOfShearPlanes, alphav, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.NormalStandard);
 
             retCheck |= m_Report.Inequality("Inequality_Force", dFvEd, fvrd);
 

@@ -128,18 +128,18 @@ namespace EC3JointDesign
         }
         private eJointStatus checkPlate(JointDesignReport Report, RectangularBoltPattern BoltPattern, JointFillerData fillerData, int nTorsorsIndex)
         {
-            eJointStatus Status = eJointStatus.eEverythingOK;
+            eJointStatus Status = eJointStatus.kJointStatusOK;
             double tBased = BoltPattern.TotalVerticalLength;
             ShearVerification ShearChecker = new ShearVerification(EC3Joints.ApexSingleHaunch, new UnitsManager(m_joint.Units), Report,
             m_DesignSystem, BoltPattern, tBased, fillerData.dEndPlateThickness, m_PlateMaterial);
             ShearChecker.NumberOfIdenticalConnObjs = 1;
             ShearChecker.ShearCheckingOnMain = true;
-            Status |= ((ShearChecker.Check(System.Math.Abs(m_dfV_proj[nTorsorsIndex])) == CheckState.eCheckedOK) ? eJointStatus.eEverythingOK : eJointStatus.eStressRatioCheckFail);
+            Status |= ((ShearChecker.Check(System.Math.Abs(m_dfV_proj[nTorsorsIndex])) == CheckState.eVerificationIsMet) ? eJointStatus.kJointStatusOK : eJointStatus.kJointStatusVERIFICATION_FAIL);
             return Status;
         }
         private eJointStatus checkWelds(JointDesignReport Report, JointFillerData fillerData, RectangularBoltPattern BoltPattern, double dFfHEd_sloped, double dFfHEd, double dFfBEd_sloped, double dBeta, int nTorsorsIndex)
         {
-            eJointStatus Status = eJointStatus.eEverythingOK;
+            eJointStatus Status = eJointStatus.kJointStatusOK;
             IBeam MainBeam;
             if (m_MainBeamData.H < m_SecBeamData.H)
                 MainBeam = (IBeam)m_joint.InputObjects[0];
@@ -229,9 +229,9 @@ namespace EC3JointDesign
                 {
                     IProfType secMemProfile = ((IBeam)m_joint.InputObjects[1]).getProfType();
                     secMemProfile.createProfType(fillerData.sHaunchClass1, fillerData.sHaunchSection1);
-                    dWidthFlange = secMemProfile.getGeometricalData(eProfCommonData.kB);
-                    double dBoltedLength = secMemProfile.getGeometricalData(eProfCommonData.kTw);
-                    double dr2 = secMemProfile.getGeometricalData(eProfCommonData.kR2);
+                    dWidthFlange = secMemProfile.getGeometricalData(eProfCommonData.kWidth);
+                    double dBoltedLength = secMemProfile.getGeometricalData(eProfCommonData.pcdProfileWebThickness);
+                    double dr2 = secMemProfile.getGeometricalData(eProfCommonData.kInnerRadius);
                     hd.dWeldLength_FlangePlate.Add((dWidthFlange - dBoltedLength) / 2 - dr2);
                     hd.dWeldLength_FlangePlate.Add((dWidthFlange - dBoltedLength) / 2 - dr2);
                     hd.dWeldLength_FlangePlate.Add(dWidthFlange);

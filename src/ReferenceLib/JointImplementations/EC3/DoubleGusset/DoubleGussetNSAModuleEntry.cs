@@ -125,7 +125,7 @@ namespace EC3JointDesign
 
     AstSTEELAUTOMATIONLib.StressModuleJoint m_joint = null;
 
-    DesignSystem m_DesignSystem = DesignSystem.kImperial;
+    DesignSystem m_DesignSystem = DesignSystem.Imperial;
 
     /// The user pages
 
@@ -167,11 +167,11 @@ namespace EC3JointDesign
     public DoubleGussetDesign()
     {
       m_BoltThreadCondition = eBoltThreadCondition.Threaded;
-      m_DetailedReportFormat = eDetailedReportFormat.RTF;
-      m_ConclusionReportFormat = eTextReportFormat.Standard;
+      m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
+      m_ConclusionReportFormat = eTextReportFormat.kTxtReportFormat;
       m_StandardEN = eStandardEN.EN_10025;
       m_Steel = eSteel.kExposed;
-      m_DisplayOptions = AstDocReport.eDisplayOptions.DisplayParameters;
+      m_DisplayOptions = AstDocReport.eDisplayOptions.kDisplayOptionsUsePlainTextForFormula;
       m_dfMc = new double[1];
       m_dfNc = new double[1];
       m_dfVc = new double[1];
@@ -227,7 +227,7 @@ namespace EC3JointDesign
     /// Export is not supported
     public AstSTEELAUTOMATIONLib.eJointStatus ExportJoint()
     {
-      return AstSTEELAUTOMATIONLib.eJointStatus.kJointNotPossible;
+      return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusNONE;
     }
 
     /// Initializes the design module specific data in joint.
@@ -303,12 +303,12 @@ namespace EC3JointDesign
         JointDesignUtils.ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat"));
       if (fValue == 0)
       {
-        m_DetailedReportFormat = eDetailedReportFormat.RTF;
+        m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
         return m_joint.GetModuleOutputFileName(this) + ".rtf";
       }
       else
       {
-        m_DetailedReportFormat = eDetailedReportFormat.HTML;
+        m_DetailedReportFormat = eDetailedReportFormat.kHTMLReportFormat;
         return m_joint.GetModuleOutputFileName(this) + ".html";
       }
     } // GetLastReportFilename
@@ -381,23 +381,23 @@ namespace EC3JointDesign
     /// Import is not supported
     public AstSTEELAUTOMATIONLib.eJointStatus ImportJoint()
     {
-      return AstSTEELAUTOMATIONLib.eJointStatus.kJointNotPossible;
+      return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusNONE;
     }
 
     /// Presizes the joint
     public AstSTEELAUTOMATIONLib.eJointStatus PresizeJoint()
     {
-      return AstSTEELAUTOMATIONLib.eJointStatus.kJointNotPossible;
+      return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusNONE;
     }
 
     /// Checks the joint.
     public AstSTEELAUTOMATIONLib.eJointStatus CheckJoint()
     {
-      AstSTEELAUTOMATIONLib.eJointStatus eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointNotPossible;
+      AstSTEELAUTOMATIONLib.eJointStatus eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusNONE;
       if (((AstSTEELAUTOMATIONLib.IAstObjectsArr)m_joint.InputObjects).Count < 3)
         return eRet;
       else
-        eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect;
+        eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
       /// Used for report
       JointDesignReport jReport = new JointDesignReport(new UnitsManager(m_joint.Units));
       jReport.Name = Prompts.Instance["DoubleGusset_ReportTitle"];
@@ -420,12 +420,12 @@ namespace EC3JointDesign
       UtilsBase.addLoadingCases(jReport, m_UnitFormattableString, m_dfM1, m_dfN1, m_dfV1, m_sCaseName1);
 
       if (!UtilsBase.checkInputForces(jReport, m_joint, this, m_DetailedReportFormat, m_sCaseName1))
-        return AstSTEELAUTOMATIONLib.eJointStatus.kJointNotPossible;
+        return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusNONE;
 
       UtilsBase.addLoadingCases(jReport, m_UnitFormattableString, m_dfM2, m_dfN2, m_dfV2, m_sCaseName2);
 
       if (!UtilsBase.checkInputForces(jReport, m_joint, this, m_DetailedReportFormat, m_sCaseName2))
-        return AstSTEELAUTOMATIONLib.eJointStatus.kJointNotPossible;
+        return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusNONE;
 
       UtilsBase.addJointDescription(jReport, this, m_UnitFormattableString);
 
@@ -555,11 +555,11 @@ namespace EC3JointDesign
       jReport.SetSupportMathMl(true);
       jReport.SetSupportGreekLetters(true);
 
-      if (m_ConclusionReportFormat == eTextReportFormat.Standard)
+      if (m_ConclusionReportFormat == eTextReportFormat.kTxtReportFormat)
         jReport.GenerateConclusionReport(m_joint.GetModuleOutputFileName(this) + ".txt");
       else
         jReport.GenerateShortReport(m_joint.GetModuleOutputFileName(this) + ".txt");
-      if (m_DetailedReportFormat == eDetailedReportFormat.RTF)
+      if (m_DetailedReportFormat == eDetailedReportFormat.kRTFReportFormat)
         jReport.GenerateDetailedRTFReport(m_joint.GetModuleOutputFileName(this) + ".rtf");
       else
         jReport.GenerateDetailedReport(m_joint.GetModuleOutputFileName(this) + ".html");
@@ -607,7 +607,7 @@ namespace EC3JointDesign
     private AstSTEELAUTOMATIONLib.eJointStatus checkWeldOnEndPlate(JointDesignReport Report,
                                         JointFillerData fillerData, int nTorsorsIndex)
     {
-      AstSTEELAUTOMATIONLib.eJointStatus eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect;
+      AstSTEELAUTOMATIONLib.eJointStatus eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
       double edgeDistance = 0;
       double weldLength = 0;
 
@@ -716,10 +716,10 @@ namespace EC3JointDesign
         ShearCheckingOnMain = true,
       };
 
-      if (newShearChecking.Check(Math.Abs(m_dfVc[nTorsorsIndex])) != CheckState.kOk)
-        return AstSTEELAUTOMATIONLib.eJointStatus.kJointDangerous;
+      if (newShearChecking.Check(Math.Abs(m_dfVc[nTorsorsIndex])) != CheckState.eVerificationIsMet)
+        return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
       else
-        return AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect;
+        return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
     }
 
     /// <summary>
@@ -731,7 +731,7 @@ namespace EC3JointDesign
                                         double dLeftOffset, double dRightOffset,
                                         int nTorsorsIndex)
     {
-      AstSTEELAUTOMATIONLib.eJointStatus eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect;
+      AstSTEELAUTOMATIONLib.eJointStatus eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
       double[] plateParams = new double[2];
       double[] fus = new double[2];
 
@@ -776,19 +776,19 @@ namespace EC3JointDesign
         BrgBolted.BeamWebThickness = m_ProfilesData[1].tf;
 
       if (BrgBolted.Check(0.0, Math.Abs(m_dfNc[nTorsorsIndex]),
-                               Math.Abs(m_dfVc[nTorsorsIndex])) == CheckState.kOk)
-        eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect;
+                               Math.Abs(m_dfVc[nTorsorsIndex])) == CheckState.eVerificationIsMet)
+        eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
       else
-        eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointDangerous;
+        eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
 
       /// check with the shear and tension
       if (m_dfNc[nTorsorsIndex] > 0)
       {
         if (BrgBolted.BoltShearAndTensionVerification(m_dfNc[nTorsorsIndex],
-            m_dfVc[nTorsorsIndex], 0) == CheckState.kOk)
-          eRet |= AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect;
+            m_dfVc[nTorsorsIndex], 0) == CheckState.eVerificationIsMet)
+          eRet |= AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
         else
-          eRet |= AstSTEELAUTOMATIONLib.eJointStatus.kJointDangerous;
+          eRet |= AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
       }
       return eRet;
     }
@@ -800,7 +800,7 @@ namespace EC3JointDesign
                                         JointFillerData fillerData, int nTorsorsIndex)
     {
       /// Perform required weld verifications 
-      int eRet = (int) AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect;
+      int eRet = (int) AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
       Material[] materials = new Material[2];
       /// find the Fu to be used
       materials[0] = fillerData.nCreateEndPlatePg9 == 0 ? m_ProfilesData[0].Material : m_EndPlateMaterial;
@@ -860,10 +860,10 @@ namespace EC3JointDesign
       AstSTEELAUTOMATIONLib.eJointStatus eRet;
       newShearChecking.NumberOfIdenticalConnObjs = 1;
       newShearChecking.ShearCheckingOnMain = true;
-      if (newShearChecking.CheckOnOtherDir(Math.Abs(m_dfNc[nTorsorsIndex])) == CheckState.kOk)
-        eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect;
+      if (newShearChecking.CheckOnOtherDir(Math.Abs(m_dfNc[nTorsorsIndex])) == CheckState.eVerificationIsMet)
+        eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
       else
-        eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointDangerous;
+        eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
 
       newShearChecking.ObjectHeight = dHeight;
       newShearChecking.ShearCheckingOnMain = false;
@@ -871,10 +871,10 @@ namespace EC3JointDesign
       newShearChecking.PositiveSignOfV = m_dfVc[nTorsorsIndex] > 0 ? true : false;
 
       /// Nst + kshear computation 
-      if (newShearChecking.Check(Math.Abs(m_dfVc[nTorsorsIndex])) == CheckState.kOk)
-        eRet |= AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect;
+      if (newShearChecking.Check(Math.Abs(m_dfVc[nTorsorsIndex])) == CheckState.eVerificationIsMet)
+        eRet |= AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
       else
-        eRet |= AstSTEELAUTOMATIONLib.eJointStatus.kJointDangerous;
+        eRet |= AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
 
       return eRet;
     }
@@ -914,10 +914,10 @@ namespace EC3JointDesign
       BrgBolted.Steel = m_Steel;
 
       if (BrgBolted.Check(Math.Abs(m_dfMc[k]), Math.Abs(m_dfNc[k]),
-                                Math.Abs(m_dfVc[k])) != CheckState.kOk)
-        return AstSTEELAUTOMATIONLib.eJointStatus.kJointDangerous;
+                                Math.Abs(m_dfVc[k])) != CheckState.eVerificationIsMet)
+        return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
 
-      return AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect;
+      return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
     }
 
     /// <summary>
@@ -930,7 +930,7 @@ namespace EC3JointDesign
                                           double dDistBtwBeams,
                                         int nTorsorsIndex, int nDiagIndex)
     {
-      AstSTEELAUTOMATIONLib.eJointStatus eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect;
+      AstSTEELAUTOMATIONLib.eJointStatus eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
 
       // Perform required weld verifications 
       Array.Reverse(BoltPattern.IntermedDistRows);
@@ -985,11 +985,11 @@ namespace EC3JointDesign
 
       /// Check tension
       if (nDiagIndex == 1)
-        eRet = NetSection.Check(m_dfN1[nTorsorsIndex]) == CheckState.kOk ?
-                                              AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect : AstSTEELAUTOMATIONLib.eJointStatus.kJointDangerous;
+        eRet = NetSection.Check(m_dfN1[nTorsorsIndex]) == CheckState.eVerificationIsMet ?
+                                              AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK : AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
       else
-        eRet = NetSection.Check(m_dfN2[nTorsorsIndex]) == CheckState.kOk ?
-                                              AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect : AstSTEELAUTOMATIONLib.eJointStatus.kJointDangerous;
+        eRet = NetSection.Check(m_dfN2[nTorsorsIndex]) == CheckState.eVerificationIsMet ?
+                                              AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK : AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
       Array.Reverse(BoltPattern.IntermedDistRows);
       return eRet;
     }
@@ -1002,7 +1002,7 @@ namespace EC3JointDesign
                                         JointFillerData fillerData, int nTorsorsIndex,
                                         int nDiagIndex)
     {
-      AstSTEELAUTOMATIONLib.eJointStatus eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect;
+      AstSTEELAUTOMATIONLib.eJointStatus eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
 
       // check if the flanges or the webs of the bracing are at the edge of the beam
       Utils.isMainBeamRotated((AstSTEELAUTOMATIONLib.IBeam)((AstSTEELAUTOMATIONLib.IAstObjectsArr)m_joint.InputObjects)[nDiagIndex],
@@ -1026,11 +1026,11 @@ namespace EC3JointDesign
       }
 
       if (nDiagIndex == 1)
-        eRet = BracingTension.Check(m_dfN1[nTorsorsIndex]) == CheckState.kOk ?
-                                              AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect : AstSTEELAUTOMATIONLib.eJointStatus.kJointDangerous;
+        eRet = BracingTension.Check(m_dfN1[nTorsorsIndex]) == CheckState.eVerificationIsMet ?
+                                              AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK : AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
       else
-        eRet = BracingTension.Check(m_dfN2[nTorsorsIndex]) == CheckState.kOk ?
-                                              AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect : AstSTEELAUTOMATIONLib.eJointStatus.kJointDangerous;
+        eRet = BracingTension.Check(m_dfN2[nTorsorsIndex]) == CheckState.eVerificationIsMet ?
+                                              AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK : AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
 
       return eRet;
     }
@@ -1045,7 +1045,7 @@ namespace EC3JointDesign
                                           double dEdgeDistTop, double dEdgeDistBottom,
                                             int nTorsorsIndex, int nDiagIndex)
     {
-      AstSTEELAUTOMATIONLib.eJointStatus eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect;
+      AstSTEELAUTOMATIONLib.eJointStatus eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
       double weldThickness = 0;
       bool bBothSides = true;
 
@@ -1142,7 +1142,7 @@ namespace EC3JointDesign
                                         JointFillerData fillerData,
                                         int nTorsorsIndex, int nDiagIndex)
     {
-      AstSTEELAUTOMATIONLib.eJointStatus eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect;
+      AstSTEELAUTOMATIONLib.eJointStatus eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
       double[] plateParams = new double[2];
       double[] fus = new double[2];
 
@@ -1208,11 +1208,11 @@ namespace EC3JointDesign
       BrgBolted.Steel = m_Steel;
 
       if (nDiagIndex == 1)
-        eRet = BrgBolted.Check(0, Math.Abs(m_dfN1[nTorsorsIndex]), 0.0) == CheckState.kOk ?
-                                              AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect : AstSTEELAUTOMATIONLib.eJointStatus.kJointDangerous;
+        eRet = BrgBolted.Check(0, Math.Abs(m_dfN1[nTorsorsIndex]), 0.0) == CheckState.eVerificationIsMet ?
+                                              AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK : AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
       else
-        eRet = BrgBolted.Check(0, Math.Abs(m_dfN2[nTorsorsIndex]), 0.0) == CheckState.kOk ?
-                                              AstSTEELAUTOMATIONLib.eJointStatus.kJointCorrect : AstSTEELAUTOMATIONLib.eJointStatus.kJointDangerous;
+        eRet = BrgBolted.Check(0, Math.Abs(m_dfN2[nTorsorsIndex]), 0.0) == CheckState.eVerificationIsMet ?
+                                              AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK : AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
       return eRet;
     }
 
@@ -1998,9 +1998,9 @@ namespace EC3JointDesign
       // Check whether is the main beam the real or physical Axis
       try
       {
-        AstSTEELAUTOMATIONLib.IPoint3dArray arrIntersectPoint = diag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kCLineVisModelContext).intersectWithLine(line);
+        AstSTEELAUTOMATIONLib.IPoint3dArray arrIntersectPoint = diag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kTrueSolidCenterLine).intersectWithLine(line);
         if (arrIntersectPoint.Count == 0)
-          arrIntersectPoint = diag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kAllSolidphysical).intersectWithLine(line);
+          arrIntersectPoint = diag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line);
 
         if (arrIntersectPoint.Count > 0)
         {
@@ -2113,7 +2113,7 @@ namespace EC3JointDesign
 
       StartPUNKTForBeams11.orthoProject(planeFace);
 
-      if (!main.IsKindOf(AstSTEELAUTOMATIONLib.eClassType.kCurvedBeam))
+      if (!main.IsKindOf(AstSTEELAUTOMATIONLib.eClassType.eBentBeam))
       {
         tempPlane.CreateFromPointAndNormal(main.PhysicalCSMid.Origin, main.PhysicalCSMid.YAxis);
         StartPUNKTForBeams11.orthoProject(tempPlane);
@@ -2250,9 +2250,9 @@ namespace EC3JointDesign
       // Check whether is the main beam the real or physical Axis
       try
       {
-        AstSTEELAUTOMATIONLib.IPoint3dArray arrIntersectPoint = diag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kCLineVisModelContext).intersectWithLine(line);
+        AstSTEELAUTOMATIONLib.IPoint3dArray arrIntersectPoint = diag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kTrueSolidCenterLine).intersectWithLine(line);
         if (arrIntersectPoint.Count == 0)
-          arrIntersectPoint = diag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kAllSolidphysical).intersectWithLine(line);
+          arrIntersectPoint = diag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line);
 
         if (arrIntersectPoint.Count > 0)
         {
@@ -2346,10 +2346,10 @@ namespace EC3JointDesign
       {
         line1 = (AstSTEELAUTOMATIONLib.ILine3d)new DSCGEOMCOMLib.Line3dClass();
         line1.CreateFromVectorAndPoint(BeamMidPoint, Direction2);
-        AstSTEELAUTOMATIONLib.IPoint3dArray arrIntersectPoint = diag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kUnNotched).intersectWithLine(line);
+        AstSTEELAUTOMATIONLib.IPoint3dArray arrIntersectPoint = diag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalSimple).intersectWithLine(line);
         Direct12.Multiply(-1);
         if (arrIntersectPoint.Count == 0)
-          arrIntersectPoint = diag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kAllSolidphysical).intersectWithLine(line);
+          arrIntersectPoint = diag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line);
 
         if (arrIntersectPoint.Count > 0)
         {
@@ -2371,7 +2371,7 @@ namespace EC3JointDesign
           ptGusset.setFrom(ptFirst);
 
           /// Intersect the main member across the gusset
-          AstSTEELAUTOMATIONLib.IAstModeler mainModeler = main.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kCLineVisModelContext);
+          AstSTEELAUTOMATIONLib.IAstModeler mainModeler = main.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kTrueSolidCenterLine);
           line1.CreateFromVectorAndPoint(ptFirst, Direction2);
           arrIntersectPoint = mainModeler.intersectWithLine(line1);
           if (arrIntersectPoint.Count > 0)
@@ -2655,7 +2655,7 @@ namespace EC3JointDesign
     private void setDefaultValues(bool bUsedForChecking, out bool bShowLoadCaseName)
     {
       bShowLoadCaseName = true;
-      m_DesignSystem = DesignSystem.kImperial;
+      m_DesignSystem = DesignSystem.Imperial;
       JointDesignUtils.Utils.getDesignSystem(m_joint, ref m_DesignSystem);
 
       m_BoltThreadCondition = (eBoltThreadCondition)JointDesignUtils.Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this,
@@ -2840,7 +2840,7 @@ namespace EC3JointDesign
 
       AstSTEELAUTOMATIONLib.IPlane planeSplit = (AstSTEELAUTOMATIONLib.IPlane)new DSCGEOMCOMLib.planeClass();
       AstSTEELAUTOMATIONLib.IPlane planeLeg = (AstSTEELAUTOMATIONLib.IPlane)new DSCGEOMCOMLib.planeClass();
-      diag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.kRefAxisBotFlgLeft, out AstSTEELAUTOMATIONLib.IPoint3d ptKLowLeft,
+      diag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.eAxis_X7Y_BottomLeft, out AstSTEELAUTOMATIONLib.IPoint3d ptKLowLeft,
         out AstSTEELAUTOMATIONLib.IVector3d vectEndFlgLeftToFlgRight);
       AstSTEELAUTOMATIONLib.IPoint3d ptKLowRight;
       if (isBeamFlangsParallelToDiag)
@@ -2848,7 +2848,7 @@ namespace EC3JointDesign
         diag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.kRefAxisCentrMid, out ptKLowRight,
           out vectEndFlgLeftToFlgRight);
         planeSplit.CreateFromPointAndNormal(ptKLowRight, diagZAxis);
-        diag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.kRefAxisBotFlgRight, out ptKLowRight,
+        diag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.eAxis_X1Y_BottomRight, out ptKLowRight,
           out vectEndFlgLeftToFlgRight);
         planeLeg.CreateFromPointAndNormal(ptKLowLeft, diagYAxis);
       }
@@ -2857,7 +2857,7 @@ namespace EC3JointDesign
         diag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.kRefAxisCentrMid, out ptKLowRight,
           out vectEndFlgLeftToFlgRight);
         planeSplit.CreateFromPointAndNormal(ptKLowRight, diagYAxis);
-        diag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.kRefAxisTopFlgLeft, out ptKLowRight,
+        diag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.eAxis_X3Y_TopLeft, out ptKLowRight,
           out vectEndFlgLeftToFlgRight);
         planeLeg.CreateFromPointAndNormal(ptKLowLeft, diagZAxis);
       }
@@ -2884,9 +2884,9 @@ namespace EC3JointDesign
       else
       {
         if (isBeamFlangsParallelToDiag)
-          diag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.kRefAxisBotFlgRight, out ptKLowRight, out vectEndFlgLeftToFlgRight);
+          diag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.eAxis_X1Y_BottomRight, out ptKLowRight, out vectEndFlgLeftToFlgRight);
         else
-          diag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.kRefAxisTopFlgLeft, out ptKLowRight, out vectEndFlgLeftToFlgRight);
+          diag.getRefAxisWCS(AstSTEELAUTOMATIONLib.eProfRefAxis.eAxis_X3Y_TopLeft, out ptKLowRight, out vectEndFlgLeftToFlgRight);
         vectEndFlgLeftToFlgRight = ptKLowRight.Subtract(ptKLowLeft);
         dResult = vectEndFlgLeftToFlgRight.Length;
         dResult *= 0.5;

@@ -8,7 +8,7 @@ namespace EC3JointDesign
 	{
 		public ClipAngleSkewedDesign()
 		{
-			m_DesignSystem = JointDesignUtils.DesignSystem.DSMetric;
+			m_DesignSystem = JointDesignUtils.DesignSystem.DesignSystem_SI;
 			m_nRecalculateSimpleMaxTorsor = 0;
 
 			m_sCaseName = new string[1];
@@ -24,11 +24,11 @@ namespace EC3JointDesign
 			m_dfBottomCopeDepth = 0.0;
 
 			m_BoltThreadCondition = eBoltThreadCondition.Threaded;
-			m_DetailedReportFormat = JointDesignUtils.eDetailedReportFormat.kRtf;
-			m_ConclusionReportFormat = JointDesignUtils.eTextReportFormat.kTxt;
+			m_DetailedReportFormat = JointDesignUtils.eDetailedReportFormat.kRTFReportFormat;
+			m_ConclusionReportFormat = JointDesignUtils.eTextReportFormat.kTxtReportFormat;
 			m_StandardEN = eStandardEN.EN_10025;
 			m_Steel = eSteel.kExposed;
-			m_DisplayOptions = AstDocReport.eDisplayOptions.kMathML;
+			m_DisplayOptions = AstDocReport.eDisplayOptions.kDisplayOptionsUsePlainTextForFormula;
 
 			m_dfAngleThickness = 0.0;
 			m_dfAngleLength = 0.0;
@@ -172,7 +172,7 @@ namespace EC3JointDesign
 		}
 		public AstSTEELAUTOMATIONLib.eJointStatus ExportJoint()
 		{
-			return AstSTEELAUTOMATIONLib.eJointStatus.eOk;
+			return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
 		}
 
 		public void InitializeDesignModuleData()
@@ -237,12 +237,12 @@ namespace EC3JointDesign
 
 				if (nReportFormat == 0)
 				{
-					m_DetailedReportFormat = JointDesignUtils.eDetailedReportFormat.kRtf;
+					m_DetailedReportFormat = JointDesignUtils.eDetailedReportFormat.kRTFReportFormat;
 					return m_joint.GetModuleOutputFileName(this) + ".rtf";
 				}
 				else
 				{
-					m_DetailedReportFormat = JointDesignUtils.eDetailedReportFormat.kHtm;
+					m_DetailedReportFormat = JointDesignUtils.eDetailedReportFormat.kHTMLReportFormat;
 					return m_joint.GetModuleOutputFileName(this) + ".html";
 				}
 			}
@@ -292,17 +292,17 @@ namespace EC3JointDesign
 
 		public AstSTEELAUTOMATIONLib.eJointStatus ImportJoint()
 		{
-			return AstSTEELAUTOMATIONLib.eJointStatus.eOk;
+			return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
 		}
 
 		public AstSTEELAUTOMATIONLib.eJointStatus CheckJoint()
 		{
-			AstSTEELAUTOMATIONLib.eJointStatus eStatus = AstSTEELAUTOMATIONLib.eJointStatus.eOk;
+			AstSTEELAUTOMATIONLib.eJointStatus eStatus = AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
 			if (m_joint.InputObjects.Count != 2)
 				return eStatus;
 
 
-			eStatus = AstSTEELAUTOMATIONLib.eJointStatus.eCheckedOk;
+			eStatus = AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
 			JointDesignReport Report = new JointDesignReport(new JointDesignUtils.UnitsManager(m_joint.Units));
 			Report.Name = Prompts.Instance["ClipAngleSkewed_ReportTitle"];
 			bool bShowLoadCaseName;
@@ -322,7 +322,7 @@ namespace EC3JointDesign
 			JointDesignUtils.UtilsBase.addForcesAtEdges();
 			JointDesignUtils.UtilsBase.addLoadingCases(Report, m_UnitFormattableString, new double[m_dfN.Length], m_dfN, m_dfV, m_sCaseName);
 			if (!JointDesignUtils.UtilsBase.checkInputForces(Report, m_joint, this, m_DetailedReportFormat, m_sCaseName))
-				return AstSTEELAUTOMATIONLib.eJointStatus.eOk;
+				return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
 
 			JointDesignUtils.UtilsBase.addJointDescription(Report, this, m_UnitFormattableString);
 			JointDesignUtils.UtilsBase.addJointDetailPictures(Report, m_joint, this, m_DetailedReportFormat, "EC3ClipAngleSkewed_NSAModule");
@@ -383,12 +383,12 @@ namespace EC3JointDesign
 			Report.SetDisplayFormula(m_DisplayOptions);
 			Report.SetSupportMathMl(true);
 			Report.SetSupportGreekLetters(true);
-			if (m_ConclusionReportFormat == JointDesignUtils.eTextReportFormat.kTxt)
+			if (m_ConclusionReportFormat == JointDesignUtils.eTextReportFormat.kTxtReportFormat)
 				Report.GenerateConclusionReport(m_joint.GetModuleOutputFileName(this) + ".txt");
 			else
 				Report.GenerateShortReport(m_joint.GetModuleOutputFileName(this) + ".txt");
 
-			if (m_DetailedReportFormat == JointDesignUtils.eDetailedReportFormat.kRtf)
+			if (m_DetailedReportFormat == JointDesignUtils.eDetailedReportFormat.kRTFReportFormat)
 				Report.GenerateDetailedRTFReport(m_joint.GetModuleOutputFileName(this) + ".rtf");
 			else
 				Report.GenerateDetailedReport(m_joint.GetModuleOutputFileName(this) + ".html");
@@ -400,7 +400,7 @@ namespace EC3JointDesign
 
 		public AstSTEELAUTOMATIONLib.eJointStatus PresizeJoint()
 		{
-			return AstSTEELAUTOMATIONLib.eJointStatus.eOk;
+			return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
 		}
 		#endregion
 
@@ -483,10 +483,10 @@ namespace EC3JointDesign
 			BoltCheck.StandardEN = m_StandardEN;
 			BoltCheck.Steel = m_Steel;
 
-			eStatus = BoltCheck.Check(0.0, m_dfN_projOnMain[nTorsorsIndex], m_dfV_projOnMain[nTorsorsIndex]) == JointDesignUtils.CheckState.kOk ? AstSTEELAUTOMATIONLib.eJointStatus.eCheckedOk : AstSTEELAUTOMATIONLib.eJointStatus.eCheckedNok;
+			eStatus = BoltCheck.Check(0.0, m_dfN_projOnMain[nTorsorsIndex], m_dfV_projOnMain[nTorsorsIndex]) == JointDesignUtils.CheckState.eVerificationIsMet ? AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK : AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
 			if (m_dfN_projOnMain[nTorsorsIndex] > 0.0)
 			{
-				eStatus |= BoltCheck.BoltShearAndTensionVerification(m_dfN_projOnMain[nTorsorsIndex], m_dfV_projOnMain[nTorsorsIndex], 0) == JointDesignUtils.CheckState.kOk ? AstSTEELAUTOMATIONLib.eJointStatus.eCheckedOk : AstSTEELAUTOMATIONLib.eJointStatus.eCheckedNok;
+				eStatus |= BoltCheck.BoltShearAndTensionVerification(m_dfN_projOnMain[nTorsorsIndex], m_dfV_projOnMain[nTorsorsIndex], 0) == JointDesignUtils.CheckState.eVerificationIsMet ? AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK : AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
 			}
 
 			return eStatus;
@@ -546,7 +546,7 @@ namespace EC3JointDesign
 			BoltCheck.StandardEN = m_StandardEN;
 			BoltCheck.Steel = m_Steel;
 
-			return BoltCheck.Check(0.0, m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == JointDesignUtils.CheckState.kOk ? AstSTEELAUTOMATIONLib.eJointStatus.eCheckedOk : AstSTEELAUTOMATIONLib.eJointStatus.eCheckedNok;
+			return BoltCheck.Check(0.0, m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]) == JointDesignUtils.CheckState.eVerificationIsMet ? AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK : AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
 		}
 
 		private AstSTEELAUTOMATIONLib.eJointStatus checkWeldOnMain(JointDesignReport Report, JointFillerData fillerData, int nTorsorsIndex)
@@ -657,7 +657,7 @@ namespace EC3JointDesign
 
 			ShearCheck.IsEccentric = true;
 			ShearCheck.PositiveSignOfV = m_dfV_proj[nTorsorsIndex] > 0.0;
-			return ShearCheck.Check(System.Math.Abs(m_dfV_proj[nTorsorsIndex])) == JointDesignUtils.CheckState.kOk ? AstSTEELAUTOMATIONLib.eJointStatus.eCheckedOk : AstSTEELAUTOMATIONLib.eJointStatus.eCheckedNok;
+			return ShearCheck.Check(System.Math.Abs(m_dfV_proj[nTorsorsIndex])) == JointDesignUtils.CheckState.eVerificationIsMet ? AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK : AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
 		}
 
 		private AstSTEELAUTOMATIONLib.eJointStatus checkAngleOnSecondary(JointDesignReport Report, JointDesignUtils.RectangularBoltPattern BoltPattern, JointFillerData fillerData, int nTorsorsIndex)
@@ -666,7 +666,7 @@ namespace EC3JointDesign
 			ShearCheck.NumberOfIdenticalConnObjs = (fillerData.nNoAngles == 0 ? 2 : 1);
 			ShearCheck.PositiveSignOfV = m_dfV_proj[nTorsorsIndex] > 0.0;
 			ShearCheck.IsEccentric = true;
-			return ShearCheck.Check(System.Math.Abs(m_dfV_proj[nTorsorsIndex])) == JointDesignUtils.CheckState.kOk ? AstSTEELAUTOMATIONLib.eJointStatus.eCheckedOk : AstSTEELAUTOMATIONLib.eJointStatus.eCheckedNok;
+			return ShearCheck.Check(System.Math.Abs(m_dfV_proj[nTorsorsIndex])) == JointDesignUtils.CheckState.eVerificationIsMet ? AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK : AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
 		}
 
 		private AstSTEELAUTOMATIONLib.eJointStatus checkBeam(JointDesignReport Report, JointDesignUtils.RectangularBoltPattern BoltPattern, JointFillerData fillerData, int nTorsorsIndex)
@@ -690,7 +690,7 @@ namespace EC3JointDesign
 			BeamCheck.BottomOffset = JointDesignUtils.Utils.getSecBeamHeightAtShortening(m_joint.InputObjects[0] as AstSTEELAUTOMATIONLib.Beam, m_joint.InputObjects[1] as AstSTEELAUTOMATIONLib.Beam) - dCutLength - (dWebCutStartFromTop + m_dfTopCopeDepth) - m_dfBottomCopeDepth;
 			BeamCheck.LeftOffset = -fillerData.dCutBack;                       
 			BeamCheck.PositiveSignOfV = m_dfV_proj[nTorsorsIndex] > 0.0;
-			return BeamCheck.Check(System.Math.Abs(m_dfV_proj[nTorsorsIndex])) == JointDesignUtils.CheckState.kOk ? AstSTEELAUTOMATIONLib.eJointStatus.eCheckedOk : AstSTEELAUTOMATIONLib.eJointStatus.eCheckedNok;
+			return BeamCheck.Check(System.Math.Abs(m_dfV_proj[nTorsorsIndex])) == JointDesignUtils.CheckState.eVerificationIsMet ? AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK : AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
 		}
 		
 		private AstSTEELAUTOMATIONLib.eJointStatus checkCopedBeamStrength(JointDesignReport Report, JointFillerData fillerData, int nTorsorsIndex)
@@ -710,7 +710,7 @@ namespace EC3JointDesign
 			{
 				if (fillerData.nBottomCope > 1 || m_dfBottomCopeDepth < 0.0 || JointDesignUtils.Utils.Equals(m_dfBottomCopeDepth, 0.0) || m_dfBottomCopeLength < 0.0 || JointDesignUtils.Utils.Equals(m_dfBottomCopeLength, 0.0))
 				{
-					return AstSTEELAUTOMATIONLib.eJointStatus.eCheckedOk;
+					return AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
 				}
 			}
 
@@ -722,7 +722,7 @@ namespace EC3JointDesign
 			((AstSTEELAUTOMATIONLib.Beam)m_joint.InputObjects[1]).getCutOuterCS(true, (AstSTEELAUTOMATIONLib.Beam)m_joint.InputObjects[0], -1, ref cs, ref be, true);
 			AstSTEELAUTOMATIONLib.ILine3d line = new DSCGEOMCOMLib.Line3dClass();
 			line.CreateFromVectorAndPoint(cs.Origin, cs.ZAxis);
-			AstSTEELAUTOMATIONLib.IPoint3dArray pts = (m_joint.InputObjects[0] as AstSTEELAUTOMATIONLib.Beam).getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kWithoutCutBacks).intersectWithLine(line);
+			AstSTEELAUTOMATIONLib.IPoint3dArray pts = (m_joint.InputObjects[0] as AstSTEELAUTOMATIONLib.Beam).getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalSimple).intersectWithLine(line);
 			if (pts.Count > 0)
 				JointDesignUtils.Utils.SortPoints(ref pts, cs.ZAxis);
 			AstSTEELAUTOMATIONLib.IPoint3d point = new DSCGEOMCOMLib.Point3dClass();
@@ -731,7 +731,7 @@ namespace EC3JointDesign
 				point.setFrom(pts[pts.Count - 1]);
 			CopedBeamCheck.PlasticSectionModulus = JointDesignUtils.PlasticModulus.GetPlasticModulus((AstSTEELAUTOMATIONLib.Beam)m_joint.InputObjects[1], m_dfTopCopeDepth, m_dfBottomCopeDepth, point);
 
-			return CopedBeamCheck.Check(System.Math.Abs(m_dfV_proj[nTorsorsIndex])) == JointDesignUtils.CheckState.kOk ? AstSTEELAUTOMATIONLib.eJointStatus.eCheckedOk : AstSTEELAUTOMATIONLib.eJointStatus.eCheckedNok;
+			return CopedBeamCheck.Check(System.Math.Abs(m_dfV_proj[nTorsorsIndex])) == JointDesignUtils.CheckState.eVerificationIsMet ? AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK : AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusVERIFICATION_FAIL;
 		}
 
 
@@ -1043,7 +1043,7 @@ namespace EC3JointDesign
 		{
 			bShowLoadCaseName = true;
 
-			m_DesignSystem = JointDesignUtils.DesignSystem.DSMetric;
+			m_DesignSystem = JointDesignUtils.DesignSystem.DesignSystem_SI;
 			JointDesignUtils.Utils.getDesignSystem(m_joint, ref m_DesignSystem);
 
 			m_BoltThreadCondition = (eBoltThreadCondition)JointDesignUtils.Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "BoltThreadCondition", 0);
@@ -1107,7 +1107,7 @@ namespace EC3JointDesign
 					((AstSTEELAUTOMATIONLib.Beam)m_joint.InputObjects[nSide]).getCutOuterCS(true, (AstSTEELAUTOMATIONLib.Beam)m_joint.InputObjects[0], -1, ref cs, ref be, true);
 					AstSTEELAUTOMATIONLib.ILine3d line = new DSCGEOMCOMLib.Line3dClass();
 					line.CreateFromVectorAndPoint(cs.Origin, cs.ZAxis);
-					AstSTEELAUTOMATIONLib.IPoint3dArray pts = (m_joint.InputObjects[0] as AstSTEELAUTOMATIONLib.Beam).getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kWithoutCutBacks).intersectWithLine(line);
+					AstSTEELAUTOMATIONLib.IPoint3dArray pts = (m_joint.InputObjects[0] as AstSTEELAUTOMATIONLib.Beam).getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalSimple).intersectWithLine(line);
 					if (pts.Count > 0)
 						JointDesignUtils.Utils.SortPoints(ref pts, cs.ZAxis);
 					AstSTEELAUTOMATIONLib.IPoint3d point = new DSCGEOMCOMLib.Point3dClass();

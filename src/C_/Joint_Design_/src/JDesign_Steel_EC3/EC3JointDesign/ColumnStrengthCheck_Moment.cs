@@ -58,7 +58,7 @@ namespace EC3JointDesign
 
         public CheckState Check(double dM, double dN, double dV)
         {
-            CheckState result = CheckState.kOk;
+            CheckState result = CheckState.eVerificationIsMet;
             //specitication EN1993 S-6.4.8.2
             double dHf;
             result |= CheckColumn(dM, dN, dV, out dHf);
@@ -77,7 +77,7 @@ namespace EC3JointDesign
         /// <param name="dHf"> Height of main beam</param>
         private CheckState CheckColumnBuckling(double dM, double dN, double dHf)
         {
-            CheckState result = CheckState.kOk;
+            CheckState result = CheckState.eVerificationIsMet;
             //shouldn't enter the check if base plate
             if (m_EC3Joint == EC3Joints.TubeBasePlate || m_EC3Joint == EC3Joints.BasePlateCut || m_EC3Joint == EC3Joints.BasePlate)
             {
@@ -130,7 +130,7 @@ namespace EC3JointDesign
                 {
                     formulaValues = formulaValues.Replace('+', '-');
                 }
-                m_Report.AddParagraph(formulaValues, ParagraphStatus.kText | ParagraphStatus.kFormula);
+                m_Report.AddParagraph(formulaValues, ParagraphStatus.NormalStandard | ParagraphStatus.NormalStandard);
                 result |= m_Report.Inequality("Inequality_Force", dEquivNL, dCapacity);
             }
             return result;
@@ -146,7 +146,7 @@ namespace EC3JointDesign
         /// <returns></returns>
         private CheckState CheckColumn(double dM, double dN, double dV, out double dHf)
         {
-            CheckState result = CheckState.kOk;
+            CheckState result = CheckState.eVerificationIsMet;
 
             double dGammaM0 = Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess.AstorJointsCalculation.Instance.getPartialSafetyFactors("gammaM0");
             double dGammaM1 = Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess.AstorJointsCalculation.Instance.getPartialSafetyFactors("gammaM1");
@@ -169,7 +169,7 @@ namespace EC3JointDesign
             double dFactor = Math.Sqrt(0.235 / m_ColumnProfData.Material.Fy);
             double dLimit = 69;
 
-            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_ColumnConditions_Formula_Vals"], dAlias, m_ColumnProfData.tw, dLimit, dFactor), ParagraphStatus.kText | ParagraphStatus.kFormula);
+            m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_ColumnConditions_Formula_Vals"], dAlias, m_ColumnProfData.tw, dLimit, dFactor), ParagraphStatus.NormalStandard | ParagraphStatus.NormalStandard);
             result |= m_Report.Inequality("Inequality", dAlias / m_ColumnProfData.tw, dLimit * dFactor);
             //	ALL CONDITION  - modification factor due to beam H-beams -> Shearing section EN-1993 S-6.2.6.3
             dHf = m_dSecBeamHeight - m_dSecBeamFlangeThickness;
@@ -428,10 +428,10 @@ namespace EC3JointDesign
                         dM, dHf, Math.Abs(dN), (0.9), m_ColumnProfData.Material.Fy, dVShearArea, Math.Sqrt(3.0), dGammaM0) + subCasesValues;
                 }
 
-                m_Report.AddParagraph(formula, ParagraphStatus.kText | ParagraphStatus.kFormula);
+                m_Report.AddParagraph(formula, ParagraphStatus.NormalStandard | ParagraphStatus.NormalStandard);
                 if (beforeformula.Length != 0)
                 {
-                    m_Report.AddParagraph(beforeformula, ParagraphStatus.kText | ParagraphStatus.kFormula);
+                    m_Report.AddParagraph(beforeformula, ParagraphStatus.NormalStandard | ParagraphStatus.NormalStandard);
                 }
                 result |= m_Report.Inequality("Inequality_Force", Math.Abs(dVWpEd), dVWpRd);
             }
@@ -444,14 +444,14 @@ namespace EC3JointDesign
                     m_Report.AddParagraph(Prompts.Instance["JCheck_CircularColumnShear_Formula_Extended"]);
                     //values
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_CircularColumnShear_Formula_Extended_Vals"],
-                        Math.Abs(dVWpEd), (0.9), m_ColumnProfData.Material.Fy, dVShearArea, Math.Sqrt(3.0), dGammaM0), ParagraphStatus.kText | ParagraphStatus.kFormula);
+                        Math.Abs(dVWpEd), (0.9), m_ColumnProfData.Material.Fy, dVShearArea, Math.Sqrt(3.0), dGammaM0), ParagraphStatus.NormalStandard | ParagraphStatus.NormalStandard);
                 }
                 else
                 {
                     m_Report.AddParagraph(Prompts.Instance["JCheck_ColumnShear_Formula_Extended"]);
                     //values
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_ColumnShear_Formula_Extended_Vals"],
-                        dM, dHf, Math.Abs(dN), (0.9), m_ColumnProfData.Material.Fy, dVShearArea, Math.Sqrt(3.0), dGammaM0), ParagraphStatus.kText | ParagraphStatus.kFormula);
+                        dM, dHf, Math.Abs(dN), (0.9), m_ColumnProfData.Material.Fy, dVShearArea, Math.Sqrt(3.0), dGammaM0), ParagraphStatus.NormalStandard | ParagraphStatus.NormalStandard);
                 }
 
                 result |= m_Report.Inequality("Inequality_Force", Math.Abs(dVWpEd), dVWpRd);
@@ -500,7 +500,7 @@ namespace EC3JointDesign
             }
             if (dNEd < 0.0)
             {
-                m_Report.AddParagraph(Prompts.Instance["JCheck_VerificationNotNecessary"], ParagraphStatus.kSuccess);
+                m_Report.AddParagraph(Prompts.Instance["JCheck_VerificationNotNecessary"], ParagraphStatus.Note);
                 m_Report.AddParagraph("");
             }
             if (beforeCorrectionVal > 1E-6 || (StiffenerInspector.FcDiagStRd > 1E-6 && ((StiffenerInspector.FcWcEd - StiffenerInspector.FcWcRd - beforeCorrectionVal) > 0.0)))
@@ -543,9 +543,9 @@ namespace EC3JointDesign
                         Math.Abs(dN), (dOmegaWc), (dKbetawp), dBeff, dTWCWebDoubler, m_ColumnProfData.Material.Fy, dGammaM0, (dOmegaWc), (dKbetawp), dRho, dBeff,
                         dTWCWebDoubler, m_ColumnProfData.Material.Fy, dGammaM1) + subCasesValues;
                 }
-                m_Report.AddParagraph(formula, ParagraphStatus.kText | ParagraphStatus.kFormula);
+                m_Report.AddParagraph(formula, ParagraphStatus.NormalStandard | ParagraphStatus.NormalStandard);
                 formula = GenericString.Format(Prompts.Instance["JFEqualMin2F"], Math.Min(dCapacity, dCapacityKwca), dCapacity, dCapacityKwca);
-                m_Report.AddParagraph(formula, ParagraphStatus.kText | ParagraphStatus.kFormula);
+                m_Report.AddParagraph(formula, ParagraphStatus.NormalStandard | ParagraphStatus.NormalStandard);
                 result |= m_Report.Inequality("Inequality_Force", dNEd, dCapacityOptimized);
             }
             else
@@ -565,15 +565,15 @@ namespace EC3JointDesign
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_ColumnCompression_Formula_Extended_Vals"], dM, dHf, Math.Abs(dN),
                         (dOmegaWc), (dKbetawp), dBeff, dTWCWebDoubler, m_ColumnProfData.Material.Fy, dGammaM0,
                         (dOmegaWc), (dKbetawp), dRho, dBeff, dTWCWebDoubler,
-                        m_ColumnProfData.Material.Fy, dGammaM1), ParagraphStatus.kText | ParagraphStatus.kFormula);
+                        m_ColumnProfData.Material.Fy, dGammaM1), ParagraphStatus.NormalStandard | ParagraphStatus.NormalStandard);
                 }
                 else
                 {
                     m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheck_ColumnCompression_Formula_Extended_Vals"].Replace("+", "-"), dM, dHf,
                         Math.Abs(dN), (dOmegaWc), (dKbetawp), dBeff, dTWCWebDoubler, m_ColumnProfData.Material.Fy, dGammaM0, (dOmegaWc), (dKbetawp), dRho, dBeff,
-                        dTWCWebDoubler, m_ColumnProfData.Material.Fy, dGammaM1), ParagraphStatus.kText | ParagraphStatus.kFormula);
+                        dTWCWebDoubler, m_ColumnProfData.Material.Fy, dGammaM1), ParagraphStatus.NormalStandard | ParagraphStatus.NormalStandard);
                 }
-                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JFEqualMin2F"], Math.Min(dCapacity, dCapacityKwca), dCapacity, dCapacityKwca), ParagraphStatus.kText | ParagraphStatus.kFormula);
+                m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JFEqualMin2F"], Math.Min(dCapacity, dCapacityKwca), dCapacity, dCapacityKwca), ParagraphStatus.NormalStandard | ParagraphStatus.NormalStandard);
                 result |= m_Report.Inequality("Inequality_Force", dNEd, dCapacityOptimized);
             }
             return result;
