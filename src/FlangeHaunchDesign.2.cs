@@ -126,10 +126,10 @@ namespace EC3JointDesign
             fillerData.dColumnStiff2Thickness = Utils.getJointParameter(m_joint, "ColumnStiff2Thickness", w_ok);
             fillerData.dColumnStiff3Thickness = Utils.getJointParameter(m_joint, "ColumnStiff3Thickness", w_ok);
             fillerData.dColumnStiff4Thickness = Utils.getJointParameter(m_joint, "RafterStiff4Thickness", w_ok);
-            fillerData.nJustification1 = Utils.getJointParameter(m_joint, "Justification1", (int)eJustification.ePosJustification);
-            fillerData.nJustification2 = Utils.getJointParameter(m_joint, "Justification2", (int)eJustification.ePosJustification);
-            fillerData.nJustification3 = Utils.getJointParameter(m_joint, "Justification3", (int)eJustification.ePosJustification);
-            fillerData.nJustification4 = Utils.getJointParameter(m_joint, "Justification4", (int)eJustification.ePosJustification);
+            fillerData.nJustification1 = Utils.getJointParameter(m_joint, "Justification1", (int)eJustification.eJustificationCenter);
+            fillerData.nJustification2 = Utils.getJointParameter(m_joint, "Justification2", (int)eJustification.eJustificationCenter);
+            fillerData.nJustification3 = Utils.getJointParameter(m_joint, "Justification3", (int)eJustification.eJustificationCenter);
+            fillerData.nJustification4 = Utils.getJointParameter(m_joint, "Justification4", (int)eJustification.eJustificationCenter);
             fillerData.dColumnStiff1Length = Utils.getJointParameter(m_joint, "ColumnStiff1Length", 50d);
             fillerData.dColumnStiff2Length = Utils.getJointParameter(m_joint, "ColumnStiff2Length", 50d);
             fillerData.dColumnStiff3Length = Utils.getJointParameter(m_joint, "ColumnStiff3Length", 50d);

@@ -2,6 +2,7 @@ using System.Collections;
 
 using System.Linq;
 using System.Windows.Forms;
+using CheckState = JointDesignUtils.CheckState;
 using System.ComponentModel;
 
 using Autodesk.AdvanceSteel.DotNetRoots;

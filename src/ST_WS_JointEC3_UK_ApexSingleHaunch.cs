@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Linq;
 using System.Windows.Forms;
+using CheckState = JointDesignUtils.CheckState;
 
 using AstSTEELAUTOMATIONLib;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;

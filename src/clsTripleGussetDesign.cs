@@ -5,6 +5,7 @@ using JointDesignUtils;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
 using System.Windows.Forms;
 using AxASTCONTROLSLib;
+using CheckState = JointDesignUtils.CheckState;
 
 namespace EC3JointDesign
 {

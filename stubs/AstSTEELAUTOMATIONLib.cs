@@ -162,21 +162,6 @@ namespace AstSTEELAUTOMATIONLib
         {
             return this as T;
         }
-
-        // beam members read on the joint's input objects directly
-        public virtual ICS3d PhysicalCSStart { get { throw new InvalidCastException("not a beam"); } }
-
-        public virtual IPoint3d StartPoint { get { throw new InvalidCastException("not a beam"); } }
-
-        public virtual IAstModeler getAstModeler(eBodyContext context)
-        {
-            throw new InvalidCastException("not a beam");
-        }
-
-        public void getCutOuterCS(bool bOuter, AstObject other, int nCut, ref ICS3d cs, ref eBeamEnd end, bool bExtended = false)
-        {
-            ((IBeam)this).getCutOuterCS(bOuter, (IBeam)other, nCut, ref cs, ref end, bExtended);
-        }
     }
 
     public interface IAstObjectsArr
@@ -185,13 +170,22 @@ namespace AstSTEELAUTOMATIONLib
         AstObject this[int index] { get; }
     }
 
-    public class AstObjectsArr : IAstObjectsArr
+    /// <summary>The joint's input or created objects; an item is the object itself, whatever its interfaces.</summary>
+    public interface IJointObjects
+    {
+        int Count { get; }
+        dynamic this[int index] { get; }
+    }
+
+    public class AstObjectsArr : IAstObjectsArr, IJointObjects
     {
         public readonly List<AstObject> Items = new List<AstObject>();
 
         public int Count { get { return Items.Count; } }
 
-        public AstObject this[int index] { get { return Items[index]; } }
+        public dynamic this[int index] { get { return Items[index]; } }
+
+        AstObject IAstObjectsArr.this[int index] { get { return Items[index]; } }
     }
 
     public interface IEqualPartObject
@@ -255,6 +249,17 @@ namespace AstSTEELAUTOMATIONLib
 
     public interface Beam : IBeam
     {
+    }
+
+    public static class BeamExtensions
+    {
+        /// <summary>The cut at the end of a beam that lies at the other beam, given back through out parameters.</summary>
+        public static void getCutOuterCS(this IBeam beam, bool bOuter, IBeam other, int nCut, out ICS3d cs, out eBeamEnd end)
+        {
+            cs = null;
+            end = eBeamEnd.BE_NONE;
+            beam.getCutOuterCS(bOuter, other, nCut, ref cs, ref end);
+        }
     }
 
     public interface IBentBeam : IBeam
@@ -338,7 +343,7 @@ namespace AstSTEELAUTOMATIONLib
                 || (type == eClassType.kBoxSect && (m_ProfType.Section.Shape == "R"));
         }
 
-        public override IPoint3d StartPoint { get { return Geo.P(m_Start.x, m_Start.y, m_Start.z); } }
+        public IPoint3d StartPoint { get { return Geo.P(m_Start.x, m_Start.y, m_Start.z); } }
 
         public IPoint3d EndPoint { get { return Geo.P(m_End.x, m_End.y, m_End.z); } }
 
@@ -359,7 +364,7 @@ namespace AstSTEELAUTOMATIONLib
             return Geo.P(m_Start.x + t * m_X.x, m_Start.y + t * m_X.y, m_Start.z + t * m_X.z);
         }
 
-        public override ICS3d PhysicalCSStart { get { return CSAt(m_Start); } }
+        public ICS3d PhysicalCSStart { get { return CSAt(m_Start); } }
 
         public ICS3d PhysicalCSEnd { get { return CSAt(m_End); } }
 
@@ -372,7 +377,7 @@ namespace AstSTEELAUTOMATIONLib
             return m_ProfType;
         }
 
-        public override IAstModeler getAstModeler(eBodyContext context)
+        public IAstModeler getAstModeler(eBodyContext context)
         {
             return new BoxModeler(this);
         }
@@ -858,7 +863,7 @@ namespace AstSTEELAUTOMATIONLib
     /// <summary>A property page the host shows in the joint dialog: the window and its title prompt.</summary>
     public class RulePage
     {
-        public int hWnd { get; set; }
+        public long hWnd { get; set; }
         public int title { get; set; }
     }
 
@@ -885,8 +890,8 @@ namespace AstSTEELAUTOMATIONLib
 
     public interface IStressModuleJoint
     {
-        IAstObjectsArr InputObjects { get; }
-        IAstObjectsArr CreatedObjects { get; }
+        IJointObjects InputObjects { get; }
+        IJointObjects CreatedObjects { get; }
         object Units { get; }
         bool UseDetailedTorsors { get; }
         RulePage CreateRulePage();
@@ -920,9 +925,9 @@ namespace AstSTEELAUTOMATIONLib
             UseDetailedTorsors = true;
         }
 
-        public IAstObjectsArr InputObjects { get { return m_Input; } }
+        public IJointObjects InputObjects { get { return m_Input; } }
 
-        public IAstObjectsArr CreatedObjects { get { return m_Created; } }
+        public IJointObjects CreatedObjects { get { return m_Created; } }
 
         public void AddInputObject(AstObject obj)
         {

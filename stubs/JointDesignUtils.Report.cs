@@ -315,14 +315,15 @@ namespace JointDesignUtils
         public static void addConnectedElements(JointDesignReportBase report, StressModuleJoint joint, UnitFormattableString ufs, List<string> names)
         {
             var rows = new List<string[]> { new[] { "Element", "Section", "Material" } };
-            for (int i = 0; i < joint.InputObjects.Count; i++)
+            var objects = (IAstObjectsArr)joint.InputObjects;
+            for (int i = 0; i < objects.Count; i++)
             {
                 string sName = names != null && i < names.Count ? names[i] : "Element " + (i + 1);
-                var beam = joint.InputObjects[i] as IBeam;
+                var beam = objects[i] as IBeam;
                 if (beam != null)
                     rows.Add(new[] { sName, ((DSCPROFILESACCESSCOMLib.ProfType)beam.getProfType()).Section.Name, beam.Material });
                 else
-                    rows.Add(new[] { sName, joint.InputObjects[i].RoleObject != null ? joint.InputObjects[i].RoleObject.Name : "", joint.InputObjects[i].Material });
+                    rows.Add(new[] { sName, objects[i].RoleObject != null ? objects[i].RoleObject.Name : "", objects[i].Material });
             }
             LastDescription(report).AddTable(Table("Connected elements", rows));
         }

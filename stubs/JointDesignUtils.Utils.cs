@@ -383,9 +383,10 @@ namespace JointDesignUtils
 
         public static T GetObject<T>(StressModuleJoint joint, Func<T, bool> filter) where T : class
         {
-            for (int i = 0; i < joint.CreatedObjects.Count; i++)
+            var objects = (IAstObjectsArr)joint.CreatedObjects;
+            for (int i = 0; i < objects.Count; i++)
             {
-                var o = joint.CreatedObjects[i] as T;
+                var o = objects[i] as T;
                 if (o != null && filter(o)) return o;
             }
             return null;
@@ -395,9 +396,10 @@ namespace JointDesignUtils
         public static List<IBolt> GetBolts<T>(StressModuleJoint joint, Func<T, bool> filter) where T : class
         {
             var res = new List<IBolt>();
-            for (int i = 0; i < joint.CreatedObjects.Count; i++)
+            var objects = (IAstObjectsArr)joint.CreatedObjects;
+            for (int i = 0; i < objects.Count; i++)
             {
-                var b = joint.CreatedObjects[i] as IBolt;
+                var b = objects[i] as IBolt;
                 if (b == null) continue;
                 var conn = b.GetConnectedObjects();
                 for (int j = 0; j < conn.Count; j++)
@@ -419,6 +421,11 @@ namespace JointDesignUtils
         }
 
         /// <summary>The point where the axes of the joint's first two beams meet (or come closest).</summary>
+        public static void getIntersectionPoint(IJointObjects objects, out IPoint3d pt, object reserved = null)
+        {
+            getIntersectionPoint((IAstObjectsArr)objects, out pt, reserved);
+        }
+
         public static void getIntersectionPoint(IAstObjectsArr objects, out IPoint3d pt, object reserved = null)
         {
             var b1 = objects[0] as StraightBeam;
@@ -622,7 +629,7 @@ namespace JointDesignUtils
         /// <summary>The secondary beam's forces in two given directions.</summary>
         public static void getCombinedForcesDataAtMainWithRef(IBeam mainBeam, IBeam secBeam, object reserved, double dN, double dV,
             double dEx, double dEy, IVector3d vRef1, IVector3d vRef2, out double dNproj, out double dVproj,
-            out object oM, out object oV, out object oN1, out object oN2)
+            out double dM, out double dVm, out double dN1, out double dN2)
         {
             var s = B(secBeam);
             var x = SecDirFromMain(B(mainBeam), s);
@@ -630,10 +637,10 @@ namespace JointDesignUtils
             var F = Geo.V(dN * x.x + dV * z.x, dN * x.y + dV * z.y, dN * x.z + dV * z.z);
             dNproj = Geo.Dot(F, Geo.Unit(vRef1));
             dVproj = Geo.Dot(F, Geo.Unit(vRef2));
-            oM = dNproj * dEy + dVproj * dEx;
-            oV = dVproj;
-            oN1 = dNproj;
-            oN2 = 0.0;
+            dM = dNproj * dEy + dVproj * dEx;
+            dVm = dVproj;
+            dN1 = dNproj;
+            dN2 = 0.0;
         }
 
         /// <summary>Distance between the bolt gauge lines of a beam's flanges (DSTV w1), or of an angle's leg.</summary>

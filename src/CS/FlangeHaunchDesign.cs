@@ -13,34 +13,9 @@ namespace EC3JointDesign
 {
     #region COM class for FlangeHaunch
 
-    [Guid("8399FCCC-A169-4111-B70D-0A75AB2FCA38")]
-    [ComVisible(true)]
     //NOTE: by design the first interface is the [default] for COM client.
     public partial class FlangeHaunchDesign : INodeStressAppModule, INodeStressAppModuleExtension
     {
-        #region Class members
-        private StressModuleJoint m_joint;
-        private DesignSystem m_DesignSystem;
-        private string[] m_sCaseName;
-        private double[] m_dfV,m_dfN,m_dfM;
-        private double[] m_dfV_proj,m_dfN_proj;
-        private Material m_PlateMaterial;
-        private Material m_HaunchMaterial;
-        private double m_dSecBeamFlangeThick;
-        private double m_dSecBeamHeight;
-        private double m_dHaunchHeight;
-        private double m_dHaunchLength;
-        private double m_dHaunchFlange;
-        private double m_dTopSecOff;
-        private double m_dBottomSecOff;
-        private bool m_bHaunchDirSameAsZWCS;
-        private List<WeldInfo> m_WeldsThickness;
-        private List<List<double>> m_ConclusionDiagramValues;
-        private bool m_bFlangeHaunchMissing;
-        private ICS3d m_ColumnCS;
-        private ProfileData[] m_ProfilesData;
-        #endregion
-
         #region Private methods
 
         private eJointStatus checkHaunchAndRafter(JointDesignReport Report, JointFillerData fillerData, StiffenersStrengthCheck stiffenerInspector, out double dFfHEd_sloped, out double dFfHEd, out double dFfBEd_sloped, out double dBeta, int nTorsorsIndex)

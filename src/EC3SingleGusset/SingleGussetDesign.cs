@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using CheckState = JointDesignUtils.CheckState;
 
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
 

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
+using CheckState = JointDesignUtils.CheckState;
 using System.Runtime.InteropServices;
 using JointDesignUtils;
 using DSCGEOMCOMLib;

@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 using System.ComponentModel;
 using System.Windows.Forms;
+using CheckState = JointDesignUtils.CheckState;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;

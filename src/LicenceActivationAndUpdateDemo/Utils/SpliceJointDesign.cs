@@ -1,11 +1,13 @@
 using System.Collections.Generic;
 using System.Reflection;
 using System.Windows.Forms;
+using CheckState = JointDesignUtils.CheckState;
 using System.Runtime.InteropServices;
 using System;
 
 using Autodesk.AdvanceSteel.DotNetRoots.Units;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
+using DatabaseAccess = Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
 using Autodesk.AdvanceSteel.DotNetRoots.Utility;
 
 using JointDesignUtils;

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Windows.Forms;
+using CheckState = JointDesignUtils.CheckState;
 using System.Runtime.InteropServices;
 using AstSTEELAUTOMATIONLib;
 using JointDesignUtils;

@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
 using System.Windows.Forms;
+using CheckState = JointDesignUtils.CheckState;
 using System.Runtime.InteropServices;
 using AstDocReport;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;

@@ -3,13 +3,12 @@ using System.Collections.Generic;
 using Autodesk.AdvanceSteel.DotNetRoots.RCWrappers;
 using Autodesk.AdvanceSteel.DotNetRoots.Units;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
-using EC3JointDesign.EC3Utils;
+using static EC3JointDesign.EC3Utils;
 using JB = EC3JointDesign.JointBreakdown;
 using DS = JointDesignUtils.DesignSystem;
 using JointDesignUtils;
 using Utils = JointDesignUtils.Utils;
 using AstorJointsCalc = Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess.AstorJointsCalculation;
-using FH = EC3JointDesign.FrameData.FieldHelper;
 
 namespace EC3JointDesign
 {

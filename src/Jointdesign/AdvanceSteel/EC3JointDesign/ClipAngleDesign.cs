@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows.Forms;
+using CheckState = JointDesignUtils.CheckState;
 using System.Runtime.InteropServices;
 
 using AstSTEELAUTOMATIONLib;
@@ -709,7 +710,7 @@ namespace EC3JointDesign
 
             computeInertiaMomentsForWeldAtSecondary(dWeldLenTop, dWeldLenRight, dWeldLineLength, fillerData.dWeldThicknessMain, out dIx, out dIy);
             double Cx, Cy;
-            WeldInfo.ComponentOfRadialDistance(dWeldLenTop + fillerData.dWeldThicknessMain, dWeldLenRight + fillerData.dWeldThicknessMain, dWeldLineLength, fillerData.dWeldThicknessMain, out Cx, out Cy);
+            EC3JointDesign.WeldInfo.ComponentOfRadialDistance(dWeldLenTop + fillerData.dWeldThicknessMain, dWeldLenRight + fillerData.dWeldThicknessMain, dWeldLineLength, fillerData.dWeldThicknessMain, out Cx, out Cy);
             double dTotalWeldLen = dWeldLenTop + dWeldLenRight + dWeldLineLength - 6 * fillerData.dWeldThicknessMain;
             
             WeldInfo WeldInfo = new WeldInfo(1, fillerData.dWeldThicknessMain,
@@ -767,7 +768,7 @@ namespace EC3JointDesign
 
             computeInertiaMomentsForWeldAtSecondary(dWeldLenRight, dCleatSecLength, dWeldLineLength, fillerData.dWeldThicknessSec, out dIx, out dIy);
             double Cx, Cy;
-            WeldInfo.ComponentOfRadialDistance(dWeldLenRight + fillerData.dWeldThicknessSec, dCleatSecLength + fillerData.dWeldThicknessSec, dWeldLineLength, fillerData.dWeldThicknessSec, out Cx, out Cy);
+            EC3JointDesign.WeldInfo.ComponentOfRadialDistance(dWeldLenRight + fillerData.dWeldThicknessSec, dCleatSecLength + fillerData.dWeldThicknessSec, dWeldLineLength, fillerData.dWeldThicknessSec, out Cx, out Cy);
             double dTotalWeldLen = dWeldLenRight + dCleatSecLength + dWeldLineLength - 6 * fillerData.dWeldThicknessSec;
 
             WeldInfo WeldInfo = new WeldInfo(1, fillerData.dWeldThicknessSec,

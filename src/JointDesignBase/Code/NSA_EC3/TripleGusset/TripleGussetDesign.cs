@@ -11,10 +11,8 @@ using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
 
 namespace EC3JointDesign
 {
-	[Guid("9F3806DA-DEC5-481A-B8D8-48BA7F4984B0"), ComVisible(true)]
 	public partial class TripleGussetDesign : INodeStressAppModule, INodeStressAppModuleExtension
 	{
-        private UnitFormattableString GenericString => EC3Utils.GenericString;
         
         #region constructors
 		public TripleGussetDesign()

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
+using CheckState = JointDesignUtils.CheckState;
 using Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess;
 using AstDocReport;
 using DSCGEOMCOMLib;

@@ -1302,26 +1302,26 @@ namespace EC3JointDesign
 			DSCGEOMCOMLib.Point3d PtWLTo = new DSCGEOMCOMLib.Point3dClass();
 			DSCGEOMCOMLib.Point3d PtWTo = new DSCGEOMCOMLib.Point3dClass();
 
-			((DSCGEOMCOMLib.IPoint3d)PtWT).Create(dWeldLenTop, dWeldLenRight, 0.0);
-			((DSCGEOMCOMLib.IPoint3d)PtWRT).Create(0.0, dWeldLenRight, 0.0);
-			((DSCGEOMCOMLib.IPoint3d)PtWRB).Create(0.0, 0.0, 0.0);
-			((DSCGEOMCOMLib.IPoint3d)PtWB).Create(dWeldLenBottom, 0.0, 0.0);
-			((DSCGEOMCOMLib.IPoint3d)PtWLB).Create(dWeldLenBottom, -dWeldThick, 0.0);
-			((DSCGEOMCOMLib.IPoint3d)PtWLBo).Create(-dWeldThick, -dWeldThick, 0.0);
-			((DSCGEOMCOMLib.IPoint3d)PtWLTo).Create(-dWeldThick, dWeldLenRight + dWeldThick, 0.0);
-			((DSCGEOMCOMLib.IPoint3d)PtWTo).Create(dWeldLenTop, dWeldLenRight + dWeldThick, 0.0);
+			((DSCGEOMCOMLib.Point3d)PtWT).Create(dWeldLenTop, dWeldLenRight, 0.0);
+			((DSCGEOMCOMLib.Point3d)PtWRT).Create(0.0, dWeldLenRight, 0.0);
+			((DSCGEOMCOMLib.Point3d)PtWRB).Create(0.0, 0.0, 0.0);
+			((DSCGEOMCOMLib.Point3d)PtWB).Create(dWeldLenBottom, 0.0, 0.0);
+			((DSCGEOMCOMLib.Point3d)PtWLB).Create(dWeldLenBottom, -dWeldThick, 0.0);
+			((DSCGEOMCOMLib.Point3d)PtWLBo).Create(-dWeldThick, -dWeldThick, 0.0);
+			((DSCGEOMCOMLib.Point3d)PtWLTo).Create(-dWeldThick, dWeldLenRight + dWeldThick, 0.0);
+			((DSCGEOMCOMLib.Point3d)PtWTo).Create(dWeldLenTop, dWeldLenRight + dWeldThick, 0.0);
 
 			DSCGEOMCOMLib.AugPolygon3dClass Polygon3dWeldTop = new DSCGEOMCOMLib.AugPolygon3dClass();
-			((DSCGEOMCOMLib.IAugPolygon3d)Polygon3dWeldTop).AppendVertex(PtWT);
-			((DSCGEOMCOMLib.IAugPolygon3d)Polygon3dWeldTop).AppendVertex(PtWRT);
-			((DSCGEOMCOMLib.IAugPolygon3d)Polygon3dWeldTop).AppendVertex(PtWRB);
-			((DSCGEOMCOMLib.IAugPolygon3d)Polygon3dWeldTop).AppendVertex(PtWB);
-			((DSCGEOMCOMLib.IAugPolygon3d)Polygon3dWeldTop).AppendVertex(PtWLB);
-			((DSCGEOMCOMLib.IAugPolygon3d)Polygon3dWeldTop).AppendVertex(PtWLBo);
-			((DSCGEOMCOMLib.IAugPolygon3d)Polygon3dWeldTop).AppendVertex(PtWLTo);
-			((DSCGEOMCOMLib.IAugPolygon3d)Polygon3dWeldTop).AppendVertex(PtWTo);
+			((DSCGEOMCOMLib.AugPolygon3d)Polygon3dWeldTop).AppendVertex(PtWT);
+			((DSCGEOMCOMLib.AugPolygon3d)Polygon3dWeldTop).AppendVertex(PtWRT);
+			((DSCGEOMCOMLib.AugPolygon3d)Polygon3dWeldTop).AppendVertex(PtWRB);
+			((DSCGEOMCOMLib.AugPolygon3d)Polygon3dWeldTop).AppendVertex(PtWB);
+			((DSCGEOMCOMLib.AugPolygon3d)Polygon3dWeldTop).AppendVertex(PtWLB);
+			((DSCGEOMCOMLib.AugPolygon3d)Polygon3dWeldTop).AppendVertex(PtWLBo);
+			((DSCGEOMCOMLib.AugPolygon3d)Polygon3dWeldTop).AppendVertex(PtWLTo);
+			((DSCGEOMCOMLib.AugPolygon3d)Polygon3dWeldTop).AppendVertex(PtWTo);
 
-			((DSCGEOMCOMLib.IAugPolygon3d)Polygon3dWeldTop).GetMomentsOfInertia(out dIx, out dIy, out dIxy, out PtWT);
+			((DSCGEOMCOMLib.AugPolygon3d)Polygon3dWeldTop).GetMomentsOfInertia(out dIx, out dIy, out dIxy, out PtWT);
 
 
 		}
