@@ -88,7 +88,7 @@ namespace Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess
             { 140007, "Number" },
             { 140008, "Grade" },
             { 140009, "Assembly" },
-            { 140010, "Hole diameter" },
+            { 140010, "Hole clearance" },
             { 140011, "Tensile stress area" }
         };
 
@@ -253,9 +253,26 @@ namespace Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess
             return getWeldName((int)id);
         }
 
+        private static readonly Dictionary<int, string> m_BoltNames = new Dictionary<int, string>
+        {
+            { 1, "Bolts of the end plate" }, { 2, "Anchor bolts" }, { 3, "Bolts on the main member" },
+            { 4, "Bolts on the secondary beam" }, { 5, "Bolts of the first bracing" }, { 6, "Bolts of the second bracing" },
+            { 7, "Bolts of the end plate on the column" }, { 8, "Bolts of the gusset on the column" },
+            { 9, "Bolts through the main web" }, { 13, "Bolts of the third bracing" },
+            { 14, "Web plate bolts, first beam" }, { 15, "Web plate bolts, second beam" },
+            { 16, "Upper flange plate bolts, first beam" }, { 17, "Upper flange plate bolts, second beam" },
+            { 18, "Lower flange plate bolts, first beam" }, { 19, "Lower flange plate bolts, second beam" },
+            { (int)JointDesignTypeE.ShearPlate, "Bolts of the shear plate" },
+            { (int)eBoltNames.kCreatDGB1, "Bolts of the bracing on the gusset" },
+            { (int)eBoltNames.kCreatEPGPB1, "Bolts of the end plate" },
+            { (int)eBoltNames.kCreatBGB1, "Bolts of the gusset on the column" }
+        };
+
+        /// <summary>The interface name of a group of bolts, by its id.</summary>
         public string getBoltName(int nId)
         {
-            return "Bolts " + nId.ToString(CultureInfo.InvariantCulture);
+            string sName;
+            return m_BoltNames.TryGetValue(nId, out sName) ? sName : "Bolts";
         }
 
         public string getBoltName(eBoltNames id)

@@ -59,7 +59,8 @@ namespace JointDesignUtils
 
     /// <summary>
     /// Formats values into prompt strings: "{0:Force}" shows the value with the report's unit of forces,
-    /// "{0}" a number with two decimals (or a string as it is), "{0:N}" or "{0:0.00e0}" a .NET number format.
+    /// "{0}" or "{0:N}" a plain number with at most two decimals (or a string as it is), "{0:0.00e0}" a .NET number
+    /// format.
     /// </summary>
     public class UnitFormattableString
     {
@@ -94,7 +95,7 @@ namespace JointDesignUtils
             double dDivisor;
             if (sKind != null && UnitsManager.GetUnit(sKind, out sSymbol, out dDivisor))
                 return Number(d / dDivisor) + " " + sSymbol;
-            if (!string.IsNullOrEmpty(sKind))
+            if (!string.IsNullOrEmpty(sKind) && sKind != "N")
             {
                 try
                 {
