@@ -43,11 +43,11 @@ namespace JointDesignUtils
         MSOffice = 2
     }
 
-    /// <summary>Format of the conclusion text (module setting "ConclusionReportFormat").</summary>
+    /// <summary>Format of the conclusion text (module setting "ConclusionReportFormat"): the conclusion, or (1) the whole
+    /// report as text.</summary>
     public enum eTextReportFormat
     {
-        kTxtReportFormat = 0,
-        Conclusion = 1
+        kTxtReportFormat = 0
     }
 
     /// <summary>Categories of the defaults table (ASDefaultsProvider).</summary>
@@ -139,7 +139,7 @@ namespace JointDesignUtils
         {
             { "S235", new[] { 235.0, 360.0 } },
             { "S275", new[] { 275.0, 430.0 } },
-            { "S355", new[] { 355.0, 490.0 } },
+            { "S355", new[] { 355.0, 510.0 } },
             { "S420", new[] { 420.0, 520.0 } },
             { "S450", new[] { 440.0, 550.0 } },
             { "S460", new[] { 460.0, 540.0 } }

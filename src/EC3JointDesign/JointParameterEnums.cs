@@ -30,12 +30,16 @@ namespace EC3JointDesign
         AutomaticBetweenFlanges = 2
     }
 
+    /// <summary>
+    /// How the bolts of the two legs stand to each other (0: at the same heights; as ClipAngleSkewedDesign reads the
+    /// values: 1, 2 staggered by half a pitch, 3 one row fewer on the main member, 4 one row fewer on the secondary)
+    /// </summary>
     public enum eBoltsStaggerType
     {
-        NoStagger = 0,
         StaggerTopRow = 1,
         StaggerBottomRow = 2,
-        NoStaggerSecondary = 3
+        NoStagger = 3,
+        NoStaggerSecondary = 4
     }
 
     /// <summary>

@@ -36,6 +36,11 @@ namespace EC3JointDesign.Tests
             return lines.Where(l => !items.Any(i => l.StartsWith(i + " "))).ToList();
         }
 
+        public static List<string> Concat(this List<string> lines, params string[] extra)
+        {
+            return lines.Concat(extra.AsEnumerable()).ToList();
+        }
+
         public static Run Check(IEnumerable<string> lines)
         {
             string sDir = Path.Combine(Path.GetTempPath(), "EC3JointDesign.Tests", Guid.NewGuid().ToString("N"));

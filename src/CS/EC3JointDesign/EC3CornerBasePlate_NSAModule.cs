@@ -351,7 +351,7 @@ namespace EC3JointDesign
             if (nConclusionReportFormat == 0)
                 m_ConclusionReportFormat = eTextReportFormat.kTxtReportFormat;
             else
-                m_ConclusionReportFormat = eTextReportFormat.Conclusion;
+                m_ConclusionReportFormat = eTextReportFormat.kTxtReportFormat;
 
             //Detailed report format: Older versions use RTF, newest versions use html.
             int nReportFormat = (int)Utils.GetOrInitJointNSAModuleSpecificData(m_joint, this, "ReportFormat", ASDefaultsProvider.Instance.GetDefaultInt(0, "JointDesignReportFormat"));

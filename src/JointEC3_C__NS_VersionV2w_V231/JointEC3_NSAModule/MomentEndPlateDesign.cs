@@ -73,7 +73,7 @@ namespace EC3JointDesign
 			m_nRecalculateSimpleMaxTorsor = 0;
 			m_BoltThreadCondition = eBoltThreadCondition.Threaded;
 			m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
-			m_ConclusionReportFormat = eTextReportFormat.Conclusion;
+			m_ConclusionReportFormat = eTextReportFormat.kTxtReportFormat;
 			m_StandardEN = eStandardEN.EN_10025;
 			m_Steel = eSteel.kExposed;
 			m_sCaseName = new string[1];
@@ -389,7 +389,7 @@ namespace EC3JointDesign
 
 			Report.SetSupportMathMl(true);
 			Report.SetSupportGreekLetters(true);
-			if(m_ConclusionReportFormat == eTextReportFormat.Conclusion)
+			if(m_ConclusionReportFormat == eTextReportFormat.kTxtReportFormat)
 			{
 				Report.GenerateConclusionReport(m_joint.GetModuleOutputFileName(this) + ".txt");
 			}

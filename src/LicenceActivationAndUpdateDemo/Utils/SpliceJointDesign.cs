@@ -32,7 +32,7 @@ namespace EC3JointDesign
 
          m_BoltThreadCondition = eBoltThreadCondition.Threaded;
          m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
-         m_ConclusionReportFormat = eTextReportFormat.Conclusion;
+         m_ConclusionReportFormat = eTextReportFormat.kTxtReportFormat;
          m_StandardEN = eStandardEN.EN_10025;
          m_Steel = eSteel.kExposed;
          m_BoltsOption = eBoltsOption.Normal;
@@ -318,7 +318,7 @@ namespace EC3JointDesign
          Report.SetSupportMathMl(true);
          Report.SetSupportGreekLetters(true);
 
-         if (m_ConclusionReportFormat != eTextReportFormat.Conclusion)
+         if (m_ConclusionReportFormat != eTextReportFormat.kTxtReportFormat)
             Report.GenerateShortReport(this.m_joint.GetModuleOutputFileName(this) + ".txt");
          else
             Report.GenerateConclusionReport(this.m_joint.GetModuleOutputFileName(this) + ".txt");

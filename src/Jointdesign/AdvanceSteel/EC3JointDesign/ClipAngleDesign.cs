@@ -98,7 +98,7 @@ namespace EC3JointDesign
 
             m_BoltThreadCondition = eBoltThreadCondition.Threaded;
             m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
-            m_ConclusionReportFormat = eTextReportFormat.Conclusion;
+            m_ConclusionReportFormat = eTextReportFormat.kTxtReportFormat;
             m_StandardEN = eStandardEN.EN_10025;
             m_Steel = eSteel.kExposed;
             m_DisplayOptions = eDisplayOptions.kDisplayOptionsUsePlainTextForFormula;
@@ -363,7 +363,7 @@ namespace EC3JointDesign
             Rep.SetSupportMathMl(true);
             Rep.SetSupportGreekLetters(true);
 
-            if (m_ConclusionReportFormat == eTextReportFormat.Conclusion)
+            if (m_ConclusionReportFormat == eTextReportFormat.kTxtReportFormat)
                 Rep.GenerateConclusionReport(m_joint.GetModuleOutputFileName(this) + ".txt");
             else
                 Rep.GenerateShortReport(m_joint.GetModuleOutputFileName(this) + ".txt");

@@ -96,7 +96,7 @@ namespace EC3JointDesign
             m_nRecalculateSimpleMaxTorsor = 0;
             m_BoltThreadCondition = eBoltThreadCondition.Threaded;
             m_DetailedReportFormat = eDetailedReportFormat.kRTFReportFormat;
-            m_ConclusionReportFormat = eTextReportFormat.Conclusion;
+            m_ConclusionReportFormat = eTextReportFormat.kTxtReportFormat;
             m_StandardEN = eStandardEN.EN_10025;
             m_Steel = eSteel.kExposed;
             m_BoltsOption = eBoltsOption.Normal;
@@ -500,7 +500,7 @@ namespace EC3JointDesign
             doubleSideClipAngleReport.SetSupportMathMl(true);
             doubleSideClipAngleReport.SetSupportGreekLetters(true);
 
-            if (m_ConclusionReportFormat == eTextReportFormat.Conclusion)
+            if (m_ConclusionReportFormat == eTextReportFormat.kTxtReportFormat)
             {
                 doubleSideClipAngleReport.GenerateConclusionReport(m_joint.GetModuleOutputFileName(this) + @".txt");
             }
