@@ -742,6 +742,8 @@ namespace JointDesignUtils
             { "0/HoleTolerance", 2.0 },
             { "0/ConnectionDiameter", 20.0 },
             { "200/Material", "S235" },
+            { "203/FitDistFlangeOuter", 10.0 },
+            { "203/FitDistFlangeSide", 10.0 },
             { "300/Thickness", 10.0 },
             { "300/Material", "S235" },
             { "301/Thickness", 10.0 },

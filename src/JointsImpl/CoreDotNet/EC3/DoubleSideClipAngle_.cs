@@ -1841,6 +1841,7 @@ namespace EC3JointDesign
             boltSecondaryStrengthCheck.NumberOfShearPlanes = nNumberOfConnectedElem;
             boltSecondaryStrengthCheck.NumberOfIdenticalConnObjs = nNumberOfConnectedElem;
             boltSecondaryStrengthCheck.NumberOfFrictionPlanes = nNumberOfConnectedElem;
+            boltSecondaryStrengthCheck.NoOfRows = BoltPattern[nSecBeamIndex - 1].nv;
             if (fillerData.nSlottedPartsSec[nSecBeamIndex - 1] == 2 ||
                 fillerData.nSlottedPartsSec[nSecBeamIndex - 1] == 3)
             {

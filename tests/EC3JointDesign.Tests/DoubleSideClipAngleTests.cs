@@ -1,0 +1,32 @@
+using AstSTEELAUTOMATIONLib;
+using Xunit;
+
+namespace EC3JointDesign.Tests
+{
+    /// <summary>DoubleSideClipAngle.CheckJoint as the host runs it, on the example's double-sided web cleat joint.</summary>
+    public class DoubleSideClipAngleTests
+    {
+        [Fact]
+        public void TheExampleJointCarriesItsFirstLoadCaseAndFailsUnderTheSecond()
+        {
+            var run = ExampleJoints.Check(ExampleJoints.Lines("double-side-clip-angle"));
+            Assert.Equal(eJointStatus.kJointStatusVERIFICATION_FAIL, run.Status);
+            // LC1, the first beam: 120 kN on its three bolts in double shear, FV = 40 kN and from the eccentricity
+            // FM = 44.4 kN on the outer bolt
+            Assert.Contains("59.76 kN ≤ 188.16 kN", run.Report);
+            // LC2, 450 kN: bearing on the first beam's web fails
+            Assert.Contains("224.1 kN ≤ 108.24 kN", run.Report);
+            Assert.DoesNotContain("not found", run.Report);
+        }
+
+        [Fact]
+        public void AMomentPutsTheSharedBoltsThroughTheMainWebInTension()
+        {
+            // rows at 0, 75, 150 mm from the bottom row, two bolts a row: Σyi² = 2 x (75² + 150²) = 56250 mm²;
+            // Ft,Ed = 20 kNm x 150 mm / 56250 mm² = 53.33 kN
+            var run = ExampleJoints.Check(ExampleJoints.Lines("double-side-clip-angle").Without("load")
+                .Concat("load LC1 20 0 120 0 0 100"));
+            Assert.Contains("53.33 kN ≤ 141.12 kN", run.Report);
+        }
+    }
+}
