@@ -528,7 +528,7 @@ namespace AstSTEELAUTOMATIONLib
 
         /// <summary>
         /// The cut at the end of this beam that lies at the other beam: origin on the axis at that end, Z along
-        /// the axis into this beam, X up the section.
+        /// the axis out of this beam (towards the other beam), X up the section.
         /// </summary>
         public void getCutOuterCS(bool bOuter, IBeam other, int nCut, ref ICS3d cs, ref eBeamEnd end, bool bExtended = false)
         {
@@ -538,7 +538,7 @@ namespace AstSTEELAUTOMATIONLib
             var c = new CS3dClass();
             c.Origin = end == eBeamEnd.kBeamStart ? StartPoint : EndPoint;
             var z = AxisX;
-            if (end == eBeamEnd.kBeamEnd) z.Multiply(-1);
+            if (end == eBeamEnd.kBeamStart) z.Multiply(-1);
             c.ZAxis = z;
             c.XAxis = AxisZ;
             c.YAxis = z.CrossProduct(AxisZ);

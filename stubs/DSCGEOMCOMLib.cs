@@ -596,10 +596,13 @@ namespace DSCGEOMCOMLib
             foreach (IPoint3d p in pts) m_Points.Add(Geo.P(p.x, p.y, p.z));
         }
 
-        /// <summary>Puts the points in order along a direction (used by JointDesignUtils.Utils.SortPoints).</summary>
+        /// <summary>
+        /// Puts the points in order along a direction, the farthest first (used by JointDesignUtils.Utils.SortPoints:
+        /// the modules take the first point as the top along the direction).
+        /// </summary>
         public void SortAlong(IVector3d dir)
         {
-            var sorted = m_Points.OrderBy(p => p.x * dir.x + p.y * dir.y + p.z * dir.z).ToList();
+            var sorted = m_Points.OrderByDescending(p => p.x * dir.x + p.y * dir.y + p.z * dir.z).ToList();
             m_Points.Clear();
             m_Points.AddRange(sorted);
         }

@@ -564,15 +564,20 @@ namespace JointDesignUtils
             return Geo.Dot(ps.Subtract(pm), Geo.Unit(dir));
         }
 
-        /// <summary>Distance from the top of the main beam down to the top of the secondary beam (plus a clearance).</summary>
+        /// <summary>
+        /// Distance from the top of the main member down to the top of the secondary beam (plus a clearance); the top
+        /// of a column is its upper end.
+        /// </summary>
         public static double getOffsetDistBtwSecBeamTopAndMainBeamTop(IBeam mainBeam, IBeam secBeam, double dClearance = 0.0)
         {
             var m = B(mainBeam);
             var s = B(secBeam);
             var up = s.AxisZ;
             double hm = 0, hs = s.HalfHeight;
-            // half extent of the main beam's box along the secondary's up direction
-            hm = Math.Abs(Geo.Dot(up, m.AxisY)) * m.HalfWidth + Math.Abs(Geo.Dot(up, m.AxisZ)) * m.HalfHeight;
+            // extent of the main member's box above its axis at the joint, along the secondary's up direction
+            IPoint3d pm = m.getCSAtPoint(s.getCSAtPoint(ClosestPointOfAxes(m, s)).Origin).Origin;
+            hm = Math.Abs(Geo.Dot(up, m.AxisY)) * m.HalfWidth + Math.Abs(Geo.Dot(up, m.AxisZ)) * m.HalfHeight
+                 + Math.Max(0.0, Math.Max(Geo.Dot(m.StartPoint.Subtract(pm), up), Geo.Dot(m.EndPoint.Subtract(pm), up)));
             double off = getVerticalMiddleOffset(mainBeam, secBeam, up);
             return hm - (off + hs);
         }
