@@ -11,16 +11,20 @@ using DSCGEOMCOMLib;
 
 namespace AstSTEELAUTOMATIONLib
 {
-    /// <summary>Result of a joint check; the modules OR the results of their checks, so OK is 0.</summary>
+    /// <summary>
+    /// Result of a joint check. The modules OR the results of their checks: OK for a check that is met, and once one
+    /// fails OK | VERIFICATION_FAIL (SingleGussetDesign spells these two (eJointStatus)2 and (eJointStatus)3).
+    /// </summary>
     [Flags]
     public enum eJointStatus
     {
-        kJointStatusOK = 0,
         /// <summary>Nothing checked (yet): the value a module starts from and returns when it checks nothing.</summary>
         kJointStatusNONE = 0,
+        /// <summary>Nothing checked, the data do not allow it; MomentEndPlateDesign ORs its checks into it.</summary>
+        kJointStatusDATA_ERROR = 0,
         kJointStatusVERIFICATION_FAIL = 1,
-        JS_warning = 2,
-        kJointStatusDATA_ERROR = 4,
+        kJointStatusOK = 2,
+        JS_warning = 4,
         eJointStatus_UPDATED = 8
     }
 
@@ -457,51 +461,25 @@ namespace AstSTEELAUTOMATIONLib
 
         public ICS3d getFaceCSAtPoint(IPoint3d pt, IVector3d dir, bool bA, bool bB)
         {
-            // the face of the box that a ray from the point along dir meets first, else the face turned most against dir
-            var faces = new[] { AxisY, AxisZ };
+            // the face of the box that looks along dir (its outward normal nearest dir), at the point's foot on it
             double[] half = { HalfWidth, HalfHeight };
             IPoint3d best = null;
             IVector3d bestNormal = null;
-            double bestT = double.MaxValue;
             double dx, dy, dz;
             ToLocal(pt, out dx, out dy, out dz);
-            double[] p = { dy, dz };
-            double[] d = { Geo.Dot(dir, AxisY), Geo.Dot(dir, AxisZ) };
+            double dMax = double.MinValue;
             for (int i = 0; i < 2; i++)
             {
                 for (int s = -1; s <= 1; s += 2)
                 {
-                    if (Math.Abs(d[i]) < 1e-12) continue;
-                    double t = (s * half[i] - p[i]) / d[i];
-                    if (t < -1e-9) continue;
-                    double other = p[1 - i] + t * d[1 - i];
-                    if (Math.Abs(other) > half[1 - i] + 1e-6) continue;
-                    if (t < bestT)
+                    var n = i == 0 ? AxisY : AxisZ;
+                    n.Multiply(s);
+                    double c = Geo.Dot(n, dir);
+                    if (c > dMax)
                     {
-                        bestT = t;
-                        best = Geo.P(pt.x + t * dir.x, pt.y + t * dir.y, pt.z + t * dir.z);
-                        bestNormal = i == 0 ? AxisY : AxisZ;
-                        bestNormal.Multiply(s);
-                    }
-                }
-            }
-            if (best == null)
-            {
-                double dMin = double.MaxValue;
-                for (int i = 0; i < 2; i++)
-                {
-                    for (int s = -1; s <= 1; s += 2)
-                    {
-                        var n = i == 0 ? AxisY : AxisZ;
-                        n.Multiply(s);
-                        double c = Geo.Dot(n, dir);
-                        if (c < dMin)
-                        {
-                            dMin = c;
-                            bestNormal = n;
-                            double y = i == 0 ? s * half[0] : dy, z = i == 1 ? s * half[1] : dz;
-                            best = Local(dx, y, z);
-                        }
+                        dMax = c;
+                        bestNormal = n;
+                        best = Local(dx, i == 0 ? s * half[0] : dy, i == 1 ? s * half[1] : dz);
                     }
                 }
             }
@@ -527,8 +505,8 @@ namespace AstSTEELAUTOMATIONLib
         }
 
         /// <summary>
-        /// The cut at the end of this beam that lies at the other beam: origin on the axis at that end, Z along
-        /// the axis out of this beam (towards the other beam), X up the section.
+        /// The cut at the end of this beam that lies at the other beam: origin on the axis at that end, X up the
+        /// section, Z along the axis out of this beam (towards the other beam).
         /// </summary>
         public void getCutOuterCS(bool bOuter, IBeam other, int nCut, ref ICS3d cs, ref eBeamEnd end, bool bExtended = false)
         {

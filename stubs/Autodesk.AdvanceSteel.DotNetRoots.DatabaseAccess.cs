@@ -235,17 +235,36 @@ namespace Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess
             return (lo + hi) / 2;
         }
 
+        private static readonly Dictionary<int, string> m_WeldNames = new Dictionary<int, string>
+        {
+            { 1, "Weld of the column web" }, { 2, "Weld of the column top flange" }, { 3, "Weld of the column bottom flange" },
+            { 4, "Weld of the column flanges" }, { 5, "Weld of the column web" },
+            { 6, "Weld of the angles on the main member" }, { 7, "Weld of the angles on the secondary beam" },
+            { 8, "Weld of bracing {0} on the gusset" }, { 9, "Weld of the gusset on the main member" },
+            { 10, "Weld of the gusset on the end plate" }, { 11, "Weld of the gusset on the top and bottom" },
+            { 12, "Weld of the angles on the secondary beams" }, { 13, "Weld of the beam flanges on the end plate" },
+            { 14, "Weld of the beam web on the end plate" }, { 23, "Weld of the tube on the base plate" },
+            { 24, "Weld of the beam flanges on the end plate" }, { 25, "Weld of the beam web on the end plate" },
+            { 27, "Weld of the haunch web on the beam flange" }, { 29, "Weld of the haunch web on the end plate" },
+            { 31, "Weld of the haunch flange on the end plate" }, { 33, "Weld of the haunch web on the haunch flange" },
+            { (int)eWeldNames.kCreatEPG93Weld1, "Weld of the gusset on the end plate" },
+            { (int)eWeldNames.kCreatGG, "Weld of the gusset on the column" },
+            { (int)eWeldNames.kCreatEPGG, "Weld of the gusset on the end plate" },
+            { (int)eWeldNames.kCreatDGDGWeld1, "Weld of the bracing on the gusset" },
+            { (int)eWeldNames.kSeSe_Web_ThroatThickness, "Weld of the end plate on the web" },
+            { (int)eWeldNames.kSeSe_Top_ThroatThickness, "Weld of the end plate on the top flange" },
+            { (int)eWeldNames.kSeSe_Bottom_ThroatThickness, "Weld of the end plate on the bottom flange" },
+            { (int)JointDesignTypeE.WeldOnMainWeb, "Weld of the plate on the main member" },
+            { (int)JointDesignTypeE.WeldOnSecondaryBeam, "Weld of the plate on the secondary beam" },
+            { (int)AstorWeldTypes.kAstorJointAdditionalWeld1Flange_Rafter, "Weld of the rafter flanges" },
+            { (int)AstorWeldTypes.kAstorJointAdditionalWeld2Web_Rafter, "Weld of the rafter web" }
+        };
+
+        /// <summary>The interface name of a weld, by its id.</summary>
         public string getWeldName(int nId)
         {
-            switch (nId)
-            {
-                case 201: return "Weld of the plate on the main member";
-                case 202: return "Weld of the plate on the secondary beam";
-                case 105: return "Weld of the end plate on the web";
-                case 106: return "Weld of the end plate on the top flange";
-                case 107: return "Weld of the end plate on the bottom flange";
-            }
-            return "Weld " + nId.ToString(CultureInfo.InvariantCulture);
+            string sName;
+            return m_WeldNames.TryGetValue(nId, out sName) ? sName : "Weld";
         }
 
         public string getWeldName(eWeldNames id)

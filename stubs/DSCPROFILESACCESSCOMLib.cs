@@ -296,8 +296,12 @@ namespace DSCPROFILESACCESSCOMLib
             double w = Section.W1 > 0 ? Section.W1 : Section.B / 2;
             if (Section.Shape == "L")
             {
+                // the gauge line of each leg, w from the heel (the heel at the bottom left)
                 var p = new Point3dClass();
                 p.Create(-Section.B / 2, -Section.H / 2 + w, 0);
+                res.Add(p);
+                p = new Point3dClass();
+                p.Create(-Section.B / 2 + w, -Section.H / 2, 0);
                 res.Add(p);
             }
             else

@@ -406,7 +406,7 @@ namespace JointDesignUtils
                 sText = "The joint is not verified: at least one check failed.";
                 report.AddParagraph(sText, ParagraphStatus.PS_VERIFICATION_NOK);
             }
-            else if ((status & eJointStatus.kJointStatusDATA_ERROR) != 0)
+            else if (status == eJointStatus.kJointStatusNONE)
             {
                 sText = "The joint could not be checked: its data are not consistent.";
                 report.AddParagraph(sText, ParagraphStatus.Error);

@@ -239,19 +239,24 @@ namespace JointDesignUtils
         // --- buckling and polynomials -------------------------------------------------------------------
 
         /// <summary>
-        /// Radius of gyration of a plate strip (thickness t, width b) stiffened by two stiffeners (width bs,
-        /// thickness ts) at its edges; the buckling area is returned through dArea.
+        /// Radius of gyration, for buckling out of its plane, of a plate strip (width dWidth, thickness t) stiffened at
+        /// its edges by two stiffeners standing on one face (widths bs1, bs2, thickness ts); the buckling area is
+        /// returned through dArea.
         /// </summary>
-        public static double getGyrationRadiusAndBucklingArea(double dLength, double t, double bs, double ts, double b, out double dArea)
+        public static double getGyrationRadiusAndBucklingArea(double dWidth, double t, double bs1, double bs2, double ts, out double dArea)
         {
-            double a1 = b * t, a2 = 2 * bs * ts;
+            double a1 = dWidth * t, a2 = (bs1 + bs2) * ts;
             dArea = a1 + a2;
-            // about the plate's mid plane, stiffeners standing on one face
-            double i1 = b * t * t * t / 12;
-            double ys = t / 2 + bs / 2;
-            double i2 = 2 * (ts * bs * bs * bs / 12) ;
-            double yc = a2 * ys / dArea;
-            double I = i1 + a1 * yc * yc + i2 + a2 * (ys - yc) * (ys - yc);
+            if (dArea <= 0.0) return 0.0;
+            // about the plate's mid plane: each stiffener's centroid stands t/2 + bs/2 off it
+            double dMoment = ts * (bs1 * (t + bs1) + bs2 * (t + bs2)) / 2.0;
+            double yc = dMoment / dArea;
+            double I = dWidth * t * t * t / 12.0 + a1 * yc * yc;
+            foreach (double bs in new[] { bs1, bs2 })
+            {
+                double ys = t / 2.0 + bs / 2.0;
+                I += ts * bs * bs * bs / 12.0 + ts * bs * (ys - yc) * (ys - yc);
+            }
             return Math.Sqrt(I / dArea);
         }
 

@@ -50,12 +50,10 @@ namespace JointDesignHost
 
         public static string StatusText(eJointStatus status)
         {
-            if (status == eJointStatus.kJointStatusOK) return "OK";
-            var s = "";
-            if ((status & eJointStatus.kJointStatusVERIFICATION_FAIL) != 0) s += " FAILED";
-            if ((status & eJointStatus.JS_warning) != 0) s += " WARNING";
-            if ((status & eJointStatus.kJointStatusDATA_ERROR) != 0) s += " DATA ERROR";
-            return s.Trim();
+            if (status == eJointStatus.kJointStatusNONE) return "NOT CHECKED";
+            if ((status & eJointStatus.kJointStatusVERIFICATION_FAIL) != 0) return "FAILED";
+            if ((status & eJointStatus.JS_warning) != 0) return "OK, WITH WARNINGS";
+            return "OK";
         }
 
         /// <summary>Checks the joint and prints the status, the conclusion and where the detailed report is.</summary>

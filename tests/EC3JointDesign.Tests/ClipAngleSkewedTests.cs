@@ -11,7 +11,7 @@ namespace EC3JointDesign.Tests
         public void TheExampleJointCarriesItsFirstLoadCaseAndFailsUnderTheSecond()
         {
             var run = ExampleJoints.Check(ExampleJoints.Lines("clip-angle-skewed"));
-            Assert.Equal(eJointStatus.kJointStatusVERIFICATION_FAIL, run.Status);
+            Assert.Equal(eJointStatus.kJointStatusOK | eJointStatus.kJointStatusVERIFICATION_FAIL, run.Status);
             // the bolts on the secondary web: 90 - 50 mm to the leg's end, less tan 60° x 7.1 / 2 for the skew
             Assert.Contains("26.4 mm ≤ 33.85 mm ≤ 68.4 mm", run.Report);
             Assert.Contains("44.34 kN ≤ 188.16 kN", run.Report);

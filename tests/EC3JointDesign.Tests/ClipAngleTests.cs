@@ -10,7 +10,7 @@ namespace EC3JointDesign.Tests
         public void TheExampleJointCarriesItsFirstLoadCaseAndFailsUnderTheSecond()
         {
             var run = ExampleJoints.Check(ExampleJoints.Lines("clip-angle"));
-            Assert.Equal(eJointStatus.kJointStatusVERIFICATION_FAIL, run.Status);
+            Assert.Equal(eJointStatus.kJointStatusOK | eJointStatus.kJointStatusVERIFICATION_FAIL, run.Status);
             // LC1, 120 kN at 50 mm from the bolts on the secondary web, in double shear:
             // FV = 40 kN, FM = 120 x 50 x 75 / (2 x 75²) = 40 kN, Fv,Rd = 2 x 94.08 kN
             Assert.Contains("56.57 kN ≤ 188.16 kN", run.Report);

@@ -10,7 +10,7 @@ namespace EC3JointDesign.Tests
         public void TheExampleJointCarriesItsFirstLoadCaseAndFailsUnderTheSecond()
         {
             var run = ExampleJoints.Check(ExampleJoints.Lines("double-side-clip-angle"));
-            Assert.Equal(eJointStatus.kJointStatusVERIFICATION_FAIL, run.Status);
+            Assert.Equal(eJointStatus.kJointStatusOK | eJointStatus.kJointStatusVERIFICATION_FAIL, run.Status);
             // LC1, the first beam: 120 kN on its three bolts in double shear, FV = 40 kN and from the eccentricity
             // FM = 44.4 kN on the outer bolt
             Assert.Contains("59.76 kN ≤ 188.16 kN", run.Report);

@@ -11,7 +11,7 @@ namespace EC3JointDesign.Tests
         public void TheExampleJointCarriesItsFirstLoadCaseAndFailsUnderTheSecond()
         {
             var run = ExampleJoints.Check(ExampleJoints.Lines("shear-plate"));
-            Assert.Equal(eJointStatus.kJointStatusVERIFICATION_FAIL, run.Status);
+            Assert.Equal(eJointStatus.kJointStatusOK | eJointStatus.kJointStatusVERIFICATION_FAIL, run.Status);
             // LC1, 150 kN at 60 mm from the bolt line: FV = 50 kN, FM = 150 x 60 x 70 / (2 x 70²) = 64.29 kN a bolt;
             // Fv,Rd = 0.6 x 800 x 245 / 1.25 = 94.08 kN
             Assert.Contains("81.44 kN ≤ 94.08 kN", run.Report);

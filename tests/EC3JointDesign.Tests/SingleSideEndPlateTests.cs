@@ -10,7 +10,7 @@ namespace EC3JointDesign.Tests
         public void TheExampleJointCarriesItsFirstLoadCaseAndFailsUnderTheSecond()
         {
             var run = ExampleJoints.Check(ExampleJoints.Lines("single-side-end-plate"));
-            Assert.Equal(eJointStatus.kJointStatusVERIFICATION_FAIL, run.Status);
+            Assert.Equal(eJointStatus.kJointStatusOK | eJointStatus.kJointStatusVERIFICATION_FAIL, run.Status);
             // LC1: 150 kN on six bolts; bearing on the plate with e2 = 30 mm: k1 = 2.8 x 30 / 22 - 1.7 = 2.12
             Assert.Contains("25 kN ≤ 88.32 kN", run.Report);
             // the beam web welded on both sides over the plate's 200 mm: 2 x 233.66 N/mm² x 4 mm x 192 mm
