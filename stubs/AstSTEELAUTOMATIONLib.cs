@@ -505,21 +505,39 @@ namespace AstSTEELAUTOMATIONLib
         }
 
         /// <summary>
-        /// The cut at the end of this beam that lies at the other beam: origin on the axis at that end, X up the
-        /// section, Z along the axis out of this beam (towards the other beam).
+        /// The cut of this beam's end at the other beam: the plane of the other beam's face that the end meets (the
+        /// web's face where it comes across the flanges), origin where this beam's axis meets it, Z its normal
+        /// pointing into the other beam, X up this beam's section as near as square to Z. end is this beam's other
+        /// end, the one away from the cut: the modules turn the beam's X axis by it to point along the beam from the
+        /// cut ("the direction over the beam").
         /// </summary>
         public void getCutOuterCS(bool bOuter, IBeam other, int nCut, ref ICS3d cs, ref eBeamEnd end, bool bExtended = false)
         {
             var o = (StraightBeam)other;
             double ds = o.DistanceToAxis(m_Start), de = o.DistanceToAxis(m_End);
-            end = ds <= de ? eBeamEnd.kBeamStart : eBeamEnd.kBeamEnd;
+            end = ds <= de ? eBeamEnd.kBeamEnd : eBeamEnd.kBeamStart;
+            IPlane face;
+            JointDesignUtils.Utils.getBeamFacePlane(other, this, out face);
+            var z = Geo.Unit(face.Normal);
+            z.Multiply(-1);
             var c = new CS3dClass();
-            c.Origin = end == eBeamEnd.kBeamStart ? StartPoint : EndPoint;
-            var z = AxisX;
-            if (end == eBeamEnd.kBeamStart) z.Multiply(-1);
+            var origin = end == eBeamEnd.kBeamEnd ? StartPoint : EndPoint;
+            var axis = AxisX;
+            double den = Geo.Dot(axis, z);
+            if (Math.Abs(den) > 1e-9)
+            {
+                double t = Geo.Dot(face.PointOnPlane.Subtract(origin), z) / den;
+                origin = Geo.P(origin.x + t * axis.x, origin.y + t * axis.y, origin.z + t * axis.z);
+            }
+            c.Origin = origin;
+            var x = AxisZ;
+            double dz = Geo.Dot(x, z);
+            x = Geo.V(x.x - dz * z.x, x.y - dz * z.y, x.z - dz * z.z);
+            if (x.Length < 1e-6) x = AxisY;
+            x = Geo.Unit(x);
             c.ZAxis = z;
-            c.XAxis = AxisZ;
-            c.YAxis = z.CrossProduct(AxisZ);
+            c.XAxis = x;
+            c.YAxis = z.CrossProduct(x);
             cs = c;
         }
 
@@ -592,7 +610,8 @@ namespace AstSTEELAUTOMATIONLib
             {
                 if (Math.Abs(d[i]) < 1e-12)
                 {
-                    if (p[i] < lo[i] - 1e-9 || p[i] > hi[i] + 1e-9) return res;
+                    // a line along a face counts as meeting the box (the host's modeler tolerance, 0.001 mm)
+                    if (p[i] < lo[i] - 1e-3 || p[i] > hi[i] + 1e-3) return res;
                     continue;
                 }
                 double t1 = (lo[i] - p[i]) / d[i], t2 = (hi[i] - p[i]) / d[i];

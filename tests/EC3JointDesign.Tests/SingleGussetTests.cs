@@ -15,9 +15,21 @@ namespace EC3JointDesign.Tests
             Assert.Contains("50 kN ≤ 94.08 kN", run.Report);
             // the gusset's effective width behind the bolts, 2 x 70 x tan 30° = 80.83 mm: 12 x 80.83 x 275 N/mm²
             Assert.Contains("100 kN ≤ 266.74 kN", run.Report);
+            // the gusset's weld to the column, 2 x 184.78 mm of 6 mm, under the bracing's components at the flange
+            Assert.Contains("197.08 N/mm² ≤ 404.71 N/mm²", run.Report);
             // LC2, 300 kN: block tearing of the angle, 275 x 800 / √3 = 127.02 kN
             Assert.Contains("300 kN ≤ 127.02 kN", run.Report);
             Assert.DoesNotContain("not found", run.Report);
+        }
+
+        [Fact]
+        public void ABracingWeldedToTheGussetHasItsWeldsCheckedInsteadOfBolts()
+        {
+            var run = ExampleJoints.Check(ExampleJoints.Lines("single-gusset").Without("load").Concat(
+                "param DiagGussetWeldLocation 1", "param DiagGussetWeldTh 5", "load LC1 0 100 0"));
+            Assert.DoesNotContain("Shear resistance of the bolts", run.Report);
+            // two seams of 140 mm along the angle's leg: 233.66 N/mm² x 5 mm x 280 mm
+            Assert.Contains("100 kN ≤ 327.12 kN", run.Report);
         }
 
         [Fact]
