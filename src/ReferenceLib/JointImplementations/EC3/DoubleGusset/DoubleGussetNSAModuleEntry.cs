@@ -1013,7 +1013,7 @@ namespace EC3JointDesign
       BracingStrengthCheck BracingTension = new BracingStrengthCheck(EC3Joints.DoubleGusset,
         new UnitsManager(m_joint.Units),
         Report, m_DesignSystem, BoltPattern, m_ProfilesData[nDiagIndex],
-        m_ProfilesData[nDiagIndex - 1].Material);
+        m_ProfilesData[nDiagIndex].Material);
       BracingTension.NumberOfIdenticalConnObjs = (((AstSTEELAUTOMATIONLib.IAstObjectsArr)m_joint.InputObjects).Count - 1) / 2;
       if (bRotation)
       {
@@ -1085,7 +1085,7 @@ namespace EC3JointDesign
       WeldInfo weldInfo = new WeldInfo(nWeldType /*one or two fillet weld*/,weldThickness,
                   Math.Min(dWeldLengthTop, dWeldLengthBottom), Math.Min(dWeldLengthTop, dWeldLengthBottom),
                   Math.Max(dWeldLengthTop, dWeldLengthBottom),
-                  new Material[] { m_ProfilesData[nDiagIndex - 1].Material, m_PlateMaterial });
+                  new Material[] { m_ProfilesData[nDiagIndex].Material, m_PlateMaterial });
 
       WeldStrengthCheckNew WeldCheck = new WeldStrengthCheckNew(EC3Joints.DoubleGusset,
                                   new UnitsManager(m_joint.Units), Report, m_DesignSystem, weldInfo);
@@ -1173,7 +1173,7 @@ namespace EC3JointDesign
       }
 
       fus[0] = m_PlateMaterial.Fu;
-      fus[1] = m_ProfilesData[nDiagIndex - 1].Material.Fu;
+      fus[1] = m_ProfilesData[nDiagIndex].Material.Fu;
 
       BoltStrengthCheck BrgBolted = new BoltStrengthCheck(EC3Joints.DoubleGusset,
                                                new UnitsManager(m_joint.Units),
