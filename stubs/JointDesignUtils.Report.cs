@@ -16,8 +16,14 @@ namespace JointDesignUtils
         {
             public string Name, Chapter, Section;
             public double Value, Limit;
-            public double Ratio { get { return Limit == 0 ? 0 : Math.Abs(Value / Limit); } }
+            /// <summary>Value over limit for a resistance (the inequalities whose ratio the report shows), else 0.</summary>
+            public double Ratio
+            {
+                get { return Limit == 0 || !m_Resistances.Contains(Name) ? 0 : Math.Abs(Value / Limit); }
+            }
         }
+
+        private static readonly string[] m_Resistances = { "Inequality_Force", "Inequality_Moment", "Inequality_AxialForce", "Inequality_Stress" };
 
         public readonly List<Entry> Entries = new List<Entry>();
 

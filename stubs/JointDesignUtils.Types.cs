@@ -187,9 +187,8 @@ namespace JointDesignUtils
             MomentOfInertia = s.Iy;
             Length = beam.SystemlineLength;
             Material = new Material(beam.Material);
-            double eps = Math.Sqrt(0.235 / Material.Fy);
-            FlangeSlenderness = ((W - tw) / 2.0 - R) / tf / eps;
-            WebSlenderness = (H - 2 * tf - 2 * R) / tw / eps;
+            FlangeSlenderness = W - tw - 2 * R;
+            WebSlenderness = H - 2 * tf - 2 * R;
         }
 
         public double H { get; private set; }
@@ -206,9 +205,12 @@ namespace JointDesignUtils
         public double MomentOfInertia { get; private set; }
         public double Length { get; private set; }
         public Material Material { get; private set; }
-        /// <summary>c/t of the outstand flange divided by epsilon (EN 1993-1-1, Table 5.2).</summary>
+        /// <summary>
+        /// The straight width of the flanges beside the web and its fillets: the depth that the column checks set
+        /// against 69 ε tw (EN 1993-1-8, 6.2.6.1 (1)) when the load runs along the flanges.
+        /// </summary>
         public double FlangeSlenderness { get; private set; }
-        /// <summary>c/t of the web divided by epsilon (EN 1993-1-1, Table 5.2).</summary>
+        /// <summary>The web's straight depth d between the fillets, set against 69 ε tw (EN 1993-1-8, 6.2.6.1 (1)).</summary>
         public double WebSlenderness { get; private set; }
     }
 

@@ -36,7 +36,7 @@ namespace JointDesignUtils
                 case "Stress": sSymbol = "N/mm²"; dDivisor = 1e-3; return true;
                 case "ForcePerLength": sSymbol = "kN/mm"; return true;
                 case "RotStiffness": sSymbol = "kNm/rad"; return true;
-                case "Rotation": sSymbol = "mrad"; return true;
+                case "Rotation": sSymbol = "mrad"; dDivisor = 1e-3; return true;
                 case "Angle": sSymbol = "°"; dDivisor = Math.PI / 180.0; return true;
                 case "Percent": sSymbol = "%"; return true;
             }

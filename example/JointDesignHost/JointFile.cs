@@ -18,7 +18,7 @@ namespace JointDesignHost
     ///   loads detailed|simple               the detailed load cases (default) or the simple maximum one
     ///   beam &lt;section&gt; &lt;grade&gt; x,y,z x,y,z [up x,y,z]   an input beam: start and end of its axis, the
     ///                                       direction of its section's height (default: up, or X for a column)
-    ///   concrete &lt;name&gt;                    an input footing
+    ///   concrete &lt;name&gt; [class]            an input footing, its concrete class (C25/30, ...)
     ///   plate &lt;role&gt; &lt;grade&gt; &lt;t&gt; x,y,z x,y,z x,y,z ...   a created plate: its contour
     ///   weld &lt;role&gt; [combi]                a created weld; combi: welded on both sides
     ///   bolts &lt;role&gt; &lt;d&gt; &lt;tolerance&gt; &lt;object&gt;[,&lt;object&gt;...] x,y,z ...   bolts through plates (by role)
@@ -70,7 +70,7 @@ namespace JointDesignHost
                                 break;
                             }
                         case "concrete":
-                            joint.AddInputObject(new Footing(t[1]));
+                            joint.AddInputObject(new Footing(t[1], t.Length > 2 ? t[2] : ""));
                             break;
                         case "plate":
                             {
@@ -146,11 +146,17 @@ namespace JointDesignHost
     }
 
     /// <summary>A concrete footing under a column: an input object of the joint that is not a beam.</summary>
-    public class Footing : AstObject
+    public class Footing : AstObject, EqualPartObject
     {
-        public Footing(string sName)
+        private readonly string m_sClass;
+
+        public Footing(string sName, string sClass)
         {
             RoleObject = new Role(sName);
+            m_sClass = sClass;
         }
+
+        /// <summary>The concrete class.</summary>
+        public override string Material { get { return m_sClass; } }
     }
 }
