@@ -908,7 +908,8 @@ namespace EC3JointDesign
 
         private eJointStatus checkBoltsTension(JointFillerData fillerData, JointDesignReport Report, RectangularBoltPattern BoltPattern, int NumberOfAllBolts, int nTorsorsIndex)
         {
-            BoltStrengthCheck BSC = new BoltStrengthCheck(EC3Joints.CornerBasePlate, new UnitsManager(m_joint.Units), Report, m_DesignSystem, BoltPattern, null, null);
+            BoltStrengthCheck BSC = new BoltStrengthCheck(EC3Joints.CornerBasePlate, new UnitsManager(m_joint.Units), Report, m_DesignSystem, BoltPattern,
+                new double[] { fillerData.dBasePlateThickness }, new double[] { m_PlateMaterial.Fu });
             BSC.ThreadCondition = m_BoltThreadCondition;
             BSC.BoltStandard = fillerData.sBoltType;
             BSC.BoltMaterial = fillerData.sBoltGrade;

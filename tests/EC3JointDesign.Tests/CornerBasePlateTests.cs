@@ -1,0 +1,28 @@
+using AstSTEELAUTOMATIONLib;
+using Xunit;
+
+namespace EC3JointDesign.Tests
+{
+    /// <summary>CornerBasePlateDesign.CheckJoint as the host runs it, on the example's corner column base.</summary>
+    public class CornerBasePlateTests
+    {
+        [Fact]
+        public void TheExampleJointsAnchorsStandWhereTable33AllowsOnBothLegs()
+        {
+            var run = ExampleJoints.Check(ExampleJoints.Lines("corner-base-plate"));
+            Assert.Equal(eJointStatus.kJointStatusOK, run.Status);
+            Assert.Contains("Verification of the bolts on leg 2", run.Report);
+            // two M16 anchors across the 110 mm leg, 55 mm apart: 27.5 mm to the leg's edges
+            Assert.Contains("21.6 mm ≤ 27.5 mm ≤ 80 mm", run.Report);
+            Assert.DoesNotContain("not found", run.Report);
+        }
+
+        [Fact]
+        public void NarrowLegsLeaveTheAnchorsTooNearTheEdge()
+        {
+            var run = ExampleJoints.Check(ExampleJoints.Lines("corner-base-plate").Concat("param LegWidth1 70", "param LegWidth2 70"));
+            Assert.Equal(eJointStatus.kJointStatusOK | eJointStatus.kJointStatusVERIFICATION_FAIL, run.Status);
+            Assert.Contains("21.6 mm ≤ 17.5 mm ≤ 80 mm", run.Report);
+        }
+    }
+}
