@@ -509,13 +509,33 @@ namespace AstSTEELAUTOMATIONLib
         /// web's face where it comes across the flanges), origin where this beam's axis meets it, Z its normal
         /// pointing into the other beam, X up this beam's section as near as square to Z. end is this beam's other
         /// end, the one away from the cut: the modules turn the beam's X axis by it to point along the beam from the
-        /// cut ("the direction over the beam").
+        /// cut ("the direction over the beam"). Beams that meet end to end get the other beam's underside or top instead.
         /// </summary>
         public void getCutOuterCS(bool bOuter, IBeam other, int nCut, ref ICS3d cs, ref eBeamEnd end, bool bExtended = false)
         {
             var o = (StraightBeam)other;
             double ds = o.DistanceToAxis(m_Start), de = o.DistanceToAxis(m_End);
             end = ds <= de ? eBeamEnd.kBeamEnd : eBeamEnd.kBeamStart;
+            var near = end == eBeamEnd.kBeamEnd ? StartPoint : EndPoint;
+            var oNear = near.DistanceTo(o.StartPoint) <= near.DistanceTo(o.EndPoint) ? o.StartPoint : o.EndPoint;
+            if (near.DistanceTo(oNear) < Math.Min(HalfHeight, o.HalfHeight) / 2)
+            {
+                // the beams meet end to end (a ridge): the CS stands on the other beam's underside (bOuter) or top,
+                // at its end, Z the face's normal pointing into the other beam
+                var zf = o.AxisZ;
+                double hf = bOuter ? -o.HalfHeight : o.HalfHeight;
+                var cf = new CS3dClass();
+                cf.Origin = Geo.P(oNear.x + hf * zf.x, oNear.y + hf * zf.y, oNear.z + hf * zf.z);
+                if (!bOuter) zf.Multiply(-1);
+                var xf = AxisX;
+                double dxf = Geo.Dot(xf, zf);
+                xf = Geo.Unit(Geo.V(xf.x - dxf * zf.x, xf.y - dxf * zf.y, xf.z - dxf * zf.z));
+                cf.ZAxis = zf;
+                cf.XAxis = xf;
+                cf.YAxis = zf.CrossProduct(xf);
+                cs = cf;
+                return;
+            }
             IPlane face;
             JointDesignUtils.Utils.getBeamFacePlane(other, this, out face);
             var z = Geo.Unit(face.Normal);
@@ -558,7 +578,7 @@ namespace AstSTEELAUTOMATIONLib
             foreach (var which in new[] { 0, 1 })
             {
                 var c = new CS3dClass();
-                c.Origin = end == eBeamEnd.kBeamStart ? StartPoint : EndPoint;
+                c.Origin = end == eBeamEnd.kBeamStart ? EndPoint : StartPoint;
                 var z = Geo.V(n.x, n.y, n.z);
                 if (which == 1) z.Multiply(-1);
                 c.ZAxis = z;

@@ -636,7 +636,10 @@ namespace JointDesignUtils
             dN2 = 0.0;
         }
 
-        /// <summary>The secondary beam's forces in two given directions.</summary>
+        /// <summary>
+        /// The secondary beam's forces in two given directions: the normal force along the one nearer the secondary
+        /// beam's axis (positive in tension), the shear along the other.
+        /// </summary>
         public static void getCombinedForcesDataAtMainWithRef(IBeam mainBeam, IBeam secBeam, object reserved, double dN, double dV,
             double dEx, double dEy, IVector3d vRef1, IVector3d vRef2, out double dNproj, out double dVproj,
             out double dM, out double dVm, out double dN1, out double dN2)
@@ -645,8 +648,17 @@ namespace JointDesignUtils
             var x = SecDirFromMain(B(mainBeam), s);
             var z = s.AxisZ;
             var F = Geo.V(dN * x.x + dV * z.x, dN * x.y + dV * z.y, dN * x.z + dV * z.z);
-            dNproj = Geo.Dot(F, Geo.Unit(vRef1));
-            dVproj = Geo.Dot(F, Geo.Unit(vRef2));
+            var vN = Geo.Unit(vRef1);
+            var vV = Geo.Unit(vRef2);
+            if (Math.Abs(Geo.Dot(x, vV)) > Math.Abs(Geo.Dot(x, vN)))
+            {
+                vN = vV;
+                vV = Geo.Unit(vRef1);
+            }
+            if (Geo.Dot(x, vN) < 0)
+                vN.Multiply(-1);
+            dNproj = Geo.Dot(F, vN);
+            dVproj = Geo.Dot(F, vV);
             dM = dNproj * dEy + dVproj * dEx;
             dVm = dVproj;
             dN1 = dNproj;

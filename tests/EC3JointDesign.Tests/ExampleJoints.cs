@@ -7,6 +7,10 @@ using System.Text.RegularExpressions;
 using AstSTEELAUTOMATIONLib;
 using JointDesignHost;
 
+// one check at a time, as in the host: the modules share the host's singletons, and the diagrams are drawn through
+// System.Drawing, which under Mono is not safe across threads
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace EC3JointDesign.Tests
 {
     /// <summary>

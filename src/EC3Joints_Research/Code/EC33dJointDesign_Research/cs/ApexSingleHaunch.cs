@@ -550,7 +550,7 @@ namespace EC3JointDesign
                 webType.createProfType(fillerData.sHaunchClass1, fillerData.sHaunchSection1);
                 BottomHaunchWeb = webType.getGeometricalData(eProfCommonData.pcdProfileWebThickness);//Thickness
                 BottomHaunchFlange = webType.getGeometricalData(eProfCommonData.PCD_ProfTFlange);
-                BottomHaunchWidth = webType.getGeometricalData(eProfCommonData.kProfCommonHeight);
+                BottomHaunchWidth = webType.getGeometricalData(eProfCommonData.kWidth);
             }
             else                            // 2nd haunch was created as a haunch
             {
