@@ -52,6 +52,8 @@ namespace EC3JointDesign
             BoltInspector.BoltsOption = m_BoltsOption;
             BoltInspector.SlipResistant = m_SlipResistant;
             BoltInspector.FrictionCoefficient = m_dFrictionCoefficient;
+            BoltInspector.TiSum_OnPlate = dPlateThickness + (bInnerPlates ? dInnerThickness : 0.0);
+            BoltInspector.TiSum_OnBeam = m_ProfilesData[nBeam].tf;
             BoltInspector.NumberOfShearPlanes = bInnerPlates ? 2 : 1;
             BoltInspector.NumberOfFrictionPlanes = bInnerPlates ? 2 : 1;
             BoltInspector.BoltCheckingOnMain = true;
@@ -59,7 +61,7 @@ namespace EC3JointDesign
             BoltInspector.BoltCheckingOnUpperFlange = bTop;
             BoltInspector.StaggerType = nStagger;
             BoltInspector.SpliceJoint_EffortDistribution = bRight ? m_SpliceEff_Right : m_SpliceEff_Left;
-            BoltInspector.NumberOfFlanges = 1;
+            BoltInspector.NumberOfFlanges = GetNumberOfFlanges(m_ProfilesData[nBeam]);
             BoltInspector.MomentArm = m_ProfilesData[nBeam].H - m_ProfilesData[nBeam].tf;
             BoltInspector.FvRdAdditional = Calculate_dFvRd(BoltPattern, BoltPattern.VertLength, dThicknessRightReinforcementPlate,
                 dThicknessLeftReinforcementPlate, bRight, fillerData.nWebReinforcedPlate);
@@ -81,11 +83,20 @@ namespace EC3JointDesign
             double dM = m_dfM[nTorsorsIndex], dN = m_dfN[nTorsorsIndex];
             double dSign = bTop ? 1.0 : -1.0;
             double dLeverArm = profile.H - profile.tf;
-            double dFlangeForce = dN * effort.A_flange / effort.A_profile + dSign * dM * 1.0E3 * effort.Iy_flange / (effort.Iy_profile * dLeverArm);
+            int nFlanges = GetNumberOfFlanges(profile);
+            double dFlangeForce = dN * effort.A_flange / effort.A_profile + dSign * dM * 1.0E3 * nFlanges * effort.Iy_flange / (effort.Iy_profile * dLeverArm);
             Report.AddParagraph(Prompts.Instance["JCheckSplice_FlangeForce_Formula"]);
             Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckSplice_FlangeForce_Vals"], dN, effort.A_flange, effort.A_profile, bTop ? "+" : "-",
-                dM, effort.Iy_flange, effort.Iy_profile, dLeverArm, Math.Abs(dFlangeForce)), AstDocReport.ParagraphStatus.NormalStandard);
+                dM, nFlanges, effort.Iy_flange, effort.Iy_profile, dLeverArm, Math.Abs(dFlangeForce)), AstDocReport.ParagraphStatus.NormalStandard);
             return Math.Abs(dFlangeForce);
+        }
+
+        /// <summary>
+        /// Flanges that carry the moment's couple together: the two of an I or U section, the one of a T
+        /// </summary>
+        private static int GetNumberOfFlanges(ProfileData profile)
+        {
+            return profile.SectionShape == "W" ? 1 : 2;
         }
 
         /// <summary>
@@ -207,6 +218,8 @@ namespace EC3JointDesign
             BoltInspector.SlipResistant = m_SlipResistant;
             BoltInspector.FrictionCoefficient = m_dFrictionCoefficient;
             BoltInspector.NumberOfIdenticalConnObjs = nPlates;
+            BoltInspector.TiSum_OnPlate = nPlates * fillerData.dThicknessWebPlate;
+            BoltInspector.TiSum_OnBeam = m_ProfilesData[nBeam].tw;
             BoltInspector.NumberOfShearPlanes = nPlates;
             BoltInspector.NumberOfFrictionPlanes = nPlates;
             BoltInspector.BoltCheckingOnMain = true;
@@ -214,16 +227,22 @@ namespace EC3JointDesign
             BoltInspector.StaggerType = bRight ? fillerData.nZigZagWebBeam2 : fillerData.nZigZagWebBeam1;
             BoltInspector.SpliceJoint_EffortDistribution = effort;
             BoltInspector.MomentArm = m_ProfilesData[nBeam].H - 2.0 * m_ProfilesData[nBeam].tf;
+            // the shear acts at the joint line, off the bolt group's centre; the web's axial force at the beam's axis
+            BoltInspector.Ev = BoltPattern.HorizLength / 2 + (bRight ? fillerData.dGapTo2ndBeam : fillerData.dGapTo1stBeam) + dLeftOff;
+            double dEccentricityN;
+            GetNEccentricity(fillerData, BoltPattern, out dEccentricityN, BoltPattern.VertLength / 2.0, bRight, true);
+            BoltInspector.En = dEccentricityN;
             BoltInspector.FvRdAdditional = Calculate_dFvRd(BoltPattern, BoltPattern.HorizLength, dThicknessRightReinforcementPlate,
                 dThicknessLeftReinforcementPlate, bRight, fillerData.nWebReinforcedPlate);
 
-            // the web carries the shear and its share of the moment and of the axial force
+            // the web carries the shear and its shares of the moment and of the axial force
             double dMweb = m_dfM[nTorsorsIndex] * effort.Iy_web / effort.Iy_profile;
             double dNweb = m_dfN[nTorsorsIndex] * effort.A_web / effort.A_profile;
             Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckSplice_WebForces_Vals"], m_dfM[nTorsorsIndex], effort.Iy_web, effort.Iy_profile, dMweb,
                 m_dfN[nTorsorsIndex], effort.A_web, effort.A_profile, dNweb), AstDocReport.ParagraphStatus.NormalStandard);
 
-            CheckState state = BoltInspector.Check(dMweb, dNweb, m_dfV[nTorsorsIndex]);
+            // the bolt check takes the web's shares of M and N itself
+            CheckState state = BoltInspector.Check(m_dfM[nTorsorsIndex], m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex]);
             if (m_BoltsOption == eBoltsOption.Preloaded && m_SlipResistant == eSlipResistant.UltimateLimitState)
                 state |= TensionVerificationsOfCategoryCOnWeb(Report, BoltPattern, ref fillerData, nTorsorsIndex, bRight, BoltInspector);
             state |= WebPlateVerifications(Report, BoltPattern, ref fillerData, nTorsorsIndex, bRight, BoltInspector, true);

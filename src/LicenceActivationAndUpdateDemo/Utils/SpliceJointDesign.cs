@@ -227,7 +227,7 @@ namespace EC3JointDesign
          if ((int) this.m_joint.InputObjects.Count != 2)
             return ejsRet;
 
-         ejsRet = eJointStatus.kJointStatusVERIFICATION_FAIL;
+         ejsRet = eJointStatus.kJointStatusOK;
 
          JointDesignReport Report = new JointDesignReport(new UnitsManager(this.m_joint.Units));
          Report.Name = Prompts.Instance["SpliceJoint_ReportTitle"];
