@@ -119,8 +119,8 @@ namespace AstSTEELAUTOMATIONLib
     /// <summary>Prompt ids of the joint properties dialog (tab titles).</summary>
     public enum eJointPropDlgPrompts
     {
-        kPromptTorsorsTitle = 1,
-        kPromptSettingsTitle = 2
+        kPromptTorsorsTitle = 88136,
+        kPromptSettingsTitle = 88140
     }
 
     public enum ePolyValidity

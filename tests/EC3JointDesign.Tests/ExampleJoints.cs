@@ -45,7 +45,8 @@ namespace EC3JointDesign.Tests
             return lines.Concat(extra.AsEnumerable()).ToList();
         }
 
-        public static Run Check(IEnumerable<string> lines)
+        /// <param name="beforeCheck">what the host does with the module before it checks the joint (its pages)</param>
+        public static Run Check(IEnumerable<string> lines, Action<INodeStressAppModule> beforeCheck = null)
         {
             string sDir = Path.Combine(Path.GetTempPath(), "EC3JointDesign.Tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(sDir);
@@ -54,6 +55,7 @@ namespace EC3JointDesign.Tests
             string sModule;
             var joint = JointFile.Read(sPath, out sModule);
             var module = Program.CreateModule(sModule, joint);
+            beforeCheck?.Invoke(module);
             var run = new Run { Status = module.CheckJoint() };
             string sDetailed = module.GetLastReportFilename(false), sConclusion = module.GetLastReportFilename(true);
             if (File.Exists(sDetailed))
