@@ -541,7 +541,7 @@ namespace AstSTEELAUTOMATIONLib
             var z = Geo.Unit(face.Normal);
             z.Multiply(-1);
             var c = new CS3dClass();
-            var origin = end == eBeamEnd.kBeamEnd ? StartPoint : EndPoint;
+            var origin = near;
             var axis = AxisX;
             double den = Geo.Dot(axis, z);
             if (Math.Abs(den) > 1e-9)

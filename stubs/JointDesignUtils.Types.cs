@@ -255,34 +255,8 @@ namespace JointDesignUtils
             double lo = Math.Max(0.0, dBottomCopeDepth), hi = s.H - Math.Max(0.0, dTopCopeDepth);
             var cut = new List<double[]>();
             foreach (var r in rects)
-            {
-                double b = Math.Max(r[1], lo), t = Math.Min(r[2], hi);
-                if (t > b) cut.Add(new[] { r[0], b, t });
-            }
-            double area = 0;
-            foreach (var r in cut) area += r[0] * (r[2] - r[1]);
-            // neutral axis: area below = area above
-            double half = area / 2, acc = 0, yn = lo;
-            foreach (var r in cut)
-            {
-                double a = r[0] * (r[2] - r[1]);
-                if (acc + a >= half)
-                {
-                    yn = r[1] + (half - acc) / r[0];
-                    break;
-                }
-                acc += a;
-            }
-            double w = 0;
-            foreach (var r in cut)
-            {
-                // first moment of each part about the neutral axis
-                double b = r[1], t = r[2];
-                if (t <= yn) w += r[0] * (t - b) * (yn - (b + t) / 2);
-                else if (b >= yn) w += r[0] * (t - b) * ((b + t) / 2 - yn);
-                else w += r[0] * ((yn - b) * (yn - b) + (t - yn) * (t - yn)) / 2;
-            }
-            return w;
+                cut.Add(new[] { r[0], Math.Max(r[1], lo), Math.Min(r[2], hi) });
+            return GetPlasticModulusOfRectangles(cut);
         }
 
         /// <summary>
@@ -299,12 +273,21 @@ namespace JointDesignUtils
                 new[] { tw, hh + tf, hh + h - tf },
                 new[] { b, hh + h - tf, hh + h }
             };
+            return GetPlasticModulusOfRectangles(rects);
+        }
+
+        /// <summary>
+        /// Plastic modulus of a section made of rectangles (width, bottom, top; those with no height left out): the
+        /// first moments of the parts about the axis that halves the area.
+        /// </summary>
+        private static double GetPlasticModulusOfRectangles(List<double[]> rects)
+        {
+            var parts = rects.FindAll(r => r[2] > r[1]);
             double area = 0;
-            foreach (var r in rects) if (r[2] > r[1]) area += r[0] * (r[2] - r[1]);
+            foreach (var r in parts) area += r[0] * (r[2] - r[1]);
             double half = area / 2, acc = 0, yn = 0;
-            foreach (var r in rects)
+            foreach (var r in parts)
             {
-                if (r[2] <= r[1]) continue;
                 double a = r[0] * (r[2] - r[1]);
                 if (acc + a >= half)
                 {
@@ -314,10 +297,9 @@ namespace JointDesignUtils
                 acc += a;
             }
             double w = 0;
-            foreach (var r in rects)
+            foreach (var r in parts)
             {
                 double lo = r[1], hi = r[2];
-                if (hi <= lo) continue;
                 if (hi <= yn) w += r[0] * (hi - lo) * (yn - (lo + hi) / 2);
                 else if (lo >= yn) w += r[0] * (hi - lo) * ((lo + hi) / 2 - yn);
                 else w += r[0] * ((yn - lo) * (yn - lo) + (hi - yn) * (hi - yn)) / 2;
