@@ -172,19 +172,20 @@ namespace AstDocReport
 
         /// <summary>
         /// The conclusion: for each load case, each chapter with its verdict (failed when one of its verifications
-        /// failed); then the paragraphs of the conclusion chapter and the closing lines.
+        /// failed; a heading chapter that holds no verification itself gets none); then the paragraphs of the
+        /// conclusion chapter and the closing lines.
         /// </summary>
         public static string Conclusion(DocReport doc, IEnumerable<string> closingLines)
         {
             var sb = new StringBuilder();
             sb.AppendLine(doc.Title);
             string sChapter = null;
-            bool bFailed = false, bInConclusion = false;
+            bool bFailed = false, bVerified = false, bInConclusion = false;
             Action flush = () =>
             {
-                if (sChapter != null) sb.AppendLine("   " + sChapter + ": " + (bFailed ? "FAILED" : "OK"));
+                if (sChapter != null) sb.AppendLine("   " + sChapter + (bVerified ? ": " + (bFailed ? "FAILED" : "OK") : ""));
                 sChapter = null;
-                bFailed = false;
+                bFailed = bVerified = false;
             };
             bool bInLoadCase = false;
             foreach (var e in doc.Elements)
@@ -208,7 +209,10 @@ namespace AstDocReport
                         if (bInConclusion)
                             sb.AppendLine(e.Name);
                         else
+                        {
                             bFailed |= e.Status == ParagraphStatus.PS_VERIFICATION_NOK;
+                            bVerified |= e.Status == ParagraphStatus.PS_VERIFICATION_NOK || e.Status == ParagraphStatus.PS_VERIFICATION_OK;
+                        }
                         break;
                 }
             }

@@ -77,8 +77,8 @@ namespace Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess
         {
             { 130001, "Main part" },
             { 96842, "Part" },
-            { 88047, "Plate" },
-            { 71302, "Bracing" },
+            { 88047, "Beam" },
+            { 71302, "Plate" },
             { 88136, "Load cases" },
             { 88140, "Settings" },
             { 88160, "Load cases, member 1" },

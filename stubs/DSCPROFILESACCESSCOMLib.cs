@@ -14,7 +14,7 @@ namespace DSCPROFILESACCESSCOMLib
     {
         public string Class;
         public string Name;
-        /// <summary>I (I and H sections), U (channels), L (angles), H (square and rectangular hollow), O (circular hollow), F (flats).</summary>
+        /// <summary>I (I and H sections), U (channels), W (angles), H (square and rectangular hollow), O (circular hollow), F (flats).</summary>
         public string Shape;
         public double H, B, Tw, Tf, R, W1, W3;
 
@@ -26,7 +26,7 @@ namespace DSCPROFILESACCESSCOMLib
                 {
                     case "I": return 2 * B * Tf + (H - 2 * Tf) * Tw + (4 - Math.PI) * R * R;
                     case "U": return 2 * B * Tf + (H - 2 * Tf) * Tw + (4 - Math.PI) / 2 * R * R;
-                    case "L": return Tw * (H + B - Tw) + (4 - Math.PI) / 4 * R * R;
+                    case "W": return Tw * (H + B - Tw) + (4 - Math.PI) / 4 * R * R;
                     case "H": return 2 * Tw * (B + H - 2 * Tw) - (4 - Math.PI) * 1.25 * Tw * Tw;
                     case "O": return Math.PI * (H * H - (H - 2 * Tw) * (H - 2 * Tw)) / 4;
                     default: return B * H;
@@ -51,7 +51,7 @@ namespace DSCPROFILESACCESSCOMLib
                         return (B * H * H * H - (B - 2 * Tw) * Math.Pow(H - 2 * Tw, 3)) / 12;
                     case "O":
                         return Math.PI * (Math.Pow(H, 4) - Math.Pow(H - 2 * Tw, 4)) / 64;
-                    case "L":
+                    case "W":
                         {
                             // about the axis parallel to the leg of width B, through the centroid
                             double a1 = B * Tw, a2 = (H - Tw) * Tw;
@@ -99,7 +99,7 @@ namespace DSCPROFILESACCESSCOMLib
                     case "U": return Area - 2 * B * Tf + (Tw + R) * Tf;
                     case "H": return Area * H / (B + H);
                     case "O": return 2 * Area / Math.PI;
-                    case "L": return H * Tw;
+                    case "W": return H * Tw;
                     default: return Area;
                 }
             }
@@ -115,7 +115,7 @@ namespace DSCPROFILESACCESSCOMLib
                     double af = B * Tf, aw = (H - 2 * Tf) * Tw;
                     return (2 * af * B / 2 + aw * Tw / 2) / (2 * af + aw);
                 }
-                if (Shape == "L")
+                if (Shape == "W")
                 {
                     double a1 = B * Tw, a2 = (H - Tw) * Tw;
                     return (a1 * B / 2 + a2 * Tw / 2) / (a1 + a2);
@@ -158,10 +158,10 @@ namespace DSCPROFILESACCESSCOMLib
             I("HEB", 240, 240, 240, 10, 17, 21, 94);
             I("HEB", 300, 300, 300, 11, 19, 27, 120);
             Add(new Section { Class = "UPN", Name = "UPN200", Shape = "U", H = 200, B = 75, Tw = 8.5, Tf = 11.5, R = 11.5, W1 = 45 });
-            Add(new Section { Class = "L", Name = "L70x70x7", Shape = "L", H = 70, B = 70, Tw = 7, Tf = 7, R = 9, W1 = 40 });
-            Add(new Section { Class = "L", Name = "L80x80x8", Shape = "L", H = 80, B = 80, Tw = 8, Tf = 8, R = 10, W1 = 45 });
-            Add(new Section { Class = "L", Name = "L90x90x9", Shape = "L", H = 90, B = 90, Tw = 9, Tf = 9, R = 11, W1 = 50 });
-            Add(new Section { Class = "L", Name = "L100x100x10", Shape = "L", H = 100, B = 100, Tw = 10, Tf = 10, R = 12, W1 = 55 });
+            Add(new Section { Class = "L", Name = "L70x70x7", Shape = "W", H = 70, B = 70, Tw = 7, Tf = 7, R = 9, W1 = 40 });
+            Add(new Section { Class = "L", Name = "L80x80x8", Shape = "W", H = 80, B = 80, Tw = 8, Tf = 8, R = 10, W1 = 45 });
+            Add(new Section { Class = "L", Name = "L90x90x9", Shape = "W", H = 90, B = 90, Tw = 9, Tf = 9, R = 11, W1 = 50 });
+            Add(new Section { Class = "L", Name = "L100x100x10", Shape = "W", H = 100, B = 100, Tw = 10, Tf = 10, R = 12, W1 = 55 });
             Add(new Section { Class = "SHS", Name = "SHS100x5", Shape = "H", H = 100, B = 100, Tw = 5, Tf = 5, R = 7.5 });
             Add(new Section { Class = "SHS", Name = "SHS200x8", Shape = "H", H = 200, B = 200, Tw = 8, Tf = 8, R = 12 });
             Add(new Section { Class = "RHS", Name = "RHS120x80x5", Shape = "H", H = 120, B = 80, Tw = 5, Tf = 5, R = 7.5 });
@@ -266,7 +266,7 @@ namespace DSCPROFILESACCESSCOMLib
                         new[] { -b, -h }, new[] { b, -h }, new[] { b, -h + tf }, new[] { -b + Section.Tw, -h + tf },
                         new[] { -b + Section.Tw, h - tf }, new[] { b, h - tf }, new[] { b, h }, new[] { -b, h } });
                     break;
-                case "L":
+                case "W":
                     pts.AddRange(new[] {
                         new[] { -b, -h }, new[] { b, -h }, new[] { b, -h + Section.Tw }, new[] { -b + Section.Tw, -h + Section.Tw },
                         new[] { -b + Section.Tw, h }, new[] { -b, h } });
@@ -294,7 +294,7 @@ namespace DSCPROFILESACCESSCOMLib
         {
             var res = new Point3dArrayClass();
             double w = Section.W1 > 0 ? Section.W1 : Section.B / 2;
-            if (Section.Shape == "L")
+            if (Section.Shape == "W")
             {
                 // the gauge line of each leg, w from the heel (the heel at the bottom left)
                 var p = new Point3dClass();

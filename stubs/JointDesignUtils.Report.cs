@@ -215,6 +215,7 @@ namespace JointDesignUtils
             double dTolerance = ASDefaultsProvider.Instance.GetDefaultDouble(401, "HoleTolerance");
             Hole = new BoltHoles(nConnObjs, dDiameter + dTolerance);
             Hole.HoleTolerance = dTolerance;
+            Hole.SafetyTolerance = dTolerance;
             Hole.OversizedHoleDiameter = dDiameter + (dDiameter <= 24 ? 5 : 8);
         }
 

@@ -131,9 +131,9 @@ namespace EC3JointDesign
             double dAnt = CalculateAnt(BoltPattern, ref fillerData, nTorsorsIndex, bTop, bRight, BoltInspector);
             double dAnv = CalculateAnv(BoltPattern, ref fillerData, nTorsorsIndex, bTop, bRight, BoltInspector);
             Report.AddSubSection(Prompts.Instance["JCheck_ShearTear"]);
-            Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBracing_BlockTear_Formula"], BoltPattern.nh));
-            Report.AddParagraph(Prompts.Instance["JCheckBracing_BlockTear_Formula1_Extended"]);
-            Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBracing_BlockTear_Formula1_Vals"], dFEd, 1, dFu, dAnt, dGammaM2, dFy, dAnv, dGammaM0, Math.Sqrt(3.0)),
+            Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBracing_BlockTear_Formula"], 1));
+            Report.AddParagraph(Prompts.Instance["JCheckBracing_BlockTear_Formula2_Extended"]);
+            Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBracing_BlockTear_Formula2_Vals"], dFEd, 1, dFu, dAnt, dGammaM2, dFy, dAnv, dGammaM0, Math.Sqrt(3.0)),
                 AstDocReport.ParagraphStatus.NormalStandard);
             state |= Report.Inequality("Inequality_Force", dFEd, dFu * dAnt / dGammaM2 + dFy * dAnv / (Math.Sqrt(3.0) * dGammaM0));
 

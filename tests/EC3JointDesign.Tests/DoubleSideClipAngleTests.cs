@@ -16,6 +16,8 @@ namespace EC3JointDesign.Tests
             Assert.Contains("59.76 kN ≤ 188.16 kN", run.Report);
             // LC2, 450 kN: bearing on the first beam's web fails
             Assert.Contains("224.1 kN ≤ 108.24 kN", run.Report);
+            // the conclusion's side headings hold no verification of their own, so they carry no verdict
+            Assert.Contains("   Verification on the left side" + System.Environment.NewLine, run.Conclusion);
             Assert.DoesNotContain("not found", run.Report);
         }
 

@@ -15,8 +15,8 @@ namespace EC3JointDesign.Tests
             Assert.Contains("62.5 kN ≤ 196 kN", run.Report);
             // the tube's welds on the butt strap: at most 0.7 times the tube's 6.3 mm wall
             Assert.Contains("4 mm ≤ 4.41 mm", run.Report);
-            // LC2, 900 kN: the gusset's net section, 0.9 x 1662.44 mm² x 510 N/mm² / 1.25
-            Assert.Contains("900 kN ≤ 610.45 kN", run.Report);
+            // LC2, 900 kN: the gusset's net section, holes of d0 = 22 mm: 0.9 x 1602.44 mm² x 510 N/mm² / 1.25
+            Assert.Contains("900 kN ≤ 588.41 kN", run.Report);
             Assert.DoesNotContain("not found", run.Report);
         }
 

@@ -17,8 +17,11 @@ namespace EC3JointDesign.Tests
             Assert.Contains("100 kN ≤ 266.74 kN", run.Report);
             // the gusset's weld to the column, 2 x 184.78 mm of 6 mm, under the bracing's components at the flange
             Assert.Contains("197.08 N/mm² ≤ 404.71 N/mm²", run.Report);
-            // LC2, 300 kN: block tearing of the angle, 275 x 800 / √3 = 127.02 kN
-            Assert.Contains("300 kN ≤ 127.02 kN", run.Report);
+            // LC2, 300 kN: the angle's net section with holes of d0 = 22 mm and β2 = 0.48 for two bolts 70 mm apart
+            // (EN 1993-1-8, 3.10.3): 0.48 x 1710.9 mm² x 430 N/mm² / 1.25
+            Assert.Contains("300 kN ≤ 283.57 kN", run.Report);
+            // and block tearing of the angle, Veff,2 = 0.5 x 430 x 340 / 1.25 + 275 x 770 / √3
+            Assert.Contains("300 kN ≤ 180.73 kN", run.Report);
             Assert.DoesNotContain("not found", run.Report);
         }
 
@@ -28,8 +31,8 @@ namespace EC3JointDesign.Tests
             var run = ExampleJoints.Check(ExampleJoints.Lines("single-gusset").Without("load").Concat(
                 "param DiagGussetWeldLocation 1", "param DiagGussetWeldTh 5", "load LC1 0 100 0"));
             Assert.DoesNotContain("Shear resistance of the bolts", run.Report);
-            // two seams of 140 mm along the angle's leg: 233.66 N/mm² x 5 mm x 280 mm
-            Assert.Contains("100 kN ≤ 327.12 kN", run.Report);
+            // an angle: each of the two seams of 140 mm along its leg carries its share, 233.66 N/mm² x 5 mm x 140 mm
+            Assert.Contains("50 kN ≤ 163.56 kN", run.Report);
         }
 
         [Fact]

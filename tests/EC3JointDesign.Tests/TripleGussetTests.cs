@@ -15,8 +15,8 @@ namespace EC3JointDesign.Tests
             Assert.Contains("25 kN ≤ 94.08 kN", run.Report);
             // the gusset's weld to the flange under the three bracings' forces
             Assert.Contains("50.72 N/mm² ≤ 404.71 N/mm²", run.Report);
-            // LC2, 300 kN: block tearing of the first angle
-            Assert.Contains("300 kN ≤ 127.02 kN", run.Report);
+            // LC2, 300 kN: block tearing of the first angle, bolted on one leg (Veff,2)
+            Assert.Contains("300 kN ≤ 180.73 kN", run.Report);
             Assert.DoesNotContain("not found", run.Report);
         }
 
