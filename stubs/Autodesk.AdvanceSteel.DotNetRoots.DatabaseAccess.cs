@@ -208,10 +208,13 @@ namespace Autodesk.AdvanceSteel.DotNetRoots.DatabaseAccess
             throw new ArgumentException("unknown buckling curve: " + sCurve);
         }
 
-        /// <summary>Nominal yield strength fyb of a bolt grade (EN 1993-1-8, Table 3.1).</summary>
+        /// <summary>
+        /// Nominal yield strength fyb of a bolt grade (EN 1993-1-8, Table 3.1) in N/mm², as the callers' αbc = 0.44 - 0.0003 fyb
+        /// (EN 1993-1-8, 6.2.2 (7)) takes it.
+        /// </summary>
         public double getBoltsYieldStrength(string sGrade, string sStandard)
         {
-            return JointDesignUtils.Utils.BoltGrade(sGrade)[0];
+            return JointDesignUtils.Utils.BoltGrade(sGrade)[0] * 1000.0;
         }
 
         /// <summary>

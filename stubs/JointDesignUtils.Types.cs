@@ -230,11 +230,14 @@ namespace JointDesignUtils
     /// <summary>Plastic section moduli of sections reduced by copes and of haunched sections.</summary>
     public static class PlasticModulus
     {
-        /// <summary>Plastic modulus of an I section about its strong axis (fillets left out).</summary>
-        public static double GetPlasticCrossSectModulus(IProfType profType, bool bStrongAxis)
+        /// <summary>
+        /// Plastic modulus of an I section about its strong axis, or about its weak axis (fillets left out); the base
+        /// plates ask for the strong axis (false) under a load parallel with the web.
+        /// </summary>
+        public static double GetPlasticCrossSectModulus(IProfType profType, bool bWeakAxis)
         {
             var s = ((ProfType)profType).Section;
-            if (bStrongAxis) return s.Wply;
+            if (!bWeakAxis) return s.Wply;
             return s.Tf * s.B * s.B / 2.0 + (s.H - 2 * s.Tf) * s.Tw * s.Tw / 4.0;
         }
 

@@ -45,7 +45,7 @@ namespace EC3JointDesign
         }
 
         /// <summary>
-        /// A weld round the flange or the web of a beam
+        /// A weld round the flange or the web of a beam; a seam runs round the flange or along one face of the web
         /// </summary>
         public WeldInfo(int nNoSeams, double dThickness, IBeam beam, Material[] connObjMaterial, eBeamEffectiveLength part)
             : this()
@@ -54,7 +54,7 @@ namespace EC3JointDesign
             getWeldCords(beam, out dfCords, part);
             NoSeams = nNoSeams;
             Thickness = dThickness;
-            EffectiveLength = getEfectiveWeldLength(dfCords, dThickness);
+            EffectiveLength = getEfectiveWeldLength(part == eBeamEffectiveLength.kWeb ? dfCords.GetRange(0, 1) : dfCords, dThickness);
             MinimumLength = getMinimumWeldLength(dfCords, dThickness);
             MaximumLength = getMaximumWeldLength(dfCords, dThickness);
             ConnObjMaterial = connObjMaterial ?? new Material[0];

@@ -1222,7 +1222,7 @@ namespace EC3JointDesign
             StiffenerIndexesOnEndPlate.Add(nbTopRows); //on the first anchor
 
             BoltStrengthCheck_Moment m_BoltStrengthCheck_Moment = new BoltStrengthCheck_Moment(EC3Joints.BasePlate, new UnitsManager(m_joint.Units), Report, m_DesignSystem,
-                                                                                                BoltPattern, BasePlateThicknesses, dfFy, dfFu, m_BeamData, m_BeamData);
+                                                                                                BoltPattern, BasePlateThicknesses, dfFu, dfFy, m_BeamData, m_BeamData);
             m_BoltStrengthCheck_Moment.BoltMaterial = fillerData.strAnchorGrade;
             m_BoltStrengthCheck_Moment.BoltStandard = fillerData.strAnchorType;
             m_BoltStrengthCheck_Moment.BoltAssembly = fillerData.strAnchorAssembly;

@@ -877,8 +877,9 @@ namespace EC3JointDesign
                 list.Reverse();
 
             BoltPattern = new RectangularBoltPattern(m_DesignSystem, (int)list.Count - 1, 0,
-                BoltPatterns[0].BoltDiameter + BoltPatterns[0].Hole.SafetyTolerance,
+                BoltPatterns[0].BoltDiameter,
                 BoltPatterns[0].Hole.NoConnObjs);
+            BoltPattern.IntermedDistRows = list.ToArray();
             NumberOfAllBolts = BoltPatterns[0].nv * BoltPatterns[0].nh +
                 BoltPatterns[1].nv * BoltPatterns[1].nh;
         }
@@ -909,10 +910,15 @@ namespace EC3JointDesign
         private eJointStatus checkBoltsTension(JointFillerData fillerData, JointDesignReport Report, RectangularBoltPattern BoltPattern, int NumberOfAllBolts, int nTorsorsIndex)
         {
             BoltStrengthCheck BSC = new BoltStrengthCheck(EC3Joints.CornerBasePlate, new UnitsManager(m_joint.Units), Report, m_DesignSystem, BoltPattern,
-                new double[] { fillerData.dBasePlateThickness }, new double[] { m_PlateMaterial.Fu });
+                new double[] { fillerData.dBasePlateThickness, fillerData.dBasePlateThickness }, new double[] { m_PlateMaterial.Fu, m_BeamMaterial.Fu });
             BSC.ThreadCondition = m_BoltThreadCondition;
             BSC.BoltStandard = fillerData.sBoltType;
             BSC.BoltMaterial = fillerData.sBoltGrade;
+            BSC.NoOfColumns = NumberOfAllBolts;
+            BSC.NoOfRows = 1;
+
+            if (BSC.BoltShearAndTensionVerification(m_dfN[nTorsorsIndex], m_dfV[nTorsorsIndex], m_dfM[nTorsorsIndex]) != CheckState.eVerificationIsMet)
+                return eJointStatus.kJointStatusOK | eJointStatus.kJointStatusVERIFICATION_FAIL;
 
             return eJointStatus.kJointStatusOK;
         }

@@ -397,6 +397,7 @@ namespace EC3JointDesign
                 m_Report.AddSection(Prompts.Instance["JCheckBolts_TensionVerification"]);
 
             int nTotalNumberofBolts = m_nNoOfColumns * m_nNoOfRows;
+            JDUtils.getBoltNominalUltimateTensileStrength(m_sBoltStandard, m_sBoltMaterial, out m_dFub);
 
             dFtEd = dN / (m_nNumberOfIdenticalConnObjs * nTotalNumberofBolts);
             double dBoltArea = 0.0;
