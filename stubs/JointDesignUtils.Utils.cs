@@ -261,18 +261,17 @@ namespace JointDesignUtils
         }
 
         /// <summary>
-        /// Second moment of area of a column web with its stiffeners for buckling (EN 1993-1-5, 9.1): the web
-        /// (height hw, thickness tw) with 15 eps tw each side and the stiffener pairs (width bs, thickness ts).
+        /// Second moment of area, about the web's plane, of a column web that buckles under a beam flange
+        /// (EN 1993-1-8, 6.2.6.2): the web strip hw + tf wide with its web plates (tWebPlate each); or, with
+        /// transverse stiffeners (ts thick, bs wide on each side), the stiffener pair with 15 ε tw of web each side
+        /// (EN 1993-1-5, 9.1), ε from the stiffeners' fy.
         /// </summary>
-        public static double getInertialMoment4Buckling(double hw, double tw, double tf, double ts, int nStiffeners, double bs, double fy, int nSides, double dOther)
+        public static double getInertialMoment4Buckling(double hw, double tw, double tf, double tWebPlate, int nWebPlates, double bs, double ts, int nThicknessType, double fy)
         {
+            if (ts <= 0)
+                return (hw + tf) * Math.Pow(tw + nWebPlates * tWebPlate, 3) / 12;
             double eps = Math.Sqrt(0.235 / fy);
-            double bweb = 2 * 15 * eps * tw + ts;
-            double I = bweb * tw * tw * tw / 12;
-            int n = Math.Max(1, nSides);
-            double w = n * bs + tw;
-            I += Math.Max(1, nStiffeners) * ts * Math.Pow(w, 3) / 12;
-            return I;
+            return (30 * eps * tw + ts) * Math.Pow(tw, 3) / 12 + ts * Math.Pow(2 * bs + tw, 3) / 12;
         }
 
         /// <summary>A real root of x^4 + a x^3 + b x^2 + c x + d = 0 (Newton from a bracketing bisection).</summary>

@@ -480,7 +480,7 @@ namespace EC3JointDesign
         private void eFormat(string toFormat, double m_dValue, out string resultedString)
         {
             string[] dhMessage = toFormat.Split('=');
-            string strVslue = string.Format("{0:0.00e0}", m_dValue);
+            string strVslue = GenericString.Format("{0:Rotation}", m_dValue);
             resultedString = dhMessage[0] + "=" + strVslue;
         }
 

@@ -11,16 +11,27 @@ namespace EC3JointDesign.Tests
         {
             var run = ExampleJoints.Check(ExampleJoints.Lines("moment-end-plate"));
             Assert.Equal(eJointStatus.kJointStatusOK | eJointStatus.kJointStatusVERIFICATION_FAIL, run.Status);
-            // LC1, 120 kNm: the top row's pair of bolts, 2 x 120 x 308.25 / (2 x 172779.75) = 214.09 kN, against the
+            // LC1, 120 kNm: the top row's pair of bolts, 2 x 120 x 438.25 / (2 x 385774.75) = 136.32 kN, against the
             // end plate's T-stub
-            Assert.Contains("214.09 kN ≤ 343.75 kN", run.Report);
-            // the column web in compression, Fc,Ed = 120 kNm / 386.5 mm
+            Assert.Contains("136.32 kN ≤ 258.23 kN", run.Report);
+            // the column web in compression, Fc,Ed = 120 kNm / 386.5 mm, and in buckling: λ = 0.64, χ = 0.76 by
+            // EN 1993-1-1 (6.49)
             Assert.Contains("310.48 kN ≤ 801.71 kN", run.Report);
+            Assert.Contains("310.48 kN ≤ 817.25 kN", run.Report);
             // the initial rotational stiffness and the joint's class
-            Assert.Contains("Sj,ini = 24821.44 kNm/rad", run.Report);
+            Assert.Contains("Sj,ini = 42623.61 kNm/rad", run.Report);
             // LC2, 320 kNm: the end plate in bending under the top row
-            Assert.Contains("570.9 kN ≤ 343.75 kN", run.Report);
+            Assert.Contains("363.53 kN ≤ 258.23 kN", run.Report);
             Assert.DoesNotContain("not found", run.Report);
+        }
+
+        [Fact]
+        public void IdenticalLoadCasesGiveIdenticalBoltRows()
+        {
+            // two rows above the top flange: each load case trims the outer one from the bolt pattern anew
+            var run = ExampleJoints.Check(ExampleJoints.Lines("moment-end-plate").Without("load").Concat(
+                "param TopLines 2", "param TopIntermedDist 60", "load LC1 120 0 100", "load LC2 120 0 100"));
+            Assert.Equal(2, run.Report.Split(new[] { "136.32 kN ≤ 258.23 kN" }, System.StringSplitOptions.None).Length - 1);
         }
 
         [Fact]

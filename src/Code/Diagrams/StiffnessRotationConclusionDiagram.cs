@@ -596,7 +596,7 @@ namespace EC3JointDesign
         private void eFormat(String toFormat, Double m_dValue, out String resultedString)
         {
             string[] first = toFormat.Split('=');
-            String aux = String.Format("{0:0.00e0}", m_dValue);
+            String aux = GenericString.Format("{0:Rotation}", m_dValue);
             resultedString = first[0] + "=" + aux;
         }
 

@@ -737,7 +737,7 @@ namespace EC3JointDesign
         {
             String[] result = toFormat.Split('=');
 
-            String eToRounded = String.Format("{0:0.00e0}", m_dValue);
+            String eToRounded = GenericString.Format("{0:Rotation}", m_dValue);
 
             resultedString = result[0] + "=" + eToRounded;
         }

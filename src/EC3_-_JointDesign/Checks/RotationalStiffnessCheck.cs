@@ -387,14 +387,14 @@ namespace EC3JointDesign
             m_OutputValues.Add(m_dMjRd);
             m_OutputValues.Add(dPhiJEl);
             m_OutputValues.Add(dPhiJPl);
-            m_OutputValues.Add(dZTens);
-            m_OutputValues.Add(dZTens);
+            m_OutputValues.Add(dZTens / 1000);
+            m_OutputValues.Add(dZTens / 1000);
 
             // create rotation diagram
             if (m_nCaseDesignResistance != 0)
             {
                 MomentRotationDiagram oMomentRotationDiagram = new MomentRotationDiagram(m_UM, m_sOutputPath, m_dMjRd, dPhiJEl, dPhiJPl,
-                                                               sj, dZTens, dM, m_sCaseName);
+                                                               sj / 1000, dZTens / 1000, dM, m_sCaseName);
                 oMomentRotationDiagram.DrawDiagram();
                 m_Report.AddSection(Prompts.Instance["JCheck_MomentRotationDiagram"]);
                 string sFname = Path.GetFileName(m_sOutputPath);
@@ -402,7 +402,7 @@ namespace EC3JointDesign
                     m_Report.AddPicture(sFname);
 
                 StiffnessRotationDiagram oStiffnessRotationDiagram = new StiffnessRotationDiagram(m_UM, m_sOutputPath_Stiffness, m_dMjRd, dPhiJEl, dPhiJPl,
-                                                                     sj, dZTens, dM, m_sCaseName);
+                                                                     sj / 1000, dZTens / 1000, dM, m_sCaseName);
                 oStiffnessRotationDiagram.DrawDiagram();
                 m_Report.AddSection(Prompts.Instance["JCheck_StiffnessRotationDiagram"]);
                 string sFname2 = Path.GetFileName(m_sOutputPath_Stiffness);

@@ -670,7 +670,7 @@ namespace EC3JointDesign
         private void eFormat(string toFormat, double m_dValue, out string resultedString)
         {
             string[] strings = toFormat.Split(new char[] { '=' }, StringSplitOptions.None);
-            string numberFormat = string.Format("{0:0.00e0}", m_dValue);
+            string numberFormat = GenericString.Format("{0:Rotation}", m_dValue);
             resultedString = strings[0] + '=' + numberFormat;
         }
 

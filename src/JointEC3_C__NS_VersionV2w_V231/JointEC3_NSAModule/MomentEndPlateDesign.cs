@@ -352,13 +352,12 @@ namespace EC3JointDesign
  
 			JointFillerData fillerData = new JointFillerData();
 			readFillerData(ref fillerData);
-			RectangularBoltPattern BoltPattern;
-			getBoltPattern(fillerData, out BoltPattern);
-
 			for(int i = 0; i < m_sCaseName.Length; i++)
 			{
 				Report.AddLoadCase(GenericString.Format(Prompts.Instance["LoadingCaseName"], m_sCaseName[i]));
 
+				RectangularBoltPattern BoltPattern;
+				getBoltPattern(fillerData, out BoltPattern);
 				RecomputeBoltPattern(fillerData, ref BoltPattern, i);
 
 				int nConnCase = 0;
@@ -3221,6 +3220,7 @@ namespace EC3JointDesign
 		private void RecomputeBoltPattern(JointFillerData fillerData, ref RectangularBoltPattern BoltPattern, int index)
 		{
 			int[] calculatedBolts = new int[2];
+			m_dCalculatedDistTop = m_dCalculatedDistBottom = 0d;
 			m_dTopSecOff = getVerticalDistBtwPlateAndSecBeam(fillerData, BoltPattern, true);
 			m_dBottomSecOff = getVerticalDistBtwPlateAndSecBeam(fillerData, BoltPattern, false);
 			getNumberOfOuterBolts(BoltPattern, m_dTopSecOff, m_dBottomSecOff, out calculatedBolts[0], out calculatedBolts[1]);

@@ -121,8 +121,8 @@ namespace EC3JointDesign
                 double dBuckLength = 0.75 * (m_ColumnProfData.H - (m_ColumnProfData.tf + m_ColumnProfData.tfb + (2 * m_ColumnProfData.R)));
                 double dLambda1 = Math.PI * Math.Sqrt(m_ColumnProfData.Material.E / m_ColumnProfData.Material.Fy);
                 double dRelativeSlender = dBuckLength / (Math.Sqrt(m_dBucklingMomentOfInertia / dArea) * dLambda1);
-                double dPhi = 0.5 * (1 + dAlpha * (dRelativeSlender - 2.0) + Math.Pow(dRelativeSlender, 2));
-                double dKhi = Math.Min(1.0 / (dPhi + Math.Sqrt(dPhi * dPhi + dRelativeSlender * dRelativeSlender)), 1.00);
+                double dPhi = 0.5 * (1 + dAlpha * (dRelativeSlender - 0.2) + Math.Pow(dRelativeSlender, 2));
+                double dKhi = Math.Min(1.0 / (dPhi + Math.Sqrt(dPhi * dPhi - dRelativeSlender * dRelativeSlender)), 1.00);
                 double dCapacity = (dKhi * dArea * m_ColumnProfData.Material.Fy) / dGammaM1;
 
                 String formulaValues = GenericString.Format(Prompts.Instance["JCheck_ColumnBuckling_FormulaVals"], Math.Abs(dM), dHf, Math.Abs(dN), dKhi, dArea, m_ColumnProfData.Material.Fy, dGammaM1);
