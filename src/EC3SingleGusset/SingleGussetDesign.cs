@@ -398,6 +398,7 @@ namespace EC3JointDesign
         }
         private eJointStatus checkGusset(JointDesignReport Report, RectangularBoltPattern BoltPattern, JointFillerData fillerData, int nTorsorsIndex)
         {
+            Array.Reverse(BoltPattern.IntermedDistRows);
             GussetStrengthCheck GussetInspector = new GussetStrengthCheck(EC3Joints.SingleGusset, eCheckType.kOnGusset,
                                         new UnitsManager(m_joint.Units), Report, m_DesignSystem,
                                         BoltPattern, m_PlateMaterial, fillerData.dPlateThickness);
@@ -464,7 +465,9 @@ namespace EC3JointDesign
                 GussetInspector.BucklingArea = dStiffenerArea;
             }
 
-            return (GussetInspector.Check(m_dfN[nTorsorsIndex]) == CheckState.eVerificationIsMet) ? kCheckPassed : kCheckFailed;
+            CheckState gussetState = GussetInspector.Check(m_dfN[nTorsorsIndex]);
+            Array.Reverse(BoltPattern.IntermedDistRows);
+            return (gussetState == CheckState.eVerificationIsMet) ? kCheckPassed : kCheckFailed;
         }
         private double getBucklingHeight(JointFillerData fillerData, RectangularBoltPattern BoltPattern, 
                                         double dDistBtwBeams, double dWeldLength, double BracingHeightAtGusset,
@@ -800,7 +803,7 @@ namespace EC3JointDesign
             Material[] Materials = new Material[2];
             if (fillerData.nCreateEndPlatePg9 == 0)
             {
-                Materials[0] = m_SecBeamData.Material; //Material of the profile that is welded
+                Materials[0] = m_MainBeamData.Material; //Material of the profile that is welded
             }
             else
             {

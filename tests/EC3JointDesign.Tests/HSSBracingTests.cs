@@ -21,6 +21,14 @@ namespace EC3JointDesign.Tests
         }
 
         [Fact]
+        public void ACompressedBracingOverloadsItsBoltsInShear()
+        {
+            // 900 kN of compression on four bolts in double shear: 225 kN each, whatever the sign of N
+            var run = ExampleJoints.Check(ExampleJoints.Lines("hss-bracing").Without("load").Concat("load LC1 0 -900 0"));
+            Assert.Matches(@"225 kN ≤ 196 kN\s+Ratio: 114.8 %\s+Not verified", run.Report);
+        }
+
+        [Fact]
         public void OneSandwichPlateLeavesTheBoltsInSingleShear()
         {
             var run = ExampleJoints.Check(ExampleJoints.Lines("hss-bracing").Without("load").Concat("param Sw1NoPlates 1", "load LC1 0 250 0"));

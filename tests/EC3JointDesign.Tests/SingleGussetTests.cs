@@ -26,6 +26,20 @@ namespace EC3JointDesign.Tests
         }
 
         [Fact]
+        public void TheGussetsOwnChecksTakeTheColumnsSteelAndTheGussetsEndDistance()
+        {
+            var lines = ExampleJoints.Lines("single-gusset").Without("beam", "plate", "param DistBoltGusset");
+            lines.Insert(1, "beam HEB300 S275 0,0,-2000 0,0,2000");
+            lines.Insert(2, "beam L100x100x10 S355 205.3553,0,55.3553 2205.3553,0,2055.3553 up 0,1,0");
+            lines.Insert(3, "plate Gusset S355 12 150,6,0 450,6,0 450,6,450 150,6,450");
+            var run = ExampleJoints.Check(lines.Concat("param DistBoltGusset 50"));
+            // the gusset's weld to the S275 column: 430 / (0.85 x 1.25), not the S355 bracing's 453.33 N/mm²
+            Assert.Contains("189.52 N/mm² ≤ 404.71 N/mm²", run.Report);
+            // the gusset's block tearing from its own end distance: (50 + 70 - 1.5 x 22) x 12 mm
+            Assert.Contains("355 N/mm² · 1044 mm²", run.Report);
+        }
+
+        [Fact]
         public void ABracingWeldedToTheGussetHasItsWeldsCheckedInsteadOfBolts()
         {
             var run = ExampleJoints.Check(ExampleJoints.Lines("single-gusset").Without("load").Concat(

@@ -1089,7 +1089,7 @@ namespace EC3JointDesign
                             m_nNumberOfShearPlanes, alphav, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.NormalStandard);
                     }
 
-                    retCheck |= m_Report.Inequality("Inequality_Force", dFvEd, fvrd);
+                    retCheck |= m_Report.Inequality("Inequality_Force", Math.Abs(dFvEd), fvrd);
                     return retCheck;
 
                 case EC3Joints.SpliceJoint:
