@@ -739,9 +739,7 @@ namespace EC3JointDesign
 		{
 			AstSTEELAUTOMATIONLib.IVector3d vDir1 = ((AstSTEELAUTOMATIONLib.Beam)m_joint.InputObjects[0]).PhysicalCSMid.XAxis;
 			AstSTEELAUTOMATIONLib.IVector3d vDir2 = ((AstSTEELAUTOMATIONLib.Beam)m_joint.InputObjects[1]).PhysicalCSMid.XAxis;
-			double dAngle = vDir1.GetAngle(vDir2);
-			if (dAngle > Math.PI / 2)
-				dAngle = dAngle - Math.PI / 2;
+			double dAngle = Math.Abs(Math.PI / 2 - vDir1.GetAngle(vDir2));
 			if (JointDesignUtils.Utils.Equals(dAngle, Math.PI / 2))
 				dAngle = 0.0;
 
@@ -1012,16 +1010,17 @@ namespace EC3JointDesign
 			JointDesignUtils.Utils.getAxisDirWithRefPoint(facePlaneMainToSec.PointOnPlane, secBeam, out vRefFacePlaneMain_PerpToSec);
 
 			AstSTEELAUTOMATIONLib.IVector3d vMainXAxis = mainBeam.PhysicalCSMid.XAxis;
-			AstSTEELAUTOMATIONLib.IVector3d vMainYAxis = mainBeam.PhysicalCSMid.YAxis;
-			AstSTEELAUTOMATIONLib.IVector3d vMainZAxis = mainBeam.PhysicalCSMid.ZAxis;
+			// the axis along the section's height (the beam's Z) and the one across it
+			AstSTEELAUTOMATIONLib.IVector3d vMainYAxis = mainBeam.PhysicalCSMid.ZAxis;
+			AstSTEELAUTOMATIONLib.IVector3d vMainZAxis = mainBeam.PhysicalCSMid.YAxis;
 
 			double dAngleOnYAxis = vMainYAxis.GetAngle(vRefFacePlaneMain_PerpToSec);
 			if (dAngleOnYAxis > Math.PI / 2.0)
-				dAngleOnYAxis = dAngleOnYAxis - Math.PI / 2.0;
+				dAngleOnYAxis = Math.PI - dAngleOnYAxis;
 
 			double dAngleOnXAxis = vMainXAxis.GetAngle(vRefFacePlaneMain_PerpToSec);
 			if (dAngleOnXAxis > Math.PI / 2.0)
-				dAngleOnXAxis = dAngleOnXAxis - Math.PI / 2.0;
+				dAngleOnXAxis = Math.PI - dAngleOnXAxis;
 
 			double dMaxAngle = Math.Max(dAngleOnYAxis, dAngleOnXAxis);
 
