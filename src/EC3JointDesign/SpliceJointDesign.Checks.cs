@@ -39,10 +39,12 @@ namespace EC3JointDesign
             int nStagger = bTop ? (bRight ? fillerData.nZigZagFlangeTopBeam2 : fillerData.nZigZagFlangeTopBeam1)
                                 : (bRight ? fillerData.nZigZagFlangeDownBeam2 : fillerData.nZigZagFlangeDownBeam1);
 
-            BoltInspector.BoltVerticalTopOffset[1] = dTopOff;
-            BoltInspector.BoltVerticalBottomOffset[1] = dBottomOff;
-            BoltInspector.BoltHorizontalLeftOffset[1] = dLeftOff;
-            BoltInspector.BoltHorizontalRightOffset[1] = Double.MaxValue;
+            // the flange's pattern runs along the beam in its rows: the member's end is dLeftOff from the first row;
+            // the plate's offsets from the flange's edges lie across it
+            BoltInspector.BoltVerticalTopOffset[1] = dLeftOff - BoltPattern.evT;
+            BoltInspector.BoltVerticalBottomOffset[1] = Double.MaxValue;
+            BoltInspector.BoltHorizontalLeftOffset[1] = dTopOff;
+            BoltInspector.BoltHorizontalRightOffset[1] = dBottomOff;
             BoltInspector.ColumnSituation = bColumnSituation;
             BoltInspector.ThreadCondition = m_BoltThreadCondition;
             BoltInspector.BoltStandard = bTop ? fillerData.sFlangeBoltsStandardTop : fillerData.sFlangeBoltsStandardBottom;
@@ -227,8 +229,9 @@ namespace EC3JointDesign
             BoltInspector.StaggerType = bRight ? fillerData.nZigZagWebBeam2 : fillerData.nZigZagWebBeam1;
             BoltInspector.SpliceJoint_EffortDistribution = effort;
             BoltInspector.MomentArm = m_ProfilesData[nBeam].H - 2.0 * m_ProfilesData[nBeam].tf;
-            // the shear acts at the joint line, off the bolt group's centre; the web's axial force at the beam's axis
-            BoltInspector.Ev = BoltPattern.HorizLength / 2 + (bRight ? fillerData.dGapTo2ndBeam : fillerData.dGapTo1stBeam) + dLeftOff;
+            // the shear acts at the joint line, off the bolt group's centre (on the far side for the second beam's group);
+            // the web's axial force at the beam's axis
+            BoltInspector.Ev = (bRight ? -1.0 : 1.0) * (BoltPattern.HorizLength / 2 + (bRight ? fillerData.dGapTo2ndBeam : fillerData.dGapTo1stBeam) + dLeftOff);
             double dEccentricityN;
             GetNEccentricity(fillerData, BoltPattern, out dEccentricityN, BoltPattern.VertLength / 2.0, bRight, true);
             BoltInspector.En = dEccentricityN;

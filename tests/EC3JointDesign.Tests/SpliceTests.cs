@@ -14,7 +14,11 @@ namespace EC3JointDesign.Tests
             // LC1, 40 kNm: the two flanges' share of the moment over their lever arm, on the four bolts of a flange
             Assert.Contains("40 kNm · 2 · 33597727.15 mm⁴ / (79989869.46 mm⁴ · 289.3 mm) = 122.34 kN", run.Report);
             Assert.Contains("30.58 kN ≤ 94.08 kN", run.Report);
-            // the web bolts: the shear 75 mm off the bolt group's centre, less the web's share of the moment
+            // bearing on the beam's flange: e2 = 30 mm across the flange, k1 = 2.8 x 30 / 22 - 1.7
+            Assert.Contains("30.58 kN ≤ 1 · 2.12 · 0.61 · 430 N/mm² · 20 mm · 10.7 mm / 1.25", run.Report);
+            // the web bolts: the shear 75 mm off each bolt group's centre, on the joint's side of it: the second
+            // beam's group takes it with the web's share of the moment, the first beam's group against it
+            Assert.Contains("36.08 kN ≤ 188.16 kN", run.Report);
             Assert.Contains("14.42 kN ≤ 188.16 kN", run.Report);
             // LC2, 200 kNm: the flange bolts far beyond their shear resistance
             Assert.Contains("146.73 kN ≤ 94.08 kN", run.Report);
