@@ -421,9 +421,9 @@ namespace EC3JointDesign
 			{
 				iLineStiff = (AstSTEELAUTOMATIONLib.ILine3d)new DSCGEOMCOMLib.Line3dClass();
 				iLineStiff.CreateFromVectorAndPoint(ptDiag, vecAxis);
-				iPtArrStiff = iBeamDiag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(iLineDist);
+				iPtArrStiff = iBeamDiag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(iLineStiff);
 				if (iPtArrStiff.Count == 0)
-					iPtArrStiff = iBeamDiag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(iLineDist);
+					iPtArrStiff = iBeamDiag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(iLineStiff);
 				vecSortDir.Multiply(-1);
 				if (iPtArrStiff.Count > 0)
 				{
