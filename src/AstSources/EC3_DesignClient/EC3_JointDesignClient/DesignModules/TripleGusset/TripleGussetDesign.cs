@@ -461,8 +461,8 @@ namespace EC3JointDesign
             double dHoleTollerance = (double)ASDefaultsProvider.Instance.GetDefaultDouble(401, "HoleTolerance");
             for (int i = 0; i < 2; i++)
             {
-                BoltPattern.Hole.HorizLength[i] = fillerData.dBoltsDiameter + dHoleTollerance;
-                BoltPattern.Hole.VertLength[i] = fillerData.dBoltsDiameter + dHoleTollerance;
+                BoltPattern.Hole.HorizLength[i] = fillerData.dBGDiameter + dHoleTollerance;
+                BoltPattern.Hole.VertLength[i] = fillerData.dBGDiameter + dHoleTollerance;
                 BoltPattern.Hole.HorizOffset[i] = 0;
                 BoltPattern.Hole.VertOffset[i] = 0;
             }
