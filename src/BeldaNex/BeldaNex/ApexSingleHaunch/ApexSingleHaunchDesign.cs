@@ -501,7 +501,7 @@ namespace EC3JointDesign
             fillerData.dBeamStiffenerThickness =
                 (double)(Utils.getJointParameter(m_joint, "BeamStiffenerThickness", Utils.getDefaultPlateThickness()))!;
             fillerData.dBeamStiffenerOffset =
-                (double)(Utils.getJointParameter(m_joint, "BeamStiffenerOffset", 0))!;
+                (double)(Utils.getJointParameter(m_joint, "BeamStiffenerOffset", 0.0))!;
         }
         #endregion Private methods
 
