@@ -28,5 +28,12 @@ namespace EC3JointDesign.Tests
             Assert.Equal(eJointStatus.kJointStatusOK | eJointStatus.kJointStatusVERIFICATION_FAIL, run.Status);
             Assert.Contains("21.6 mm ≤ 17.5 mm ≤ 80 mm", run.Report);
         }
+
+        [Fact]
+        public void ALegWithoutAnchorsLeavesTheOtherLegChecked()
+        {
+            var run = ExampleJoints.Check(ExampleJoints.Lines("corner-base-plate").Without("load").Concat("param Leg1CreateBolts 0", "load LC1 0 15 5"));
+            Assert.Contains("3.75 kN ≤ 90.43 kN", run.Report);
+        }
     }
 }

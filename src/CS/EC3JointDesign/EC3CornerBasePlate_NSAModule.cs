@@ -806,7 +806,7 @@ namespace EC3JointDesign
                 ILine3d boltLine = new Line3dClass();
                 boltLine.CreateFromVectorAndPoint(ptsArray[i], vDir);
                 IPoint3dArray ptsPointsBolts = polygon.IntersectWithCurve(boltLine);
-                if (ptsArray.Count >= 2)
+                if (ptsPointsBolts.Count >= 2)
                 {
                     Utils.SortPoints(ref ptsPointsBolts, vDir);
                     // compute distances and check whether the first pair of bolts are inside or outside the shape 
@@ -830,8 +830,8 @@ namespace EC3JointDesign
             listStartEdges.Sort();
             listEndEdges.Sort();
 
-            dStartEdge = listStartEdges[0];
-            dEndEdge = listEndEdges[0];
+            dStartEdge = listStartEdges.FirstOrDefault();
+            dEndEdge = listEndEdges.FirstOrDefault();
         }
 
         private void computeBoltPattern(List<RectangularBoltPattern> BoltPatterns,
