@@ -83,6 +83,11 @@ namespace EC3JointDesign
             {
                 return result;
             }
+            //no eigenvector result available for the buckling moment of inertia
+            if (m_dBucklingMomentOfInertia <= 0.0)
+            {
+                return result;
+            }
             double dEquivNL = (1000 * Math.Abs(dM) / dHf) - (dN / 2.0);
             var stiffOptions = StiffenerInspector.Stiffeners;
             double dThirdTerm = StiffenerInspector.Stiffeners.dWeldThicknessWebPl * StiffenerInspector.Stiffeners.nNoWebPl;
