@@ -43,7 +43,7 @@ namespace EC3JointDesign
             IPoint3d mMainEnd = mBeamFrame.PhysicalCSEnd.Origin;
 
             IPoint3d mSecondaryStart = sBeamFrame.PhysicalCSStart.Origin;
-            IPoint3d mSecondaryEnd = mBeamFrame.PhysicalCSEnd.Origin;
+            IPoint3d mSecondaryEnd = sBeamFrame.PhysicalCSEnd.Origin;
 
 
             IVector3d vMainY = mBeamFrame.PhysicalCSMid.YAxis;
@@ -333,7 +333,7 @@ namespace EC3JointDesign
             }
 
             double dPi = System.Math.Acos(-1);
-            double dValue = Math.Tan(fillerData.dAngle * dPi / 180);
+            double dValue = fillerData.dAngle * dPi / 180;
 
             normal1 = new Vector3dClass();
 
