@@ -278,8 +278,8 @@ namespace EC3JointDesign
                 }
                 else if (nPhiPlPos >= 0 && nPhiPlPos < 10)
                 {
-                    nPhiPlPos *= (int)(m_dPhiElPos * 100);
-                    nPhiElPos *= (int)(m_dPhiPlPos * 100);
+                    nPhiPlPos *= 10;
+                    nPhiElPos *= 10;
                 }
 
                 //Negative
@@ -287,7 +287,7 @@ namespace EC3JointDesign
                 if (nPhiPlNeg > 9999)
                 {
                     nPhiPlNeg /= 1000;
-                    nPhiElNeg = nPhiElPos / 1000;
+                    nPhiElNeg /= 1000;
                 }
                 else if (nPhiPlNeg > 999)
                 {
@@ -302,8 +302,8 @@ namespace EC3JointDesign
                 }
                 else if (nPhiPlNeg >= 0 && nPhiPlNeg < 10)
                 {
-                    nPhiPlNeg *= (int)(m_dPhiElNeg * 100);
-                    nPhiElNeg *= (int)(m_dPhiPlNeg * 100);
+                    nPhiPlNeg *= 10;
+                    nPhiElNeg *= 10;
                 }
 
                 int nHorizTextLgth = (int)(tmpGraphics.MeasureString(sPhiElPos, printFont).Width - (dSjIniScale_Pos * nPhiPlPos - dSjIniScale_Pos * nPhiElPos));
