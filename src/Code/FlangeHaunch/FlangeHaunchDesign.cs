@@ -287,7 +287,7 @@ namespace EC3JointDesign
             dFu[2] = m_PlateMaterial.Fu;
             dFy[0] = m_PlateMaterial.Fy;
             dFy[1] = m_ProfilesData[0].Material.Fy;
-            dFy[2] = m_ProfilesData[0].Material.Fy;
+            dFy[2] = m_ProfilesData[1].Material.Fy;
 
             // Set values for bolt check
             BoltStrengthCheck_Moment bsc = new BoltStrengthCheck_Moment(EC3Joints.FlangeHaunch, new UnitsManager(m_joint.Units), Report, m_DesignSystem, BoltPattern, dThicknesses,
