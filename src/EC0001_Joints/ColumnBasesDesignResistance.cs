@@ -561,7 +561,7 @@ namespace EC3JointDesign
                 //ok, all lever arms are positive
                 double dh = lt_left + lt_right;
                 double dF_t1 = dFtfd_left * dh / (1 + lt_right / m_dE) / 1000;
-                double dF_t2 = dFtfd_right * dh / (1 + lt_left / m_dE) / 1000;
+                double dF_t2 = dFtfd_right * dh / (-1 + lt_left / m_dE) / 1000;
 
                 if (double.IsNaN(dF_t1))
                     dF_t1 = 0;
