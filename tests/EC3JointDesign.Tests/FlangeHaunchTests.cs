@@ -12,12 +12,12 @@ namespace EC3JointDesign.Tests
             var run = ExampleJoints.Check(ExampleJoints.Lines("flange-haunch"));
             Assert.Equal(eJointStatus.kJointStatusOK | eJointStatus.kJointStatusVERIFICATION_FAIL, run.Status);
             // LC1, 100 kNm: the top bolt row against the end plate's T-stub
-            Assert.Contains("207.83 kN ≤ 272.99 kN", run.Report);
-            // the compression at the haunch flange, 100 kNm over the 588.82 mm lever arm of the haunched section
-            Assert.Contains("179.83 kN ≤ 801.71 kN", run.Report);
+            Assert.Contains("209.58 kN ≤ 272.99 kN", run.Report);
+            // the compression at the haunch flange, 100 kNm over the 586.29 mm lever arm of the haunched section
+            Assert.Contains("180.56 kN ≤ 801.71 kN", run.Report);
             Assert.Contains("Sj,ini = 50433.96 kNm/rad", run.Report);
             // LC2, 450 kNm: the top row far beyond its resistance
-            Assert.Contains("952.75 kN ≤ 272.99 kN", run.Report);
+            Assert.Contains("960.62 kN ≤ 272.99 kN", run.Report);
             Assert.DoesNotContain("not found", run.Report);
             Assert.DoesNotContain("NaN", run.Report);
         }

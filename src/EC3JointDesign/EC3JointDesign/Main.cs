@@ -253,7 +253,7 @@ namespace EC3JointDesign
             {
                 IProfType prHaunch = beamSecondary.getProfType();
                 prHaunch.createProfType(fillerData.sHaunchClass, fillerData.sHaunchSection);
-                m_dHaunchFlange = prHaunch.getGeometricalData(eProfCommonData.pcdProfileWebThickness);
+                m_dHaunchFlange = prHaunch.getGeometricalData(eProfCommonData.PCD_ProfTFlange);
             }
             else
                 m_dHaunchFlange = fillerData.dHaunchFlangePlateThickness;
