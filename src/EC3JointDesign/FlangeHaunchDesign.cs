@@ -43,6 +43,7 @@ namespace EC3JointDesign
                             dDisFromPlateTop += BoltPattern.IntermedDistRows[i1];
                             if (dDisFromPlateTop > -dDistFromPlTopToFirstRow)
                             {
+                                dDisFromPlateTop -= BoltPattern.IntermedDistRows[i1];
                                 nRowIndex = i1;
                                 break;
                             }
@@ -50,7 +51,7 @@ namespace EC3JointDesign
                     }
                     if (!columnIndex.Contains(nRowIndex))
                     {
-                        stiffenerDataCol[nRowIndex, 0] = -dDistFromPlTopToFirstRow - fillerData.dCapPlateThickness / 2;
+                        stiffenerDataCol[nRowIndex, 0] = -dDistFromPlTopToFirstRow - dDisFromPlateTop - fillerData.dCapPlateThickness / 2;
                         stiffenerDataCol[nRowIndex, 1] = fillerData.dCapPlateThickness;
                         stiffenerDataCol[nRowIndex, 2] = fillerData.dWeldCapPlateFlange;
                         columnIndex.Add(nRowIndex);
