@@ -359,8 +359,8 @@ namespace EC3JointDesign
                 }
                 else if (nPHIRotorPos >= 0 && nPHIRotorPos < 10)
                 {
-                    nPHIRotorPos = nPHIRotorPos * (int)(m_dPhiElPos * 100);
-                    nPHIElPos = nPHIElPos * (int)(m_dPhiPlPos * 100);
+                    nPHIRotorPos = nPHIRotorPos * 10;
+                    nPHIElPos = nPHIElPos * 10;
                 }
 
                 if (nPHIRotorNeg > 9999)
@@ -380,8 +380,8 @@ namespace EC3JointDesign
                 }
                 else if (nPHIRotorNeg >= 0 && nPHIRotorNeg < 10)
                 {
-                    nPHIRotorNeg = (int)(nPHIRotorNeg * nPHIRotorNeg * 100);
-                    nPHIElNeg = (int)(nPHIElNeg * nPHIElNeg * 100);
+                    nPHIRotorNeg = nPHIRotorNeg * 10;
+                    nPHIElNeg = nPHIElNeg * 10;
                 }
 
                 int nPhiElShift = (int)(g_temp.MeasureString(sStrPHIElPos, fDefault).Width - dx * nPHIRotorPos + dx * nPHIElPos);
@@ -557,9 +557,9 @@ namespace EC3JointDesign
                 {
                     tHorizontalShift = ty1 - (int)(2 * g_temp.MeasureString(sStrSjPos, fDefault).Height);
                     if (ptMjRD_PHIRight_2.Y != oBasePoint.Y)
-                        ty2 = ptMjRD_PHIRight.X + (tHorizontalShift - ptMjRD_PHIRight.Y) * (ptMjRD_PHIRight_2.X - ptMjRD_PHIRight.X) / (ptMjRD_PHIRight_2.Y - ptMjRD_PHIRight.Y);
+                        thorizontalShift = ptMjRD_PHIRight.X + (tHorizontalShift - ptMjRD_PHIRight.Y) * (ptMjRD_PHIRight_2.X - ptMjRD_PHIRight.X) / (ptMjRD_PHIRight_2.Y - ptMjRD_PHIRight.Y);
                     else
-                        ty2 = oBasePoint.X;
+                        thorizontalShift = oBasePoint.X;
                 }
                 if (thorizontalShift + 3 > m_nMargins_Left + nWidth)
                 {
@@ -594,13 +594,13 @@ namespace EC3JointDesign
                 {
                     int lyfareN;
                     if (oBasePoint.X != ptMjRDNeg_PHILeft_2.X)
-                        lyfareN = ptMjRD_PHIRight_2.Y - (oBasePoint.X - ptLeftX.X) * (ptMjRDNeg_PHILeft_2.Y - ptMjRDNeg_PHILeft.Y) / (ptMjRDNeg_PHILeft.X - ptMjRDNeg_PHILeft_2.X);
+                        lyfareN = ptMjRDNeg_PHILeft_2.Y - (oBasePoint.X - ptLeftX.X) * (ptMjRDNeg_PHILeft_2.Y - ptMjRDNeg_PHILeft.Y) / (ptMjRDNeg_PHILeft.X - ptMjRDNeg_PHILeft_2.X);
                     else
                         lyfareN = oBasePoint.Y;
                     if (lyfareN > 0)
                     {
                         bhorizontalShift = ptLeftX.X;
-                        bhorizontalShift = lyfareN;
+                        bHorizontalShift = lyfareN;
                     }
                     lxFar = true;
                 }
