@@ -943,7 +943,6 @@ namespace EC3JointDesign
                 intPts.Add(ptWeld1);
                 intPts.Add(ptWeld2);
             }
-            else
             {
                 Utils.SortPoints(ref intPts, vDir);
                 ILine3d ln = new Line3dClass();
