@@ -15,7 +15,7 @@ namespace EC3JointDesign.Tests
             Assert.Contains("209.58 kN ≤ 272.99 kN", run.Report);
             // the compression at the haunch flange, 100 kNm over the 586.29 mm lever arm of the haunched section
             Assert.Contains("180.56 kN ≤ 801.71 kN", run.Report);
-            Assert.Contains("Sj,ini = 50433.96 kNm/rad", run.Report);
+            Assert.Contains("Sj,ini = 61731.35 kNm/rad", run.Report);
             // LC2, 450 kNm: the top row far beyond its resistance
             Assert.Contains("960.62 kN ≤ 272.99 kN", run.Report);
             Assert.DoesNotContain("not found", run.Report);

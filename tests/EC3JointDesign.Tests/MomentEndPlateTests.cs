@@ -19,7 +19,7 @@ namespace EC3JointDesign.Tests
             Assert.Contains("310.48 kN ≤ 801.71 kN", run.Report);
             Assert.Contains("310.48 kN ≤ 817.25 kN", run.Report);
             // the initial rotational stiffness and the joint's class
-            Assert.Contains("Sj,ini = 42623.61 kNm/rad", run.Report);
+            Assert.Contains("Sj,ini = 51849.5 kNm/rad", run.Report);
             // LC2, 320 kNm: the end plate in bending under the top row
             Assert.Contains("363.53 kN ≤ 258.23 kN", run.Report);
             Assert.DoesNotContain("not found", run.Report);

@@ -295,7 +295,7 @@ namespace EC3JointDesign
             if (m_BoltPattern.nv > 1 || m_BoltPattern.nh > 1)
                 k_tension_far = K15C;
             else
-                k_tension = K15[K15.Count - 1] + K16[K16.Count - 1];
+                k_tension = 1 / (1 / K15[K15.Count - 1] + 1 / K16[K16.Count - 1]);
             double k_tension_lever = k_tension_far;
 
             double dZComp = 0.0;
@@ -387,7 +387,7 @@ namespace EC3JointDesign
             m_OutputValues.Add(m_dMjRd);
             m_OutputValues.Add(dPhiJEl);
             m_OutputValues.Add(dPhiJPl);
-            m_OutputValues.Add(dZTens / 1000);
+            m_OutputValues.Add(sj / 1000);
             m_OutputValues.Add(dZTens / 1000);
 
             // create rotation diagram
@@ -615,13 +615,6 @@ namespace EC3JointDesign
             m_Report.AddParagraph(Prompts.Instance["JCheck_RotationalStiff_Coefficient_Formula"], ParagraphStatus.NormalStandard);
 
             double K1011 = 0.0;
-
-            if (!(m_StiffenerInspector.Stiffeners.bTopStiffeners && m_StiffenerInspector.Stiffeners.bBottomStiffeners))
-                if (Math.Abs(dK1) > 1e-06)
-                    K1011 += 1 / Math.Abs(dK1);
-
-            if (!m_StiffenerInspector.Stiffeners.bBottomStiffeners && Math.Abs(dK2) > 1e-06)
-                K1011 += 1 / Math.Abs(dK2);
 
             if (Math.Abs(dK10) > 1e-06)
                 K1011 += 1 / Math.Abs(dK10);
