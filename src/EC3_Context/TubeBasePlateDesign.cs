@@ -834,7 +834,7 @@ namespace EC3JointDesign
                 int nRowIndex;
                 if (!rowPoints.TryGetValue(ptRow, out nRowIndex))
                 {
-                    rowPoints.Add(ptRow, nBolt);
+                    rowPoints.Add(ptRow, boltsPerRow.Count);
                     boltsPerRow.Add(1);
                 }
                 else
@@ -913,6 +913,12 @@ namespace EC3JointDesign
         private CheckState getPlateOffsets(JointFillerData fillerData)
         {
             CheckState checkState = CheckState.eVerificationIsMet;
+            if (1 == fillerData.nProjEqual)
+            {
+                fillerData.dPlateProj2 = fillerData.dPlateProj1;
+                fillerData.dPlateProj3 = fillerData.dPlateProj1;
+                fillerData.dPlateProj4 = fillerData.dPlateProj1;
+            }
             double dSectionHeight = m_BeamData.H;
             double dSectionWidth = m_BeamData.W;
 
@@ -1394,15 +1400,23 @@ namespace EC3JointDesign
             double dBoltElongation = 8 * BoltPattern.BoltDiameter + 2 * fillerData.dThicknessPlate1 + dWasherThickness + 0.5 * dNutThickness;
 
             PlateData plateInfo = new PlateData();
-            plateInfo.W = m_LoadDirection == eLoadDirection.kParallelWithFlange ? fillerData.dPlateWidth : fillerData.dPlateLength;
-            plateInfo.L = m_LoadDirection == eLoadDirection.kParallelWithFlange ? fillerData.dPlateLength : fillerData.dPlateWidth;
+            double dPlateWidth = fillerData.dPlateWidth;
+            double dPlateLength = fillerData.dPlateLength;
+            if (1 == fillerData.nProjEqual | bCircularBeam)
+            {
+                fillerData.dPlateProj2 = fillerData.dPlateProj1;
+                fillerData.dPlateProj3 = fillerData.dPlateProj1;
+                fillerData.dPlateProj4 = fillerData.dPlateProj1;
+            }
+            if (fillerData.nPlateLayout == 0)
+            {
+                dPlateWidth = m_BeamData.W + fillerData.dPlateProj3 + fillerData.dPlateProj4;
+                dPlateLength = m_BeamData.H + fillerData.dPlateProj1 + fillerData.dPlateProj2;
+            }
+            plateInfo.W = m_LoadDirection == eLoadDirection.kParallelWithFlange ? dPlateWidth : dPlateLength;
+            plateInfo.L = m_LoadDirection == eLoadDirection.kParallelWithFlange ? dPlateLength : dPlateWidth;
             plateInfo.Thick = fillerData.dThicknessPlate1;
             plateInfo.Material = m_PlateMaterial;
-
-            if (m_dfM[nTorsorIndex] < 0)
-            {
-                Array.Reverse(BoltPattern.IntermedDistRows);
-            }
 
             RotationalStiffnessCheck stiffnessCheck = new RotationalStiffnessCheck(EC3Joints.TubeBasePlate, new UnitsManager(m_joint.Units), Report, m_DesignSystem, BoltPattern, m_BeamData, m_PlateMaterial, m_BeamData.Material);
             stiffnessCheck.BeffTrWc = m_dBeffTrWc;
