@@ -1094,11 +1094,11 @@ namespace EC3JointDesign
             {
                dFirstDist -= (fillerData.nNoBoltsGr1 - 1) * fillerData.dIntermDistGr1;
             }
-            if (fillerData.nNoBoltsGr2 > 1)
+            if (fillerData.nNoBoltsGr2 > 0)
             {
                dFirstDist -= fillerData.dStartDistGr2 + (fillerData.nNoBoltsGr2 - 1) * fillerData.dIntermDistGr2;
             }
-            if (fillerData.nNoBoltsGr3 > 1)
+            if (fillerData.nNoBoltsGr3 > 0)
             {
                dFirstDist -= fillerData.dStartDistGr3 + (fillerData.nNoBoltsGr3 - 1) * fillerData.dIntermDistGr3;
             }
@@ -1610,8 +1610,11 @@ namespace EC3JointDesign
                IPlane Plane = (IPlane)new DSCGEOMCOMLib.planeClass();
                Plane.CreateFromPointAndNormal(CopePoint, Part1CS.ZAxis);
 
+               IPlane PlaneWidth = (IPlane)new DSCGEOMCOMLib.planeClass();
+               PlaneWidth.CreateFromPointAndNormal(CopePoint, Part1CS.ZAxis);
+
                getSecBeamHeightAtShortening(Plane);
-               getSecBeamWidthAtShortening(Plane);
+               getSecBeamWidthAtShortening(PlaneWidth);
             }
          }
          m_PlateMaterial = new Material(ASDefaultsProvider.Instance.GetDefaultString((int)eASDefaultType.kPlanar, "Material")); // plate material
