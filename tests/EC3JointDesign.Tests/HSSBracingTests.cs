@@ -34,5 +34,15 @@ namespace EC3JointDesign.Tests
             var run = ExampleJoints.Check(ExampleJoints.Lines("hss-bracing").Without("load").Concat("param Sw1NoPlates 1", "load LC1 0 250 0"));
             Assert.Contains("62.5 kN ≤ 98 kN", run.Report);
         }
+
+        [Fact]
+        public void TheSandwichPlatesSectionSpreadsAlongTheRowsOfBolts()
+        {
+            // three rows 60 mm apart: the 30° spread, 2 x 60 x tan30° = 69.3 mm, passes the 40 mm edges,
+            // so the section is the plate's own 40 + 70 + 40 = 150 mm, 1500 mm² of 10 mm plate
+            var run = ExampleJoints.Check(ExampleJoints.Lines("hss-bracing").Without("param Bolt1NoBoltsAlong", "param Bolt1IntermedDistAlong", "load")
+                .Concat("param Bolt1NoBoltsAlong 3", "param Bolt1IntermedDistAlong 60", "load LC1 0 250 0"));
+            Assert.Contains("250 kN / 2 ≤ 1500 mm² · 355 N/mm² / 1", run.Report);
+        }
     }
 }

@@ -178,9 +178,9 @@ namespace EC3JointDesign
         case eCheckType.kOnTabPlate:
           if (m_BoltPattern.nh != 0 && m_BoltPattern.nv != 0)
           {
-            if ((m_BoltPattern.evT > (m_BoltPattern.nh - 1) * m_BoltPattern.IntermedDistRows[1] *
+            if ((m_BoltPattern.evT > (m_BoltPattern.nv - 1) * m_BoltPattern.IntermedDistRows[1] *
                   Math.Tan(Utils.DegToRad(30))) &&
-                (m_BoltPattern.evB > (m_BoltPattern.nh - 1) * m_BoltPattern.IntermedDistRows[1] *
+                (m_BoltPattern.evB > (m_BoltPattern.nv - 1) * m_BoltPattern.IntermedDistRows[1] *
                   Math.Tan(Utils.DegToRad(30))))
               dLnetCGuss = (m_BoltPattern.nh - 1) * m_BoltPattern.IntermedDistCols[1] + 2 * (m_BoltPattern.nv - 1) *
                            m_BoltPattern.IntermedDistRows[1] * Math.Tan(Math.PI / 6.0) - m_BoltPattern.nh * dHoleDiameter;
@@ -244,9 +244,9 @@ namespace EC3JointDesign
         case eCheckType.kOnTabPlate:
           if (m_BoltPattern.nh != 0 && m_BoltPattern.nv != 0)
           {
-            if ((m_BoltPattern.evT > (m_BoltPattern.nh - 1) * m_BoltPattern.IntermedDistRows[1] *
+            if ((m_BoltPattern.evT > (m_BoltPattern.nv - 1) * m_BoltPattern.IntermedDistRows[1] *
                   Math.Tan(Math.PI / 6.0)) &&
-                (m_BoltPattern.evB > (m_BoltPattern.nh - 1) * m_BoltPattern.IntermedDistRows[1] *
+                (m_BoltPattern.evB > (m_BoltPattern.nv - 1) * m_BoltPattern.IntermedDistRows[1] *
                   Math.Tan(Math.PI / 6.0)))
               dLvg = (m_BoltPattern.nh - 1) * m_BoltPattern.IntermedDistCols[1] +
                           2 * (m_BoltPattern.nv - 1) * m_BoltPattern.IntermedDistRows[1] * Math.Tan(Math.PI / 6.0);
