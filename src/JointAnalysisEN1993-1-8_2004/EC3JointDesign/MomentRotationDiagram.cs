@@ -251,8 +251,8 @@ namespace EC3JointDesign
                 else
                 if (_PHI_jPl>= 0 && _PHI_jPl<10)
                 {
-                    _PHI_jPl = _PHI_jPl * (int)(m_dPhiEl * 100);
-                    _PHI_jEl = _PHI_jEl * (int)(m_dPhiPl * 100);
+                    _PHI_jPl = _PHI_jPl * 10;
+                    _PHI_jEl = _PHI_jEl * 10;
                 }
                 int _PHI_jEl_pos = (int)(g.MeasureString(_sPHI_jEl, oFontFamilyN).Width - (_raportX * _PHI_jPl - _raportX * _PHI_jEl));
                 int _PHI_jPl_pos = 8;
@@ -442,9 +442,9 @@ namespace EC3JointDesign
                 {
                     _posY3_jElPl = _posY3M - (int)(2 * g.MeasureString(_sSj, oFontFamilyN).Height);
                     if (startPos_MjRDsym_jPl.Y != startO.Y)
-                        _SjPosX = startPos_M2jRDsym_jEl.X + (_posY3_jElPl - startPos_M2jRDsym_jEl.Y) * (startPos_MjRDsym_jPl.X - startPos_M2jRDsym_jEl.X) / (startPos_MjRDsym_jPl.Y - startPos_M2jRDsym_jEl.Y);
+                        _SjElPosX = startPos_M2jRDsym_jEl.X + (_posY3_jElPl - startPos_M2jRDsym_jEl.Y) * (startPos_MjRDsym_jPl.X - startPos_M2jRDsym_jEl.X) / (startPos_MjRDsym_jPl.Y - startPos_M2jRDsym_jEl.Y);
                     else
-                        _SjPosX = startO.X;
+                        _SjElPosX = startO.X;
                 }
                 if (_SjElPosX + 3 > (m_nMargins_Left + _nDimX))
                 {
