@@ -328,6 +328,8 @@ namespace EC3JointDesign
 				return connStatus;
 			}
 			connStatus = eJointStatus.kJointStatusOK;
+			m_WeldsThickness.Clear();
+			m_ConclusionDiagramValues.Clear();
 
 			JointDesignReport Report = new JointDesignReport(new UnitsManager(m_joint.Units));
 			
@@ -1124,8 +1126,8 @@ namespace EC3JointDesign
 			RotStiffnessInspector.BoltElongation = dBoltElongation;
 			RotStiffnessInspector.BoltStandard = fillerData.sBoltsStandard;
 			RotStiffnessInspector.BoltMaterial = fillerData.sBoltsMaterial;
-			RotStiffnessInspector.NumberOfOuterBolts[0] = m_nNoTopBolts;
-			RotStiffnessInspector.NumberOfOuterBolts[1] = m_nNoBottomBolts;
+			RotStiffnessInspector.NumberOfOuterBolts[0] = bNegativeMoment ? m_nNoBottomBolts : m_nNoTopBolts;
+			RotStiffnessInspector.NumberOfOuterBolts[1] = bNegativeMoment ? m_nNoTopBolts : m_nNoBottomBolts;
 			RotStiffnessInspector.BoltVerticalOffsetPlateSecBeam = (m_dfM[nTorsorsIndex] > 0) ? m_dTopSecOff : m_dBottomSecOff;
 			RotStiffnessInspector.StiffenerInspector = stiffenerInspector;
 			RotStiffnessInspector.SecBeamMomentOfInertia = m_ProfilesData[1].MomentOfInertia;
@@ -1164,7 +1166,7 @@ namespace EC3JointDesign
 			// If torsors are not swapped
 			if(m_dfM[nTorsorsIndex] > 0)
 			{
-				stiffenerInspector.Stiffeners.bTopStiffeners = (fillerData.nStiffenerTop == 1);
+				stiffenerInspector.Stiffeners.bTopStiffeners = (fillerData.nStiffenerTop != 0);
 				stiffenerInspector.Stiffeners.bBottomStiffeners = (fillerData.nStiffenerBottom != 0);
 				stiffenerInspector.Stiffeners.dThicknessTop = fillerData.dStiffenerTopThickness;
 				stiffenerInspector.Stiffeners.dThicknessBottom = fillerData.dStiffenerBottomThickness;
@@ -1176,8 +1178,8 @@ namespace EC3JointDesign
 			}
 			else
 			{
-				stiffenerInspector.Stiffeners.bTopStiffeners = (fillerData.nStiffenerBottom == 1);
-				stiffenerInspector.Stiffeners.bBottomStiffeners = (fillerData.nStiffenerTop == 1);
+				stiffenerInspector.Stiffeners.bTopStiffeners = (fillerData.nStiffenerBottom != 0);
+				stiffenerInspector.Stiffeners.bBottomStiffeners = (fillerData.nStiffenerTop != 0);
 				stiffenerInspector.Stiffeners.dThicknessTop = fillerData.dStiffenerBottomThickness;
 				stiffenerInspector.Stiffeners.dThicknessBottom = fillerData.dStiffenerTopThickness;
 				stiffenerInspector.Stiffeners.dWidth = dStiffWidth;
@@ -2385,7 +2387,7 @@ namespace EC3JointDesign
 					{
 						if(fillerData.nOutsideBolts == 0 || fillerData.nOutsideBolts == 2 || fillerData.nTopLines == 0)
 						{
-							dDist = dCalculatedDist / 2.0 + fillerData.dLayoutDistance - m_dSecBeamHeight;
+							dDist = dCalculatedDist / 2.0 + fillerData.dLayoutDistance - m_dSecBeamHeight / 2.0;
 						}
 						else if(fillerData.nFromLastBoltTop == 0)
 						{
@@ -2920,6 +2922,10 @@ namespace EC3JointDesign
 			fillerData.dHeightProj1 = (double)Utils.getJointParameter(m_joint, "HeightProj1", 50.0);
 			fillerData.dHeightProj2 = (double)Utils.getJointParameter(m_joint, "HeightProj2", 50.0); 
 			fillerData.dPlateHeight = (double)Utils.getJointParameter(m_joint, "PlateHeight", 10.0); 
+			if(fillerData.nPlateHeightLayout != 0 && fillerData.nPlateHeightLayout != 1)
+			{
+				fillerData.dPlateHeight = m_dSecBeamHeight + fillerData.dHeightProj1 + fillerData.dHeightProj2;
+			}
 			fillerData.nPlateWidthLayout = (int)Utils.getJointParameter(m_joint, "PlateWidthLayout", 2); 
 			fillerData.nBoltsOnGaugeLine = (int)Utils.getJointParameter(m_joint, "BoltsOnGaugeLine", 1); 
 			fillerData.nBoltsDefinedByMainBeam = (int)Utils.getJointParameter(m_joint, "BoltsDefinedByMainBeam", 0);
