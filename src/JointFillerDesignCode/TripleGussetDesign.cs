@@ -464,8 +464,8 @@ namespace EC3JointDesign
             }
             else
             {
-                dTangentDist = (15 * Math.Sqrt(235 / (m_PlateMaterial.Fy * 1000))) + fillerData.dStiffThickness;
-                dBucklingHeight = (30 * Math.Sqrt(235 / (m_PlateMaterial.Fy * 1000))) + fillerData.dStiffThickness;
+                dTangentDist = (15 * Math.Sqrt(235 / (m_PlateMaterial.Fy * 1000)) * fillerData.dPlateThickness) + fillerData.dStiffThickness;
+                dBucklingHeight = (30 * Math.Sqrt(235 / (m_PlateMaterial.Fy * 1000)) * fillerData.dPlateThickness) + fillerData.dStiffThickness;
             }
             return dBucklingHeight;
         }
