@@ -29,5 +29,14 @@ namespace EC3JointDesign.Tests
             // two welds 5 mm, 380 mm long each: 2 x 233.66 N/mm² x 5 x 380
             Assert.Contains("120 kN ≤ 887.9 kN", run.Report);
         }
+
+        [Fact]
+        public void AWeldBelowTheMinimumThroatFailsThoughItsStressesPass()
+        {
+            var run = ExampleJoints.Check(ExampleJoints.Lines("clip-angle").Without("load")
+                .Concat("param WeldedAt 1", "param WeldSizeMain 2", "load LC1 0 0 120"));
+            Assert.Equal(eJointStatus.kJointStatusOK | eJointStatus.kJointStatusVERIFICATION_FAIL, run.Status);
+            Assert.Contains("3 mm ≤ 2 mm", run.Report);
+        }
     }
 }

@@ -737,9 +737,9 @@ namespace EC3JointDesign
             Report.AddSection(Prompts.Instance["JCheck_WeldVer"]);
 
             if (fillerData.nNoAngles == 0)
-                JntStatus = WeldChecking.CheckWeldFormula1(Math.Abs(m_dfN[nTorsorsIndex]), Math.Abs(m_dfV[nTorsorsIndex]));
+                JntStatus |= WeldChecking.CheckWeldFormula1(Math.Abs(m_dfN[nTorsorsIndex]), Math.Abs(m_dfV[nTorsorsIndex]));
             else
-                JntStatus = WeldChecking.CheckWeldFormula2(Math.Abs(m_dfN[nTorsorsIndex]), Math.Abs(m_dfV[nTorsorsIndex]));
+                JntStatus |= WeldChecking.CheckWeldFormula2(Math.Abs(m_dfN[nTorsorsIndex]), Math.Abs(m_dfV[nTorsorsIndex]));
 
 
             if (nTorsorsIndex == 0)
