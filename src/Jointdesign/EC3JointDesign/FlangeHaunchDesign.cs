@@ -43,12 +43,12 @@ namespace EC3JointDesign
 
                 if (fillerData.nJustification1 == 1)
                     dWebDblHeight += fillerData.dColumnStiff1Thickness / 2;
-                else if (fillerData.nJustification1 == 1)
+                else if (fillerData.nJustification1 == 2)
                     dWebDblHeight += fillerData.dColumnStiff1Thickness;
 
                 if (fillerData.nJustification3 == 1)
                     dWebDblHeight += fillerData.dColumnStiff3Thickness / 2;
-                else if (fillerData.nJustification3 == 1)
+                else if (fillerData.nJustification3 == 2)
                     dWebDblHeight += fillerData.dColumnStiff3Thickness;
             }
         }
