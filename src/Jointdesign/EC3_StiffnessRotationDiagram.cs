@@ -190,8 +190,8 @@ namespace EC3JointDesign
                 }
                 else if (phi31 >= 0 && phi31 < 10)
                 {
-                    phi31 *= (int)(m_dPhiEl * 100);
-                    phi3_1 *= (int)(m_dPhiPl * 100);
+                    phi31 *= 10;
+                    phi3_1 *= 10;
                 }
 
                 int swM = (int)(fakeWhiteboard.MeasureString(phi_elast, smallfont).Width - (scX * phi31 - scX * phi3_1));
