@@ -602,9 +602,9 @@ namespace EC3JointDesign
 
                 double FtRd = 0.7 * m_dFub * dBoltArea;
 
-                double tensionForPreload = dN / (m_nNumberOfIdenticalConnObjs * totalNumberOfBolts);
-                tensionForPreload += dM * (m_dYmax / m_dSum_yi);
+                double tensionForPreload = dM * (m_dYmax / m_dSum_yi);
                 tensionForPreload *= Math.Pow(10.0, 3.0);
+                tensionForPreload += dN / (m_nNumberOfIdenticalConnObjs * totalNumberOfBolts);
 
                 if (tensionForPreload < 0.0 || JDUtils.Equals(tensionForPreload, 0.0))
                 {
@@ -1142,12 +1142,12 @@ namespace EC3JointDesign
                             m_Report.AddParagraph(GenericString.Format(Prompts.Instance["JCheckBoltsStrength_Formula_Extended_Vals8"], m_SpliceEff.A_flange, m_SpliceEff.A_profile, dN, totalNumberOfBolts, (NofF > 0.0 ? "+" : "-"), xFed, totalNumberOfBolts, m_nNumberOfShearPlanes, alphav, m_dFub, dBoltArea, m_dGammaMb), ParagraphStatus.NormalStandard);
                         }
 
-                        retCheck |= m_Report.Inequality("Inequality_Force", dFvEd, fvrd);
-
                         if (!JDUtils.Equals(m_dFvRdAdditional, 0.0))
                         {
                             fvrd *= m_dFvRdAdditional;
                         }
+
+                        retCheck |= m_Report.Inequality("Inequality_Force", dFvEd, fvrd);
                         return retCheck;
                     }
                     break;
@@ -1717,7 +1717,7 @@ namespace EC3JointDesign
                     getRadialDist(i, j, XG, YG, ref CijX[i, j], ref CijY[i, j]);
 
                     if (m_BoltsOption == eBoltsOption.Preloaded)
-                        Sk += Math.Pow(CijX[i, j] + CijY[i, j], 2);
+                        Sk += Math.Pow(CijX[i, j], 2) + Math.Pow(CijY[i, j], 2);
                     else
                         Sk += Math.Pow(CijX[i, j], 2) + Math.Pow(CijY[i, j], 2);
                 }
