@@ -30,5 +30,15 @@ namespace EC3JointDesign.Tests
                 .Concat("load LC1 20 0 120 0 0 100"));
             Assert.Contains("53.33 kN ≤ 141.12 kN", run.Report);
         }
+
+        [Fact]
+        public void PreloadedBoltsThatSlipAtTheUltimateLimitStateFailTheJoint()
+        {
+            // category C: Fs,Rd = 2 x 0.4 x 0.7 x 800 x 245 / 1.25 = 87.81 kN; the first beam's 200 kN gives 99.6 kN on its outer bolt
+            var run = ExampleJoints.Check(ExampleJoints.Lines("double-side-clip-angle").Without("load", "setting")
+                .Concat("setting BoltsOption 1", "setting SlipResistant 1", "setting FrictionClass 1", "load LC1 0 0 200 0 0 50"));
+            Assert.Contains("99.6 kN ≤ 87.81 kN", run.Report);
+            Assert.Equal(eJointStatus.kJointStatusOK | eJointStatus.kJointStatusVERIFICATION_FAIL, run.Status);
+        }
     }
 }

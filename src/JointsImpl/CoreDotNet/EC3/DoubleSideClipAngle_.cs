@@ -1900,7 +1900,7 @@ namespace EC3JointDesign
                 }
                 if (m_BoltsOption == eBoltsOption.Preloaded && m_SlipResistant == eSlipResistant.UltimateLimitState)
                 {
-                    retStatus = (boltSecondaryStrengthCheck.TensionVerificationUltimateLimitState(
+                    retStatus |= (boltSecondaryStrengthCheck.TensionVerificationUltimateLimitState(
                                      m_dfN1[nTorsorsIndex])) ==
                                  CheckState.eVerificationIsMet
                         ? eJointStatus.kJointStatusOK
@@ -1927,7 +1927,7 @@ namespace EC3JointDesign
                 }
                 if (m_BoltsOption == eBoltsOption.Preloaded && m_SlipResistant == eSlipResistant.UltimateLimitState)
                 {
-                    retStatus = (boltSecondaryStrengthCheck.TensionVerificationUltimateLimitState(
+                    retStatus |= (boltSecondaryStrengthCheck.TensionVerificationUltimateLimitState(
                                      m_dfN2[nTorsorsIndex])) ==
                                  CheckState.eVerificationIsMet
                         ? eJointStatus.kJointStatusOK
@@ -2710,7 +2710,7 @@ namespace EC3JointDesign
                 else
                 {
                     numberOfBolts[1] +=
-                        BoltPatternOnMainBeamRightSide.nv * BoltPatternOnMainBeamRightSide.nh;
+                        BoltPatternOnMainBeamLeftSide.nv * BoltPatternOnMainBeamLeftSide.nh;
                 }
             }
         }
