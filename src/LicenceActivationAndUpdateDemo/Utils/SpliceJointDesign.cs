@@ -485,7 +485,7 @@ namespace EC3JointDesign
       private void getBoltPatternOnRightBottomFlange(JointFillerData fillerData, out RectangularBoltPattern BoltPattern)
       {
          BoltPattern = new RectangularBoltPattern(m_DesignSystem, fillerData.nFlangeBoltsNoCols2ndBeamBottom, fillerData.nFlangeBoltsNoRowsBottom * 2,
-                                                      fillerData.dFlangeBoltsDiameterTop, 2);
+                                                      fillerData.dFlangeBoltsDiameterBottom, 2);
          BoltPattern.evT = fillerData.dFlangeBoltsEdgeDist2ndBeamBottom;
          BoltPattern.evB = fillerData.dFlangeBoltsEdgeDist2ndBeamBottom;
          BoltPattern.ehL = fillerData.dFlangeBoltsEdgeDistFromEdgesBottom;
@@ -509,7 +509,7 @@ namespace EC3JointDesign
       private void getBoltPatternOnLeftBottomFlange(JointFillerData fillerData, out RectangularBoltPattern BoltPattern)
       {
          BoltPattern = new RectangularBoltPattern(m_DesignSystem, fillerData.nFlangeBoltsNoCols1stBeamBottom, fillerData.nFlangeBoltsNoRowsBottom * 2,
-                                                      fillerData.dFlangeBoltsDiameterTop, 2);
+                                                      fillerData.dFlangeBoltsDiameterBottom, 2);
          BoltPattern.evT = fillerData.dFlangeBoltsEdgeDist1stBeamBottom;
          BoltPattern.evB = fillerData.dFlangeBoltsEdgeDist1stBeamBottom;
          BoltPattern.ehL = fillerData.dFlangeBoltsEdgeDistFromEdgesBottom;
@@ -1292,7 +1292,7 @@ namespace EC3JointDesign
          double xe5, ye5;
          xe5 = getWeightCenterCoordinateOnOneDir(BoltPattern.IntermedDistCols);
          ye5 = getWeightCenterCoordinateOnOneDir(BoltPattern.IntermedDistRows);
-         double[,] Cijx = new double[10, 10]; double[,] Cijy = new double[10, 10];
+         double[,] Cijx = new double[BoltPattern.IntermedDistCols.Length, BoltPattern.IntermedDistRows.Length]; double[,] Cijy = new double[BoltPattern.IntermedDistCols.Length, BoltPattern.IntermedDistRows.Length];
          double dsum2 = 0;
          for (int i = 1; i <= (BoltPattern.IntermedDistCols.Length - 1); ++i)
          {
@@ -1414,7 +1414,7 @@ namespace EC3JointDesign
                if (boltPattern.nv % 2 != 0)
                   nBoltsNumber -= 1;
             }
-            else
+            else if (nStaggerType == 2)
             {
                nBoltsNumber -= boltPattern.nv / 2;
             }
