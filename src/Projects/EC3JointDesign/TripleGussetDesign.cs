@@ -573,10 +573,10 @@ namespace EC3JointDesign
                         dWeldLengthBottom[0] = interPointArr[interPointArr.Count - 1].DistanceTo(ptInteriorGussetShort1);
                     }
 
-                    interPointArr = beamTopPart.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line3d);
+                    interPointArr = iBeamMiddle.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line3d);
 
                     if (interPointArr.Count == 0)
-                        interPointArr = beamTopPart.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line3d);
+                        interPointArr = iBeamMiddle.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line3d);
 
                     JointDesignUtils.Utils.SortPoints(ref interPointArr, testVec);
 
