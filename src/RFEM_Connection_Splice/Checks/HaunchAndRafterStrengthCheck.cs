@@ -416,6 +416,7 @@ namespace EC3JointDesign
             {
                 dFc_wb_Rd = Weff_wp * profData_SecBeam.tw * m_SecBeamMaterial.Fy / gammaM0;
 
+                dFWbEd = Math.Abs(dFWbEd);
                 StiffenerInspector.FtWbEd = dFWbEd;
                 StiffenerInspector.FtWbRd = dFc_wb_Rd;
                 m_Report.AddSection(Prompts.Instance["JCheck_Beam_Tension"]);
