@@ -14,8 +14,8 @@ namespace EC3JointDesign.Tests
             // LC1: the first bracing pulls 100 kN, the second pushes 100 kN: the gusset's weld to the flange
             // (2 x 681.55 mm of 6 mm) takes 141.4 kN along it, τ∥ = 17.29 N/mm², and their moment
             Assert.Contains("44.04 N/mm² ≤ 404.71 N/mm²", run.Report);
-            // the compressed bracing's gusset in buckling
-            Assert.Contains("100 kN ≤ 149.15 kN", run.Report);
+            // the compressed bracing's gusset in buckling: 30° spread over the bolt rows and half the distance between the bracings
+            Assert.Contains("100 kN ≤ 568.31 kN", run.Report);
             // LC2, 300 kN: the bolts of each bracing, 150 kN each, beyond 94.08 kN
             Assert.Contains("150 kN ≤ 94.08 kN", run.Report);
             Assert.DoesNotContain("not found", run.Report);

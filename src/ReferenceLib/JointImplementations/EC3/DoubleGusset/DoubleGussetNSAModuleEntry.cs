@@ -711,7 +711,7 @@ namespace EC3JointDesign
 
       ShearVerification newShearChecking = new ShearVerification(EC3Joints.DoubleGusset,
        new UnitsManager(m_joint.Units), Report, m_DesignSystem,
-        BoltPattern, distCols, fillerData.dPlateThickness, m_PlateMaterial)
+        BoltPattern, distCols, fillerData.dThicknessPg9, m_EndPlateMaterial)
       {
         NumberOfIdenticalConnObjs = 1,
         ShearCheckingOnMain = true,
@@ -1159,15 +1159,15 @@ namespace EC3JointDesign
                                out bool bRotation, true /*for columns too*/);
       if (!bRotation)
       {
-        if (m_ProfilesData[1].SectionShape == "F")
-          plateParams[1] = m_ProfilesData[1].W;
+        if (m_ProfilesData[nIndex].SectionShape == "F")
+          plateParams[1] = m_ProfilesData[nIndex].W;
         else
           plateParams[1] = ((ProfileData)m_ProfilesData[nIndex]).tw;
       }
       else
       {
-        if (m_ProfilesData[1].SectionShape == "F")
-          plateParams[1] = m_ProfilesData[1].H;
+        if (m_ProfilesData[nIndex].SectionShape == "F")
+          plateParams[1] = m_ProfilesData[nIndex].H;
         else
           plateParams[1] = ((ProfileData)m_ProfilesData[nIndex]).tf;
       }
@@ -1321,10 +1321,10 @@ namespace EC3JointDesign
         }
 
         /// Gusset Plate Design Guide has 30 deg angle
-        return distCols1 + 2 * Math.Tan(Math.PI / 6) * (dDistBtwBeams / 2 + distCols1);
+        return distCols1 + 2 * Math.Tan(Math.PI / 6) * (dDistBtwBeams / 2 + distRows);
       }
       else
-        return 30 * Math.Sqrt(235 / (1000 * m_PlateMaterial.Fy)) + fillerData.dStiffThickness;
+        return 30 * Math.Sqrt(235 / (1000 * m_PlateMaterial.Fy)) * fillerData.dPlateThickness + fillerData.dStiffThickness;
     }
 
     /// <summary>
@@ -2347,10 +2347,10 @@ namespace EC3JointDesign
       {
         line1 = (AstSTEELAUTOMATIONLib.ILine3d)new DSCGEOMCOMLib.Line3dClass();
         line1.CreateFromVectorAndPoint(BeamMidPoint, Direction2);
-        AstSTEELAUTOMATIONLib.IPoint3dArray arrIntersectPoint = diag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalSimple).intersectWithLine(line);
+        AstSTEELAUTOMATIONLib.IPoint3dArray arrIntersectPoint = diag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalSimple).intersectWithLine(line1);
         Direct12.Multiply(-1);
         if (arrIntersectPoint.Count == 0)
-          arrIntersectPoint = diag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line);
+          arrIntersectPoint = diag.getAstModeler(AstSTEELAUTOMATIONLib.eBodyContext.kBCtxtPhysicalDetailed).intersectWithLine(line1);
 
         if (arrIntersectPoint.Count > 0)
         {
