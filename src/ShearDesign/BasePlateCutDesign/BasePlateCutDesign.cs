@@ -1379,6 +1379,8 @@ namespace EC3JointDesign
 
 
                 nSeverityIndex |= checkColumn(Report, fillerData, BoltPattern, stiffeners, nTorsorsIndex);
+                if (fillerData.nAnchorNumber != 0 && fillerData.nAnchorNumber2 != 0 && m_dfM[nTorsorsIndex] < 0)
+                    Array.Reverse(BoltPattern.IntermedDistRows);
             }
 
             UtilsBase.SetParametersConnectionCapacity(m_joint, (INodeStressAppModule)this, Report);
