@@ -216,7 +216,7 @@ namespace EC3JointDesign
                                     dDistance = fillerData.dHaunchChamfer1 / (Math.Cos(dAngleA));
 
                                     // This is for OP vs Concave angle
-                                    dLengthAtEndPage = dHaunchHeightAtStartMm - fillerData.dHaunchChamfer1 / Math.Cos(dAngleBetweenRafters - dAngleA);
+                                    dLengthAtEndPage = (dHaunchHeightAtStartMm - fillerData.dHaunchChamfer1) / Math.Cos(dAngleBetweenRafters - dAngleA);
                                     dDifferenceHeightChordHeight1 = Math.Sqrt(Math.Pow(dHaunchLengthOnTopFlange, 2) + Math.Pow(dLengthAtEndPage, 2) - 2 * dHaunchLengthOnTopFlange * dLengthAtEndPage * Math.Cos(dAngleBetweenRafters));
                                     dAngleBC = Math.Asin(dHaunchLengthOnTopFlange * Math.Sin(dAngleBetweenRafters) / dDifferenceHeightChordHeight1) + Math.Asin(fillerData.dHaunchChamfer1 / dDifferenceHeightChordHeight1);
                                     dComputedHaunchLength = Math.Sqrt(Math.Pow(dDifferenceHeightChordHeight1, 2) - Math.Pow(fillerData.dHaunchChamfer1, 2)) - (fillerData.dHaunchChamfer1 / Math.Tan(dAngleBC));
@@ -262,7 +262,7 @@ namespace EC3JointDesign
                     {
                         dAngleA = Math.Acos((dHaunchHeightAtStartMm - 2 * fillerData.dHaunchChamfer1) / dHaunchLengthOnTopFlange);
                         dDistance = fillerData.dHaunchChamfer1 / Math.Cos(dAngleA);
-                        dLengthAtEndPage = dHaunchHeightAtStartMm - fillerData.dHaunchChamfer1 / Math.Cos(dAngleBetweenRafters - dAngleA);
+                        dLengthAtEndPage = (dHaunchHeightAtStartMm - fillerData.dHaunchChamfer1) / Math.Cos(dAngleBetweenRafters - dAngleA);
                         dHaunchLengthAtEnd = dLengthAtEndPage;
                     }
 
@@ -342,7 +342,7 @@ namespace EC3JointDesign
                     fillerData.nHeightHaunchChoice == 1 ||
                     fillerData.nHeightHaunchChoice == 2)
                     {
-                        dHaunchLengthAtEnd = dRafter1Height;
+                        dHaunchLengthAtEnd = dHPlate1;
                         m_HaunchStart.setFrom(pntPlate4Ast);
                         vCoord2.Normalize();
                         vCoord2.Multiply(dHaunchLengthAtEnd);
@@ -566,6 +566,11 @@ namespace EC3JointDesign
 
                             spPlane.intersectWithArc(arHaunchStart, ref nReturn, ref pIntersectHaunch, ref pEnd);
 
+                            if (1 == nSign)
+                                spPlane.Translate(dHaunchLength1 - dLengthStep3);
+                            else
+                                spPlane.Translate(-dHaunchLength1 + dLengthStep3);
+
                             double dToFirstPointDist = pntPlate4Ast.DistanceTo(pIntersectHaunch);
                             double dDisttoLast = pntPlate4Ast.DistanceTo(pEnd);
 
@@ -588,7 +593,7 @@ namespace EC3JointDesign
 
                             dDistance = fillerData.dHaunchChamfer1 / (Math.Cos(dAngleA));
 
-                            dLengthAtEndPage = dHaunchHeightAtStartMm - fillerData.dHaunchChamfer1 / Math.Cos(dAngleBetweenRafters - dAngleA); // This is for OP vs Concave angle
+                            dLengthAtEndPage = (dHaunchHeightAtStartMm - fillerData.dHaunchChamfer1) / Math.Cos(dAngleBetweenRafters - dAngleA); // This is for OP vs Concave angle
 
                             dDifferenceHeightChordHeight1 = Math.Sqrt(Math.Pow(dHaunchLengthOnTopFlange, 2) + Math.Pow(dLengthAtEndPage, 2) - 2 * dHaunchLengthOnTopFlange * dLengthAtEndPage * Math.Cos(dAngleBetweenRafters));
 
