@@ -406,12 +406,12 @@ namespace EC3JointDesign
 
         double dFt_StEd = 0;
 
-        if (Stiffeners.nIntermStiffIndex == 0)
+        if (Stiffeners.nIntermStiffIndex != 0)
           dFt_StEd = System.Math.Max(2 * (m_dFti1Ed_interm - m_dFti1WcRd_interm), 2 * (m_dFti2Ed_interm - m_dFti2WcRd_interm));
         else
           dFt_StEd = m_dFti2Ed_interm - m_dFti2WcRd_interm;
 
-        double dAreaInterm = 2 * (Stiffeners.dWidth - Stiffeners.dCornerSize) * Stiffeners.dWeldThicknessInterm;
+        double dAreaInterm = 2 * (Stiffeners.dWidth - Stiffeners.dCornerSize) * Stiffeners.dThicknessInterm;
         m_dFtIntermStRd = dAreaInterm * Stiffeners.mMaterial.Fy / m_dGammaM0;
 
         if (dFt_StEd > 0)
@@ -441,7 +441,9 @@ namespace EC3JointDesign
           m_Report.AddParagraph(Prompts.Instance["JCheck_NotNecessary"]);
         }
 
+        m_bIntermWeldCheck = true;
         calculationResult |= CheckWeld4Stiffeners(false, false, false, false, false, dFt_StEd, 0);
+        m_bIntermWeldCheck = false;
       }
       else
       {
@@ -590,7 +592,7 @@ namespace EC3JointDesign
         m_Report.AddParagraph(Prompts.Instance["JCheck_NotNecessary"]);
       }
       
-      CheckWeld4Stiffeners(false, true, false, false, false, dFt_StEd, dFc_StEd);
+      calculationResult |= CheckWeld4Stiffeners(false, true, false, false, false, dFt_StEd, dFc_StEd);
 
       return calculationResult;
     }
@@ -668,7 +670,7 @@ namespace EC3JointDesign
         m_Report.AddParagraph(Prompts.Instance["JCheck_NotNecessary"]);
       }
 
-      CheckWeld4Stiffeners(false, true, false, false, false, dFt_StEd, 0);
+      calculationResult |= CheckWeld4Stiffeners(false, true, false, false, false, dFt_StEd, 0);
 
       return calculationResult;
     }
@@ -702,7 +704,7 @@ namespace EC3JointDesign
         m_Report.AddParagraph(Prompts.Instance["JCheck_NotNecessary"]);
       }
 
-      CheckWeld4Stiffeners(false, false, true, false, false, dV_StEd, 0);
+      calculationResult |= CheckWeld4Stiffeners(false, false, true, false, false, dV_StEd, 0);
 
       return calculationResult;
     }
@@ -711,7 +713,7 @@ namespace EC3JointDesign
     {
       CheckState calculationResult = CheckState.eVerificationIsMet;
 
-      bool bIntermStiffener = !bTensionStiffeners && !bDiagonalStiffeners && !bWebPlates && Stiffeners.bIntermStiffener;
+      bool bIntermStiffener = !bTensionStiffeners && !bDiagonalStiffeners && !bWebPlates && !bRafterStiffeners && m_bIntermWeldCheck && Stiffeners.bIntermStiffener;
 
       if (!bWebPlates)
       {
@@ -1042,7 +1044,7 @@ namespace EC3JointDesign
       {
         if (Stiffeners.bIntermStiffener == false)
           return m_dFtStRd = 0;
-        double dAreaIntermediate = 2 * (Stiffeners.dWidth - Stiffeners.dCornerSize) * Stiffeners.dWeldThicknessInterm;
+        double dAreaIntermediate = 2 * (Stiffeners.dWidth - Stiffeners.dCornerSize) * Stiffeners.dThicknessInterm;
         m_dFtIntermStRd = dAreaIntermediate * Stiffeners.mMaterial.Fy / m_dGammaM0;
         return m_dFtIntermStRd;
       }
@@ -1144,7 +1146,7 @@ namespace EC3JointDesign
         if (Stiffeners.bMorrisStiffeners == false || Stiffeners.bTensionMorrisStiffener == false)
           return m_dFtMorrisStRd = 0;
 
-        double dAreaMorris = 2 * (Stiffeners.dWidth - Stiffeners.dCornerSizeMorris) * Stiffeners.dThicknessMorris;
+        double dAreaMorris = 2 * (Stiffeners.dWidthMorris - Stiffeners.dCornerSizeMorris) * Stiffeners.dThicknessMorris;
         m_dFtMorrisStRd = dAreaMorris * Stiffeners.mMaterial.Fy / m_dGammaM0;
         return m_dFtMorrisStRd;
       }
@@ -1449,5 +1451,7 @@ namespace EC3JointDesign
 
     double m_dFtRaftStRd = 0;
     double m_dFcRaftStRd = 0;
+
+    bool m_bIntermWeldCheck = false;
   }
 }
