@@ -814,15 +814,15 @@ namespace EC3JointDesign
 		private void getBoltPatternOnMainBeam(out JointDesignUtils.RectangularBoltPattern BoltPattern, JointFillerData fillerData)
 		{
 			double dAngleLeft, dAngleRight;
-			getAngles(out dAngleLeft, out dAngleRight);
+			double dAngleSmaller = getAngles(out dAngleLeft, out dAngleRight);
 
 			double dHorizSetOut = JointDesignUtils.Utils.getJointParameter(m_joint, "MainHorizBackMark", JointDesignUtils.Utils.getUnitDependentValue(m_joint, 100.0, 101.6));
 			if (fillerData.nHorizSetOutMain == 1)
 			{
-				dHorizSetOut = (dHorizSetOut - m_ProfilesData[1].tw * (1.0 / Math.Sin(dAngleLeft))) * 0.5;
+				dHorizSetOut = (dHorizSetOut - m_ProfilesData[1].tw * (1.0 / Math.Sin(dAngleSmaller))) * 0.5;
 			}
 			if (!JointDesignUtils.Utils.Equals(fillerData.dSecClearance, 0.0))
-				dHorizSetOut -= fillerData.dSecClearance / Math.Sin(dAngleLeft);
+				dHorizSetOut -= fillerData.dSecClearance / Math.Sin(dAngleSmaller);
 
 			if (fillerData.nBoltStagger == 3)
 			{
@@ -953,7 +953,7 @@ namespace EC3JointDesign
 				switch (fillerData.nVertLayout)
 				{
 					case 0: dTopOff = fillerData.dVertSetOutDist - m_dfTopCopeDepth; break;
-					case 1: dTopOff = fillerData.dVertSetOutDist - BoltPattern.evT - m_dfTopCopeDepth; break;
+					case 1: dTopOff = fillerData.dVertSetOutDist - (BoltPattern != null ? BoltPattern.evT : 0.0) - m_dfTopCopeDepth; break;
 					case 2:
 					{
 						if (BoltPattern != null)
