@@ -1115,9 +1115,9 @@ namespace EC3JointDesign
                 double dfr = boltPatternInitial.IntermedDistCols[boltPatternInitial.IntermedDistCols.Length - 1];
 
                 if (nNumberOfOuterBoltsTop > 1 ) dft = boltPatternInitial.IntermedDistRows[nNumberOfOuterBoltsTop-1];
-                if (nNumberOfOuterBoltsBottom > 1 ) dfb = boltPatternInitial.IntermedDistRows[nNumberOfOuterBoltsBottom-1];
+                if (nNumberOfOuterBoltsBottom > 1 ) dfb = boltPatternInitial.IntermedDistRows[boltPatternInitial.IntermedDistRows.Length - nNumberOfOuterBoltsBottom];
                 if (nNumberOfOuterBoltsLeft > 1 ) dfl = boltPatternInitial.IntermedDistCols[nNumberOfOuterBoltsLeft-1];
-                if (nNumberOfOuterBoltsRight > 1 ) dfr = boltPatternInitial.IntermedDistCols[nNumberOfOuterBoltsRight-1];
+                if (nNumberOfOuterBoltsRight > 1 ) dfr = boltPatternInitial.IntermedDistCols[boltPatternInitial.IntermedDistCols.Length - nNumberOfOuterBoltsRight];
 
                 //here we construct new boltpattern
                 boltPatternFinal.IntermedDistRows[0] = dft;
@@ -1720,10 +1720,6 @@ namespace EC3JointDesign
             if (fillerData.nCreateWasherPlate != 0) dfBottomBoltThk += fillerData.dWasherThickness;
             double dfBoltElongation = 8.0 * BoltPattern.BoltDiameter + 2.0 * fillerData.dBaseThickness + dfBottomBoltThk + 0.5 * dfBottomBoltThread;
 
-            // sign of Moment depends on compression/tension side.
-            if (m_dfM[nTorsorIndex] < 0.0)
-                Array.Reverse(BoltPattern.IntermedDistRows);
-
             RotationalStiffnessCheck CRotationalStiffnessCheck = new RotationalStiffnessCheck(EC3Joints.BasePlate, new UnitsManager(m_joint.Units), Report, m_DesignSystem, BoltPattern, m_BeamData, m_PlateMaterial, m_BeamData.Material);
 
             CRotationalStiffnessCheck.BeffTrWc = m_dBeffTrWc;
@@ -1757,6 +1753,10 @@ namespace EC3JointDesign
 
             m_ConclusionDiagramValues.Add(CRotationalStiffnessCheck.OutputValues);
 
+            // sign of Moment depends on compression/tension side: the rows reversed by checkBolts_BasePlateCut are restored.
+            if (m_dfM[nTorsorIndex] < 0.0)
+                Array.Reverse(BoltPattern.IntermedDistRows);
+
             return (eJointStatus)nCheckResult;
         }
 
@@ -1785,8 +1785,8 @@ namespace EC3JointDesign
 
                 fillerData.dAnchorDiameter = (double)Utils.getJointParameter(m_joint, "AnchorDiameter", dDimension);
                 fillerData.strAnchorType = (string)Utils.getJointParameter(m_joint, "AnchorType", sStandard);
-                fillerData.strAnchorGrade = (string)Utils.getJointParameter(m_joint, "AnchorGrade", sSet);
-                fillerData.strAnchorAssembly = (string)Utils.getJointParameter(m_joint, "AnchorAssembly", sQuality);
+                fillerData.strAnchorGrade = (string)Utils.getJointParameter(m_joint, "AnchorGrade", sQuality);
+                fillerData.strAnchorAssembly = (string)Utils.getJointParameter(m_joint, "AnchorAssembly", sSet);
             }
             else
             {
