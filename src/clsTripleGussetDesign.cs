@@ -197,7 +197,7 @@ namespace EC3JointDesign
 
       ShearVerification shearBracingVer = new ShearVerification(EC3Joints.TripleGusset,
                           new UnitsManager(m_joint.Units), Report, m_DesignSystem, BoltPattern,
-                          dBoltsDistHor, fillerData.dPlateThickness, m_PlateMaterial);
+                          dBoltsDistHor, fillerData.dThicknessPg9, m_EndPlateMaterial);
 
 
       // orizontal direction
