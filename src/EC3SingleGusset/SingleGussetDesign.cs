@@ -494,8 +494,8 @@ namespace EC3JointDesign
                 dTangentDist = Math.Tan(Math.PI / 6) * (dDistBtwBeams / 2 + dSumRows);
                 return dDistBtwBolts + 2 * Math.Tan(Math.PI / 6) * (dDistBtwBeams / 2 + dSumRows);
             }
-            dTangentDist = 15 * Math.Sqrt(235 / (1000 * m_PlateMaterial.Fy)) + fillerData.dStiffThickness;
-            return 30 * Math.Sqrt(235 / (1000 * m_PlateMaterial.Fy)) + fillerData.dStiffThickness;
+            dTangentDist = 15 * Math.Sqrt(235 / (1000 * m_PlateMaterial.Fy)) * fillerData.dPlateThickness + fillerData.dStiffThickness;
+            return 30 * Math.Sqrt(235 / (1000 * m_PlateMaterial.Fy)) * fillerData.dPlateThickness + fillerData.dStiffThickness;
         }
         private eJointStatus checkBracing(JointDesignReport Report, RectangularBoltPattern BoltPattern, JointFillerData fillerData, int nTorsorsIndex)
         {
