@@ -2138,7 +2138,7 @@ namespace EC3JointDesign
                m_Report.AddParagraph(Prompts.Instance["JCheck_TensionResistanceWeb_Title1"], ParagraphStatus.NormalStandard);
                m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistanceWeb_Formula1"], sBoltRowIndex, sBoltRowIndex), ParagraphStatus.NormalStandard);
                m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistanceWeb_Values1"], sBoltRowIndex
-                  , min, m_dHaunchWebThickness, m_ConnObjYieldingStrength[1], dGammaMO), ParagraphStatus.NormalStandard);
+                  , min, m_dHaunchWebThickness, m_ConnObjYieldingStrength[2], dGammaMO), ParagraphStatus.NormalStandard);
                m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistanceWeb_Values_Final"], sBoltRowIndex, tempForce), ParagraphStatus.NormalStandard);
             }
             else
@@ -2149,7 +2149,7 @@ namespace EC3JointDesign
                m_Report.AddParagraph(Prompts.Instance["JCheck_TensionResistanceWeb_Title"], ParagraphStatus.NormalStandard);
                m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistanceWeb_Formula1"], sBoltRowIndex, sBoltRowIndex), ParagraphStatus.NormalStandard);
                m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistanceWeb_Values1"], sBoltRowIndex
-                  , min, m_dBeamWebThickness, m_ConnObjYieldingStrength[1], dGammaMO), ParagraphStatus.NormalStandard);
+                  , min, m_dBeamWebThickness, m_ConnObjYieldingStrength[2], dGammaMO), ParagraphStatus.NormalStandard);
                m_Report.AddParagraph(this.GenericString.Format(Prompts.Instance["JCheck_TensionResistanceWeb_Values_Final"], sBoltRowIndex, tempForce), ParagraphStatus.NormalStandard);
             }
          }
