@@ -295,6 +295,8 @@ namespace EC3JointDesign
 
         public eJointStatus CheckJoint()
         {
+            m_WeldsThickness.Clear();
+            m_ConclusionDiagramValues.Clear();
             //
             // Designs the EC3 beam to column flange and haunch joint
             eJointStatus worstRetValue = eJointStatus.kJointStatusOK;

@@ -298,6 +298,7 @@ namespace EC3JointDesign
 
         public eJointStatus CheckJoint()
         {
+            m_WeldsThickness.Clear();
             eJointStatus status = eJointStatus.kJointStatusNONE;
 
             if (m_joint.InputObjects.Count != 2) return eJointStatus.kJointStatusNONE;

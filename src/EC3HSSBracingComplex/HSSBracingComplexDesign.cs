@@ -296,6 +296,7 @@ namespace EC3JointDesign
         /// <returns>joint checking status</returns>
         public eJointStatus CheckJoint()
         {
+            m_WeldsThickness.Clear();
             eJointStatus Flag = eJointStatus.kJointStatusNONE;
             if (m_joint.InputObjects.Count != 3)
                 return Flag;

@@ -234,6 +234,7 @@ namespace EC3JointDesign
         }
         public eJointStatus CheckJoint()
         {
+            m_WeldsThickness.Clear();
             eJointStatus nResult = eJointStatus.kJointStatusOK;
             if (m_joint.InputObjects.Count < 2)
             {

@@ -286,6 +286,8 @@ namespace EC3JointDesign
 
         public eJointStatus CheckJoint()
         {
+            m_WeldsThickness.Clear();
+            m_ConclusionDiagramValues.Clear();
             eJointStatus jointStatus = eJointStatus.kJointStatusNONE;
 
             int nSecondaryConcreteObject = (int)Utils.getJointParameter(m_joint, "SecondaryConcreteObject", 0);

@@ -312,6 +312,8 @@ namespace EC3JointDesign
 		//This method Checks joint with input and output available parameters
         public eJointStatus CheckJoint()
         {
+            m_WeldsThickness.Clear();
+            m_ConclusionDiagramValues.Clear();
             eJointStatus jointParametersStatus = eJointStatus.kJointStatusOK;
             //Get Check
             int nPrimaryConcreteObject = (int)Utils.getJointParameter(m_joint, "SecondaryConcreteObject", 0);

@@ -222,6 +222,7 @@ namespace EC3JointDesign
 
       public eJointStatus CheckJoint()
       {
+         m_WeldsThickness.Clear();
          eJointStatus ejsRet = eJointStatus.kJointStatusOK;
 
          if ((int) this.m_joint.InputObjects.Count != 2)

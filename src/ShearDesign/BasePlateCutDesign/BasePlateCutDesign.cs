@@ -1310,6 +1310,7 @@ namespace EC3JointDesign
 
         public eJointStatus CheckJoint()
         {
+            m_WeldsThickness.Clear();
             eJointStatus nSeverityIndex = default(eJointStatus);
 
             // number of input objects

@@ -183,6 +183,8 @@ namespace EC3JointDesign
 
         public eJointStatus CheckJoint()
         {
+            m_WeldsThickness.Clear();
+            m_ConclusionDiagramValues.Clear();
             var eResult = eJointStatus.kJointStatusNONE;
             if (m_joint.InputObjects.Count != 2)
                 return eResult;

@@ -332,6 +332,7 @@ namespace EC3JointDesign
       /// </summary>
       public eJointStatus CheckJoint()
       {
+         m_WeldsThickness.Clear();
          eJointStatus eStatusRet = 0;
 
          int numberOfInputObjs = m_joint.InputObjects.Count;

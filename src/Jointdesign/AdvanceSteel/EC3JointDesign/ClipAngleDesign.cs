@@ -278,6 +278,7 @@ namespace EC3JointDesign
 
         public eJointStatus CheckJoint()
         {
+            m_WeldsThickness.Clear();
             eJointStatus jntStatus = eJointStatus.kJointStatusNONE;
 
             if (m_joint.InputObjects.Count != 2)

@@ -303,6 +303,7 @@ namespace EC3JointDesign
         // EC3-1-8: Doube side clip angle
         public eJointStatus CheckJoint()
         {
+            m_WeldsThickness.Clear();
             // status check
             var retStatus = eJointStatus.kJointStatusNONE;
 

@@ -221,6 +221,7 @@ namespace EC3JointDesign
 		}
 		public AstSTEELAUTOMATIONLib.eJointStatus CheckJoint()
 		{
+			m_WeldsThickness.Clear();
 			eJointStatus nElementStatus = eJointStatus.kJointStatusNONE;
 			//at least 4 IOR children
 			if (m_joint.InputObjects.Count < 4)

@@ -394,6 +394,7 @@ namespace EC3JointDesign
     /// Checks the joint.
     public AstSTEELAUTOMATIONLib.eJointStatus CheckJoint()
     {
+      m_WeldsThickness.Clear();
       AstSTEELAUTOMATIONLib.eJointStatus eRet = AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusNONE;
       if (((AstSTEELAUTOMATIONLib.IAstObjectsArr)m_joint.InputObjects).Count < 3)
         return eRet;

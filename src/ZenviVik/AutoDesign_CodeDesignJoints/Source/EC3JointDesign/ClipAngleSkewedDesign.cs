@@ -297,6 +297,7 @@ namespace EC3JointDesign
 
 		public AstSTEELAUTOMATIONLib.eJointStatus CheckJoint()
 		{
+			m_WeldsThickness.Clear();
 			AstSTEELAUTOMATIONLib.eJointStatus eStatus = AstSTEELAUTOMATIONLib.eJointStatus.kJointStatusOK;
 			if (m_joint.InputObjects.Count != 2)
 				return eStatus;
