@@ -145,17 +145,17 @@ namespace EC3JointDesign
                 MainBeam = (IBeam)m_joint.InputObjects[0];
             else
                 MainBeam = (IBeam)m_joint.InputObjects[1];
-            double haunchHeightS;
-            double dTfS;
+            double dSecBeamFlangeThick;
+            double dSecBeamHeight;
             double dR3_1S;
-            getSecBeamHeightAtShortening(out haunchHeightS, out dTfS, out dR3_1S);
+            getSecBeamHeightAtShortening(out dSecBeamFlangeThick, out dSecBeamHeight, out dR3_1S);
             WeldInfo weldInfo = null;
             WeldStrengthCheckNew weldChecker;
             if (fillerData.nAllAroundForEndPlate == 1)
             {
                 double dRAuB, dRAuT;
                 getHorizontalOffsets(fillerData, BoltPattern, out dRAuB, out dRAuT);
-                double dFEWL = getFEWL(m_dTopSecOff, dRAuB, dRAuT, haunchHeightS, m_SecBeamData);
+                double dFEWL = getFEWL(m_dTopSecOff, dRAuB, dRAuT, dSecBeamFlangeThick, m_SecBeamData);
                 dFEWL = dFEWL - 2 * fillerData.dEndPlWebWeldSize;
                 weldInfo = new WeldInfo(1, fillerData.dEndPlWebWeldSize, dFEWL, dFEWL, dFEWL, new JointDesignUtils.Material[] { ((m_MainBeamData.H < m_SecBeamData.H) ? m_MainBeamData : m_SecBeamData).Material, m_PlateMaterial, m_HaunchMaterial });
             }
@@ -169,10 +169,10 @@ namespace EC3JointDesign
             Report.AddSubSection(Prompts.Instance["JCheckWeld_Conditions"]);
             Status |= weldChecker.CheckConditions();
             Report.AddSubSection(Prompts.Instance["JCheck_WeldVer2"]);
-            Status |= weldChecker.CheckWeldFormula3(System.Math.Abs(m_dfM[nTorsorsIndex]), m_dfN_proj[nTorsorsIndex], getHf(fillerData, dTfS, haunchHeightS));
+            Status |= weldChecker.CheckWeldFormula3(System.Math.Abs(m_dfM[nTorsorsIndex]), m_dfN_proj[nTorsorsIndex], getHf(fillerData, dSecBeamHeight, dSecBeamFlangeThick));
             if (nTorsorsIndex == 0)
                 m_WeldsThickness.Add(new WeldInfo() { Name = AstorJointsCalculation.Instance.getWeldName(24), Thickness = fillerData.dEndPlFlangeTopWeldSize });
-            double dLewpp = dTfS - 2 * haunchHeightS - 2 * dR3_1S - 2 * fillerData.dEndPlWebWeldSize;
+            double dLewpp = dSecBeamHeight - 2 * dSecBeamFlangeThick - 2 * dR3_1S - 2 * fillerData.dEndPlWebWeldSize;
             weldInfo = new WeldInfo(2, fillerData.dEndPlWebWeldSize, dLewpp, dLewpp, dLewpp, new JointDesignUtils.Material[] { ((m_MainBeamData.H < m_SecBeamData.H) ? m_MainBeamData : m_SecBeamData).Material, m_PlateMaterial, m_HaunchMaterial });
             weldChecker = new WeldStrengthCheckNew(EC3Joints.ApexSingleHaunch, new UnitsManager(m_joint.Units), Report, m_DesignSystem, weldInfo);
             Report.AddSection(Prompts.Instance["JCheck_WeldVer_BeamWeb"]);

@@ -460,7 +460,7 @@ namespace EC3JointDesign
             IBeam mBeamFrame = (IBeam)m_joint.InputObjects[0];
             IBeam sBeamFrame = ((IBeam)m_joint.InputObjects[1]);
             double dAngle;
-            getSecBeamHeightAtShortening(out double dHeightSec, out double dDepthSec, out double dOp);
+            getSecBeamHeightAtShortening(out double dSecBeamFlangeThick, out double dDepthSec, out double dSecWebRadius);
 
             if (fillerData.nHeightHaunchChoice == 0) // user chooses H minus WebHeight(the depth of the structural section)
             {

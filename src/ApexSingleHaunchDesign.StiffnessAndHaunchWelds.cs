@@ -56,10 +56,10 @@ namespace EC3JointDesign
 
             RotationalStiffnessCheck checker = new RotationalStiffnessCheck(EC3Joints.ApexSingleHaunch, new UnitsManager(m_joint.Units), Report, m_DesignSystem, BoltPattern, m_MainBeamData.H < m_SecBeamData.H ? m_MainBeamData : m_SecBeamData, m_PlateMaterial, (m_MainBeamData.H < m_SecBeamData.H ? m_MainBeamData.Material : m_SecBeamData.Material));
 
-            getSecBeamHeightAtShortening(out double dThresholdPlateThickness, out double dBeamHeight, out double dBeamLineOffsetUnderTorsor);
+            getSecBeamHeightAtShortening(out double dSecBeamFlangeThick, out double dBeamHeight, out double dSecWebRadius);
 
             checker.BoltVerticalBottomOffset = dOffset;
-            checker.BeamFlangeThickness = dThresholdPlateThickness;
+            checker.BeamFlangeThickness = dSecBeamFlangeThick;
             checker.BeamHeight = dBeamHeight;
             checker.PlateThickness = fillerData.dEndPlateThickness;
             checker.BeffTrWc = dBeffTrWc;
