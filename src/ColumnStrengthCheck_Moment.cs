@@ -726,10 +726,10 @@ namespace EC3JointDesign
                 polyIx.AppendNewVertex(p4Ix, vi);
                 polyIx.Reinitialize(true);
                 double dArea = 0;
-                IPoint3d GravityCenger = polyIx.GetGravityCenter(ref dArea);
+                IPoint3d GravityCenter = polyIx.GetGravityCenter(ref dArea);
                 IPlane p = new planeClass();
                 p.CreateFromPointAndNormal(p3, BaseY);
-                double length = p.get_DistanceTo(GravityCenger);
+                double length = p.get_DistanceTo(GravityCenter);
                 return length;
             }
             return 0.0;
