@@ -1716,10 +1716,7 @@ namespace EC3JointDesign
                 {
                     getRadialDist(i, j, XG, YG, ref CijX[i, j], ref CijY[i, j]);
 
-                    if (m_BoltsOption == eBoltsOption.Preloaded)
-                        Sk += Math.Pow(CijX[i, j], 2) + Math.Pow(CijY[i, j], 2);
-                    else
-                        Sk += Math.Pow(CijX[i, j], 2) + Math.Pow(CijY[i, j], 2);
+                    Sk += Math.Pow(CijX[i, j], 2) + Math.Pow(CijY[i, j], 2);
                 }
             }
 
