@@ -1243,11 +1243,10 @@ namespace EC3JointDesign
             return jointStatus;
         }
 
-        private eJointStatus checkColumn(JointDesignReport Report, JointFillerData fillerData, RectangularBoltPattern m_BoltPattern, int[] nBoltsIndex, bool bCircularPlate, int nTorsorsIndex)
+        private void getPlateDimensions(JointFillerData fillerData, bool bCircularPlate, out double dPlateWidth, out double dPlateLength)
         {
-            eJointStatus jointStatus = eJointStatus.kJointStatusOK;
-            double dPlateWidth = fillerData.dPlateWidth;
-            double dPlateLength = fillerData.dPlateLength;
+            dPlateWidth = fillerData.dPlateWidth;
+            dPlateLength = fillerData.dPlateLength;
 
             if (1 == fillerData.nProjEqual | bCircularPlate)
             {
@@ -1260,6 +1259,12 @@ namespace EC3JointDesign
                 dPlateWidth = m_BeamData.W + fillerData.dPlateProj3 + fillerData.dPlateProj4;
                 dPlateLength = m_BeamData.H + fillerData.dPlateProj1 + fillerData.dPlateProj2;
             }
+        }
+
+        private eJointStatus checkColumn(JointDesignReport Report, JointFillerData fillerData, RectangularBoltPattern m_BoltPattern, int[] nBoltsIndex, bool bCircularPlate, int nTorsorsIndex)
+        {
+            eJointStatus jointStatus = eJointStatus.kJointStatusOK;
+            getPlateDimensions(fillerData, bCircularPlate, out double dPlateWidth, out double dPlateLength);
 
             PlateData plateData = new PlateData();
             plateData.W = dPlateWidth;
@@ -1402,19 +1407,7 @@ namespace EC3JointDesign
             double dBoltElongation = 8 * BoltPattern.BoltDiameter + 2 * fillerData.dThicknessPlate1 + dWasherThickness + 0.5 * dNutThickness;
 
             PlateData plateInfo = new PlateData();
-            double dPlateWidth = fillerData.dPlateWidth;
-            double dPlateLength = fillerData.dPlateLength;
-            if (1 == fillerData.nProjEqual | bCircularBeam)
-            {
-                fillerData.dPlateProj2 = fillerData.dPlateProj1;
-                fillerData.dPlateProj3 = fillerData.dPlateProj1;
-                fillerData.dPlateProj4 = fillerData.dPlateProj1;
-            }
-            if (fillerData.nPlateLayout == 0)
-            {
-                dPlateWidth = m_BeamData.W + fillerData.dPlateProj3 + fillerData.dPlateProj4;
-                dPlateLength = m_BeamData.H + fillerData.dPlateProj1 + fillerData.dPlateProj2;
-            }
+            getPlateDimensions(fillerData, bCircularBeam, out double dPlateWidth, out double dPlateLength);
             plateInfo.W = m_LoadDirection == eLoadDirection.kParallelWithFlange ? dPlateWidth : dPlateLength;
             plateInfo.L = m_LoadDirection == eLoadDirection.kParallelWithFlange ? dPlateLength : dPlateWidth;
             plateInfo.Thick = fillerData.dThicknessPlate1;
