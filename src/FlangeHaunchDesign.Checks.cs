@@ -159,7 +159,7 @@ namespace EC3JointDesign
                     nNoSeamsWebPl = 2;
                 }
                 stiffenerInspector.Stiffeners.nNoSeamsWebPl = nNoSeamsWebPl;
-                stiffenerInspector.Stiffeners.bButtWeldWebPl = !(weldType == eWeldType.eWeldType_Butt_W || weldType == eWeldType.eWeldType_NoWeld);
+                stiffenerInspector.Stiffeners.bButtWeldWebPl = !(weldType == eWeldType.eWeldType_Fillet || weldType == eWeldType.eWeldType_NoWeld);
             }
 
             stiffenerInspector.Stiffeners.bMorrisStiffeners = (fillerData.nColumnStiffeningType == 1) && !Utils.Equals(fillerData.dMorrisThickness, 0);

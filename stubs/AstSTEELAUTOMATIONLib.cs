@@ -91,10 +91,11 @@ namespace AstSTEELAUTOMATIONLib
         kBoxSect = 9
     }
 
+    /// <summary>Weld types; a fillet is 1011, the value MomentEndPlateDesign tells apart from a butt weld.</summary>
     public enum eWeldType
     {
         eWeldType_NoWeld = 0,
-        eWeldType_Fillet = 1,
+        eWeldType_Fillet = 1011,
         eWeldType_Butt_W = 2
     }
 
