@@ -475,7 +475,7 @@ namespace EC3JointDesign
                 else
                 {
                     IVector3d vecCast = new Vector3dClass();
-                    vecCast.setFrom(beamSecondary.PhysicalCSMid.ZAxis);
+                    vecCast.setFrom(vecX);
                     vecCast.Normalize();
                     vecCast.Multiply(dBeamHeightPriMod);
                     ptFrom.Add(vecCast);
@@ -493,7 +493,7 @@ namespace EC3JointDesign
                 else
                 {
                     IVector3d vecCast = new Vector3dClass();
-                    vecCast.setFrom(beamSecondary.PhysicalCSMid.ZAxis);
+                    vecCast.setFrom(vecX);
                     vecCast.Normalize();
                     vecCast.Multiply(dBeamHeightSecMod);
                     ptTo.Add(vecCast);
@@ -505,9 +505,9 @@ namespace EC3JointDesign
                 double[] dStart = { ptStartCenter.x, ptStartCenter.y, ptStartCenter.z };
                 double[] dEnd = { ptEndCenter.x, ptEndCenter.y, ptEndCenter.z };
                 if (fillerData.nSlopedStiffDirection == (int)eNStiffDirections.eNStiffDirecLeft)
-                    vecCenter = ptFrom.Subtract(ptTo);
+                    vecCenter = ptFrom.Subtract(ptEndCenter);
                 else
-                    vecCenter = ptStartCenter.Subtract(ptEndCenter);
+                    vecCenter = ptStartCenter.Subtract(ptTo);
                 dAngle = vecCenter.GetAngle(beamSecondary.PhysicalCSMid.ZAxis);
                 if (dAngle > Math.PI / 2)
                     dAngle = Math.PI - dAngle;
