@@ -521,7 +521,7 @@ namespace EC3JointDesign
         m_Report.AddParagraph(Prompts.Instance["JCheck_DiagStiff_Compression_Formula"]);
         m_Report.AddParagraph(Prompts.Instance["JCheck_DiagStiff_Compression_FormulaExtended"]);
 
-        double dAreaDiag = 2 * (Stiffeners.dWidth - Stiffeners.dCornerSize) * Stiffeners.dThicknessDiag;
+        double dAreaDiag = 2 * (Stiffeners.dWidth - Stiffeners.dCornerSizeDiag) * Stiffeners.dThicknessDiag;
 
         double dLambda_p = 0;
 
@@ -766,11 +766,11 @@ namespace EC3JointDesign
         {
           if (Stiffeners.bFullDiagStiffener)
           {
-            dMinWeldLength = Stiffeners.dLengthDiag - 2 * Stiffeners.dCornerSize - 2 * Stiffeners.dWeldThicknessDiag;
+            dMinWeldLength = Stiffeners.dLengthDiag - 2 * Stiffeners.dCornerSizeDiag - 2 * Stiffeners.dWeldThicknessDiag;
           }
           else
           {
-            dMinWeldLength = Stiffeners.dLengthDiag - Stiffeners.dCornerSize - 2 * Stiffeners.dWeldThicknessDiag;
+            dMinWeldLength = Stiffeners.dLengthDiag - Stiffeners.dCornerSizeDiag - 2 * Stiffeners.dWeldThicknessDiag;
           }
         }
         else if (bDiagonalStiffeners && Stiffeners.bMorrisStiffeners)
