@@ -162,7 +162,7 @@ namespace EC3JointDesign
                 heightM = m_MainBeamData.H;
                 heightSec = m_SecBeamData.H;
 
-                if (!JointDesignUtils.Utils.Equals(heightM, heightSec))
+                if (heightM > heightSec)
                     heightMax = heightM;
                 else
                     heightMax = heightSec;
