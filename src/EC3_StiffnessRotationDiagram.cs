@@ -52,15 +52,15 @@ namespace EC3JointDesign
             
         }
 
-        public void DrawDiagram()
+        public bool DrawDiagram()
         {            
-            this.DiagramDrawing();
+            return this.DiagramDrawing();
         }
 
         private JointDesignUtils.UnitFormattableString GenericString { get { return m_UnitFormattableString; } }
 
 
-        private void DiagramDrawing()
+        private bool DiagramDrawing()
         {
             try
             {
@@ -437,10 +437,12 @@ namespace EC3JointDesign
                 ph_CheckBmp1.Dispose();
 
                 fs.Close();
+                return true;
             }
             catch (Exception ex)
             {
                 string m = ex.Message;
+                return false;
             }
         }
 

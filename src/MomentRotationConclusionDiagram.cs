@@ -110,9 +110,9 @@ namespace EC3JointDesign
 
         #region Public Methods
 
-        public void DrawDiagram()
+        public bool DrawDiagram()
         {
-            DiagramDrawing();
+            return DiagramDrawing();
         }
 
         #endregion
@@ -120,7 +120,7 @@ namespace EC3JointDesign
 
         #region Private Methods {
 
-        private void DiagramDrawing()
+        private bool DiagramDrawing()
         {
             Graphics g_temp;
 
@@ -726,10 +726,11 @@ namespace EC3JointDesign
                 g_temp.Dispose();
                 Result.Dispose();
                 fs.Close();
-
+                return true;
             }
             catch (Exception)
             {
+                return false;
             }
         }
 

@@ -70,10 +70,10 @@ namespace EC3JointDesign
             #endregion
         }
 
-        public void DrawDiagram()
+        public bool DrawDiagram()
         {
             #region DIAGRAM
-            DiagramDrawing();
+            return DiagramDrawing();
             #endregion
         }
 
@@ -91,7 +91,7 @@ namespace EC3JointDesign
         /*************************************************************************************
           DRAW CHARACTERISTIC CURVE OF THE JOINT
          *************************************************************************************/
-        private void DiagramDrawing()
+        private bool DiagramDrawing()
         {
             try
             {
@@ -662,9 +662,10 @@ namespace EC3JointDesign
                 g.Dispose();
                 image_b.Dispose();
                 fStream.Close();
+                return true;
             }
             catch (Exception)
-            { }
+            { return false; }
         }
 
         private void eFormat(string toFormat, double m_dValue, out string resultedString)

@@ -395,18 +395,18 @@ namespace EC3JointDesign
             {
                 MomentRotationDiagram oMomentRotationDiagram = new MomentRotationDiagram(m_UM, m_sOutputPath, m_dMjRd, dPhiJEl, dPhiJPl,
                                                                sj / 1000, dZTens / 1000, dM, m_sCaseName);
-                oMomentRotationDiagram.DrawDiagram();
+                bool bDrawn = oMomentRotationDiagram.DrawDiagram();
                 m_Report.AddSection(Prompts.Instance["JCheck_MomentRotationDiagram"]);
                 string sFname = Path.GetFileName(m_sOutputPath);
-                if (sFname != null && sFname.EndsWith(".jpg"))
+                if (bDrawn && sFname != null && sFname.EndsWith(".jpg"))
                     m_Report.AddPicture(sFname);
 
                 StiffnessRotationDiagram oStiffnessRotationDiagram = new StiffnessRotationDiagram(m_UM, m_sOutputPath_Stiffness, m_dMjRd, dPhiJEl, dPhiJPl,
                                                                      sj / 1000, dZTens / 1000, dM, m_sCaseName);
-                oStiffnessRotationDiagram.DrawDiagram();
+                bool bDrawn2 = oStiffnessRotationDiagram.DrawDiagram();
                 m_Report.AddSection(Prompts.Instance["JCheck_StiffnessRotationDiagram"]);
                 string sFname2 = Path.GetFileName(m_sOutputPath_Stiffness);
-                if (sFname2 != null && sFname2.EndsWith(".jpg"))
+                if (bDrawn2 && sFname2 != null && sFname2.EndsWith(".jpg"))
                     m_Report.AddPicture(sFname2);
             }
             return nState;
@@ -455,18 +455,18 @@ namespace EC3JointDesign
             // create rotation diagram
             MomentRotationDiagram oMomentRotationDiagram = new MomentRotationDiagram(m_UM, m_sOutputPath, m_dMjRd, dPhiJEl, dPhiJPl,
                                                            dSj, dSj_ini, dM, m_sCaseName);
-            oMomentRotationDiagram.DrawDiagram();
+            bool bDrawn = oMomentRotationDiagram.DrawDiagram();
             m_Report.AddSection(Prompts.Instance["JCheck_MomentRotationDiagram"]);
             string sFname = Path.GetFileName(m_sOutputPath);
-            if (sFname != null && sFname.EndsWith(".jpg"))
+            if (bDrawn && sFname != null && sFname.EndsWith(".jpg"))
                 m_Report.AddPicture(sFname);
 
             StiffnessRotationDiagram oStiffnessRotationDiagram = new StiffnessRotationDiagram(m_UM, m_sOutputPath_Stiffness, m_dMjRd, dPhiJEl, dPhiJPl,
                                                                  dSj, dSj_ini, dM, m_sCaseName);
-            oStiffnessRotationDiagram.DrawDiagram();
+            bool bDrawn2 = oStiffnessRotationDiagram.DrawDiagram();
             m_Report.AddSection(Prompts.Instance["JCheck_StiffnessRotationDiagram"]);
             string sFname2 = Path.GetFileName(m_sOutputPath_Stiffness);
-            if (sFname2 != null && sFname2.EndsWith(".jpg"))
+            if (bDrawn2 && sFname2 != null && sFname2.EndsWith(".jpg"))
                 m_Report.AddPicture(sFname2);
 
             return (CheckState)nState;

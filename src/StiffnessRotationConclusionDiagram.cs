@@ -80,9 +80,9 @@ namespace EC3JointDesign
                 System.IO.Directory.CreateDirectory(sOutputPath_BaseFolder);
             }
         }
-        public void DrawDiagram()
+        public bool DrawDiagram()
         {
-            DiagramDrawing();
+            return DiagramDrawing();
         }
 
         private JointDesignUtils.UnitFormattableString GenericString
@@ -90,7 +90,7 @@ namespace EC3JointDesign
             get { return m_UnitFormattableString; }
         }
 
-        private void DiagramDrawing()
+        private bool DiagramDrawing()
         {
             try
             {
@@ -552,10 +552,12 @@ namespace EC3JointDesign
                 gr.Dispose();
                 bmp.Dispose();
                 imageFile.Close();
+                return true;
             }
             catch (Exception e)
             {
                 String printmessage = e.Message;
+                return false;
             }
         }
 

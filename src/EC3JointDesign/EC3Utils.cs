@@ -110,17 +110,17 @@ namespace EC3JointDesign
                 var diagramM_Rot = new MomentRotationConclusionDiagram(UM, sMomentConclusionPicture,
                         nM[0], nM[1], nM[2], nM[3], nM[4], iValueList[iCnt - 1], sCaseNames[iKeyList[iCnt - 1]],
                         pM[0], pM[1], pM[2], pM[3], pM[4], iValueList[0], sCaseNames[iKeyList[0]]);
-                diagramM_Rot.DrawDiagram();
+                bool bMomentDrawn = diagramM_Rot.DrawDiagram();
                 string sMomentPictureName = Path.GetFileName(sMomentConclusionPicture);
-                if (sMomentPictureName != null && sMomentPictureName.EndsWith(".jpg"))
+                if (bMomentDrawn && sMomentPictureName != null && sMomentPictureName.EndsWith(".jpg"))
                     report.AddPicture(sMomentPictureName);
                 
                 var diagramS_Rot = new StiffnessRotationConclusionDiagram(UM, sStiffnessConclusionPicture,
                         nM[0], nM[1], nM[2], nM[3], nM[4],iValueList[iCnt - 1],sCaseNames[iKeyList[iCnt - 1]],
                         pM[0], pM[1], pM[2], pM[3], pM[4],iValueList[0],sCaseNames[iKeyList[0]]);
-                diagramS_Rot.DrawDiagram();
+                bool bStiffnessDrawn = diagramS_Rot.DrawDiagram();
                 string sStiffnessPictureName = Path.GetFileName(sStiffnessConclusionPicture);
-                if (sStiffnessPictureName != null && sStiffnessPictureName.EndsWith(".jpg"))
+                if (bStiffnessDrawn && sStiffnessPictureName != null && sStiffnessPictureName.EndsWith(".jpg"))
                     report.AddPicture(sStiffnessPictureName);
             }
 
@@ -129,16 +129,16 @@ namespace EC3JointDesign
                 List<double> nM = new List<double>(dConclusionDiagramValues[iKeyList[0]]);
                 var diagramM_Rot = new MomentRotationDiagram(UM, sMomentConclusionPicture,
                         nM[0], nM[1], nM[2], nM[3], nM[4], iValueList[0], sCaseNames[iKeyList[0]]);
-                diagramM_Rot.DrawDiagram();
+                bool bMomentDrawn = diagramM_Rot.DrawDiagram();
                 string sMomentPictureName = Path.GetFileName(sMomentConclusionPicture);
-                if (sMomentPictureName != null && sMomentPictureName.EndsWith(".jpg"))
+                if (bMomentDrawn && sMomentPictureName != null && sMomentPictureName.EndsWith(".jpg"))
                     report.AddPicture(sMomentPictureName);
                
                 var diagramS_Rot = new StiffnessRotationDiagram(UM, sStiffnessConclusionPicture,
                         nM[0], nM[1], nM[2], nM[3], nM[4], iValueList[0], sCaseNames[iKeyList[0]]);
-                diagramS_Rot.DrawDiagram();
+                bool bStiffnessDrawn = diagramS_Rot.DrawDiagram();
                 string sStiffnessPictureName = Path.GetFileName(sStiffnessConclusionPicture);
-                if (sStiffnessPictureName != null && sStiffnessPictureName.EndsWith(".jpg"))
+                if (bStiffnessDrawn && sStiffnessPictureName != null && sStiffnessPictureName.EndsWith(".jpg"))
                     report.AddPicture(sStiffnessPictureName);
             }
             else
@@ -146,16 +146,16 @@ namespace EC3JointDesign
                 List<double> pM = new List<double>(dConclusionDiagramValues[iKeyList[iCnt - 1]]);
                 var diagramM_Rot = new MomentRotationDiagram(UM, sMomentConclusionPicture,
                         pM[0], pM[1], pM[2], pM[3], pM[4], iValueList[iCnt - 1], sCaseNames[iKeyList[iCnt - 1]]);
-                diagramM_Rot.DrawDiagram();
+                bool bMomentDrawn = diagramM_Rot.DrawDiagram();
                 string sMomentPictureName = Path.GetFileName(sMomentConclusionPicture);
-                if (sMomentPictureName != null && sMomentPictureName.EndsWith(".jpg"))
+                if (bMomentDrawn && sMomentPictureName != null && sMomentPictureName.EndsWith(".jpg"))
                     report.AddPicture(sMomentPictureName);
 
                 var diagramS_Rot = new StiffnessRotationDiagram(UM, sStiffnessConclusionPicture,
                         pM[0], pM[1], pM[2], pM[3], pM[4], iValueList[iCnt - 1],sCaseNames[iKeyList[iCnt - 1]]);
-                diagramS_Rot.DrawDiagram();
+                bool bStiffnessDrawn = diagramS_Rot.DrawDiagram();
                 string sStiffnessPictureName = Path.GetFileName(sStiffnessConclusionPicture);
-                if (sStiffnessPictureName != null && sStiffnessPictureName.EndsWith(".jpg"))
+                if (bStiffnessDrawn && sStiffnessPictureName != null && sStiffnessPictureName.EndsWith(".jpg"))
                     report.AddPicture(sStiffnessPictureName);
             }
         }
