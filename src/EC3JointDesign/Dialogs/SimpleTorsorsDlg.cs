@@ -38,15 +38,14 @@ namespace EC3JointDesign
         {
             m_Module = module;
             m_joint = module.Joint;
-            var c = Case();
+            var c = Case(m_joint.GetJointNSAModuleLoadingCases(m_Module));
             double[] values = { c.M[1], c.N[1], c.V[1] };
             for (int i = 0; i < 3; i++)
                 m_Values[i].Text = values[i].ToString(CultureInfo.InvariantCulture);
         }
 
-        private JointLoadingCase Case()
+        private JointLoadingCase Case(JointLoadingCases cases)
         {
-            var cases = m_joint.GetJointNSAModuleLoadingCases(m_Module);
             var c = cases.Items.FirstOrDefault(x => x.Name == "SimpleMaxTorsor");
             if (c == null)
             {
@@ -69,9 +68,11 @@ namespace EC3JointDesign
             }
             m_Errors.SetError(m_Values[nIndex], "");
             if (m_joint == null) return true;
-            var c = Case();
+            var cases = m_joint.GetJointNSAModuleLoadingCases(m_Module);
+            var c = Case(cases);
             var values = nIndex == 0 ? c.M : nIndex == 1 ? c.N : c.V;
             values[0] = values[1] = d;
+            m_joint.SetJointNSAModuleLoadingCases(m_Module, cases);
             return true;
         }
     }
