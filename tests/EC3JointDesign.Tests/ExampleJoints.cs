@@ -23,6 +23,7 @@ namespace EC3JointDesign.Tests
         {
             public eJointStatus Status;
             public string Report;
+            public string Html;
             public string Conclusion;
         }
 
@@ -59,7 +60,7 @@ namespace EC3JointDesign.Tests
             var run = new Run { Status = module.CheckJoint() };
             string sDetailed = module.GetLastReportFilename(false), sConclusion = module.GetLastReportFilename(true);
             if (File.Exists(sDetailed))
-                run.Report = WebUtility.HtmlDecode(Regex.Replace(File.ReadAllText(sDetailed), "<[^>]+>", "\n"));
+                run.Report = WebUtility.HtmlDecode(Regex.Replace(run.Html = File.ReadAllText(sDetailed), "<[^>]+>", "\n"));
             if (File.Exists(sConclusion))
                 run.Conclusion = File.ReadAllText(sConclusion);
             Directory.Delete(sDir, true);

@@ -35,6 +35,31 @@ namespace EC3JointDesign.Tests
         }
 
         [Fact]
+        public void ADiagramThatCannotBeWrittenIsLeftOutOfTheReport()
+        {
+            // a folder where the first load case's diagram and the conclusion's moment diagram (moments of both signs)
+            // are to be written
+            var run = ExampleJoints.Check(ExampleJoints.Lines("moment-end-plate").Concat("load LC3 -120 0 100"), m =>
+            {
+                string sBase = m.Joint.GetModuleOutputFileName(m);
+                System.IO.Directory.CreateDirectory(sBase + "0.jpg");
+                System.IO.Directory.CreateDirectory(sBase + "MomentConclusion.jpg");
+            });
+            Assert.DoesNotContain("Design0.jpg", run.Html);
+            Assert.DoesNotContain("MomentConclusion.jpg", run.Html);
+            Assert.Contains("Design0Stiffness.jpg", run.Html);
+            Assert.Contains("StiffnessConclusion.jpg", run.Html);
+        }
+
+        [Fact]
+        public void AWebDoublerPlateWithFilletWeldsStiffensTheWebAsFilletWeldsDo()
+        {
+            // EN 1993-1-8, 6.2.6.3 (8): 1.4 · twc for fillet welds (1.5 · twc would be a butt weld's)
+            var run = ExampleJoints.Check(ExampleJoints.Lines("moment-end-plate").Concat("param WebDoubler 1", "weld Weld#22"));
+            Assert.Contains("206.72 mm · 15.4 mm · 355 N/mm²", run.Report);
+        }
+
+        [Fact]
         public void ABeamOnAMainBeamsWebIsCheckedAsABeamToBeamJoint()
         {
             var lines = ExampleJoints.Lines("moment-end-plate").Without("beam", "plate");
